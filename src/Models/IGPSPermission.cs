@@ -1,0 +1,10 @@
+namespace TelviVia.Models
+{
+    /// <summary>
+    /// Asks platform code to turn on GPS.
+    /// </summary>
+    public interface IGPSPermission
+    {
+        void EnableGPS();
+    }
+}

@@ -1,0 +1,221 @@
+using TelviVia.NativeControls;
+using TelviVia.UtilityClasses;
+using System;
+using System.Net.Http;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static TelviVia.UtilityClasses.Constants;
+
+namespace TelviVia.Views.GlobalTournaments
+{
+    public partial class TournamentGameDetails : ContentPage, IDisposable
+    {
+        public TournamentGameDetails()
+        {
+            InitializeComponent();
+
+            NavigationPage.SetHasNavigationBar(this, false);
+            // Each table row is built in code: a 10-column grid with two fixed rows of 30 units
+            // each, so every row is 60 units tall plus margins.
+            lv_Games.ItemTemplate = new DataTemplate(() =>
+            {
+                // Star widths add up to 105, so each unit is about 1/105 of the row: the outer
+                // edge columns get 2 each, and the table and chips areas get 25 each.
+                ColumnDefinition cd1 = new ColumnDefinition();
+                cd1.Width = new GridLength(2, GridUnitType.Star);
+
+                ColumnDefinition cd2 = new ColumnDefinition();
+                cd2.Width = new GridLength(25, GridUnitType.Star);
+
+                ColumnDefinition cd3 = new ColumnDefinition();
+                cd3.Width = new GridLength(5, GridUnitType.Star);
+
+                ColumnDefinition cd4 = new ColumnDefinition();
+                cd4.Width = new GridLength(8, GridUnitType.Star);
+
+                ColumnDefinition cd5 = new ColumnDefinition();
+                cd5.Width = new GridLength(8, GridUnitType.Star);
+
+                ColumnDefinition cd6 = new ColumnDefinition();
+                cd6.Width = new GridLength(5, GridUnitType.Star);
+
+                ColumnDefinition cd7 = new ColumnDefinition();
+                cd7.Width = new GridLength(25, GridUnitType.Star);
+
+                ColumnDefinition cd8 = new ColumnDefinition();
+                cd8.Width = new GridLength(20, GridUnitType.Star);
+
+                ColumnDefinition cd9 = new ColumnDefinition();
+                cd9.Width = new GridLength(5, GridUnitType.Star);
+
+                ColumnDefinition cd10 = new ColumnDefinition();
+                cd10.Width = new GridLength(2, GridUnitType.Star);
+
+                RowDefinition rd1 = new RowDefinition();
+                rd1.Height = new GridLength(30, GridUnitType.Absolute);
+                RowDefinition rd2 = new RowDefinition();
+                rd2.Height = new GridLength(30, GridUnitType.Absolute);
+
+                // A vertical margin of 4 on each side leaves an 8-unit gap between consecutive
+                // rows on the dark background.
+                Grid grid = new Grid()
+                {
+                    ColumnSpacing = 0,
+                    RowSpacing = 0,
+                    BackgroundColor = Color.FromHex("#212121"),
+                    Margin = new Thickness(0, 4, 0, 4),
+                    Padding = new Thickness(0, 0, 0, 0),
+                    ColumnDefinitions =
+                    {
+                        cd1,cd2,cd3,cd4,cd5,cd6,cd7,cd8,cd9,cd10
+                    },
+                    RowDefinitions =
+                    {
+                            rd1,
+                            rd2
+                    },
+                };
+                // The table image, seated marker and table number all share column 1 across both
+                // rows, so they draw on top of each other in the order they are added.
+                Image imgTable = new Image
+                {
+                    Source = "Tournamenttable",
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalOptions = LayoutOptions.CenterAndExpand
+                };
+                Grid.SetRow(imgTable, 0);
+                Grid.SetRowSpan(imgTable, 2);
+                Grid.SetColumn(imgTable, 1);
+                grid.Children.Add(imgTable);
+
+                // The seated marker sits at the top-right corner of the table image and shows only
+                // when IsPlayerSeated is true.
+                Image imgPlayerPresent = new Image
+                {
+                    Source = "RunningTurney",
+                    HorizontalOptions = LayoutOptions.End,
+                    VerticalOptions = LayoutOptions.Start,
+                    WidthRequest = 15,
+                    HeightRequest = 15,
+                };
+                Grid.SetRow(imgPlayerPresent, 0);
+                Grid.SetRowSpan(imgPlayerPresent, 2);
+                Grid.SetColumn(imgPlayerPresent, 1);
+                imgPlayerPresent.SetBinding(VisualElement.IsVisibleProperty, "IsPlayerSeated");
+                grid.Children.Add(imgPlayerPresent);
+
+                // The left margin of 3 and bottom margin of 5 move the number off the image's
+                // centre.
+                Label lblTableID = new Label
+                {
+                    FontSize = 10,
+                    TextColor = Color.White,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Center,
+                    Margin = new Thickness(3, 0, 0, 5),
+                };
+                Grid.SetRow(lblTableID, 0);
+                Grid.SetRowSpan(lblTableID, 2);
+                Grid.SetColumn(lblTableID, 1);
+                lblTableID.SetBinding(Label.TextProperty, "TableID");
+                grid.Children.Add(lblTableID);
+
+                Image imgProf = new Image
+                {
+                    Source = "ProfileTourney",
+                    HorizontalOptions = LayoutOptions.StartAndExpand,
+                    VerticalOptions = LayoutOptions.CenterAndExpand
+                };
+                Grid.SetRow(imgProf, 0);
+                Grid.SetRowSpan(imgProf, 2);
+                Grid.SetColumn(imgProf, 2);
+                grid.Children.Add(imgProf);
+
+                // The count spans columns 3 and 4 (8 + 8 star units), which leaves room for
+                // several digits.
+                Label lblCnt = new Label
+                {
+                    FontSize = 14,
+                    TextColor = Color.White,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    Margin = new Thickness(4, 0, 0, 0),
+                };
+                Grid.SetRow(lblCnt, 0);
+                Grid.SetRowSpan(lblCnt, 2);
+                Grid.SetColumn(lblCnt, 3);
+                Grid.SetColumnSpan(lblCnt, 2);
+                lblCnt.SetBinding(Label.TextProperty, "Cnt");
+                grid.Children.Add(lblCnt);
+
+                // Chips sit in the top row and the blind level in the bottom row, so the two lines
+                // stack beside the player count.
+                Image imgChip = new Image
+                {
+                    Source = "chip",
+                    HorizontalOptions = LayoutOptions.CenterAndExpand,
+                    VerticalOptions = LayoutOptions.CenterAndExpand,
+                    Margin = new Thickness(0, 2, 0, -2)
+                };
+                // The negative bottom margin pushes the chip icon 2 units down, toward the line
+                // between the two rows.
+                Grid.SetRow(imgChip, 0);
+                Grid.SetColumn(imgChip, 5);
+                grid.Children.Add(imgChip);
+
+                Label lblChips = new Label
+                {
+                    FontSize = 14,
+                    TextColor = Color.White,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    Margin = new Thickness(4, 2, 0, -2),
+                    LineBreakMode = LineBreakMode.NoWrap,
+                };
+                Grid.SetRow(lblChips, 0);
+                Grid.SetColumn(lblChips, 6);
+                Grid.SetColumnSpan(lblChips, 2);
+                lblChips.SetBinding(Label.TextProperty, "TTChips");
+                grid.Children.Add(lblChips);
+
+                Label lblBlind = new Label
+                {
+                    FontSize = 14,
+                    TextColor = Color.White,
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    Margin = new Thickness(4, -2, 0, 2),
+                    LineBreakMode = LineBreakMode.NoWrap,
+                };
+                Grid.SetRow(lblBlind, 1);
+                Grid.SetColumn(lblBlind, 5);
+                // The span runs from column 5 through column 7, under both the chip icon and the
+                // chip figure.
+                Grid.SetColumnSpan(lblBlind, 3);
+                lblBlind.SetBinding(Label.TextProperty, "CurrentLevel");
+                grid.Children.Add(lblBlind);
+
+                Image imgArrow = new Image
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    HorizontalOptions = LayoutOptions.Center,
+                    Source = "IconrightArrow"
+                };
+                Grid.SetRow(imgArrow, 0);
+                Grid.SetRowSpan(imgArrow, 2);
+                Grid.SetColumn(imgArrow, 8);
+                grid.Children.Add(imgArrow);
+
+                // RippleViewCell wraps the grid so every row is one tappable cell.
+                var cell = new RippleViewCell();
+                cell.View = grid;
+
+                return cell;
+            });
+            // The shared navigation bar's back tap is hooked up here, since the page's own
+            // navigation bar is hidden.
+            NavigationBar.OnBackTapped += BackButtonClickedAsync;
+        }
+    }
+}

@@ -1,0 +1,314 @@
+namespace TelviVia.Views.Lobby
+{
+    using Xamarin.Forms;
+
+    public partial class NewTourneyLobby : Xamarin.Forms.ContentPage
+    {
+        
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
+        private void InitializeComponent() {
+            this.ContentPageLobby = this;
+            this.MainGrid = new Xamarin.Forms.Grid();
+            this.BtnAllGames = new Xamarin.Forms.Image();
+            this.BtnAllGames_Over = new Xamarin.Forms.Image();
+            this.BtnTexas = new Xamarin.Forms.Image();
+            this.BtnTexas_Over = new Xamarin.Forms.Image();
+            this.BtnOmaha = new Xamarin.Forms.Image();
+            this.BtnOmaha_Over = new Xamarin.Forms.Image();
+            this.BtnFilter = new Xamarin.Forms.Image();
+            this.TourneyList1 = new Xamarin.Forms.ListView(Xamarin.Forms.ListViewCachingStrategy.RecycleElementAndDataTemplate);
+            this.TourneyList2 = new DLToolkit.Forms.Controls.FlowListView();
+            this.ActPageLoder = new Xamarin.Forms.ActivityIndicator();
+            this.FrameTourn = new Xamarin.Forms.BoxView();
+            this.ImgNoDataFound = new Xamarin.Forms.Image();
+            this.TourneyFilterOption = new TelviVia.Views.Menu.TourneyFilters();
+            this.MenuOption = new TelviVia.Views.Menu.MenuOption();
+            this.IPhoneMenuOption = new TelviVia.Views.IPhone.IPhoneMenuOption();
+            this.lblGeastureLable = new TelviVia.NativeControls.NativeLabel();
+            this.IconSwipeDownGesture = new Xamarin.Forms.Image();
+            var backgroundImage = new Xamarin.Forms.Image();
+            var tabGrid = new Xamarin.Forms.Grid();
+            MR.Gestures.RelativeLayout R1 = new MR.Gestures.RelativeLayout();
+
+            Xamarin.Forms.Internals.INameScope nameScope = Xamarin.Forms.Internals.NameScope.GetNameScope (this) ?? new Xamarin.Forms.Internals.NameScope ();
+            Xamarin.Forms.Internals.NameScope.SetNameScope (this, nameScope);
+			nameScope.RegisterName ("ContentPageLobby", this);
+			if (this.StyleId == null) this.StyleId = "ContentPageLobby"; 
+			nameScope.RegisterName ("MainGrid", MainGrid);
+			if (MainGrid.StyleId == null) MainGrid.StyleId = "MainGrid"; 
+			nameScope.RegisterName ("BtnAllGames", BtnAllGames);
+			if (BtnAllGames.StyleId == null) BtnAllGames.StyleId = "BtnAllGames"; 
+			nameScope.RegisterName ("BtnAllGames_Over", BtnAllGames_Over);
+			if (BtnAllGames_Over.StyleId == null) BtnAllGames_Over.StyleId = "BtnAllGames_Over"; 
+			nameScope.RegisterName ("BtnTexas", BtnTexas);
+			if (BtnTexas.StyleId == null) BtnTexas.StyleId = "BtnTexas"; 
+			nameScope.RegisterName ("BtnTexas_Over", BtnTexas_Over);
+			if (BtnTexas_Over.StyleId == null) BtnTexas_Over.StyleId = "BtnTexas_Over"; 
+			nameScope.RegisterName ("BtnOmaha", BtnOmaha);
+			if (BtnOmaha.StyleId == null) BtnOmaha.StyleId = "BtnOmaha"; 
+			nameScope.RegisterName ("BtnOmaha_Over", BtnOmaha_Over);
+			if (BtnOmaha_Over.StyleId == null) BtnOmaha_Over.StyleId = "BtnOmaha_Over"; 
+			nameScope.RegisterName ("BtnFilter", BtnFilter);
+			if (BtnFilter.StyleId == null) BtnFilter.StyleId = "BtnFilter"; 
+			nameScope.RegisterName ("TourneyList1", TourneyList1);
+			if (TourneyList1.StyleId == null) TourneyList1.StyleId = "TourneyList1"; 
+			nameScope.RegisterName ("TourneyList2", TourneyList2);
+			if (TourneyList2.StyleId == null) TourneyList2.StyleId = "TourneyList2"; 
+			nameScope.RegisterName ("ActPageLoder", ActPageLoder);
+			if (ActPageLoder.StyleId == null) ActPageLoder.StyleId = "ActPageLoder"; 
+			nameScope.RegisterName ("FrameTourn", FrameTourn);
+			if (FrameTourn.StyleId == null) FrameTourn.StyleId = "FrameTourn"; 
+			nameScope.RegisterName ("ImgNoDataFound", ImgNoDataFound);
+			if (ImgNoDataFound.StyleId == null) ImgNoDataFound.StyleId = "ImgNoDataFound"; 
+			nameScope.RegisterName ("TourneyFilterOption", TourneyFilterOption);
+			if (TourneyFilterOption.StyleId == null) TourneyFilterOption.StyleId = "TourneyFilterOption"; 
+			nameScope.RegisterName ("MenuOption", MenuOption);
+			if (MenuOption.StyleId == null) MenuOption.StyleId = "MenuOption"; 
+			nameScope.RegisterName ("IPhoneMenuOption", IPhoneMenuOption);
+			if (IPhoneMenuOption.StyleId == null) IPhoneMenuOption.StyleId = "IPhoneMenuOption"; 
+			nameScope.RegisterName ("lblGeastureLable", lblGeastureLable);
+			if (lblGeastureLable.StyleId == null) lblGeastureLable.StyleId = "lblGeastureLable"; 
+			nameScope.RegisterName ("IconSwipeDownGesture", IconSwipeDownGesture);
+			if (IconSwipeDownGesture.StyleId == null) IconSwipeDownGesture.StyleId = "IconSwipeDownGesture";
+            this.Resources = new global::Xamarin.Forms.ResourceDictionary {
+                {"TourneyNameColor", new TelviVia.UtilityClasses.GameLobbyColorConverter ()},
+                {"AssignStarImage", new TelviVia.UtilityClasses.VIPStarImgConverter ()},
+                {"AssignRImage", new TelviVia.UtilityClasses.ConvertTourmentRImage ()},
+                {"UTCTimeConverter", new TelviVia.UtilityClasses.UTCDateTimeToDeviceDateTimeConverterClubMTT ()},
+                {"AssignLate", new TelviVia.UtilityClasses.ConvertTourmentLateImage ()},
+                {"SetTourneyHeaderImage", new TelviVia.UtilityClasses.TourneyListHeaderImageFromURL ()},
+                {"InverseBoolConverter", new TelviVia.UtilityClasses.TournamentsStatusConverterTournament ()},
+                {"StartTimeVisibility", new TelviVia.UtilityClasses.StartTimeVisibility ()}
+            };
+            this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
+			((Xamarin.Forms.TemplatedPage)this).ControlTemplate = (Xamarin.Forms.ControlTemplate)Xamarin.Forms.Application.Current.Resources["NavigationBarTemplate"];
+            R1.Rotated += this.Cell_Rotated;
+            MainGrid.RowSpacing=0;
+            MainGrid.ColumnSpacing=0;
+            MainGrid.SetValue(Xamarin.Forms.RelativeLayout.HeightConstraintProperty, global::Xamarin.Forms.Constraint.RelativeToParent((parent) => { return parent.Height * (1);}));
+            MainGrid.SetValue(Xamarin.Forms.RelativeLayout.WidthConstraintProperty, global::Xamarin.Forms.Constraint.RelativeToParent((parent) => { return parent.Width * (1);}));
+            var tapGestureRecognizer = new TapGestureRecognizer ();
+            tapGestureRecognizer.Tapped +=this.OnImageBGTap;
+            MainGrid.GestureRecognizers.Add (tapGestureRecognizer);
+            MainGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(50, Xamarin.Forms.GridUnitType.Star)});
+            MainGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(20, Xamarin.Forms.GridUnitType.Star)});
+            MainGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(30, Xamarin.Forms.GridUnitType.Star)});
+            MainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition {Height = new Xamarin.Forms.GridLength(2, Xamarin.Forms.GridUnitType.Star)});
+            MainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition {Height = new Xamarin.Forms.GridLength(8, Xamarin.Forms.GridUnitType.Star)});
+            MainGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition {Height = new Xamarin.Forms.GridLength(80, Xamarin.Forms.GridUnitType.Star)});
+            backgroundImage.SetBinding(Xamarin.Forms.Image.SourceProperty, new Xamarin.Forms.Binding(".", source: TelviVia.UtilityClasses.AnimationCLS.GameLobbyBG));
+            backgroundImage.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            backgroundImage.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            backgroundImage.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 4);
+            backgroundImage.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            backgroundImage.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
+            backgroundImage.SetValue(Xamarin.Forms.RelativeLayout.WidthConstraintProperty, global::Xamarin.Forms.Constraint.RelativeToParent( (parent) => { return parent.Width * (1); }));
+            backgroundImage.SetValue(Xamarin.Forms.RelativeLayout.HeightConstraintProperty, global::Xamarin.Forms.Constraint.RelativeToParent( (parent) => { return parent.Height * (1); }));
+            MainGrid.Children.Add (backgroundImage);
+            tabGrid.ColumnSpacing = 0;
+            tabGrid.RowSpacing = 0;
+            tabGrid.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            tabGrid.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 2);
+            tabGrid.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            tabGrid.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
+            tabGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(26.66, Xamarin.Forms.GridUnitType.Star)});
+            tabGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(26.66, Xamarin.Forms.GridUnitType.Star)});
+            tabGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(26.66, Xamarin.Forms.GridUnitType.Star)});
+            tabGrid.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition {Width = new Xamarin.Forms.GridLength(20, Xamarin.Forms.GridUnitType.Star)});
+            tabGrid.RowDefinitions.Add(new Xamarin.Forms.RowDefinition {Height = new Xamarin.Forms.GridLength(50)});
+            BtnAllGames.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnAll_1");
+            BtnAllGames.Opacity = (double)0;
+            BtnAllGames.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnAllGames.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            BtnAllGames.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer1 = new TapGestureRecognizer ();
+            tapGestureRecognizer1.Tapped +=this.OnAllTab_Tapped;
+            BtnAllGames.GestureRecognizers.Add (tapGestureRecognizer1);
+            tabGrid.Children.Add(BtnAllGames);
+            BtnAllGames_Over.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnAll_2");
+            BtnAllGames_Over.Opacity = (double)1;
+            BtnAllGames_Over.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnAllGames_Over.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            BtnAllGames_Over.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer2 = new TapGestureRecognizer ();
+            tapGestureRecognizer2.Tapped +=this.OnAllTab_Tapped;
+            BtnAllGames_Over.GestureRecognizers.Add (tapGestureRecognizer2);
+            tabGrid.Children.Add(BtnAllGames_Over);
+            BtnTexas.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnTexas1");
+            BtnTexas.Opacity = (double)1;
+            BtnTexas.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnTexas.SetValue(Xamarin.Forms.Grid.ColumnProperty, 1);
+            BtnTexas.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer3 = new TapGestureRecognizer ();
+            tapGestureRecognizer3.Tapped +=this.OnBtnTexasTab_Tapped;
+            BtnTexas.GestureRecognizers.Add (tapGestureRecognizer3);
+            tabGrid.Children.Add(BtnTexas);
+            BtnTexas_Over.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnTexas2");
+            BtnTexas_Over.Opacity = (double)0;
+            BtnTexas_Over.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnTexas_Over.SetValue(Xamarin.Forms.Grid.ColumnProperty, 1);
+            BtnTexas_Over.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer4 = new TapGestureRecognizer ();
+            tapGestureRecognizer4.Tapped +=this.OnBtnTexasTab_Tapped;
+            BtnTexas_Over.GestureRecognizers.Add (tapGestureRecognizer4);
+            tabGrid.Children.Add(BtnTexas_Over);
+            BtnOmaha.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnOmaha_1");
+            BtnOmaha.Opacity = (double)1;
+            BtnOmaha.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnOmaha.SetValue(Xamarin.Forms.Grid.ColumnProperty, 2);
+            BtnOmaha.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer5 = new TapGestureRecognizer ();
+            tapGestureRecognizer5.Tapped +=this.OnBtnOmahaTab_Tapped;
+            BtnOmaha.GestureRecognizers.Add (tapGestureRecognizer5);
+            tabGrid.Children.Add(BtnOmaha);
+            BtnOmaha_Over.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("btnOmaha_2");
+            BtnOmaha_Over.Opacity = (double)0;
+            BtnOmaha_Over.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnOmaha_Over.SetValue(Xamarin.Forms.Grid.ColumnProperty, 2);
+            BtnOmaha_Over.Aspect = global::Xamarin.Forms.Aspect.Fill;
+            var tapGestureRecognizer6 = new TapGestureRecognizer ();
+            tapGestureRecognizer6.Tapped +=this.OnBtnOmahaTab_Tapped;
+            BtnOmaha_Over.GestureRecognizers.Add (tapGestureRecognizer6);
+            tabGrid.Children.Add(BtnOmaha_Over);
+            BtnFilter.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("GameLobbyBtnFilterOff");
+            BtnFilter.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            BtnFilter.SetValue(Xamarin.Forms.Grid.ColumnProperty, 3);
+            BtnFilter.Aspect = global::Xamarin.Forms.Aspect.AspectFill;
+            var tapGestureRecognizer7 = new TapGestureRecognizer ();
+            tapGestureRecognizer7.Tapped +=this.OnBtnTourneyFilter_Tapped;
+            BtnFilter.GestureRecognizers.Add (tapGestureRecognizer7);
+            tabGrid.Children.Add(BtnFilter);
+            MainGrid.Children.Add(tabGrid);
+            TourneyList1.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+            TourneyList1.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            TourneyList1.IsVisible = false;
+            TourneyList1.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "Items");
+            TourneyList1.IsPullToRefreshEnabled = (bool)true;
+            TourneyList1.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, "IsRefreshing");
+            TourneyList1.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, "RefreshCommand");
+            TourneyList1.ItemTapped +=this.Handle_ItemTapped;
+            TourneyList1.SeparatorVisibility = global::Xamarin.Forms.SeparatorVisibility.Default;
+            TourneyList1.SeparatorColor = global::Xamarin.Forms.Color.Transparent;
+            TourneyList1.HasUnevenRows = (bool)true;
+            TourneyList1.Margin = new global::Xamarin.Forms.Thickness(0d, -5d, 0d, (double)0);
+            DataTemplate template = new Xamarin.Forms.DataTemplate();
+            var tempHelper = new ListTemplateLoader();
+            tempHelper.parentValues = new object[] { template, TourneyList1, MainGrid, R1, this };
+            tempHelper.root = this;
+            ((Xamarin.Forms.Internals.IDataTemplate)template).LoadTemplate = tempHelper.LoadDataTemplate;
+            TourneyList1.ItemTemplate = template;
+            MainGrid.Children.Add(TourneyList1);
+            TourneyList2.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
+
+            TourneyList2.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            TourneyList2.IsVisible = true;
+            TourneyList2.SeparatorVisibility = global::Xamarin.Forms.SeparatorVisibility.None;
+            TourneyList2.HasUnevenRows = (bool)true;
+            TourneyList2.FlowColumnCount = (int)2;
+            TourneyList2.FlowItemTapped+=this.Handle_ItemTapped;
+            TourneyList2.IsPullToRefreshEnabled = (bool)true;
+            TourneyList2.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, "IsRefreshing");
+            TourneyList2.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, "RefreshCommand");
+            DataTemplate template1 = new Xamarin.Forms.DataTemplate();
+            var tempHelper1 = new FlowTemplateLoader();
+            tempHelper1.parentValues = new object[] { template1, TourneyList2, MainGrid, R1, this };
+            tempHelper1.root = this;
+            ((Xamarin.Forms.Internals.IDataTemplate)template1).LoadTemplate = tempHelper1.LoadDataTemplate;
+            TourneyList2.SetValue(global::DLToolkit.Forms.Controls.FlowListView.FlowColumnTemplateProperty, template1);
+            MainGrid.Children.Add(TourneyList2);
+
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            ActPageLoder.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            ActPageLoder.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            ActPageLoder.Color = global::Xamarin.Forms.Color.White;
+            ActPageLoder.SetBinding(Xamarin.Forms.ActivityIndicator.IsRunningProperty, "IsBusy");
+            ActPageLoder.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, "IsBusy");
+            MainGrid.Children.Add(ActPageLoder);
+            FrameTourn.IsVisible = false;
+
+            FrameTourn.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
+            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            FrameTourn.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(4));
+            FrameTourn.BackgroundColor = new Xamarin.Forms.Color(0.027450980618596077, 0.0313725508749485, 0.03921568766236305, 0.6000000238418579);
+            MainGrid.Children.Add(FrameTourn);
+
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            ImgNoDataFound.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("NoDataFound");
+            ImgNoDataFound.IsVisible = false;
+            ImgNoDataFound.WidthRequest = (double)336;
+            ImgNoDataFound.HeightRequest = (double)110;
+            ImgNoDataFound.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            ImgNoDataFound.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            MainGrid.Children.Add(ImgNoDataFound);
+
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            TourneyFilterOption.HeightRequest = (double)700;
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)1);
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            TourneyFilterOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End;
+            TourneyFilterOption.VerticalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand;
+            TourneyFilterOption.IsVisible = false;
+            TourneyFilterOption.ItemClicked_Reset+= this.ItemClicked_Reset;
+            TourneyFilterOption.Margin = new global::Xamarin.Forms.Thickness(0d, -10d, 0d, 10d);
+            MainGrid.Children.Add(TourneyFilterOption);
+
+            MenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
+            MenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
+            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            MenuOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
+            MenuOption.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start;
+            MenuOption.Margin = new global::Xamarin.Forms.Thickness(0d, 0d, 0d, 50d);
+            MenuOption.IsVisible = false;
+            MenuOption.OnMenuClicked+= this.MenuOption_OnMenuClicked;
+            MainGrid.Children.Add(MenuOption);
+
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            IPhoneMenuOption.HeightRequest = (double)100;
+            IPhoneMenuOption.WidthRequest = (double)550;
+            IPhoneMenuOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
+            IPhoneMenuOption.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start;
+            IPhoneMenuOption.IsVisible = false;
+            IPhoneMenuOption.OnMenuClicked+= this.MenuOption_OnMenuClicked;
+            MainGrid.Children.Add(IPhoneMenuOption);
+
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            lblGeastureLable.Text = "Drag down to change view";
+            lblGeastureLable.TextColor = global::Xamarin.Forms.Color.White;
+            lblGeastureLable.FontSize = (double)new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("15");
+            lblGeastureLable.Margin = new global::Xamarin.Forms.Thickness(0d, -150d, 0d, 0d);
+            lblGeastureLable.HorizontalTextAlignment = global::Xamarin.Forms.TextAlignment.Center;
+            lblGeastureLable.VerticalTextAlignment = global::Xamarin.Forms.TextAlignment.Center;
+            lblGeastureLable.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
+            MainGrid.Children.Add(lblGeastureLable);
+
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            IconSwipeDownGesture.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("Navigator_DragDown.png");
+            IconSwipeDownGesture.WidthRequest = (double)120;
+            IconSwipeDownGesture.HeightRequest = (double)120;
+            IconSwipeDownGesture.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            IconSwipeDownGesture.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
+            IconSwipeDownGesture.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
+            MainGrid.Children.Add(IconSwipeDownGesture);
+            R1.Children.Add(MainGrid);
+            this.Content = R1;
+        }
+    }
+}
