@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Cashier;
 using Rg.Plugins.Popup.Services;

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using TouchEffect.EventArgs;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 
 
 using static TelviVia.UtilityClasses.AnimationCLS;

@@ -5,7 +5,7 @@ using Rg.Plugins.Popup.Pages;
 using TelviVia.Views.ActionButton;
 using TouchEffect;
 using TouchEffect.EventArgs;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,7 @@ using System.Linq;
 using Rg.Plugins.Popup.Pages;
 using TouchEffect.EventArgs;
 using Xamarin.Forms.Xaml;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
 

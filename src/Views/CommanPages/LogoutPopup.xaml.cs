@@ -1,5 +1,5 @@
 using RedPoker.Enums;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;

@@ -1,4 +1,4 @@
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms.Xaml;
 

@@ -8,8 +8,6 @@ namespace TelviVia.Views.CommanPages
     using Rg.Plugins.Popup.Pages;
     using Rg.Plugins.Popup.Services;
     using TelviVia.UtilityClasses;
-    using DataModelCls;
-    using TelviVia.CustomControl;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfileWebView : PopupPage

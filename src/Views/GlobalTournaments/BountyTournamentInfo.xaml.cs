@@ -5,7 +5,7 @@ namespace TelviVia.Views.GlobalTournaments
     using Rg.Plugins.Popup.Enums;
     using Rg.Plugins.Popup.Pages;
     using RedPoker.Model.CommonDataModel;
-    using RedPoker.LanguageHelpers;
+    using TelviVia.LanguageHelpers;
     using TelviVia.UtilityClasses;
     using TelviVia.Views.ActionButton;
     using Xamarin.Forms;

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 using TelviVia.ViewModels.Profile;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using System.Globalization;
 using Plugin.Multilingual;
 using TelviVia.UtilityClasses;

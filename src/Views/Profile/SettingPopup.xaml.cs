@@ -1,4 +1,4 @@
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Profile;
 using Rg.Plugins.Popup.Pages;

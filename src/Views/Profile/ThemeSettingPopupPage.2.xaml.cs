@@ -1,5 +1,5 @@
 using DLToolkit.Forms.Controls;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.ActionButton;
 using Rg.Plugins.Popup.Animations;

@@ -1,7 +1,7 @@
 using Plugin.Settings;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

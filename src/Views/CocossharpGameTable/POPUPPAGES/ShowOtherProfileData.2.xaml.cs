@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using DLToolkit.Forms.Controls;
-using RedPoker.LanguageHelpers;
+using TelviVia.LanguageHelpers;
 using TelviVia.NativeControls;
 using TelviVia.Views.GameTables.SubViews;
 using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;

@@ -1,0 +1,69 @@
+using Xamarin.Forms;
+
+namespace TelviVia.UtilityClasses
+{
+    /// <summary>
+    /// Image sources shared by the lobby and table pages, made once at start so every row
+    /// reuses the same source.
+    /// </summary>
+    public static class AnimationCLS
+    {
+        public static bool ifBetBarThumbScrolled = false;
+
+        public static ImageSource GameLobbyBG { get; private set; }
+        public static ImageSource HomeLobbyBG { get; private set; }
+        public static ImageSource newrowbg { get; private set; }
+        public static ImageSource Image_RowBg { get; private set; }
+        public static ImageSource Image_User { get; private set; }
+        public static ImageSource Image_User1 { get; private set; }
+        public static ImageSource Image_SNG { get; private set; }
+        public static ImageSource Image_LateReg { get; private set; }
+        public static ImageSource Image_Private { get; private set; }
+        public static ImageSource Image_Turbo { get; private set; }
+        public static ImageSource Image_Fast { get; private set; }
+        public static ImageSource Image_Reentry { get; private set; }
+        public static ImageSource Image_Bounty { get; private set; }
+        public static ImageSource Image_DoubleUp { get; private set; }
+        public static ImageSource Image_Cup { get; private set; }
+        public static ImageSource Image_Clock { get; private set; }
+        public static ImageSource Image_TourneyR { get; private set; }
+        public static ImageSource Image_TourneyA { get; private set; }
+        public static ImageSource Icon_PopupBackground { get; private set; }
+        public static ImageSource Icon_PopupHeader { get; private set; }
+        public static ImageSource Icon_PopupPageClose { get; private set; }
+        public static ImageSource Icon_PopupFooter { get; private set; }
+
+        public static void AnimationInitiliase()
+        {
+            try
+            {
+                GameLobbyBG = "GameLobbyBG.png";
+                HomeLobbyBG = "HomeLobbyBG.png";
+                newrowbg = "newrowbg.png";
+                Image_RowBg = "RowBg.png";
+                Image_User = "User.png";
+                Image_User1 = "User1.png";
+                Image_SNG = "SNG.png";
+                Image_LateReg = "LateReg.png";
+                Image_Private = "Private.png";
+                Image_Turbo = "Turbo.png";
+                Image_Fast = "Fast.png";
+                Image_Reentry = "Reentry.png";
+                Image_Bounty = "Bounty.png";
+                Image_DoubleUp = "DoubleUp.png";
+                Image_Cup = "Cup.png";
+                Image_Clock = "Clock.png";
+                Image_TourneyR = "TourneyR.png";
+                Image_TourneyA = "TourneyA.png";
+                Icon_PopupBackground = "PopupBackground.png";
+                Icon_PopupHeader = "PopupHeader.png";
+                Icon_PopupPageClose = "PopupPageClose.png";
+                Icon_PopupFooter = "PopupFooter.png";
+            }
+            catch (System.Exception ex)
+            {
+                ModCommon.TraceLog("Error AnimationCLS-AnimationInitiliase " + ex.Message);
+            }
+        }
+    }
+}

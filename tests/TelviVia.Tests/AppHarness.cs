@@ -1,0 +1,78 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using TelviVia.Host;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TelviVia.Tests
+{
+    /// <summary>
+    /// Starts the app in the host against the stand-in server (one server for the whole run,
+    /// settings in a temporary file) and drives it with the host's commands.
+    /// </summary>
+    public static class AppHarness
+    {
+        static AppHarness()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "telvivia-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("TELVIVIA_SETTINGS", Path.Combine(folder, "settings.json"));
+            HostApp.Configure();
+        }
+
+        /// <summary>
+        /// A new App, as at the program's start.
+        /// </summary>
+        public static App Start()
+        {
+            return HostApp.Start();
+        }
+
+        /// <summary>
+        /// Runs host commands and returns the screen that the last one leaves.
+        /// </summary>
+        public static string Run(params string[] commands)
+        {
+            foreach (string command in commands)
+            {
+                HostCommands.Execute(command);
+            }
+            return Screen();
+        }
+
+        public static string Screen()
+        {
+            HostPlatform.WaitIdle();
+            return HostPlatform.RunOnUi(HostScreen.Render);
+        }
+
+        public static T OnUi<T>(Func<T> func)
+        {
+            return HostPlatform.RunOnUi(func);
+        }
+
+        /// <summary>
+        /// Waits until the condition, checked on the UI thread, holds.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, int timeoutMs = 10000)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!HostPlatform.RunOnUi(condition))
+            {
+                Assert.True(watch.ElapsedMilliseconds < timeoutMs, "timed out waiting");
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// The innermost page on top: popup, modal or the current page of MainPage.
+        /// </summary>
+        public static Page Top()
+        {
+            return HostPlatform.RunOnUi(HostScreen.TopPage);
+        }
+    }
+}
