@@ -3,8 +3,10 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Net.Http;
 using System.Threading.Tasks;
 using TelviVia.Models;
+using TelviVia.Services;
 using TelviVia.UtilityClasses;
 using Xamarin.Forms;
 
@@ -31,6 +33,9 @@ namespace TelviVia.Host
             DependencyService.Register<ISwitchAccount, HostSwitchAccount>();
             DependencyService.Register<IGPSPermission, HostGps>();
             DependencyService.Register<IIPAddressManager, HostIPAddress>();
+            DependencyService.Register<IDownloader, HostDownloader>();
+            DependencyService.Register<IFacebookManager, HostFacebookManager>();
+            DependencyService.Register<IGoogleManager, HostGoogleManager>();
         }
     }
 
@@ -117,6 +122,79 @@ namespace TelviVia.Host
     public sealed class HostIPAddress : IIPAddressManager
     {
         public string GetIPAddress() => "127.0.0.1";
+    }
+
+    /// <summary>
+    /// Downloads a file with HttpClient into the folder (a relative folder is taken under the
+    /// settings folder), reporting progress as a fraction and the end on the UI thread.
+    /// </summary>
+    public sealed class HostDownloader : IDownloader
+    {
+        static readonly HttpClient s_http = new HttpClient();
+
+        public event EventHandler<DownloadEventArgs> OnFileDownloaded;
+        public event EventHandler<ProgressEventArgs> OnProgressValue;
+
+        public void DownloadFile(string url, string folder)
+        {
+            Task.Run(async () =>
+            {
+                bool saved = false;
+                string name = "download";
+                try
+                {
+                    var uri = new Uri(url);
+                    var last = Path.GetFileName(uri.LocalPath);
+                    if (!string.IsNullOrEmpty(last)) name = last;
+                    var dir = Path.IsPathRooted(folder ?? "") ? folder : Path.Combine(HostPlatform.DataFolder, folder ?? "");
+                    Directory.CreateDirectory(dir);
+                    using (var response = await s_http.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead))
+                    {
+                        response.EnsureSuccessStatusCode();
+                        long? total = response.Content.Headers.ContentLength;
+                        using (var input = await response.Content.ReadAsStreamAsync())
+                        using (var output = File.Create(Path.Combine(dir, name)))
+                        {
+                            var buffer = new byte[81920];
+                            long done = 0;
+                            int read;
+                            while ((read = await input.ReadAsync(buffer, 0, buffer.Length)) > 0)
+                            {
+                                await output.WriteAsync(buffer, 0, read);
+                                done += read;
+                                if (total > 0)
+                                {
+                                    double fraction = (double)done / total.Value;
+                                    HostPlatform.Post(() => OnProgressValue?.Invoke(this, new ProgressEventArgs(fraction)));
+                                }
+                            }
+                        }
+                    }
+                    saved = true;
+                }
+                catch (Exception ex)
+                {
+                    HostPlatform.Print("[download] " + name + " failed: " + ex.Message);
+                }
+                if (saved) HostPlatform.Print("[download] " + name + " saved");
+                HostPlatform.Post(() => OnFileDownloaded?.Invoke(this, new DownloadEventArgs(saved)));
+            });
+        }
+    }
+
+    /// <summary>Sign-in is not rebuilt: Login answers with no user and "not signed in".</summary>
+    public sealed class HostFacebookManager : IFacebookManager
+    {
+        public void Login(Action<FacebookUser, string> onLoginComplete) =>
+            HostPlatform.Post(() => onLoginComplete?.Invoke(null, "not signed in"));
+        public void Logout() { }
+    }
+
+    public sealed class HostGoogleManager : IGoogleManager
+    {
+        public void Login(Action<GoogleUser, string> OnLoginComplete) =>
+            HostPlatform.Post(() => OnLoginComplete?.Invoke(null, "not signed in"));
+        public void Logout() { }
     }
 
     /// <summary>Writes a minimal valid PNG (8-bit grey, one colour).</summary>

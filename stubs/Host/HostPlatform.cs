@@ -22,6 +22,7 @@ namespace TelviVia.Host
     public static class HostPlatform
     {
         static readonly object s_initLock = new object();
+        static readonly object s_printLock = new object();
         static bool s_initialized;
         static UiThread s_ui;
 
@@ -31,7 +32,7 @@ namespace TelviVia.Host
         /// <summary>Lines the host and the device stand-ins print go through here, in order.</summary>
         public static void Print(string line)
         {
-            lock (s_initLock) Console.Out.WriteLine(line);
+            lock (s_printLock) Console.Out.WriteLine(line);
         }
 
         /// <summary>The folder that holds the settings file (TELVIVIA_SETTINGS, default ~/.telvivia).</summary>

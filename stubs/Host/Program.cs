@@ -96,7 +96,7 @@ namespace TelviVia.Host
             {
                 HostPlatform.ReportError(ex);
                 HostApp.Stop();
-                Console.Out.Flush();
+                HostPlatform.Exit(1);
                 return 1;
             }
             HostCommands.ShowScreen();
