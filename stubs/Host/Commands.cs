@@ -68,6 +68,7 @@ namespace TelviVia.Host
             switch (verb)
             {
                 case "tap":
+                    if (HostAlerts.Answer(rest)) break;
                     Tap(HostScreen.Find(rest));
                     break;
                 case "type":

@@ -21,6 +21,7 @@ namespace TelviVia.Host
         {
             if (s_registered) return;
             s_registered = true;
+            HostAlerts.Register();
             DependencyService.Register<IDevice, HostDevice>();
             DependencyService.Register<IScreen, HostScreenCapture>();
             DependencyService.Register<IScreenshotManager, HostScreenCapture>();

@@ -239,6 +239,8 @@ namespace TelviVia.Host
         /// <summary>The screen as printed: a header line and the indented tree.</summary>
         public static string Render()
         {
+            string alert = HostAlerts.Render();
+            if (alert != null) return alert;
             var root = Build();
             var sb = new StringBuilder();
             sb.Append("== ").Append(root.Label).Append(" ==\n");
