@@ -81,6 +81,55 @@ namespace TelviVia.UtilityClasses
             return new string(value);
         }
 
+        #region Lobby
+        /// <summary>
+        /// The open game tables, keyed by tableid or "Tournamentid-tableid".
+        /// </summary>
+        public static Dictionary<string, object> ActiveGameList = new Dictionary<string, object>();
+        public static int MaxTableOpenCount = 4;
+
+        /// <summary>
+        /// Hands a tapped table row to the multi-table host (MainTabPage subscribes it).
+        /// </summary>
+        public static TelviVia.Views.Lobby.ObjInvokeGameTable ImplemultiTable = new TelviVia.Views.Lobby.ObjInvokeGameTable();
+
+        /// <summary>
+        /// A number as text with thousands separators ("12480.75" → "12,480.75"); other text as it is.
+        /// </summary>
+        public static string GetCommaSeparatedValue(string value)
+        {
+            try
+            {
+                decimal number;
+                if (decimal.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out number))
+                {
+                    return number.ToString("#,0.##", System.Globalization.CultureInfo.InvariantCulture);
+                }
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-GetCommaSeparatedValue " + ex.Message);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Asks for the game page's loading popup (whoever hosts the game tab shows it).
+        /// </summary>
+        public static Task ShowGamePageLoading()
+        {
+            try
+            {
+                MessagingCenter.Send<App>((App)Application.Current, "AddGameLoadingPage");
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-ShowGamePageLoading " + ex.Message);
+            }
+            return Task.CompletedTask;
+        }
+        #endregion
+
         public static async Task ClosePopupPage()
         {
             try

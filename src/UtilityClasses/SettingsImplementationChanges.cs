@@ -55,5 +55,25 @@ namespace TelviVia.UtilityClasses
             set { AppSettings.AddOrUpdateValue(nameof(Lang), value); }
         }
         #endregion
+
+        #region Lobby
+        /// <summary>
+        /// True until the ring-game lobby has shown its gesture hint once.
+        /// </summary>
+        public static bool IsShowGameLobbyGestures
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsShowGameLobbyGestures), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsShowGameLobbyGestures), value); }
+        }
+
+        /// <summary>
+        /// Version of the rewards page the player last opened from the gift.
+        /// </summary>
+        public static int GiftVersionCode
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(GiftVersionCode), 0); }
+            set { AppSettings.AddOrUpdateValue(nameof(GiftVersionCode), value); }
+        }
+        #endregion
     }
 }

@@ -3,6 +3,7 @@
 // starts the app and then reads commands, one a line, printing the screen after each.
 using System;
 using System.IO;
+using System.Linq;
 using StandInServer;
 using Xamarin.Forms;
 
@@ -74,7 +75,19 @@ namespace TelviVia.Host
         public static App Start()
         {
             Configure();
+            ForgetEarlierStart();
             return HostScreen.StartApplication(() => new App());
+        }
+
+        /// <summary>
+        /// A start is a fresh process: the popups and message subscriptions of an App started
+        /// earlier in this process (tests start several) are dropped.
+        /// </summary>
+        static void ForgetEarlierStart()
+        {
+            foreach (var page in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Reverse())
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(page).GetAwaiter().GetResult();
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.Invoke(null, null);
         }
 
         public static void Stop()

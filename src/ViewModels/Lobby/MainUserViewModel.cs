@@ -47,6 +47,10 @@ namespace TelviVia.ViewModels.Lobby
         private double _VIPChips; public double VIPChips { get { return _VIPChips; } set { SetProperty(ref _VIPChips, value); } }
         private ImageSource _ProfileImageSource; public ImageSource ProfileImageSource { get { return _ProfileImageSource; } set { SetProperty(ref _ProfileImageSource, value); } }
         private bool _isBackBtnVisible; public bool isBackBtnVisible { get { return _isBackBtnVisible; } set { SetProperty(ref _isBackBtnVisible, value); } }
+        /// <summary>
+        /// The player's open and watched tables, as the active-tables page last counted them.
+        /// </summary>
+        private int _ActiveTableCount; public int ActiveTableCount { get { return _ActiveTableCount; } set { SetProperty(ref _ActiveTableCount, value); } }
 
         /// <summary>
         /// The balance the header shows: real chips for real money, play chips for play money.

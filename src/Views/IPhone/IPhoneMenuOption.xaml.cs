@@ -1,12 +1,7 @@
 namespace TelviVia.Views.IPhone
 {
-    using TelviVia.ChipsManagement;
-
-    using TelviVia.LobbyManagement;
 
     using TelviVia.Models;
-
-    using TelviVia.TableSitAndGame;
 
     using TelviVia.UtilityClasses;
 

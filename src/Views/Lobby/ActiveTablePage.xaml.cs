@@ -89,6 +89,7 @@ namespace TelviVia.Views.Lobby
             await vm.GetActiveTablesCount();
             Device.BeginInvokeOnMainThread(() =>
             {
+                App.objMainUserViewModel.ActiveTableCount = vm.ActiveTableCount;
             });
         }
         /// <summary>

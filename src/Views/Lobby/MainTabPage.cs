@@ -1,3 +1,6 @@
+using System;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.Home;
 using Xamarin.Forms;
 
 namespace TelviVia.Views.Lobby
@@ -10,6 +13,31 @@ namespace TelviVia.Views.Lobby
     {
         public MainTabPage()
         {
+            #region Lobby tabs (issue 3)
+            Children.Add(new HomeLobby { Title = "Home" });
+            Children.Add(new NewGameLobby { Title = "Cash Games" });
+            Children.Add(new ActiveTablePage { Title = "My Tables" });
+            // The header's tab bar picks a tab by index.
+            MessagingCenter.Subscribe<App, int>(this, "SetLobbyTab", (sender, index) =>
+            {
+                try
+                {
+                    if (index >= 0 && index < Children.Count)
+                    {
+                        CurrentPage = Children[index];
+                    }
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MainTabPage-SetLobbyTab " + ex.Message);
+                }
+            });
+            // Each tab change recounts the player's active tables (ActiveTablePage subscribes it).
+            CurrentPageChanged += (sender, args) =>
+            {
+                MessagingCenter.Send<App>((App)Application.Current, "ActiveTableList");
+            };
+            #endregion
         }
     }
 }

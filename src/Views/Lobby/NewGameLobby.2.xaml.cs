@@ -1,6 +1,5 @@
 using DLToolkit.Forms.Controls;
 using MR.Gestures;
-using TelviVia.Extensions;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Lobby;

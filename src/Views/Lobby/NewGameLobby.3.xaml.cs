@@ -316,7 +316,7 @@ namespace TelviVia.Views.Lobby {
             swipeDownIcon.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleGestureAnimation"));
             mainGrid.Children.Add(swipeDownIcon);
 
-            rootLayout.Children.Add(mainGrid);
+            rootLayout.Children.Add(mainGrid, (Constraint)null);
 
             INameScope nameScope = NameScope.GetNameScope(this);
             if (nameScope == null) {

@@ -8,7 +8,6 @@ using TelviVia.UtilityClasses;
 
 namespace TelviVia.Views.Lobby
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewGameLobby : ContentPage, IDisposable
     {
         /// <summary>
@@ -222,6 +221,34 @@ namespace TelviVia.Views.Lobby
                 && Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return null;
+        }
+
+        /// <summary>
+        /// The list view's row template: a lobby row built by CreateLobbyTableCell.
+        /// </summary>
+        private sealed class GameTableListTemplate
+        {
+            internal object[] parentValues;
+            internal NewGameLobby root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateLobbyTableCell();
+            }
+        }
+
+        /// <summary>
+        /// The grid view's card template: the GameTableFlowCell layout.
+        /// </summary>
+        private sealed class GameTableFlowTemplate
+        {
+            internal object[] parentValues;
+            internal NewGameLobby root;
+
+            internal object LoadDataTemplate()
+            {
+                return new GameTableFlowCell();
+            }
         }
     }
 }

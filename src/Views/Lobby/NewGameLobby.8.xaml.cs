@@ -1,22 +1,7 @@
-using ModernHttpClient;
-using Plugin.Toast;
-using Plugin.Toast.Abstractions;
-using TelviVia.CustomControls;
-using RedPoker.Helpers;
-using RedPoker.HelperModels.Audio;
-using RedPoker.HelperModels.Chip;
-using RedPoker.HelperModels.Chipss;
-using RedPoker.HelperModels.Games;
-using RedPoker.HelperModels.Notifications;
-using RedPoker.HelperModels.RedPointsTransactions;
-using RedPoker.Methods;
 using Rg.Plugins.Popup.Extensions;
 using RoundedBoxView.Forms.Plugin.Abstractions;
 using Xamarin.Forms;
 using System.Net.Http;
-using RedPoker.ApiServices;
-using TelviVia.Views.Lobby.MultiTableView;
-using TelviVia.Views.Lobby.AllTablesView;
 using Xamarin.Essentials;
 
 namespace TelviVia.Views.Lobby

@@ -3,7 +3,6 @@ using Microsoft.Win32.SafeHandles;
 using Newtonsoft.Json;
 using TelviVia.Models;
 using TelviVia.NativeControls;
-using RedPoker.Service;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Lobby;
 using TelviVia.Views.IPhone;
@@ -32,6 +31,30 @@ namespace TelviVia.Views.Lobby
         private bool IsTapped;
         private bool disposed;
         private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        #endregion
+
+        #region "Layout Controls"
+        private NewGameLobby ContentPageLobby;
+        private Grid MainGrid;
+        private Image BackgroungBG;
+        private Image BtnAllGames;
+        private Image BtnTexasGames;
+        private Image BtnPLOGames;
+        private Image Btn5CardsGames;
+        private Image Btn6CardsGames;
+        private Image Btn7CardsGames;
+        private Image BtnFilterGames;
+        private Grid TableColumnHeader;
+        private ListView GameTableList;
+        private FlowListView GameTableList2;
+        private BoxView FrameTest;
+        private Image lblGameLobbyNoDataFound;
+        private MainLobbyFilters FilterOption;
+        private MenuOption MenuOption;
+        private IPhoneMenuOption IPhoneMenuOption;
+        private ActivityIndicator ActPageLoder;
+        private NativeLabel lblGeastureLable;
+        private Image IconSwipeDownGesture;
         #endregion
 
         #region"Constructor"
@@ -187,40 +210,6 @@ namespace TelviVia.Views.Lobby
         #endregion
 
         #region"Event Method"
-        async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            try
-            {
-                if (e.Item == null)
-                    return;
-
-                if (e.Item is Models.RingTables)
-                {
-                    ObjLobbyTables = (Models.RingTables)e.Item;
-
-                    if (IsTapped)
-                        return;
-
-                    IsTapped = true;
-                    OnTapOpenGameTable();
-                }
-                else
-                {
-                    IsTapped = true;
-
-                    if (IsTapped)
-                        return;
-
-                    OnTapOpenGameTable();
-                }
-            }
-            catch (Exception ex)
-            {
-                await ModCommon.ClosePopupPage();
-                ModCommon.TraceLog("Error Lobby-Handle_ItemTapped [EXT]" + ex.Message.ToString());
-            }
-        }
-
         public async Task OnTapOpenGameTable()
         {
             try
@@ -270,23 +259,9 @@ namespace TelviVia.Views.Lobby
                 }
 
                 vm.IsBusy = true;
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    await ModCommon.ClosePopupPage();
-
-                    if (ModCommon.IsPlayMoneyUser)
-                    {
-                        GameTable gameTablePage = new GameTable(ObjLobbyData.tableid.ToString());
-                        await ModCommon.ClosePopupPage();
-                        await Navigation.PushAsync(gameTablePage, false);
-                    }
-                    else
-                    {
-                        GameTableCache GameTable = new GameTableCache(ObjLobbyData.tableid.ToString(), 0);
-                        await ModCommon.ClosePopupPage();
-                        await Navigation.PushAsync(GameTable, false);
-                    }
-                });
+                // The table opens in the game tab (the multi-table host), as from the active list.
+                await ModCommon.ClosePopupPage();
+                GetProtectedCommand();
             }
             catch (Exception ex)
             {

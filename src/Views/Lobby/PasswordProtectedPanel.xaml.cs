@@ -8,8 +8,6 @@ namespace TelviVia.Views.Lobby
     using Xamarin.Forms.Xaml;
     using Rg.Plugins.Popup.Services;
 
-    public delegate void ProtectedTableCommandDelegate(bool isAuthentic);
-
     /// <summary>
     /// Defines the <see cref="PasswordProtectedPanel" />
     /// </summary>

@@ -2,10 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Plugin.Settings;
-using RedPoker.Api;
-using RedPoker.CustomControl.StaticControls;
 using TelviVia.Models;
-using RedPoker.Properties;
 using TelviVia.UtilityClasses;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -13,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelviVia.Views.Menu
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainLobbyFilters : ContentView
     {
 		public bool myfag;

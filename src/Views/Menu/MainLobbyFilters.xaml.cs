@@ -11,6 +11,12 @@ namespace TelviVia.Views.Menu
 	public partial class MainLobbyFilters : ContentView
     {
         /// <summary>
+        /// Raised after Reset has put every filter back and applied them; the lobby closes the
+        /// panel and reloads.
+        /// </summary>
+        public event EventHandler ItemClicked_Reset;
+
+        /// <summary>
         /// Restores every filter to its default and applies it. Speed, limit, table size, stakes
         /// and all game variants become true; the private, hide-full, hide-empty, bad-beat and
         /// anonymous options become false. Each flag is set together with its image pair, so the

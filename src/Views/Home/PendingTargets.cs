@@ -1,0 +1,46 @@
+using Xamarin.Forms;
+
+// Placeholders for pages that the lobbies open but that other issues bring in (cashier: issue 10,
+// tournament details: issue 7; side-menu targets: issue 9). They only let the lobby compile and show an empty page; this file
+// goes when those pages are in the build.
+namespace TelviVia.Views.Cashier
+{
+    public class CashierHomePage : ContentPage
+    {
+        public CashierHomePage(string PageType)
+        {
+            Title = PageType;
+        }
+    }
+}
+
+namespace TelviVia.Views.GlobalTournaments
+{
+    public class TournamentGameDetails : ContentPage
+    {
+        public TournamentGameDetails(string TourID, bool IsFromLobby, string Password)
+        {
+            Title = TourID;
+        }
+    }
+}
+
+namespace TelviVia.Views.Profile
+{
+    // The side menu's targets (issue 9).
+    public class SettingPopup : Rg.Plugins.Popup.Pages.PopupPage
+    {
+    }
+
+    public class SwitchAccountPopup : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        public SwitchAccountPopup(string PopupType)
+        {
+            Title = PopupType;
+        }
+    }
+
+    public class SendFeedback : Rg.Plugins.Popup.Pages.PopupPage
+    {
+    }
+}
