@@ -234,7 +234,8 @@ namespace StandInServer
                     rows.Add(TableRow(t, false));
                 }
             }
-            return new JObject { ["RingGameTables"] = rows }.ToString(Formatting.None);
+            // No match is a null list: the lobby shows its no-data image only for null.
+            return new JObject { ["RingGameTables"] = rows.Count > 0 ? (JToken)rows : JValue.CreateNull() }.ToString(Formatting.None);
         }
 
         /// <summary>A row of Models.Table. Counts and limits are strings, as the app's model has them.</summary>

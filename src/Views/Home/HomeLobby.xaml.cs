@@ -137,6 +137,27 @@ namespace TelviVia.Views.Home
             lblPlayerCount.Text = ModCommon.GetCommaSeparatedValue(Convert.ToString(App.objMainUserViewModel.NOPlayers.ToString()));
             lblTableCount.Text = ModCommon.GetCommaSeparatedValue(Convert.ToString(App.objMainUserViewModel.NOTables.ToString()));
             lblJackpot.Text = ModCommon.GetCommaSeparatedValue(Convert.ToString(App.objMainUserViewModel.PrizePool.ToString()));
+
+            try
+            {
+                Encryption encrypt = new Encryption();
+                string inputData = "name=" + App.objMainUserViewModel.UserEmail + "&id=" + Convert.ToString(App.objMainUserViewModel.SkinID);
+                encrypt.Encrypt(inputData);
+                // Play-money users get the topbanner-ios page and real-money users get
+                // topbanner-android, both under BaseURL.
+                if (ModCommon.IsPlayMoneyUser)
+                {
+                    CV_AdvertiseBanner.Source = ModCommon.BaseURL +"/APP/mobile/topbanner-ios.asp";
+                }
+                else
+                {
+                    CV_AdvertiseBanner.Source = ModCommon.BaseURL + "/APP/mobile/topbanner-android.asp";
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error HomePage SetLeaderBoardPage " + ex.Message);
+            }
         }
 
         async void OnOpenCashierTapped(object sender, EventArgs args)
@@ -568,6 +589,7 @@ namespace TelviVia.Views.Home
         Label lblUsername;
         Image IconShowCashier;
         Image IconNotification;
+        Image IconGift;
         WebView CV_AdvertiseBanner;
         Grid mainGrid2;
         Image ImgNoDataFound;
@@ -799,7 +821,7 @@ namespace TelviVia.Views.Home
             headerGrid.Children.Add(IconNotification);
 
             // The rewards gift (GetRewards) under the bell.
-            Image giftIcon = new Image
+            IconGift = new Image
             {
                 Source = "icon_gift",
                 WidthRequest = 25,
@@ -807,13 +829,13 @@ namespace TelviVia.Views.Home
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            Grid.SetRow(giftIcon, 3);
-            Grid.SetRowSpan(giftIcon, 2);
-            Grid.SetColumn(giftIcon, 8);
+            Grid.SetRow(IconGift, 3);
+            Grid.SetRowSpan(IconGift, 2);
+            Grid.SetColumn(IconGift, 8);
             TapGestureRecognizer giftTap = new TapGestureRecognizer();
             giftTap.Tapped += OnGiftTap;
-            giftIcon.GestureRecognizers.Add(giftTap);
-            headerGrid.Children.Add(giftIcon);
+            IconGift.GestureRecognizers.Add(giftTap);
+            headerGrid.Children.Add(IconGift);
 
             mainGrid.Children.Add(headerGrid);
 

@@ -315,13 +315,13 @@ namespace TelviVia.Views.Lobby
                 {
                     isBlindsAscDscClicked = true;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
             }
             catch (Exception) { }

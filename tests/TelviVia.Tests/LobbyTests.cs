@@ -1,0 +1,148 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Rg.Plugins.Popup.Services;
+using StandInServer;
+using TelviVia.Host;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CommanPages;
+using TelviVia.Views.Home;
+using TelviVia.Views.Lobby;
+using TelviVia.Views.Profile;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    public class LobbyTests
+    {
+        /// <summary>
+        /// Starts the app, logs in through the login page and closes the popups the login opens
+        /// (the notification banners for real money), leaving the home tab on top.
+        /// </summary>
+        private static void LogIn(string email, string password)
+        {
+            SettingsImplementationChanges.IsRememberMe = false;
+            SettingsImplementationChanges.App_Id = string.Empty;
+            AppHarness.Start();
+            AppHarness.Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
+            AppHarness.WaitFor(() => AppHarness.Top() is HomeLobby && App.objMainUserViewModel.ScreenName != null || PopupNavigation.Instance.PopupStack.Count > 0);
+            if (!ModCommon.IsPlayMoneyUser)
+            {
+                AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
+                AppHarness.Run("back");
+            }
+            AppHarness.WaitFor(() => AppHarness.Top() is HomeLobby);
+        }
+
+        private static Account Account(string email)
+        {
+            lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount(email);
+        }
+
+        [Fact]
+        public void HomeTabShowsPlayerTournamentsBellAndGift()
+        {
+            LogIn("real@telvivia.test", "secret1");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Daily Hold'em Freezeout"));
+            string screen = AppHarness.Screen();
+            Assert.Contains("Label [lblUsername] \"RealRon\"", screen);
+            Assert.Contains("Label [lblVIPLevel] \"Silver\"", screen);
+            Assert.Contains("Label [lblVIPPoints] \"1,250\"", screen);
+            Assert.Contains("Label [lblTableCount] \"17\"", screen);
+
+            AppHarness.Run("tap IconNotification");
+            AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
+            AppHarness.Run("back");
+            AppHarness.Run("tap IconGift");
+            AppHarness.WaitFor(() => AppHarness.Top() is GiftPopup);
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Loyalty Rewards"));
+            Assert.Equal(3, SettingsImplementationChanges.GiftVersionCode);
+        }
+
+        [Fact]
+        public void RingLobbyTabsFiltersSortAndNoData()
+        {
+            LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Amsterdam\""));
+            Assert.DoesNotContain("\"Kyoto\"", AppHarness.Screen());
+
+            AppHarness.Run("tap BtnPLOGames");
+            AppHarness.WaitFor(() => !AppHarness.Screen().Contains("\"Amsterdam\""));
+            Assert.Contains("\"Dublin\"", AppHarness.Screen());
+            Assert.Contains("\"Edinburgh\"", AppHarness.Screen());
+
+            // The filter panel: Pot Limit off leaves no PLO table.
+            AppHarness.Run("tap BtnFilterGames", "tap Limit", "tap Pot Limit", "tap FrameTest");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("lblGameLobbyNoDataFound"));
+            AppHarness.Run("tap BtnFilterGames", "tap Reset");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
+
+            // The list view and its Blinds header sort.
+            AppHarness.Run("tap BtnAllGames");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Amsterdam\""));
+            AppHarness.OnUi(() => { ((MR.Gestures.RelativeLayout)((ContentPage)AppHarness.Top()).Content).RaiseRotated(); return 0; });
+            AppHarness.Run("tap Blinds", "tap Blinds");
+            string screen = AppHarness.Screen();
+            int list = screen.IndexOf("ListView [GameTableList]");
+            Assert.True(list >= 0);
+            Assert.True(screen.IndexOf("\"Jakarta\"", list) < screen.IndexOf("\"Amsterdam\"", list));
+        }
+
+        [Fact]
+        public void ActiveTablesListsMyTablesAndWatchedOnes()
+        {
+            lock (HostApp.Server.State.Sync)
+            {
+                var tables = HostApp.Server.State.Tables;
+                var cairo = tables.First(t => t.Name == "Cairo");
+                if (!cairo.IsSeated("real@telvivia.test")) cairo.Seats[cairo.Seats.Length - 1] = "real@telvivia.test";
+                tables.First(t => t.Name == "Dublin").Watchers.Add("real@telvivia.test");
+            }
+            LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabActiveTables");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Cairo\"") && AppHarness.Screen().Contains("My Tables (2)"));
+            Assert.DoesNotContain("\"Dublin\"", AppHarness.Screen());
+            AppHarness.Run("tap lblWatcherTab");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
+            Assert.DoesNotContain("\"Cairo\"", AppHarness.Screen());
+        }
+
+        [Fact]
+        public void PlayMoneyMenuReloadsChipsAndClosesOnBackground()
+        {
+            Account play = Account("play@telvivia.test");
+            lock (HostApp.Server.State.Sync) play.PlayChips = 2500;
+            LogIn("play@telvivia.test", "secret2");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"2,500.00\""));
+
+            AppHarness.Run("tap ImgMenuOption");
+            string screen = AppHarness.Screen();
+            Assert.Contains("IPhoneMenuOption [IPhoneMenuOption]", screen);
+            AppHarness.Run("tap FrameTourn");
+            Assert.DoesNotContain("IPhoneMenuOption [IPhoneMenuOption]", AppHarness.Screen());
+
+            AppHarness.Run("tap ImgMenuOption");
+            string reload = Regex.Match(AppHarness.Screen(), "\"Reload Chips\".*?BoxView\\s+(#[0-9.]+)", RegexOptions.Singleline).Groups[1].Value;
+            AppHarness.Run("tap " + reload);
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"10,000.00\""));
+            Assert.DoesNotContain("IPhoneMenuOption [IPhoneMenuOption]", AppHarness.Screen());
+        }
+
+        [Fact]
+        public void HeaderHandlersFollowTheMoneyType()
+        {
+            LogIn("play@telvivia.test", "secret2");
+            AppHarness.Run("tap lblPlayerChips", "tap lblNickname");
+            Assert.IsType<HomeLobby>(AppHarness.Top());
+            AppHarness.Run("tap ImgBell");
+            AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
+
+            LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblNickname");
+            AppHarness.WaitFor(() => AppHarness.Top() is ProfilePage);
+            AppHarness.Run("tap ImgBackGameLobby");
+            AppHarness.WaitFor(() => AppHarness.Top() is HomeLobby);
+        }
+    }
+}
