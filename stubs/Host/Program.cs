@@ -32,6 +32,9 @@ namespace TelviVia.Host
 
                 HostPlatform.Init();
                 DeviceStandIns.Register();
+                // The Android device's shared pictures folder, where the header's share writes its
+                // screenshot before handing it to the share sheet (left as it is where it cannot be made).
+                try { Directory.CreateDirectory("/sdcard/Pictures"); } catch (Exception) { }
 
                 // The web API and the game server: an already running pair named by the
                 // environment, else the stand-in server started here on free ports of 127.0.0.1.

@@ -139,6 +139,10 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
 
             LogIn("real@telvivia.test", "secret1");
+            int shared = System.IO.Directory.GetFiles("/sdcard/Pictures", "Obretia_Club_*").Length;
+            System.Threading.Thread.Sleep(1000);
+            AppHarness.Run("tap ImgShare");
+            AppHarness.WaitFor(() => System.IO.Directory.GetFiles("/sdcard/Pictures", "Obretia_Club_*").Length > shared);
             AppHarness.Run("tap lblNickname");
             AppHarness.WaitFor(() => AppHarness.Top() is ProfilePage);
             AppHarness.Run("tap ImgBackGameLobby");
