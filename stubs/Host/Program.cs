@@ -3,6 +3,7 @@
 // starts the app and then reads commands, one a line, printing the screen after each.
 using System;
 using System.IO;
+using System.Linq;
 using StandInServer;
 using Xamarin.Forms;
 
@@ -31,6 +32,9 @@ namespace TelviVia.Host
 
                 HostPlatform.Init();
                 DeviceStandIns.Register();
+                // The Android device's shared pictures folder, where the header's share writes its
+                // screenshot before handing it to the share sheet (left as it is where it cannot be made).
+                try { Directory.CreateDirectory("/sdcard/Pictures"); } catch (Exception) { }
 
                 // The web API and the game server: an already running pair named by the
                 // environment, else the stand-in server started here on free ports of 127.0.0.1.
@@ -74,7 +78,19 @@ namespace TelviVia.Host
         public static App Start()
         {
             Configure();
+            ForgetEarlierStart();
             return HostScreen.StartApplication(() => new App());
+        }
+
+        /// <summary>
+        /// A start is a fresh process: the popups and message subscriptions of an App started
+        /// earlier in this process (tests start several) are dropped.
+        /// </summary>
+        static void ForgetEarlierStart()
+        {
+            foreach (var page in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Reverse())
+                Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(page).GetAwaiter().GetResult();
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.Invoke(null, null);
         }
 
         public static void Stop()

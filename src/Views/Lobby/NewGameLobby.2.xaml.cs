@@ -1,6 +1,5 @@
 using DLToolkit.Forms.Controls;
 using MR.Gestures;
-using TelviVia.Extensions;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Lobby;
@@ -316,13 +315,13 @@ namespace TelviVia.Views.Lobby
                 {
                     isBlindsAscDscClicked = true;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderBy(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
                 else
                 {
                     isBlindsAscDscClicked = false;
                     GameTableList.ItemsSource = null;
-                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.Max_Limit)).ToList();
+                    GameTableList.ItemsSource = ObjLobbyTables.RingGameTables.OrderByDescending(x => Convert.ToDouble(x.BigBlind)).ToList();
                 }
             }
             catch (Exception) { }
