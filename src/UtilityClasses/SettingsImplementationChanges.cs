@@ -55,5 +55,19 @@ namespace TelviVia.UtilityClasses
             set { AppSettings.AddOrUpdateValue(nameof(Lang), value); }
         }
         #endregion
+
+        #region Game table
+        public static string BACKCARDNAME
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(BACKCARDNAME), "backcard1"); }
+            set { AppSettings.AddOrUpdateValue(nameof(BACKCARDNAME), value); }
+        }
+
+        public static bool IsDisablePopup
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsDisablePopup), false); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsDisablePopup), value); }
+        }
+        #endregion
     }
 }

@@ -64,6 +64,7 @@ namespace StandInServer
     public class GameServer
     {
         readonly ServerState state;
+        readonly TableServer tables;
         TcpListener listener;
         readonly object connLock = new object();
         readonly List<Connection> connections = new List<Connection>();
@@ -75,6 +76,7 @@ namespace StandInServer
         public GameServer(ServerState state)
         {
             this.state = state;
+            tables = new TableServer(state);
         }
 
         public void Start(int port)
@@ -169,12 +171,13 @@ namespace StandInServer
                 // ---- table connection ----
                 case "JOINTBL":
                     // JOINTBL\temail\tGameID\ttableid\tMoneyType\tStakeType\tMaxplayers\tIP\tUserId:
-                    // a game-table connection. The table game is a later phase: no answer yet,
-                    // the connection stays open.
+                    // a game-table connection; TableServer answers with the table's state.
                     if (conn.Kind == "") conn.Kind = "TABLE";
+                    if (conn.Kind == "TABLE") tables.Join(conn, f);
                     break;
 
                 default:
+                    tables.Dispatch(conn, f);
                     break;
             }
         }
@@ -242,6 +245,7 @@ namespace StandInServer
 
         void Drop(Connection conn)
         {
+            tables.Dropped(conn);
             conn.Close();
             Unbind(conn);
             lock (connLock) connections.Remove(conn);

@@ -5,7 +5,6 @@ using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
-using TelviVia.Views.Popup;
 using Xamarin.Essentials;
 using System.Threading.Tasks;
 

@@ -4,7 +4,6 @@ using Plugin.CurrentActivity;
 using Plugin.SimpleAudioPlayer;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
-using TelviVia.Views.CardView;
 using TelviVia.Views.GameTables;
 using SkiaSharp;
 using System;

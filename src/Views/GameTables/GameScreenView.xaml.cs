@@ -1,18 +1,8 @@
 using Rg.Plugins.Popup.Pages;
-using TelviVia.CustomControls;
-using RedPoker.Helpers;
-using RedPoker.IServices;
-using RedPoker.LocalNotifications;
-using RedPoker.MatchPageModels;
 using TelviVia.Models;
-using TelviVia.Services.Music;
-using TelviVia.Services.Serialization;
 using TelviVia.ViewModels;
-using TelviVia.ViewModels.GameTable;
 using TelviVia.ViewModels.GameTables;
-using TelviVia.Views.GameTables.Controls;
 using TelviVia.Views.GameTables.SubViews;
-using TelviVia.Views.Popups;
 using Plugin.Multilingual;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
@@ -27,16 +17,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;
 using Application = Xamarin.Forms.Application;
-using LocalResources = Resx.Resources;
 using PopupNavigation = Rg.Plugins.Popup.Services.PopupNavigation;
-using static TelviVia.Services.Serialization.ConstantsClient;
 using Color = Xamarin.Forms.Color;
 using Point = Xamarin.Forms.Point;
 using System.Runtime.CompilerServices;
 
 namespace TelviVia.Views.GameTables
 {
-    public partial class GameTable : ContentPage, IDisposable
+    public partial class GameTable : ContentPage
     {
     }
 

@@ -1,0 +1,10 @@
+namespace TelviVia.Models
+{
+    /// <summary>
+    /// Image names of the table's cards.
+    /// </summary>
+    public static class GameTableCard
+    {
+        public const string BLANKIMAGE = "BlankCard";
+    }
+}

@@ -1,0 +1,48 @@
+namespace TelviVia.Models
+{
+    /// <summary>
+    /// A ring or tournament table: the row the lobby lists and the base of the game table's view
+    /// model, which fills it from the table object and the server's table commands.
+    /// </summary>
+    public class Table : ChangePropertyClass
+    {
+        #region Table details
+        public string tableid { get; set; }
+        public string GameID { get; set; }
+        public string MoneyType { get; set; }
+        public string Blinds { get; set; }
+        public string StakeAmt { get; set; }
+        public string StakeType { get; set; }
+        public string Maxplayers { get; set; }
+        public string WaitingPlrs { get; set; }
+        public string Min_Limit { get; set; }
+        public string Max_Limit { get; set; }
+        public string GameSpeed { get; set; }
+        public string RPercent { get; set; }
+        public string MRake { get; set; }
+        public string TableName { get; set; }
+        public string ShowGameType { get; set; }
+        public string TableDetails { get; set; }
+        public string TableNameId { get; set; }
+        public string TourneyID { get; set; }
+        public string TourneyName { get; set; }
+        public string TourneyIP { get; set; }
+        public string TourneyPORT { get; set; }
+        public string TourneyType { get; set; }
+        public string TableBackground { get; set; }
+        public bool IsBadBeatJackpot { get; set; }
+        public bool IsAnonymous { get; set; }
+        public bool IsForceFullyRIT { get; set; }
+        public bool IsGPSEnable { get; set; }
+        public double SmallBlind { get; set; }
+        public double BigBlind { get; set; }
+        public double MinStake { get; set; }
+        public double MaxStake { get; set; }
+        public double PotValue { get; set; }
+        public double Ante { get; set; }
+        public int MySeatNo { get; set; } = -1;
+        public long SessionID { get; set; }
+        public long HandNumber { get; set; }
+        #endregion
+    }
+}
