@@ -96,5 +96,26 @@ namespace TelviVia.UtilityClasses
             }
         }
         #endregion
+
+        #region Game table
+        /// <summary>
+        /// "Y" lets a seated player top up with the whole balance when it is below the table's minimum.
+        /// </summary>
+        public static string allowBelowMinRealodCredit = "N";
+
+        /// <summary>
+        /// A number in short form: 1500 gives "1.5K", 2000000 gives "2M".
+        /// </summary>
+        public static string ToKMB(double num)
+        {
+            if (num >= 1000000000)
+                return (num / 1000000000D).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "B";
+            if (num >= 1000000)
+                return (num / 1000000D).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "M";
+            if (num >= 1000)
+                return (num / 1000D).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "K";
+            return num.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        }
+        #endregion
     }
 }
