@@ -1,7 +1,9 @@
-using System.Collections.Concurrent;
+using System.Linq;
 using System.Threading.Tasks;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.GameTables;
+using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
 using TelviVia.Views.Lobby;
 using Xamarin.Forms;
 using Xunit;
@@ -35,14 +37,23 @@ namespace TelviVia.Tests
         /// the server's PLAYERS lines, takes a seat with a buy-in from the balance (RESERVE, credit
         /// form, LOGIN) and gives the stack back when it leaves.
         /// </summary>
+        /// <summary>
+        /// A table view model joins the table over its own socket as a watcher, and its seat
+        /// controls fill from the server's PLAYERS lines (forwarded through BaseGameTable as the
+        /// game table does); a free seat tapped reserves it, the credit form's LOGIN seats the
+        /// player with the buy-in from the balance, and leaving gives the stack back.
+        /// </summary>
         [Fact]
         public void JoinWatchSitAndLeaveTable()
         {
             LogInPlayMoney();
-            var seats = new ConcurrentDictionary<int, string>();
             bool creditForm = false;
+            var table = new BaseGameTable(201, "Kyoto");
+            CSTPlayerControl[] players = null;
             GameTablesViewModel vm = AppHarness.OnUi(() =>
             {
+                players = Enumerable.Range(1, 9).Select(i => new CSTPlayerControl { PlayerSeatPosition = i, PlayerControlState = PlayerState.AVIALABLETOSEAT }).ToArray();
+                foreach (CSTPlayerControl player in players) player.SetBaseTableEvent(table);
                 var model = new GameTablesViewModel(Kyoto());
                 model.SetAllPlayerAction = (cmd, args) => { };
                 model.OpenPlayerSeatControlAction = () => { };
@@ -52,28 +63,30 @@ namespace TelviVia.Tests
                 model.OpenCustomCreditPopup = () => creditForm = true;
                 model.UpdateGameTablePlayerCommands += e =>
                 {
-                    if (e.command == "SETDETAILS") seats[e.playerSeatNo] = e.objCommandDetails[4];
-                    if (e.command == "CLEARDETAILS") seats.TryRemove(e.playerSeatNo, out _);
+                    table.NotifyPlayerControl(e.playerSeatNo, e.command, e.objCommandDetails);
                     return Task.CompletedTask;
                 };
                 model.SetAnimationDuration(false);
                 return model;
             });
-            AppHarness.WaitFor(() => seats.Count == 5);
-            Assert.Equal("Ava", seats[1]);
+            AppHarness.WaitFor(() => players.Count(p => p.PlayerControlState == PlayerState.SEATED) == 5);
+            Assert.Equal("Ava", players[0].OBJPlayerModel.PlayerDisplayName);
             Assert.Equal(-1, vm.MySeatNo);
             Assert.Equal("Kyoto [201]", vm.TableNameId);
 
             double before = App.objMainUserViewModel.PlayerPlayChip;
-            vm.objAsyncSocketClient.SendCommand.Execute("RESERVE\tplay@telvivia.test\t7\t1\t201\t0\tP\t10\t20\t2000\n");
+            players[6].OnSeatHereClicked += (action, seat) => vm.objAsyncSocketClient.SendCommand.Execute(
+                "RESERVE\tplay@telvivia.test\t" + seat + "\t1\t201\t0\tP\t10\t20\t2000\n");
+            AppHarness.OnUi(() => { players[6].SendTapped(); return true; });
             AppHarness.WaitFor(() => creditForm);
             vm.objAsyncSocketClient.SendCommand.Execute("LOGIN\tplay@telvivia.test\t7\t1\t201\t3000\tP\t10\t20\t2000\n");
-            AppHarness.WaitFor(() => vm.MySeatNo == 7 && seats.ContainsKey(7));
+            AppHarness.WaitFor(() => vm.MySeatNo == 7 && players[6].PlayerControlState == PlayerState.SEATED);
+            Assert.Equal(3000, players[6].OBJPlayerModel.PlayerCredit);
             AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == before - 3000);
 
             vm.isCloseApplication = true;
             vm.objAsyncSocketClient.SendCommand.Execute("LOGGEDOUTPLAYER\t1\t201\tplay@telvivia.test\t7\n");
-            AppHarness.WaitFor(() => vm.MySeatNo == -1 && !seats.ContainsKey(7));
+            AppHarness.WaitFor(() => vm.MySeatNo == -1 && players[6].PlayerControlState == PlayerState.AVIALABLETOSEAT);
             AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == before);
         }
     }
