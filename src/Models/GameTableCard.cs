@@ -6,5 +6,7 @@ namespace TelviVia.Models
     public static class GameTableCard
     {
         public const string BLANKIMAGE = "BlankCard";
+        public const string HIGHTLIGHT = "HighlightCard";
+        public const string DNTHIGHTLIGHT = "DontHighlightCard";
     }
 }
