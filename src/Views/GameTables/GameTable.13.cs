@@ -23,7 +23,7 @@ namespace TelviVia.Views.GameTables
         /// and the other indexes each case reads differ per action. Any exception, including a
         /// missing index, is logged and swallowed, so the popup caller never sees a failure.
         /// </summary>
-        public async Task All_PopupCommand(object EmailId, string[] objCommandParameter)
+        public async Task All_PopupCommand(string[] objCommandParameter)
         {
             try
             {

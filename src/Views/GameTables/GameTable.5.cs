@@ -259,7 +259,7 @@ namespace TelviVia.Views.GameTables
                     await OpenRITCardAnimation(obj, boj1, boj2, boj3);
                 };
 
-                objGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj, obj2); };
+                objGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj); };
                 objGameTablesViewModel.SetDrawCommunityCards += async (obj, boj1, boj2, boj3, boj4) => { await DrawCommunityCards(obj, boj1, boj2, boj3, boj4); };
 
                 // Maxplayers goes through Convert.ToInt32, so null becomes 0 and a non-numeric

@@ -81,7 +81,7 @@ namespace TelviVia.Views.GameTables
 				{
 					ModCommon.TraceLog("Error GameTable InitializeComponent " + ex.Message + ex.StackTrace);
 				}
-				objGameTablesViewModel.SetAnimationDuration(IsFromExpand: false);
+				objGameTablesViewModel.SetAnimationDuration(false);
 			}
 			catch (Exception ex2)
 			{

@@ -578,6 +578,25 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
         /// The finalizer calls the public Dispose, which passes disposing true. The handle is
         /// therefore disposed during finalization too.
         /// </summary>
+        /// <summary>
+        /// Takes the popup off the popup stack when it is open there (the table closes its popups
+        /// when it goes to the back or closes).
+        /// </summary>
+        public void Close()
+        {
+            try
+            {
+                if (System.Linq.Enumerable.Contains(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, this))
+                {
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                TelviVia.UtilityClasses.ModCommon.TraceLog("Error CreditForm-Close " + ex.Message);
+            }
+        }
+
         ~CreditForm()
         {
             Dispose();

@@ -115,6 +115,25 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
         #endregion Constructor and Destructor
 
+        /// <summary>
+        /// Takes the popup off the popup stack when it is open there (the table closes its popups
+        /// when it goes to the back or closes).
+        /// </summary>
+        public void Close()
+        {
+            try
+            {
+                if (System.Linq.Enumerable.Contains(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, this))
+                {
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                TelviVia.UtilityClasses.ModCommon.TraceLog("Error TableExitPopup-Close " + ex.Message);
+            }
+        }
+
         ~TableExitPopup()
         {
             // The handle is only released when disposing is true, so a finalizer run frees nothing
