@@ -2,46 +2,6 @@ using System.Collections.Generic;
 
 namespace TelviVia.Models
 {
-    /// <summary>
-    /// A ring-game table row as the web API sends it (GetRingGameTablesNew, GetMyActiveTableData).
-    /// </summary>
-    public class Table
-    {
-        public string tableid { get; set; }
-        public string GameID { get; set; }
-        public string GameName { get; set; }
-        public string ShowGameType { get; set; }
-        public string TableName { get; set; }
-        public string SmallBlind { get; set; }
-        public string BigBlind { get; set; }
-        public string Maxplayers { get; set; }
-        public string AvlPlayers { get; set; }
-        public string TotalPlayers { get; set; }
-        public string WaitingPlrs { get; set; }
-        public string AvgPot { get; set; }
-        public string StakeType { get; set; }
-        public string StakeAmt { get; set; }
-        public string Blinds { get; set; }
-        public string MinMax { get; set; }
-        public string Min_Limit { get; set; }
-        public string Max_Limit { get; set; }
-        public bool IsBadBeatJackpot { get; set; }
-        public string GameSpeed { get; set; }
-        public string Images { get; set; }
-        public bool IsPassword { get; set; }
-        public string Password { get; set; }
-        public string MoneyType { get; set; }
-        public string RPercent { get; set; }
-        public string MRake { get; set; }
-        public bool IsAnonymous { get; set; }
-        public string ColorCode { get; set; }
-        public bool IsForceFullyRIT { get; set; }
-        public bool IsWatcher { get; set; }
-        public bool IsGPSEnable { get; set; }
-        public string TourneyIP { get; set; }
-        public string TourneyPORT { get; set; }
-    }
-
     public class RingTables
     {
         public List<Table> RingGameTables { get; set; }

@@ -111,11 +111,7 @@ namespace TelviVia.UtilityClasses
             {
                 return part;
             }
-            double abs = Math.Abs(number);
-            if (abs >= 1000000000) return (number / 1000000000).ToString("0.##", CultureInfo.InvariantCulture) + "B";
-            if (abs >= 1000000) return (number / 1000000).ToString("0.##", CultureInfo.InvariantCulture) + "M";
-            if (abs >= 1000) return (number / 1000).ToString("0.##", CultureInfo.InvariantCulture) + "K";
-            return number.ToString("0.##", CultureInfo.InvariantCulture);
+            return ModCommon.ToKMB(number);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotImplementedException(); }

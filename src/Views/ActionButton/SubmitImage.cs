@@ -1,4 +1,3 @@
-using System;
 using TouchEffect;
 using TouchEffect.EventArgs;
 using Xamarin.Forms;
@@ -6,37 +5,59 @@ using Xamarin.Forms;
 namespace TelviVia.Views.ActionButton
 {
     /// <summary>
-    /// An image button with its caption on it; Completed is raised when a touch on it ends.
+    /// An image button with a caption: shows RegularSource with LabelText over it and raises
+    /// Completed when the touch ends on it.
     /// </summary>
     public class SubmitImage : TouchView
     {
-        public static readonly BindableProperty RegularSourceProperty = BindableProperty.Create(nameof(RegularSource), typeof(ImageSource), typeof(SubmitImage), null, propertyChanged: (b, o, n) => ((SubmitImage)b).image.Source = (ImageSource)n);
-        public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(nameof(LabelText), typeof(string), typeof(SubmitImage), null, propertyChanged: (b, o, n) => ((SubmitImage)b).label.Text = (string)n);
+        public static readonly BindableProperty RegularSourceProperty = BindableProperty.Create(nameof(RegularSource), typeof(ImageSource), typeof(SubmitImage), null,
+            propertyChanged: (b, o, n) => ((SubmitImage)b).ObjImage.Source = (ImageSource)n);
+        public static readonly BindableProperty LabelTextProperty = BindableProperty.Create(nameof(LabelText), typeof(string), typeof(SubmitImage), string.Empty,
+            propertyChanged: (b, o, n) => ((SubmitImage)b).ObjLabel.Text = (string)n);
+        public static readonly BindableProperty RegularScaleProperty = BindableProperty.Create(nameof(RegularScale), typeof(double), typeof(SubmitImage), 1.0);
+        public static readonly BindableProperty PressedScaleProperty = BindableProperty.Create(nameof(PressedScale), typeof(double), typeof(SubmitImage), 1.0);
 
-        private readonly Image image = new Image { Aspect = Aspect.Fill };
-        private readonly Label label = new Label { TextColor = Color.White, HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
+        readonly Image ObjImage = new Image { Aspect = Aspect.Fill };
+        readonly Label ObjLabel = new Label { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, TextColor = Color.White };
 
-        public event Action<VisualElement, TouchCompletedEventArgs> Completed;
-
-        public ImageSource RegularSource { get { return (ImageSource)GetValue(RegularSourceProperty); } set { SetValue(RegularSourceProperty, value); } }
-        public string LabelText { get { return (string)GetValue(LabelTextProperty); } set { SetValue(LabelTextProperty, value); } }
-        public double RegularScale { get; set; } = 1;
-        public double PressedScale { get; set; } = 1;
+        public event TouchViewCompletedHandler Completed;
 
         public SubmitImage()
         {
-            Grid grid = new Grid();
-            grid.Children.Add(image);
-            grid.Children.Add(label);
-            Content = grid;
+            Content = new Grid { Children = { ObjImage, ObjLabel } };
+        }
+
+        public ImageSource RegularSource
+        {
+            get { return (ImageSource)GetValue(RegularSourceProperty); }
+            set { SetValue(RegularSourceProperty, value); }
+        }
+
+        public string LabelText
+        {
+            get { return (string)GetValue(LabelTextProperty); }
+            set { SetValue(LabelTextProperty, value); }
+        }
+
+        public double RegularScale
+        {
+            get { return (double)GetValue(RegularScaleProperty); }
+            set { SetValue(RegularScaleProperty, value); }
+        }
+
+        public double PressedScale
+        {
+            get { return (double)GetValue(PressedScaleProperty); }
+            set { SetValue(PressedScaleProperty, value); }
         }
 
         /// <summary>
-        /// A completed touch, as the platform reports it.
+        /// The touch ended on the button (the platform's touch handler, or the host, calls it).
         /// </summary>
         public void SendCompleted()
         {
-            Completed?.Invoke(this, new TouchCompletedEventArgs());
+            if (IsEnabled)
+                Completed?.Invoke(this, new TouchCompletedEventArgs());
         }
     }
 }
