@@ -166,5 +166,36 @@ namespace TelviVia.UtilityClasses
             return num.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
         }
         #endregion
+
+        #region Platform head (MainActivity)
+        /// <summary>
+        /// Set once the head has started its periodic garbage collection.
+        /// </summary>
+        public static bool IsGarbageCollectorCall = false;
+
+        /// <summary>
+        /// Set by the head when the player has answered the location permission request.
+        /// </summary>
+        public static bool isCheckedLocationPermission = false;
+
+        /// <summary>
+        /// Takes the device's address from the platform into MyIPAddress (sent on joining tables and cashier calls).
+        /// </summary>
+        public static void GetMyIPAddress()
+        {
+            try
+            {
+                TelviVia.Models.IIPAddressManager ipManager = DependencyService.Get<TelviVia.Models.IIPAddressManager>();
+                if (ipManager != null)
+                {
+                    MyIPAddress = ipManager.GetIPAddress();
+                }
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-GetMyIPAddress " + ex.Message);
+            }
+        }
+        #endregion
     }
 }

@@ -161,5 +161,13 @@ namespace TelviVia.ViewModels.Lobby
             }
         }
         #endregion
+
+        #region Daily reward (read by the Android NativeImage renderer)
+        /// <summary>
+        /// Either one stops the spinning of the current day's reward image.
+        /// </summary>
+        public bool IsFreeChipsTaken { get; set; }
+        public bool IsFreeChipPopupClosed { get; set; }
+        #endregion
     }
 }
