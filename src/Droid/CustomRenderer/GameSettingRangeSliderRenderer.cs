@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.RangeSlider.Forms.Droid;
 using static Xamarin.RangeSlider.RangeSliderControl;
-[assembly: ResolutionGroupName("RangeSliderRenderer")]
+[assembly: ResolutionGroupName("EffectsSlider")]
 [assembly: ExportEffect(typeof(GameSettingRangeSliderRenderer), "RangeSliderRenderer")]
 namespace TelviVia.Droid.CustomRenderer
 {

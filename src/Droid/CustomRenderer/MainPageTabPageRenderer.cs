@@ -5,6 +5,7 @@ using Android.Support.V4.View;
 using Android.Views;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.Views.Lobby.MainTabPage), typeof(TelviVia.Droid.CustomRenderer.MainPageTabPageRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	/// <summary>

@@ -4,6 +4,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeButton), typeof(TelviVia.Droid.CustomRenderer.NativeButtonRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeButtonRenderer : ButtonRenderer

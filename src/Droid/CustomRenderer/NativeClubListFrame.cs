@@ -4,6 +4,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.ClubListFrame), typeof(TelviVia.Droid.CustomRenderer.NativeClubListFrame))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeClubListFrame : FrameRenderer

@@ -9,6 +9,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeEditor), typeof(TelviVia.Droid.CustomRenderer.NativeEditorRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeEditorRenderer : EditorRenderer

@@ -9,6 +9,7 @@ using Xamarin.Forms.Platform.Android;
 using Android.Support.V4.Content;
 using Android.Text;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeEntry), typeof(TelviVia.Droid.CustomRenderer.NativeEntryRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeEntryRenderer : EntryRenderer

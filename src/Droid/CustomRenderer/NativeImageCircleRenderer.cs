@@ -9,6 +9,7 @@ using Android.Support.V4.View;
 using TelviVia.UtilityClasses;
 using Android.OS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeImageCircle), typeof(TelviVia.Droid.CustomRenderer.NativeImageCircleRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	/// <summary>

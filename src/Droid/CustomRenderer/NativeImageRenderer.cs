@@ -9,6 +9,7 @@ using Android.Support.V4.View;
 using TelviVia.UtilityClasses;
 using Android.OS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeImage), typeof(TelviVia.Droid.CustomRenderer.NativeImageRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeImageRenderer : ImageRenderer

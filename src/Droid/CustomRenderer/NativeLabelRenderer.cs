@@ -6,6 +6,7 @@ using TelviVia.UtilityClasses;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeLabel), typeof(TelviVia.Droid.CustomRenderer.NativeLabelRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeLabelRenderer : LabelRenderer

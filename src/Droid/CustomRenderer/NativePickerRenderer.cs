@@ -7,6 +7,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativePicker), typeof(TelviVia.Droid.CustomRenderer.NativePickerRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativePickerRenderer : PickerRenderer

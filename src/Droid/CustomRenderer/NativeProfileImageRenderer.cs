@@ -9,6 +9,7 @@ using Android.Support.V4.View;
 using TelviVia.UtilityClasses;
 using Android.OS;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeProfileImage), typeof(TelviVia.Droid.CustomRenderer.NativeProfileImageRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeProfileImageRenderer : ImageRenderer

@@ -5,6 +5,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeProgressbar), typeof(TelviVia.Droid.CustomRenderer.NativeProgressbarRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NativeProgressbarRenderer : ProgressBarRenderer

@@ -3,6 +3,7 @@ using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(TelviVia.Droid.CustomRenderer.NativeRangeSliderRenderer), "NativeRangeSliderRenderer")]
 namespace TelviVia.Droid.CustomRenderer
 {
 	/// <summary>

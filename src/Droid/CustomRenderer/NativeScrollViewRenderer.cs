@@ -5,6 +5,7 @@ using TelviVia.NativeControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NativeScrollView), typeof(TelviVia.Droid.CustomRenderer.NativeScrollViewRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	public class NativeScrollViewRenderer : ScrollViewRenderer

@@ -5,6 +5,7 @@ using TelviVia.Droid.UtilityClasses;
 using TelviVia.NativeControls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(TelviVia.NativeControls.NormalWebView), typeof(TelviVia.Droid.CustomRenderer.NormalWebViewRenderer))]
 namespace TelviVia.Droid.CustomRenderer
 {
 	class NormalWebViewRenderer : ViewRenderer<NormalWebView, WebView>
