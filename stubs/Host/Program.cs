@@ -32,6 +32,7 @@ namespace TelviVia.Host
 
                 HostPlatform.Init();
                 DeviceStandIns.Register();
+                TelviVia.UtilityClasses.ModCommon.GetMyIPAddress();
                 // The Android device's shared pictures folder, where the header's share writes its
                 // screenshot before handing it to the share sheet (left as it is where it cannot be made).
                 try { Directory.CreateDirectory("/sdcard/Pictures"); } catch (Exception) { }
