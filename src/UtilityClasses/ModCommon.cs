@@ -18,6 +18,21 @@ namespace TelviVia.UtilityClasses
         public static bool IsPlayMoneyUser = false;
         public static bool IsGameTableOpen = false;
         public static string MyIPAddress = "127.0.0.1";
+        public static bool IsIOSApproved = false;
+        public static string IOSDownloadLink = string.Empty;
+
+        /// <summary>
+        /// Where the new version's package is downloaded from.
+        /// </summary>
+        public static string UpdateURL
+        {
+            get { return BaseURL + "/app"; }
+        }
+
+        public static string CurrentVersion
+        {
+            get { return DependencyService.Get<TelviVia.Models.AppVersionBuild>()?.GetVersionNumber() ?? string.Empty; }
+        }
 
         /// <summary>
         /// Root URL of the web site: its pages are under it and DataService posts to BaseURL + "/api/" + function name.
@@ -79,6 +94,22 @@ namespace TelviVia.UtilityClasses
                 value[i] = chars[random.Next(chars.Length)];
             }
             return new string(value);
+        }
+
+        /// <summary>
+        /// Drops the app-wide MessagingCenter subscriptions before the app closes.
+        /// </summary>
+        public static void UnsubscribeMessage()
+        {
+            try
+            {
+                MessagingCenter.Unsubscribe<App>(Application.Current, "SetMenuOptionTabActive");
+                MessagingCenter.Unsubscribe<App>(Application.Current, "LoadValuesAfterLogin");
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-UnsubscribeMessage " + ex.Message);
+            }
         }
 
         public static async Task ClosePopupPage()

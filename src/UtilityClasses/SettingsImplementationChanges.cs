@@ -55,5 +55,124 @@ namespace TelviVia.UtilityClasses
             set { AppSettings.AddOrUpdateValue(nameof(Lang), value); }
         }
         #endregion
+    
+
+        #region Profile settings (sound, theme, chat, game)
+        public static string TABLENAME
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(TABLENAME), "GameTable4"); }
+            set { AppSettings.AddOrUpdateValue(nameof(TABLENAME), value); }
+        }
+        public static string CARDDECK
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(CARDDECK), "facecards1"); }
+            set { AppSettings.AddOrUpdateValue(nameof(CARDDECK), value); }
+        }
+        public static string BACKCARDNAME
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(BACKCARDNAME), "backcard1"); }
+            set { AppSettings.AddOrUpdateValue(nameof(BACKCARDNAME), value); }
+        }
+        public static string DColor
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(DColor), "#00ffff"); }
+            set { AppSettings.AddOrUpdateValue(nameof(DColor), value); }
+        }
+        public static string PColor
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PColor), "#FFFFFF"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PColor), value); }
+        }
+        public static string WColor
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(WColor), "#FFFFFF"); }
+            set { AppSettings.AddOrUpdateValue(nameof(WColor), value); }
+        }
+        public static string FColor
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(FColor), "#FFFFFF"); }
+            set { AppSettings.AddOrUpdateValue(nameof(FColor), value); }
+        }
+        public static string ChatFontSizeText
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(ChatFontSizeText), "Small"); }
+            set { AppSettings.AddOrUpdateValue(nameof(ChatFontSizeText), value); }
+        }
+        public static string ChatFontSize
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(ChatFontSize), "12"); }
+            set { AppSettings.AddOrUpdateValue(nameof(ChatFontSize), value); }
+        }
+        public static string MaxVolume
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(MaxVolume), "1"); }
+            set { AppSettings.AddOrUpdateValue(nameof(MaxVolume), value); }
+        }
+        public static string ShowLangPopup
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(ShowLangPopup), ""); }
+            set { AppSettings.AddOrUpdateValue(nameof(ShowLangPopup), value); }
+        }
+        public static bool DisableEmoticons
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(DisableEmoticons), false); }
+            set { AppSettings.AddOrUpdateValue(nameof(DisableEmoticons), value); }
+        }
+        public static bool IsMuteAll
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsMuteAll), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsMuteAll), value); }
+        }
+        public static bool IsTurnEnd
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsTurnEnd), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsTurnEnd), value); }
+        }
+        public static bool IsCardShuffle
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsCardShuffle), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsCardShuffle), value); }
+        }
+        public static bool IsYourTurn
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsYourTurn), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsYourTurn), value); }
+        }
+        public static bool IsPlayerFold
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsPlayerFold), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsPlayerFold), value); }
+        }
+        public static bool IsPlayerBet
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsPlayerBet), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsPlayerBet), value); }
+        }
+        public static bool IsPlayerCheck
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsPlayerCheck), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsPlayerCheck), value); }
+        }
+        public static bool IsPlayerAllIn
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsPlayerAllIn), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsPlayerAllIn), value); }
+        }
+        public static bool IsPlayerRaise
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsPlayerRaise), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsPlayerRaise), value); }
+        }
+        public static bool IsCardDeal
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsCardDeal), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsCardDeal), value); }
+        }
+        public static bool IsChipMove
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsChipMove), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsChipMove), value); }
+        }
+        #endregion
     }
 }

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using Xamarin.Forms;
@@ -100,6 +101,7 @@ namespace TelviVia.ViewModels.Lobby
                 return false;
             }
             objAsyncSocketClient.OnCommandReceived += ProcessLobbyCommands;
+            objAsyncSocketClient.OnDisconnected += OnLobbySocketDisconnected;
             objAsyncSocketClient.SendCommand.Execute(string.Format("LOBBYLOGIN\t{0}\t{1}\n", UserEmail, UserId));
             return true;
         }
@@ -129,6 +131,22 @@ namespace TelviVia.ViewModels.Lobby
                         case "ADMINMESSAGE":
                             Device.BeginInvokeOnMainThread(() => DisplayAdminMessages?.Invoke(objparam[1]));
                             break;
+                        case "LOGOUT":
+                        case "KICKED":
+                            IsLoggedOutByServer = true;
+                            string fromCase = objparam[0];
+                            if (App.objMainUserViewModel != this)
+                            {
+                                break;
+                            }
+                            Device.BeginInvokeOnMainThread(() => PopupNavigation.Instance.PushAsync(new Views.CommanPages.LogoutPopup(fromCase)));
+                            break;
+                        case "NEWVERSION":
+                            Device.BeginInvokeOnMainThread(() => PopupNavigation.Instance.PushAsync(new Views.CommanPages.UpdateAppVersion("UPDATE")));
+                            break;
+                        case "MAINTENANCE":
+                            Device.BeginInvokeOnMainThread(() => PopupNavigation.Instance.PushAsync(new Views.CommanPages.UpdateAppVersion("MAINTANANCE")));
+                            break;
                     }
                 }
                 catch (Exception ex)
@@ -136,6 +154,66 @@ namespace TelviVia.ViewModels.Lobby
                     ModCommon.TraceLog("Error MainUserViewModel-ProcessLobbyCommands " + line + " " + ex.Message);
                 }
             }
+        }
+
+        /// <summary>
+        /// Set when the server logs the player out or kicks them: the lost socket is then not reopened.
+        /// </summary>
+        public bool IsLoggedOutByServer { get; set; }
+        private Views.CommanPages.NoInternetPopup ObjNoInternetPopup;
+
+        /// <summary>
+        /// The lobby socket dropped: NoInternetPopup shows until the socket is open again.
+        /// </summary>
+        private void OnLobbySocketDisconnected(System.Net.Sockets.SocketAsyncEventArgs args)
+        {
+            if (IsLoggedOutByServer || App.objMainUserViewModel != this)
+            {
+                return;
+            }
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    if (ObjNoInternetPopup == null)
+                    {
+                        ObjNoInternetPopup = new Views.CommanPages.NoInternetPopup();
+                        await PopupNavigation.Instance.PushAsync(ObjNoInternetPopup);
+                    }
+                    Device.StartTimer(TimeSpan.FromSeconds(2), ReconnectLobbySocket);
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MainUserViewModel-OnLobbySocketDisconnected " + ex.Message);
+                }
+            });
+        }
+
+        private bool ReconnectLobbySocket()
+        {
+            try
+            {
+                if (objAsyncSocketClient == null || IsLoggedOutByServer)
+                {
+                    return false;
+                }
+                objAsyncSocketClient.OnCommandReceived -= ProcessLobbyCommands;
+                objAsyncSocketClient.OnDisconnected -= OnLobbySocketDisconnected;
+                if (!ConnectLobbySocket())
+                {
+                    return true;
+                }
+                if (ObjNoInternetPopup != null && System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, ObjNoInternetPopup))
+                {
+                    PopupNavigation.Instance.RemovePageAsync(ObjNoInternetPopup);
+                }
+                ObjNoInternetPopup = null;
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error MainUserViewModel-ReconnectLobbySocket " + ex.Message);
+            }
+            return false;
         }
 
         /// <summary>
@@ -152,6 +230,7 @@ namespace TelviVia.ViewModels.Lobby
             if (objAsyncSocketClient != null)
             {
                 objAsyncSocketClient.OnCommandReceived -= ProcessLobbyCommands;
+                objAsyncSocketClient.OnDisconnected -= OnLobbySocketDisconnected;
                 objAsyncSocketClient.Disconnect();
                 objAsyncSocketClient = null;
             }

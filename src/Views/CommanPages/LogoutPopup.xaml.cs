@@ -1,4 +1,3 @@
-using RedPoker.Enums;
 using TelviVia.LanguageHelpers;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;

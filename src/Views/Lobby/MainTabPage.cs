@@ -11,5 +11,14 @@ namespace TelviVia.Views.Lobby
         public MainTabPage()
         {
         }
+
+        /// <summary>
+        /// The back button on the lobby asks whether to close the app.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new CommanPages.CloseApplicationPopup());
+            return true;
+        }
     }
 }

@@ -1,0 +1,121 @@
+using System.Net.Http;
+using System.Text;
+using Rg.Plugins.Popup.Services;
+using TelviVia.Host;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CommanPages;
+using TelviVia.Views.Lobby;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    /// <summary>
+    /// Side menu, settings, profile, feedback and the app's exit paths (issue 9).
+    /// </summary>
+    public class ProfileTests
+    {
+        private static readonly HttpClient Http = new HttpClient();
+
+        private static void LogIn()
+        {
+            SettingsImplementationChanges.IsRememberMe = false;
+            SettingsImplementationChanges.App_Id = string.Empty;
+            AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
+            ClearPopups();
+            AppHarness.Start();
+            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword secret1", "tap btnLogin");
+            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage
+                && App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
+        }
+
+        private static void Admin(string action, string text)
+        {
+            string body = "{\"UserEmail\":\"real@telvivia.test\",\"Text\":\"" + text + "\"}";
+            Http.PostAsync(HostApp.Server.BaseUrl + "/admin/" + action, new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Runs the commands with the host's exit caught; true if the app asked to close.
+        /// </summary>
+        private static bool ClosesApp(params string[] commands)
+        {
+            bool closed = false;
+            var exit = HostPlatform.Exit;
+            HostPlatform.Exit = code => closed = true;
+            try
+            {
+                AppHarness.Run(commands);
+                AppHarness.Run("wait 200");
+            }
+            finally
+            {
+                HostPlatform.Exit = exit;
+            }
+            return closed;
+        }
+
+        private static void ClearPopups()
+        {
+            AppHarness.OnUi(() =>
+            {
+                foreach (var page in System.Linq.Enumerable.ToList(PopupNavigation.Instance.PopupStack))
+                {
+                    PopupNavigation.Instance.RemovePageAsync(page, false);
+                }
+                return true;
+            });
+            AppHarness.Run("wait 100");
+        }
+
+        [Fact]
+        public void KickedByServerShowsLogoutPopupAndClosesApp()
+        {
+            LogIn();
+            Admin("kick", "");
+            AppHarness.WaitFor(() => AppHarness.Top() is LogoutPopup);
+            Assert.Contains("You are kicked by our administrator.", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgYes"));
+            Assert.DoesNotContain("NoInternetPopup", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void NewVersionAndMaintenanceOpenUpdateAppVersion()
+        {
+            LogIn();
+            Admin("version", "2.0");
+            AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            Assert.Contains("new version", AppHarness.Screen());
+            ClearPopups();
+            Admin("maintenance", "");
+            AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            Assert.Contains("under maintanance", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgMaintanance"));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void LostLobbySocketShowsNoInternetUntilBack()
+        {
+            LogIn();
+            AppHarness.OnUi(() => { App.objMainUserViewModel.objAsyncSocketClient.ObjSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both); return true; });
+            AppHarness.WaitFor(() => AppHarness.Top() is NoInternetPopup);
+            AppHarness.WaitFor(() => !(AppHarness.Top() is NoInternetPopup), 8000);
+            Assert.True(App.objMainUserViewModel.objAsyncSocketClient.Connected);
+        }
+
+        [Fact]
+        public void BackOnLobbyAsksToCloseApp()
+        {
+            LogIn();
+            AppHarness.Run("back");
+            Assert.IsType<CloseApplicationPopup>(AppHarness.Top());
+            AppHarness.Run("tap ImgNo");
+            Assert.False(AppHarness.Top() is CloseApplicationPopup);
+            AppHarness.Run("back");
+            Assert.True(ClosesApp("tap ImgYes"));
+            ClearPopups();
+        }
+    }
+}
