@@ -23,11 +23,13 @@ namespace StandInServer
         readonly GameServer game;
         readonly HttpListener listener = new HttpListener();
         public int Port { get; private set; }
+        ProfileApi profile;
 
         public WebApi(ServerState state, GameServer game)
         {
             this.state = state;
             this.game = game;
+            profile = new ProfileApi(state);
         }
 
         public void Start(int port)
@@ -120,6 +122,7 @@ namespace StandInServer
                     case "ActiveTblListCount": return ActiveTblListCount(request);
                     case "GetRewards": return GetRewards(request);
                     case "GetBannerList": return GetBannerList(request);
+                    case "GetSettingList": case "SendFeedback": case "GetFeedbackList": case "ChangePassword": return profile.Call(function, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");

@@ -117,5 +117,53 @@ namespace TelviVia.Tests
             Assert.True(ClosesApp("tap ImgYes"));
             ClearPopups();
         }
+
+        private static void Open(Rg.Plugins.Popup.Pages.PopupPage page)
+        {
+            AppHarness.OnUi(() => { PopupNavigation.Instance.PushAsync(page); return true; });
+            AppHarness.Run("wait 300");
+        }
+
+        [Fact]
+        public void LogoutClosesSocketAndAppThenStartAsksToLogIn()
+        {
+            LogIn();
+            var user = App.objMainUserViewModel;
+            Open(AppHarness.OnUi(() => new Views.Profile.SwitchAccountPopup("LOGOUT")));
+            Assert.Contains("Do you really want to Logout?", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgYes"));
+            Assert.Null(user.objAsyncSocketClient);
+            ClearPopups();
+            AppHarness.Start();
+            Assert.IsType<Views.LOGIN.LoginPage>(AppHarness.Top());
+        }
+
+        [Fact]
+        public void FeedbackIsSentListedAndOpenedAndEmptyIsRefused()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.SendFeedback()));
+            AppHarness.Run("tap btnSendFeedback");
+            Assert.IsType<Views.Profile.SendFeedback>(AppHarness.Top());
+            AppHarness.Run("type txtFeedbackMessage The lobby is great", "tap btnSendFeedback", "wait 500");
+            AppHarness.WaitFor(() => ((Editor)((StackLayout)((ContentPage)AppHarness.Top()).Content).Children[3]).Text == "");
+            AppHarness.Run("tap btnFeedbackList", "wait 500");
+            Assert.IsType<Views.Profile.FeedbackRecordList>(AppHarness.Top());
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Suggestion"));
+            AppHarness.Run("pick FeedBackListView 0", "wait 300");
+            Assert.IsType<Views.Profile.DetailedFeedbackMessage>(AppHarness.Top());
+            Assert.Contains("The lobby is great", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void ContactShowsVersionAndOpensMail()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.ContactPopup()));
+            Assert.Matches("V [0-9]", AppHarness.Screen());
+            Assert.Null(Record.Exception(() => AppHarness.Run("tap ImgEmail")));
+            ClearPopups();
+        }
     }
 }
