@@ -65,5 +65,49 @@ namespace TelviVia.UtilityClasses
                 ModCommon.TraceLog("Error AnimationCLS-AnimationInitiliase " + ex.Message);
             }
         }
+    
+
+        /// <summary>
+        /// Plays a table sound (a Soundfile name, any case) when the sound settings keep it on, at the set volume.
+        /// </summary>
+        public static void PlayGameSoundEffect(string SoundName)
+        {
+            try
+            {
+                if (!System.Enum.TryParse(SoundName, true, out Soundfile sound) || !IsSoundOn(sound))
+                {
+                    return;
+                }
+                double volume;
+                double.TryParse(SettingsImplementationChanges.MaxVolume, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out volume);
+                DependencyService.Get<TelviVia.Models.ISoundProvider>()?.PlaySoundAsync(sound.ToString(), System.Convert.ToInt32(volume * 100));
+            }
+            catch (System.Exception ex)
+            {
+                ModCommon.TraceLog("Error AnimationCLS-PlayGameSoundEffect " + ex.Message);
+            }
+        }
+
+        private static bool IsSoundOn(Soundfile sound)
+        {
+            if (SettingsImplementationChanges.IsMuteAll)
+            {
+                return true;
+            }
+            switch (sound)
+            {
+                case Soundfile.EndTurn: return SettingsImplementationChanges.IsTurnEnd;
+                case Soundfile.Cardshuff: return SettingsImplementationChanges.IsCardShuffle;
+                case Soundfile.YourTurn: return SettingsImplementationChanges.IsYourTurn;
+                case Soundfile.Pot: return SettingsImplementationChanges.IsChipMove;
+                case Soundfile.DealCard: case Soundfile.DealCCard: return SettingsImplementationChanges.IsCardDeal;
+                case Soundfile.Check: return SettingsImplementationChanges.IsPlayerCheck;
+                case Soundfile.Bet: return SettingsImplementationChanges.IsPlayerBet;
+                case Soundfile.Raise: return SettingsImplementationChanges.IsPlayerRaise;
+                case Soundfile.Fold: return SettingsImplementationChanges.IsPlayerFold;
+                case Soundfile.ALLIN: return SettingsImplementationChanges.IsPlayerAllIn;
+                default: return true;
+            }
+        }
     }
 }

@@ -17,14 +17,14 @@ namespace TelviVia.Tests
     {
         private static readonly HttpClient Http = new HttpClient();
 
-        private static void LogIn()
+        private static void LogIn(string password = "secret1")
         {
             SettingsImplementationChanges.IsRememberMe = false;
             SettingsImplementationChanges.App_Id = string.Empty;
             AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
             ClearPopups();
             AppHarness.Start();
-            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword secret1", "tap btnLogin");
+            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword " + password, "tap btnLogin");
             AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage
                 && App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
         }
@@ -118,6 +118,25 @@ namespace TelviVia.Tests
             ClearPopups();
         }
 
+        /// <summary>
+        /// What the host and the device stand-ins print while the commands run.
+        /// </summary>
+        private static string Printed(params string[] commands)
+        {
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                AppHarness.Run(commands);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         private static void Open(Rg.Plugins.Popup.Pages.PopupPage page)
         {
             AppHarness.OnUi(() => { PopupNavigation.Instance.PushAsync(page); return true; });
@@ -143,8 +162,7 @@ namespace TelviVia.Tests
         {
             LogIn();
             Open(AppHarness.OnUi(() => new Views.Profile.SendFeedback()));
-            AppHarness.Run("tap btnSendFeedback");
-            Assert.IsType<Views.Profile.SendFeedback>(AppHarness.Top());
+            Assert.Contains("Please enter your feedback", Printed("tap btnSendFeedback", "wait 300"));
             AppHarness.Run("type txtFeedbackMessage The lobby is great", "tap btnSendFeedback", "wait 500");
             AppHarness.WaitFor(() => ((Editor)((StackLayout)((ContentPage)AppHarness.Top()).Content).Children[3]).Text == "");
             AppHarness.Run("tap btnFeedbackList", "wait 500");
@@ -162,7 +180,58 @@ namespace TelviVia.Tests
             LogIn();
             Open(AppHarness.OnUi(() => new Views.Profile.ContactPopup()));
             Assert.Matches("V [0-9]", AppHarness.Screen());
-            Assert.Null(Record.Exception(() => AppHarness.Run("tap ImgEmail")));
+            Assert.Contains("[open] mailto:care@cardroom.example", Printed("tap ImgEmail"));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void SoundSettingsAreSavedAndTheTableSoundsFollowThem()
+        {
+            LogIn();
+            SettingsImplementationChanges.IsMuteAll = true;
+            SettingsImplementationChanges.IsTurnEnd = true;
+            Open(AppHarness.OnUi(() => new Views.Profile.SoundSettingPopupPage()));
+            AppHarness.Run("pick SoundList 0", "tap lblSaveButton", "wait 300");
+            Assert.False(SettingsImplementationChanges.IsTurnEnd);
+            Assert.False(SettingsImplementationChanges.IsMuteAll);
+            Assert.True(SettingsImplementationChanges.IsPlayerBet);
+            Assert.Contains("[sound] Bet", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("Bet")));
+            Assert.DoesNotContain("[sound]", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("EndTurn")));
+            ClearPopups();
+            Open(AppHarness.OnUi(() => new Views.Profile.SoundSettingPopupPage()));
+            AppHarness.Run("tap #0.4.0", "wait 300");
+            Assert.True(SettingsImplementationChanges.IsMuteAll);
+            Assert.Contains("[sound] EndTurn", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("EndTurn")));
+            ClearPopups();
+        }
+
+        private static string OnUiPrinted(System.Action action)
+        {
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                AppHarness.OnUi(() => { action(); return true; });
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void ChangePasswordThenLogsInAndWrongOldIsRefused()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.Changepassword()));
+            Assert.Contains("Old password is wrong", Printed("type txtOldPassword wrong1", "type txtNewPassword secret9", "type txtConfirmPassword secret9", "tap btnSavePassword", "wait 500"));
+            Assert.Contains("Password changed", Printed("type txtOldPassword secret1", "tap btnSavePassword", "wait 500"));
+            ClearPopups();
+            LogIn("secret9");
+            Open(AppHarness.OnUi(() => new Views.Profile.Changepassword()));
+            Assert.Contains("Password changed", Printed("type txtOldPassword secret9", "type txtNewPassword secret1", "type txtConfirmPassword secret1", "tap btnSavePassword", "wait 500"));
             ClearPopups();
         }
     }

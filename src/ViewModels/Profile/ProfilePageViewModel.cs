@@ -74,7 +74,7 @@ namespace TelviVia.ViewModels.Profile
         public bool IsChipMove { get; set; }
 
         /// <summary>
-        /// The table's sounds, each selected as the stored settings say.
+        /// The table's sounds, each selected as the stored settings say ("Mute All" selects every one).
         /// </summary>
         public Task ShowSoundList()
         {
@@ -96,6 +96,7 @@ namespace TelviVia.ViewModels.Profile
 
         private static AllSoundType Sound(string name, string id, bool selected)
         {
+            selected = selected || SettingsImplementationChanges.IsMuteAll;
             return new AllSoundType { SoundName = name, SoundID = id, ImageOpacity1 = selected ? 0 : 1, ImageOpacity2 = selected ? 1 : 0 };
         }
         #endregion
@@ -131,6 +132,28 @@ namespace TelviVia.ViewModels.Profile
         }
 
         public string Message { get; set; }
+
+        /// <summary>
+        /// Changes the player's password; true when the server took the old one. The server's message goes to Message.
+        /// </summary>
+        public async Task<bool> ChangePassword(string oldPassword, string newPassword)
+        {
+            try
+            {
+                string result = await WebServiceCall.GetDataFromAPI("ChangePassword", new { UserEmail = App.objMainUserViewModel.UserEmail, OldPassword = oldPassword, NewPassword = newPassword });
+                if (result != null)
+                {
+                    dynamic answer = JsonConvert.DeserializeObject(result);
+                    Message = (string)answer.Message;
+                    return (string)answer.Status == "Success";
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ProfilePageViewModel-ChangePassword " + ex.Message);
+            }
+            return false;
+        }
 
         /// <summary>
         /// The feedback this player has sent.

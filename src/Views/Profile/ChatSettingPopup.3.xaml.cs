@@ -1,5 +1,4 @@
 using System;
-using RedPoker.Resx;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Profile;
 using Rg.Plugins.Popup.Extensions;

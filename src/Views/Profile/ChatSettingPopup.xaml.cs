@@ -184,22 +184,6 @@ namespace TelviVia.Views.Profile
             
         }
 
-        public async void LoadColorSlide4(object objCommandParameter)
-        {
-        }
-
-        public async void LoadColorSlide3(object objCommandParameter)
-        {
-        }
-
-        public async void LoadColorSlide2(object objCommandParameter)
-        {
-        }
-
-        public async void LoadColorSlide1(object objCommandParameter)
-        {
-        }
-
         private void FontSizeCommand(dynamic ObjParameter)
         {
             try

@@ -3,10 +3,8 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelviVia.UtilityClasses.Enums;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Profile;
-using ScanbotSDK.Xamarin.Forms;
 
 namespace TelviVia.Views.Profile
 {

@@ -1,5 +1,4 @@
 using System;
-using RedPoker.Helper;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.Profile;
 using TelviVia.Views.Menu;

@@ -8,7 +8,6 @@ namespace TelviVia.Views.Profile
     using Xamarin.Forms.Xaml;
     using TelviVia.UtilityClasses;
     
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThemeSettingPopupPage : PopupPage {
 
     /// <summary>

@@ -7,13 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TelviVia.Views.Profile
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ThemeSettingPopupPage : PopupPage
 	{
-		public ThemeSettingPopupPage ()
-		{
-			InitializeComponent ();
-        }
 
         /// <summary>
         /// Builds the tile for one theme: face picture, selection marker and name, all stacked in

@@ -7,8 +7,6 @@ using Xamarin.Forms.Xaml;
 using TelviVia.UtilityClasses;
 using static TelviVia.ViewModels.Profile.ProfilePageViewModel;
 using TelviVia.ViewModels.Profile;
-using SoundSetting;
-using static TelviVia.ViewModels.Wallet.WalletPageViewModel;
 
 namespace TelviVia.Views.Profile
 {
