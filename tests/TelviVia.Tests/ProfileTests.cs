@@ -234,5 +234,17 @@ namespace TelviVia.Tests
             Assert.Contains("Password changed", Printed("type txtOldPassword secret9", "type txtNewPassword secret1", "type txtConfirmPassword secret1", "tap btnSavePassword", "wait 500"));
             ClearPopups();
         }
+
+        [Fact]
+        public void LanguageIsSavedAndTheAppAsksToRestart()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.LanguagePopup("Settings")));
+            AppHarness.Run("tap lblHinLang", "tap lblSaveButton", "wait 500");
+            Assert.Equal("hi", SettingsImplementationChanges.Lang);
+            Assert.IsType<Views.Profile.ConfirmLanguageSetting>(AppHarness.Top());
+            SettingsImplementationChanges.Lang = "en";
+            ClearPopups();
+        }
     }
 }
