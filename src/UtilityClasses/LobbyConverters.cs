@@ -55,20 +55,6 @@ namespace TelviVia.UtilityClasses
     }
 
     /// <summary>
-    /// A profile image URL as its image; the default user image when empty.
-    /// </summary>
-    public class ProfileImageFromURL : IValueConverter
-    {
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            string url = value as string;
-            return string.IsNullOrEmpty(url) ? ImageSource.FromFile("User.png") : ImageSource.FromUri(new Uri(url));
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotImplementedException(); }
-    }
-
-    /// <summary>
     /// A GameID as the game-type badge (the same names the active-tables list uses).
     /// </summary>
     public class GameIDToGameTypeIconConverter : IValueConverter

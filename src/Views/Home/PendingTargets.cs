@@ -32,15 +32,4 @@ namespace TelviVia.Views.Profile
     {
     }
 
-    public class SwitchAccountPopup : Rg.Plugins.Popup.Pages.PopupPage
-    {
-        public SwitchAccountPopup(string PopupType)
-        {
-            Title = PopupType;
-        }
-    }
-
-    public class SendFeedback : Rg.Plugins.Popup.Pages.PopupPage
-    {
-    }
 }

@@ -1,0 +1,253 @@
+using System.Net.Http;
+using System.Text;
+using Rg.Plugins.Popup.Services;
+using TelviVia.Host;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CommanPages;
+using TelviVia.Views.Lobby;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    /// <summary>
+    /// Side menu, settings, profile, feedback and the app's exit paths (issue 9).
+    /// </summary>
+    public class ProfileTests
+    {
+        private static readonly HttpClient Http = new HttpClient();
+
+        private static void LogIn(string password = "secret1")
+        {
+            SettingsImplementationChanges.IsRememberMe = false;
+            SettingsImplementationChanges.App_Id = string.Empty;
+            AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
+            ClearPopups();
+            AppHarness.Start();
+            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword " + password, "tap btnLogin");
+            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage
+                && App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
+            // The lobby opens the notification banners for a real-money player after login.
+            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.CommanPages.NotificationBaners);
+            AppHarness.Run("back");
+        }
+
+        private static void Admin(string action, string text)
+        {
+            string body = "{\"UserEmail\":\"real@telvivia.test\",\"Text\":\"" + text + "\"}";
+            Http.PostAsync(HostApp.Server.BaseUrl + "/admin/" + action, new StringContent(body, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+        }
+
+        /// <summary>
+        /// Runs the commands with the host's exit caught; true if the app asked to close.
+        /// </summary>
+        private static bool ClosesApp(params string[] commands)
+        {
+            bool closed = false;
+            var exit = HostPlatform.Exit;
+            HostPlatform.Exit = code => closed = true;
+            try
+            {
+                AppHarness.Run(commands);
+                AppHarness.Run("wait 200");
+            }
+            finally
+            {
+                HostPlatform.Exit = exit;
+            }
+            return closed;
+        }
+
+        private static void ClearPopups()
+        {
+            AppHarness.OnUi(() =>
+            {
+                foreach (var page in System.Linq.Enumerable.ToList(PopupNavigation.Instance.PopupStack))
+                {
+                    PopupNavigation.Instance.RemovePageAsync(page, false);
+                }
+                return true;
+            });
+            AppHarness.Run("wait 100");
+        }
+
+        [Fact]
+        public void KickedByServerShowsLogoutPopupAndClosesApp()
+        {
+            LogIn();
+            Admin("kick", "");
+            AppHarness.WaitFor(() => AppHarness.Top() is LogoutPopup);
+            Assert.Contains("You are kicked by our administrator.", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgYes"));
+            Assert.DoesNotContain("NoInternetPopup", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void NewVersionAndMaintenanceOpenUpdateAppVersion()
+        {
+            LogIn();
+            Admin("version", "2.0");
+            AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            Assert.Contains("new version", AppHarness.Screen());
+            ClearPopups();
+            Admin("maintenance", "");
+            AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            Assert.Contains("under maintanance", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgMaintanance"));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void LostLobbySocketShowsNoInternetUntilBack()
+        {
+            LogIn();
+            AppHarness.OnUi(() => { App.objMainUserViewModel.objAsyncSocketClient.ObjSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both); return true; });
+            AppHarness.WaitFor(() => AppHarness.Top() is NoInternetPopup);
+            AppHarness.WaitFor(() => !(AppHarness.Top() is NoInternetPopup), 8000);
+            Assert.True(App.objMainUserViewModel.objAsyncSocketClient.Connected);
+        }
+
+        [Fact]
+        public void BackOnLobbyAsksToCloseApp()
+        {
+            LogIn();
+            AppHarness.Run("back");
+            Assert.IsType<CloseApplicationPopup>(AppHarness.Top());
+            AppHarness.Run("tap ImgNo");
+            Assert.False(AppHarness.Top() is CloseApplicationPopup);
+            AppHarness.Run("back");
+            Assert.True(ClosesApp("tap ImgYes"));
+            ClearPopups();
+        }
+
+        /// <summary>
+        /// What the host and the device stand-ins print while the commands run.
+        /// </summary>
+        private static string Printed(params string[] commands)
+        {
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                AppHarness.Run(commands);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        private static void Open(Rg.Plugins.Popup.Pages.PopupPage page)
+        {
+            AppHarness.OnUi(() => { PopupNavigation.Instance.PushAsync(page); return true; });
+            AppHarness.Run("wait 300");
+        }
+
+        [Fact]
+        public void LogoutClosesSocketAndAppThenStartAsksToLogIn()
+        {
+            LogIn();
+            var user = App.objMainUserViewModel;
+            Open(AppHarness.OnUi(() => new Views.Profile.SwitchAccountPopup("LOGOUT")));
+            Assert.Contains("Do you really want to Logout?", AppHarness.Screen());
+            Assert.True(ClosesApp("tap ImgYes"));
+            Assert.Null(user.objAsyncSocketClient);
+            ClearPopups();
+            AppHarness.Start();
+            Assert.IsType<Views.LOGIN.LoginPage>(AppHarness.Top());
+        }
+
+        [Fact]
+        public void FeedbackIsSentListedAndOpenedAndEmptyIsRefused()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.SendFeedback()));
+            Assert.Contains("Please enter your feedback", Printed("tap btnSendFeedback", "wait 300"));
+            AppHarness.Run("type txtFeedbackMessage The lobby is great", "tap btnSendFeedback", "wait 500");
+            AppHarness.WaitFor(() => ((Editor)((StackLayout)((ContentPage)AppHarness.Top()).Content).Children[3]).Text == "");
+            AppHarness.Run("tap btnFeedbackList", "wait 500");
+            Assert.IsType<Views.Profile.FeedbackRecordList>(AppHarness.Top());
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Suggestion"));
+            AppHarness.Run("pick FeedBackListView 0", "wait 300");
+            Assert.IsType<Views.Profile.DetailedFeedbackMessage>(AppHarness.Top());
+            Assert.Contains("The lobby is great", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void ContactShowsVersionAndOpensMail()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.ContactPopup()));
+            Assert.Matches("V [0-9]", AppHarness.Screen());
+            Assert.Contains("[open] mailto:care@cardroom.example", Printed("tap ImgEmail"));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void SoundSettingsAreSavedAndTheTableSoundsFollowThem()
+        {
+            LogIn();
+            SettingsImplementationChanges.IsMuteAll = true;
+            SettingsImplementationChanges.IsTurnEnd = true;
+            Open(AppHarness.OnUi(() => new Views.Profile.SoundSettingPopupPage()));
+            AppHarness.Run("pick SoundList 0", "tap lblSaveButton", "wait 300");
+            Assert.False(SettingsImplementationChanges.IsTurnEnd);
+            Assert.False(SettingsImplementationChanges.IsMuteAll);
+            Assert.True(SettingsImplementationChanges.IsPlayerBet);
+            Assert.Contains("[sound] Bet", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("Bet")));
+            Assert.DoesNotContain("[sound]", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("EndTurn")));
+            ClearPopups();
+            Open(AppHarness.OnUi(() => new Views.Profile.SoundSettingPopupPage()));
+            AppHarness.Run("tap #0.4.0", "wait 300");
+            Assert.True(SettingsImplementationChanges.IsMuteAll);
+            Assert.Contains("[sound] EndTurn", OnUiPrinted(() => AnimationCLS.PlayGameSoundEffect("EndTurn")));
+            ClearPopups();
+        }
+
+        private static string OnUiPrinted(System.Action action)
+        {
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            System.Console.SetOut(output);
+            try
+            {
+                AppHarness.OnUi(() => { action(); return true; });
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void ChangePasswordThenLogsInAndWrongOldIsRefused()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.Changepassword()));
+            Assert.Contains("Old password is wrong", Printed("type txtOldPassword wrong1", "type txtNewPassword secret9", "type txtConfirmPassword secret9", "tap btnSavePassword", "wait 500"));
+            Assert.Contains("Password changed", Printed("type txtOldPassword secret1", "tap btnSavePassword", "wait 500"));
+            ClearPopups();
+            LogIn("secret9");
+            Open(AppHarness.OnUi(() => new Views.Profile.Changepassword()));
+            Assert.Contains("Password changed", Printed("type txtOldPassword secret9", "type txtNewPassword secret1", "type txtConfirmPassword secret1", "tap btnSavePassword", "wait 500"));
+            ClearPopups();
+        }
+
+        [Fact]
+        public void LanguageIsSavedAndTheAppAsksToRestart()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.LanguagePopup("Settings")));
+            AppHarness.Run("tap lblHinLang", "tap lblSaveButton", "wait 500");
+            Assert.Equal("hi", SettingsImplementationChanges.Lang);
+            Assert.IsType<Views.Profile.ConfirmLanguageSetting>(AppHarness.Top());
+            SettingsImplementationChanges.Lang = "en";
+            ClearPopups();
+        }
+    }
+}
