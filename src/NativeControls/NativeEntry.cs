@@ -8,7 +8,8 @@ namespace TelviVia.NativeControls
     public class NativeEntry : Entry
     {
         public bool IsAllLetersCap { get; set; }
-        public bool IsOnlyNumbers { get; set; }
+        public static readonly BindableProperty IsOnlyNumbersProperty = BindableProperty.Create(nameof(IsOnlyNumbers), typeof(bool), typeof(NativeEntry), false);
+        public bool IsOnlyNumbers { get { return (bool)GetValue(IsOnlyNumbersProperty); } set { SetValue(IsOnlyNumbersProperty, value); } }
         public bool IsOnlyDecimal { get; set; }
         public bool IsCustomtPassword { get; set; }
         public bool IsTxtSearchMember { get; set; }

@@ -32,6 +32,7 @@ namespace TelviVia.UtilityClasses
         public static ImageSource Icon_PopupHeader { get; private set; }
         public static ImageSource Icon_PopupPageClose { get; private set; }
         public static ImageSource Icon_PopupFooter { get; private set; }
+        public static ImageSource IconCircle_PopupPageClose { get; private set; }
 
         public static void AnimationInitiliase()
         {
@@ -59,6 +60,7 @@ namespace TelviVia.UtilityClasses
                 Icon_PopupHeader = "PopupHeader.png";
                 Icon_PopupPageClose = "PopupPageClose.png";
                 Icon_PopupFooter = "PopupFooter.png";
+                IconCircle_PopupPageClose = "CirclePopupPageClose.png";
             }
             catch (System.Exception ex)
             {

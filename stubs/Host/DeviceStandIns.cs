@@ -31,6 +31,7 @@ namespace TelviVia.Host
             DependencyService.Register<ISwitchAccount, HostSwitchAccount>();
             DependencyService.Register<IGPSPermission, HostGps>();
             DependencyService.Register<IIPAddressManager, HostIPAddress>();
+            DependencyService.Register<IImageCropperWrapper, HostImageCropper>();
         }
     }
 
@@ -117,6 +118,16 @@ namespace TelviVia.Host
     public sealed class HostIPAddress : IIPAddressManager
     {
         public string GetIPAddress() => "127.0.0.1";
+    }
+
+    /// <summary>The cropper hands the picked image file back unchanged as the crop result.</summary>
+    public sealed class HostImageCropper : IImageCropperWrapper
+    {
+        public void ShowFromFile(TelviVia.NativeControls.ImageCropper imageCropper, string imageFile)
+        {
+            HostPlatform.Print("[crop] " + Path.GetFileName(imageFile));
+            imageCropper.Success?.Invoke(imageFile);
+        }
     }
 
     /// <summary>Writes a minimal valid PNG (8-bit grey, one colour).</summary>

@@ -137,6 +137,8 @@ namespace StandInServer
         public List<Account> Accounts = new List<Account>();
         public List<RingTable> RingTables = new List<RingTable>();
         public List<Tournament> Tournaments = new List<Tournament>();
+        /// <summary>The cashier's seed (banks, saved banks, charges); CashierApi reads it.</summary>
+        public Newtonsoft.Json.Linq.JObject Cashier;
     }
 
     public class RewardsInfo

@@ -110,6 +110,7 @@ namespace StandInServer
             status = 200;
             lock (state.Sync)
             {
+                string cashierAnswer = CashierApi.Call(state, function, request); if (cashierAnswer != null) return cashierAnswer;
                 switch (function)
                 {
                     case "Login": return Login(request);
@@ -415,6 +416,7 @@ namespace StandInServer
             string text = Str(r, "Text") ?? "";
             string line;
             bool close = false;
+            string cashierAdmin = CashierApi.Admin(state, action, r); if (cashierAdmin != null) return cashierAdmin;
             switch (action)
             {
                 case "message": line = "ADMINMESSAGE\t" + GameServer.Field(text); break;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using TelviVia.Constants;
 using TelviVia.LanguageHelpers;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
@@ -12,7 +11,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static TelviVia.Constants.Constant;
 using Xamarin.Forms.Internals;
 
 namespace TelviVia.Views.Cashier

@@ -7,6 +7,9 @@ namespace TelviVia.Views.Cashier
     {
         private sealed partial class ua
         {
+            internal object[] parentValues;
+            internal CashierHomePage root;
+
             internal object LoadDataTemplate()
             {
                 var grid = new Grid();
@@ -75,8 +78,6 @@ namespace TelviVia.Views.Cashier
 
         private sealed partial class ub
         {
-            internal object[] parentValues;
-            internal CashierHomePage root;
         }
     }
 }

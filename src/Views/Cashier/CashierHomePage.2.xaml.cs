@@ -4,15 +4,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
-using RedPoker.Common;
 using TelviVia.Models;
-using TelviVia.Models.ApiResultModel;
-using RedPoker.Networks.WebApiCalls;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;
 using TelviVia.ViewModels.Cashier;
 using TelviVia.Views.Profile;
-using TelviVia.Views.Setting;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -20,8 +16,6 @@ using static TelviVia.UtilityClasses.ModCommon;
 
 namespace TelviVia.Views.Cashier
 {
-    [XamlFilePath("Views\\Cashier\\CashierHomePage.xaml")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CashierHomePage : ContentPage
     {
         private void __InitComponentRuntime()
@@ -148,7 +142,7 @@ namespace TelviVia.Views.Cashier
         /// <summary>
         /// On Select bank from Menu Click
         /// </summary>
-        private async void BankMenuSlide(dynamic objAllBanks)
+        private async void LoadBankMenuSlide(dynamic objAllBanks)
         {
             try
             {
@@ -189,7 +183,7 @@ namespace TelviVia.Views.Cashier
         }
 
         // Select and Load The Withdraw Bank selected by Users from Menu.
-        private async void SaveWithdrawBankMenuSlide(List<string> objBankDetails)
+        private async void LoadWithdrawBankMenuSlide(List<string> objBankDetails)
         {
             try
             {
@@ -299,7 +293,7 @@ namespace TelviVia.Views.Cashier
         /// Puts the withdraw form back to its blank state when the popup closes, so the next time
         /// it opens it does not show the previous amount, password or account.
         /// </summary>
-        private async Task Withdraw_PopupClose(object arg)
+        private async Task WithdrawConfirmation_PopupClose()
         {
             try
             {

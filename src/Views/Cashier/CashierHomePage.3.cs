@@ -4,7 +4,6 @@ using TelviVia.UtilityClasses;
 using TelviVia.Views.CommanPages;
 using TelviVia.ViewModels.Cashier;
 using Xamarin.Forms;
-using TelviVia.Models.Response;
 using Xamarin.Essentials;
 using TelviVia.Views.ActionButton;
 using TelviVia.NativeControls;

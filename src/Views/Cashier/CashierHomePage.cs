@@ -56,9 +56,11 @@ namespace TelviVia.Views.Cashier
         }
         public async void OnInfoImage(object sender, EventArgs args)
         {
+            await PopupNavigation.Instance.PushAsync(new CashierDepositNotePopup("CallFromDepositeNote"));
         }
         public async void OnWithdawInfoImage(object sender, EventArgs args)
         {
+            await PopupNavigation.Instance.PushAsync(new CashierDepositNotePopup("CallFromWithdrawNote"));
         }
         private async void OnWithdrawMoney(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)///Withdraw Money
         {
@@ -275,6 +277,7 @@ namespace TelviVia.Views.Cashier
         }
         private async void OnActionPendingReq()
         {
+            await CheckPendingWithdrawRequests();
 
         }
         public async Task CheckPendingWithdrawRequests()

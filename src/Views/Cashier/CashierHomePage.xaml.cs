@@ -13,7 +13,6 @@ using System.Net.Http.Headers;
 using TelviVia.NativeControls;
 using TelviVia.Views.CommanPages;
 using Plugin.Settings;
-using Java.Net;
 using TelviVia.Views.Cashier;
 using TelviVia.Models;
 
@@ -82,6 +81,9 @@ namespace TelviVia.Views.Cashier
             };
             // The withdraw-amount handler is attached here in code instead of in the XAML.
             lblEnterAmount.TextChanged += WithdrawAmount_TextChanged;
+            RefillTap.Command = new Command(OnDashboardClick);
+            HistoryList.ItemTemplate = CachierPaymentStatementTemplate;
+            DepositListCollectionView.ItemTemplate = new DataTemplate(() => new ua().LoadDataTemplate());
             // SetTabs is async void, so the constructor returns before the first tab has finished
             // loading.
             SetTabs(FromCall);
@@ -487,6 +489,42 @@ namespace TelviVia.Views.Cashier
         /// GetRandomFileName returns an 8.3 name such as "abcdefgh.ijk". Removing the dot gives 11
         /// characters.
         /// </summary>
+        /// <summary>
+        /// Records the deposit and opens the gateway's page; closing it brings the deposit tab back.
+        /// </summary>
+        public async void OnDepositPayClick(object sender, EventArgs args)
+        {
+            try
+            {
+                string error = await vm.SubmitDeposit();
+                if (error != "")
+                {
+                    CustomToast.ShortMessage(error);
+                    return;
+                }
+                PaymentGatewayPage ObjPaymentGatewayPage = new PaymentGatewayPage(new PayGatewayDetails
+                {
+                    Param4 = vm.PaymentURL,
+                    TotalAmount = vm.DepositAmount,
+                    ProductInfo = vm.PaymentGatewayType,
+                    Firstname = App.objMainUserViewModel.ScreenName,
+                    Email = App.objMainUserViewModel.UserEmail,
+                    Udf1 = vm.ReferenceId
+                });
+                ObjPaymentGatewayPage.PaymentClosed += OnPaymentGatewayClosed;
+                await Navigation.PushModalAsync(ObjPaymentGatewayPage);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Cashier-OnDepositPayClick " + ex.Message.ToString());
+            }
+        }
+        private async Task OnPaymentGatewayClosed()
+        {
+            SetTabs("DEPOSIT");
+            BindDashBoardData();
+            vm.GetRefrenceId();
+        }
         public static string GetRandomString()
         {
             return Path.GetRandomFileName().Replace(".", "");

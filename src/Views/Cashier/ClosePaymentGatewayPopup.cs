@@ -26,7 +26,7 @@ namespace TelviVia.Views.Cashier
         public bool IsPageOpen;
 
         #region "Event Declaration"
-        public event POPUPPAGES.PopupCloseDelegate PopupClose;
+        public event CocossharpGameTable.POPUPPAGES.PopupCloseDelegate PopupClose;
         #endregion
 
         public ClosePaymentGatewayPopup()

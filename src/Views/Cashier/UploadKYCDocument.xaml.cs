@@ -1,4 +1,7 @@
 using Plugin.Media;
+using Rg.Plugins.Popup.Animations;
+using Rg.Plugins.Popup.Enums;
+using TelviVia.LanguageHelpers;
 using TelviVia.NativeControls;
 using TelviVia.UtilityClasses;
 using Rg.Plugins.Popup.Services;
@@ -315,5 +318,416 @@ namespace TelviVia.Views.Cashier
             //For Prevent Back Button
             return false;
         }
+
+        #region Layout (moved from UploadKYCDocument.2.xaml.cs)
+        private Grid MainGrid;
+        private Label lblKycPopup;
+        private Image ImgClosePopup;
+        private Image KYCDocument1;
+        private Image KYCDocument2;
+        private NativeEntry lblPanNo;
+        private NativeEntry lblAdharNo;
+        private NativeEntry txt_FirstName;
+        private NativeEntry txt_LastName;
+        private Image SubmitButton;
+        private Label LblSubmitButton;
+        private Label KycNote1;
+        private ActivityIndicator LoginPageLoder;
+
+        /// <summary>
+        /// Star sizes of 2/96/2 and 8/84/8 center the popup at 96% of the width and 84% of the
+        /// height. The form grid is disabled through the inverse converter whenever IsShowLoadrPage
+        /// is true.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            CloseWhenBackgroundIsClicked = false;
+            HasKeyboardOffset = false;
+            Animation = new ScaleAnimation
+            {
+                PositionIn = MoveAnimationOptions.Center,
+                PositionOut = MoveAnimationOptions.Center,
+                ScaleIn = 1,
+                ScaleOut = 1,
+                DurationIn = 200,
+                DurationOut = 200,
+                EasingIn = Easing.CubicIn,
+                EasingOut = Easing.SpringOut,
+                HasBackgroundAnimation = true
+            };
+
+            Resources = new ResourceDictionary();
+            Resources.Add("ObjBoolConvert", new InverseBooleanConverter());
+
+            var mainLayout = new RelativeLayout();
+
+            MainGrid = new Grid { RowSpacing = 0, ColumnSpacing = 0 };
+            MainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+            MainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(96, GridUnitType.Star) });
+            MainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+            MainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(8, GridUnitType.Star) });
+            MainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(84, GridUnitType.Star) });
+            MainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(8, GridUnitType.Star) });
+
+            var popupBackground = new RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                CornerRadius = 5
+            };
+            Grid.SetRow(popupBackground, 1);
+            Grid.SetColumn(popupBackground, 1);
+            popupBackground.SetDynamicResource(VisualElement.StyleProperty, "CashierCommonPopupStyle");
+            MainGrid.Children.Add(popupBackground);
+
+            var popupGrid = new Grid { RowSpacing = 0, Padding = new Thickness(0) };
+            Grid.SetRow(popupGrid, 1);
+            Grid.SetColumn(popupGrid, 1);
+            popupGrid.SetBinding(VisualElement.IsEnabledProperty, new Binding("IsShowLoadrPage", converter: (IValueConverter)Resources["ObjBoolConvert"]));
+            popupGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100, GridUnitType.Star) });
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100, GridUnitType.Star) });
+
+            var headerBackground = new RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.FromRgb(171, 170, 169),
+                BorderColor = Color.FromRgb(171, 170, 169),
+                BorderThickness = 2,
+                CornerRadius = 0,
+                Margin = new Thickness(2, 2, 2, 0)
+            };
+            Grid.SetRow(headerBackground, 0);
+            Grid.SetColumn(headerBackground, 0);
+            popupGrid.Children.Add(headerBackground);
+
+            lblKycPopup = new Label
+            {
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = Color.White,
+                Text = Translate("lblKycPopup"),
+                FontSize = 22
+            };
+            Grid.SetRow(lblKycPopup, 0);
+            Grid.SetColumn(lblKycPopup, 0);
+            popupGrid.Children.Add(lblKycPopup);
+
+            ImgClosePopup = new Image
+            {
+                WidthRequest = 32,
+                HeightRequest = 32,
+                HorizontalOptions = LayoutOptions.End,
+                VerticalOptions = LayoutOptions.Center,
+                Margin = new Thickness(5)
+            };
+            Grid.SetRow(ImgClosePopup, 0);
+            Grid.SetColumn(ImgClosePopup, 0);
+            ImgClosePopup.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.IconCircle_PopupPageClose));
+            var closeTap = new TapGestureRecognizer();
+            closeTap.Tapped += OnBtnClosePopup;
+            ImgClosePopup.GestureRecognizers.Add(closeTap);
+            popupGrid.Children.Add(ImgClosePopup);
+
+            var formGrid = new Grid
+            {
+                RowSpacing = 0,
+                ColumnSpacing = 0,
+                Margin = new Thickness(5, 5, 5, 10),
+                Padding = new Thickness(0),
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                BackgroundColor = Color.Transparent
+            };
+            Grid.SetRow(formGrid, 1);
+            Grid.SetColumn(formGrid, 0);
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(120) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(10) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(55) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(55) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(55) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(55) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(20) });
+            formGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(110) });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30, GridUnitType.Star) });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Star) });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30, GridUnitType.Star) });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Star) });
+
+            KYCDocument1 = new Image
+            {
+                Aspect = Aspect.Fill,
+                Source = "AddFiles",
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center,
+                HeightRequest = 120,
+                WidthRequest = 120,
+                Margin = new Thickness(0, 0, 5, 0)
+            };
+            Grid.SetRow(KYCDocument1, 0);
+            Grid.SetColumn(KYCDocument1, 0);
+            Grid.SetColumnSpan(KYCDocument1, 2);
+            var document1Tap = new TapGestureRecognizer();
+            document1Tap.Tapped += OnImageClick;
+            KYCDocument1.GestureRecognizers.Add(document1Tap);
+            formGrid.Children.Add(KYCDocument1);
+
+            var document1Label = new Label
+            {
+                FontSize = 14,
+                Text = "Pan Card",
+                LineBreakMode = LineBreakMode.NoWrap,
+                TextColor = Color.Black,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center,
+                Margin = new Thickness(5)
+            };
+            Grid.SetRow(document1Label, 1);
+            Grid.SetColumn(document1Label, 0);
+            Grid.SetColumnSpan(document1Label, 2);
+            formGrid.Children.Add(document1Label);
+
+            var delete1Image = new Image
+            {
+                Source = "delete",
+                HeightRequest = 30,
+                WidthRequest = 30,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.End
+            };
+            Grid.SetRow(delete1Image, 1);
+            Grid.SetColumn(delete1Image, 1);
+            var delete1Tap = new TapGestureRecognizer();
+            delete1Tap.Tapped += OnDelete1Click;
+            delete1Image.GestureRecognizers.Add(delete1Tap);
+            formGrid.Children.Add(delete1Image);
+
+            KYCDocument2 = new Image
+            {
+                Aspect = Aspect.Fill,
+                Source = "AddFiles",
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center,
+                HeightRequest = 120,
+                WidthRequest = 120,
+                Margin = new Thickness(5, 0, 0, 0)
+            };
+            Grid.SetRow(KYCDocument2, 0);
+            Grid.SetColumn(KYCDocument2, 2);
+            Grid.SetColumnSpan(KYCDocument2, 2);
+            var document2Tap = new TapGestureRecognizer();
+            document2Tap.Tapped += OnKYCDocument2;
+            KYCDocument2.GestureRecognizers.Add(document2Tap);
+            formGrid.Children.Add(KYCDocument2);
+
+            var document2Label = new Label
+            {
+                FontSize = 14,
+                Text = "Aadhar Card",
+                LineBreakMode = LineBreakMode.NoWrap,
+                TextColor = Color.Black,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center,
+                Margin = new Thickness(5)
+            };
+            Grid.SetRow(document2Label, 1);
+            Grid.SetColumn(document2Label, 2);
+            Grid.SetColumnSpan(document2Label, 2);
+            formGrid.Children.Add(document2Label);
+
+            var delete2Image = new Image
+            {
+                Source = "delete",
+                HeightRequest = 30,
+                WidthRequest = 30,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.End
+            };
+            Grid.SetRow(delete2Image, 1);
+            Grid.SetColumn(delete2Image, 3);
+            var delete2Tap = new TapGestureRecognizer();
+            delete2Tap.Tapped += OnDelete2Click;
+            delete2Image.GestureRecognizers.Add(delete2Tap);
+            formGrid.Children.Add(delete2Image);
+
+            lblPanNo = new NativeEntry
+            {
+                IsShowBGC = true,
+                Placeholder = Translate("lblPanNo"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                FontSize = 16,
+                TextColor = Color.Black,
+                IsBorderless = true,
+                Margin = new Thickness(10, 0, 10, 0)
+            };
+            Grid.SetRow(lblPanNo, 3);
+            Grid.SetColumn(lblPanNo, 0);
+            Grid.SetColumnSpan(lblPanNo, 4);
+            lblPanNo.SetBinding(Entry.TextProperty, new Binding("PANCardNumber"));
+            lblPanNo.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
+            formGrid.Children.Add(lblPanNo);
+
+            lblAdharNo = new NativeEntry
+            {
+                IsShowBGC = true,
+                Placeholder = Translate("lblAdharNo"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                FontSize = 16,
+                TextColor = Color.Black,
+                IsBorderless = true,
+                Margin = new Thickness(10, 0, 10, 0)
+            };
+            Grid.SetRow(lblAdharNo, 4);
+            Grid.SetColumn(lblAdharNo, 0);
+            Grid.SetColumnSpan(lblAdharNo, 4);
+            lblAdharNo.SetBinding(Entry.TextProperty, new Binding("AdharCardNumber"));
+            lblAdharNo.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
+            lblAdharNo.SetValue(NativeEntry.IsOnlyNumbersProperty, true);
+            formGrid.Children.Add(lblAdharNo);
+
+            txt_FirstName = new NativeEntry
+            {
+                IsShowBGC = true,
+                Placeholder = Translate("lblFirstName"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                FontSize = 16,
+                TextColor = Color.Black,
+                IsBorderless = true,
+                Margin = new Thickness(10, 0, 10, 0)
+            };
+            Grid.SetRow(txt_FirstName, 5);
+            Grid.SetColumn(txt_FirstName, 0);
+            Grid.SetColumnSpan(txt_FirstName, 4);
+            txt_FirstName.SetBinding(Entry.TextProperty, new Binding("PlayerFirstName"));
+            txt_FirstName.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
+            formGrid.Children.Add(txt_FirstName);
+
+            txt_LastName = new NativeEntry
+            {
+                IsShowBGC = true,
+                Placeholder = Translate("lblLastName"),
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                FontSize = 16,
+                TextColor = Color.Black,
+                IsBorderless = true,
+                Margin = new Thickness(10, 0, 10, 0)
+            };
+            Grid.SetRow(txt_LastName, 6);
+            Grid.SetColumn(txt_LastName, 0);
+            Grid.SetColumnSpan(txt_LastName, 4);
+            txt_LastName.SetBinding(Entry.TextProperty, new Binding("PlayerLastName"));
+            txt_LastName.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
+            formGrid.Children.Add(txt_LastName);
+
+            SubmitButton = new Image
+            {
+                Source = "BtnBlankCashier",
+                BackgroundColor = Color.Transparent,
+                WidthRequest = 164,
+                HeightRequest = 40,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center
+            };
+            Grid.SetRow(SubmitButton, 7);
+            Grid.SetColumn(SubmitButton, 0);
+            Grid.SetColumnSpan(SubmitButton, 4);
+            var submitImageTap = new TapGestureRecognizer();
+            submitImageTap.Tapped += OnSubmitButton;
+            SubmitButton.GestureRecognizers.Add(submitImageTap);
+            formGrid.Children.Add(SubmitButton);
+
+            LblSubmitButton = new Label
+            {
+                FontSize = 20,
+                TextColor = Color.FromRgb(44, 45, 46),
+                Text = Translate("LblSubmitButton"),
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Center
+            };
+            Grid.SetRow(LblSubmitButton, 7);
+            Grid.SetColumn(LblSubmitButton, 0);
+            Grid.SetColumnSpan(LblSubmitButton, 4);
+            var submitLabelTap = new TapGestureRecognizer();
+            submitLabelTap.Tapped += OnSubmitButton;
+            LblSubmitButton.GestureRecognizers.Add(submitLabelTap);
+            formGrid.Children.Add(LblSubmitButton);
+
+            var noteLabel = new Label
+            {
+                TextColor = Color.Black,
+                Text = "Note:",
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Start,
+                Margin = new Thickness(3, 0, 0, 0)
+            };
+            if (Device.RuntimePlatform == Device.iOS)
+                noteLabel.FontSize = 13;
+            Grid.SetRow(noteLabel, 8);
+            Grid.SetColumn(noteLabel, 0);
+            Grid.SetColumnSpan(noteLabel, 4);
+            formGrid.Children.Add(noteLabel);
+
+            var noteScroll = new ScrollView
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                Margin = new Thickness(0, 0, 0, 5)
+            };
+            Grid.SetRow(noteScroll, 9);
+            Grid.SetColumn(noteScroll, 0);
+            Grid.SetColumnSpan(noteScroll, 4);
+
+            KycNote1 = new Label
+            {
+                TextColor = Color.Black,
+                VerticalOptions = LayoutOptions.Center,
+                HorizontalOptions = LayoutOptions.Start,
+                Margin = new Thickness(5, 0, 0, 0)
+            };
+            KycNote1.SetBinding(Label.TextProperty, new Binding("KYCNote"));
+            if (Device.RuntimePlatform == Device.iOS)
+                KycNote1.FontSize = 12;
+            noteScroll.Content = KycNote1;
+            formGrid.Children.Add(noteScroll);
+
+            popupGrid.Children.Add(formGrid);
+
+            LoginPageLoder = new ActivityIndicator
+            {
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                Color = Color.FromRgb(23, 119, 206)
+            };
+            Grid.SetRow(LoginPageLoder, 1);
+            Grid.SetColumn(LoginPageLoder, 0);
+            LoginPageLoder.SetBinding(ActivityIndicator.IsRunningProperty, new Binding("IsShowLoadrPage"));
+            LoginPageLoder.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsShowLoadrPage"));
+            popupGrid.Children.Add(LoginPageLoder);
+
+            MainGrid.Children.Add(popupGrid);
+
+            mainLayout.Children.Add(MainGrid,
+                widthConstraint: Constraint.RelativeToParent(parent => parent.Width),
+                heightConstraint: Constraint.RelativeToParent(parent => parent.Height));
+
+            Content = mainLayout;
+        }
+
+        /// <summary>
+        /// Resolves a translation key outside XAML by calling the markup extension directly with no
+        /// service provider.
+        /// </summary>
+        private static string Translate(string key)
+        {
+            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+        }
+        #endregion
     }
 }

@@ -10,6 +10,8 @@ namespace TelviVia.Views.Lobby
     {
         public MainTabPage()
         {
+            // The header's chips label (App.OnCreditClick) opens the cashier at its dashboard.
+            MessagingCenter.Subscribe<App>(this, "OpenCashierPage", async (sender) => await Navigation.PushModalAsync(new TelviVia.Views.Cashier.CashierHomePage("DASHBOARD")));
         }
     }
 }
