@@ -238,6 +238,11 @@ namespace TelviVia.ViewModels.Cashier
         #endregion
 
         #region Banks and withdraw
+        /// <summary>
+        /// The criteria the confirmation shows: the amount confirmed is the one checked.
+        /// </summary>
+        private WithdrawConditionsData ConfirmWithdrawData;
+
         public async Task<BankDetailList> GetBankDetails()
         {
             BankDetailList list = new BankDetailList();
@@ -287,7 +292,10 @@ namespace TelviVia.ViewModels.Cashier
             });
             BankTransaction transaction = data == null ? new BankTransaction { STATUS = "Something went wrong, Please try again!!", REFERENCE = "" } : data.ToObject<BankTransaction>();
             if (transaction.STATUS == "Successfull" && transaction.Criteria != null)
+            {
+                ConfirmWithdrawData = transaction.Criteria;
                 WithdrawConfirm?.Invoke(transaction.Criteria);
+            }
             return transaction;
         }
 
@@ -297,14 +305,14 @@ namespace TelviVia.ViewModels.Cashier
             {
                 JObject data = await CallApi("WithdrawRequest", new JObject
                 {
-                    ["Amount"] = WithdrawAmount,
+                    ["Amount"] = ConfirmWithdrawData?.WithdrawAmount,
                     ["BankName"] = SavedBankName,
                     ["ReferenceId"] = ReferenceId
                 });
                 if (data != null && (string)data["STATUS"] == "Successfull")
                 {
                     CustomToast.ShortMessage("Withdraw request placed with ReferenceId " + Text(data["REFERENCE"]));
-                    WithdrawAmount = "";
+                    ConfirmWithdrawData = null;
                     GetRefrenceId();
                     await BindDashBoardData();
                     RefreshPendingRequests?.Invoke();
