@@ -40,7 +40,6 @@ namespace TelviVia.Tests
         public void ChipsOpenDashboardWithBalanceAndHistory()
         {
             string screen = OpenCashier("real@telvivia.test", "secret1");
-            output.WriteLine(screen);
             Assert.Contains("DASHBOARD", screen);
             Assert.Contains("Cash: " + App.objMainUserViewModel.PlayerChip.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), screen);
             Assert.Contains("HistoryList", screen);
@@ -135,6 +134,77 @@ namespace TelviVia.Tests
             screen = Capture("tap ImgYes");
             Assert.Contains("Withdrawal Request cancelled.", screen);
             Assert.Equal(before, Account("real@telvivia.test").RealChips);
+        }
+
+        [Fact]
+        public void DepositGoesToGatewayWhichAnswersUnpaid()
+        {
+            OpenCashier("real@telvivia.test", "secret1");
+            decimal before = Account("real@telvivia.test").RealChips;
+            Capture("tap DEPOSIT", "tap PayTM", "tap ImgSelctBank");
+            string screen = Capture("pick BankListView 1");
+            Assert.Contains("Riverside Savings", screen);
+            screen = Capture("type txtDepositAmount 250", "tap BtnDeposit");
+            Assert.IsType<PaymentGatewayPage>(AppHarness.Top());
+            Assert.Contains("/pay/paytm?ref=", screen);
+            StandInServer.CashierApi.Deposit deposit = StandInServer.CashierApi.Deposits(TelviVia.Host.HostApp.Server.State).Last();
+            Assert.Equal("Unpaid", deposit.Status);
+            Assert.Equal(250m, deposit.Amount);
+
+            string close = screen.Split('\n').First(l => l.Contains("IconClose"));
+            Capture("tap " + close.Substring(close.LastIndexOf('#')).Trim());
+            Assert.IsType<ClosePaymentGatewayPopup>(AppHarness.Top());
+            screen = Capture("tap BtnYes");
+            Assert.IsType<CashierHomePage>(AppHarness.Top());
+            Assert.Contains("DEPOSIT", screen);
+            Assert.Equal(before, Account("real@telvivia.test").RealChips);
+            Assert.Equal((double)before, App.objMainUserViewModel.PlayerChip);
+        }
+
+        [Fact]
+        public void KycDocumentsSubmittedChangeStatus()
+        {
+            string image = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "kyc-doc.png");
+            System.IO.File.WriteAllBytes(image, new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
+            System.Environment.SetEnvironmentVariable("TELVIVIA_PICK_IMAGE", image);
+            OpenCashier("real@telvivia.test", "secret1");
+            Capture("tap ImgWithdraw", "tap KYC");
+            Assert.IsType<UploadKYCDocument>(AppHarness.Top());
+            string screen = Capture("tap KYCDocument1", "tap KYCDocument2", "type lblPanNo ABCDE1234FXYZ", "type lblAdharNo 123456789012",
+                "type txt_FirstName Ron", "type txt_LastName Real");
+            Assert.Contains("[lblPanNo] \"ABCDE1234F\"", screen);
+            screen = Capture("tap LblSubmitButton");
+            Assert.Contains("Documents uploaded successfully", screen);
+            Assert.Contains("KYC documents under review", screen);
+        }
+
+        [Fact]
+        public void TransferMovesChipsAndRefusesUnknownPlayer()
+        {
+            OpenCashier("real@telvivia.test", "secret1");
+            decimal from = Account("real@telvivia.test").RealChips, to = Account("play@telvivia.test").RealChips;
+            string screen = Capture("tap ImgAddBank", "type EntryAccountName PlayPam", "type EntryAccountNumber 25", "tap Lblsave");
+            Assert.Contains("Transaction done successfully with ReferenceId", screen);
+            Assert.Equal(from - 25, Account("real@telvivia.test").RealChips);
+            Assert.Equal(to + 25, Account("play@telvivia.test").RealChips);
+
+            screen = Capture("type EntryAccountName Nobody", "type EntryAccountNumber 25", "tap Lblsave");
+            Assert.Contains("Player not found: Nobody", screen);
+            Assert.Equal(from - 25, Account("real@telvivia.test").RealChips);
+            SetRealChips("real@telvivia.test", from);
+            SetRealChips("play@telvivia.test", to);
+        }
+
+        [Fact]
+        public void PlayMoneyIsRefilledFromCashier()
+        {
+            OpenCashier("play@telvivia.test", "secret2");
+            lock (TelviVia.Host.HostApp.Server.State.Sync)
+                Account("play@telvivia.test").PlayChips = 120;
+            string screen = Capture("tap REFILL", "tap LblOnBankDetails");
+            Assert.Contains("Chips reload successfully", screen);
+            AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == 10000);
+            Assert.Equal(10000m, Account("play@telvivia.test").PlayChips);
         }
     }
 }

@@ -253,6 +253,7 @@ namespace TelviVia.ViewModels.Cashier
                     list.objdetails = data["Banks"].ToObject<List<BankDetail>>();
                 SavedBankList = list.objdetails.Select((b, i) => new AllBanks { MyBankName = b.MyBankName, BankID = b.BankID, Index = i }).ToList();
                 BankListCount = list.objdetails.Count;
+                BankStatus = BankListCount > 0 ? "Y" : "N";
             }
             catch (Exception ex)
             {

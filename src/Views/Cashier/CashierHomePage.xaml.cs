@@ -387,6 +387,8 @@ namespace TelviVia.Views.Cashier
                     // This tab only hides the others and sets the title. No view is made visible
                     // here.
                     vm.TabTitle = "REDEEEM";
+                    this.KYCDocument.Animate("SHOWTAB3", new Animation((v) => { this.KYCDocument.IsVisible = true; }, 0, 1), 1, 1, Easing.Linear);
+                    GetDocumentStatus();
                     vm.IsEnablePage = true;
                 }
                 else if (Header == "ADDBANK")

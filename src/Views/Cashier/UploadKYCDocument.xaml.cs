@@ -207,6 +207,7 @@ namespace TelviVia.Views.Cashier
                         {
                             KYCDocument1.Source = imageFile;
                             vm.Doc1Path = imageFile;
+                            LoadKYCDocument1(imageFile);
                         });
                    }
                 }.Show(this);
@@ -236,6 +237,7 @@ namespace TelviVia.Views.Cashier
                         {
                             KYCDocument2.Source = imageFile;
                             vm.Doc2Path = imageFile;
+                            LoadKYCDocument2(imageFile);
                         });
                     }
                 }.Show(this);
