@@ -37,6 +37,7 @@ namespace TelviVia.Host
             DependencyService.Register<IDownloader, HostDownloader>();
             DependencyService.Register<IFacebookManager, HostFacebookManager>();
             DependencyService.Register<IGoogleManager, HostGoogleManager>();
+            DependencyService.Register<IImageCropperWrapper, HostImageCropper>();
         }
     }
 
@@ -196,6 +197,16 @@ namespace TelviVia.Host
         public void Login(Action<GoogleUser, string> OnLoginComplete) =>
             HostPlatform.Post(() => OnLoginComplete?.Invoke(null, "not signed in"));
         public void Logout() { }
+    }
+
+    /// <summary>The cropper hands the picked image file back unchanged as the crop result.</summary>
+    public sealed class HostImageCropper : IImageCropperWrapper
+    {
+        public void ShowFromFile(TelviVia.NativeControls.ImageCropper imageCropper, string imageFile)
+        {
+            HostPlatform.Print("[crop] " + Path.GetFileName(imageFile));
+            imageCropper.Success?.Invoke(imageFile);
+        }
     }
 
     /// <summary>Writes a minimal valid PNG (8-bit grey, one colour).</summary>

@@ -38,6 +38,8 @@ namespace TelviVia.Views.Lobby
                 MessagingCenter.Send<App>((App)Application.Current, "ActiveTableList");
             };
             #endregion
+            // The header's chips label (App.OnCreditClick) opens the cashier at its dashboard.
+            MessagingCenter.Subscribe<App>(this, "OpenCashierPage", async (sender) => await Navigation.PushModalAsync(new TelviVia.Views.Cashier.CashierHomePage("DASHBOARD")));
         }
 
         /// <summary>
