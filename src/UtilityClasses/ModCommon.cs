@@ -18,6 +18,12 @@ namespace TelviVia.UtilityClasses
         public static bool IsPlayMoneyUser = false;
         public static bool IsGameTableOpen = false;
         public static string MyIPAddress = "127.0.0.1";
+        public static string CurrentDevice { get { return Device.RuntimePlatform; } }
+        /// <summary>
+        /// The running tournaments the player is registered in and has not joined yet; the
+        /// join popup (AutoPopupTournament) lists them.
+        /// </summary>
+        public static System.Collections.ObjectModel.ObservableCollection<Models.RunningTourney> RunningTourneyList = new System.Collections.ObjectModel.ObservableCollection<Models.RunningTourney>();
 
         /// <summary>
         /// Root URL of the web site: its pages are under it and DataService posts to BaseURL + "/api/" + function name.

@@ -166,6 +166,9 @@ namespace StandInServer
                     }
                     break;
 
+                case "REGISTERPLAYER": Tourneys.Register(state, this, conn, f); break;
+                case "UNREGISTERPLAYER": Tourneys.Unregister(state, this, conn, f); break;
+
                 // ---- table connection ----
                 case "JOINTBL":
                     // JOINTBL\temail\tGameID\ttableid\tMoneyType\tStakeType\tMaxplayers\tIP\tUserId:

@@ -34,6 +34,7 @@ namespace StandInServer
             var host = new ServerHost { State = ServerState.Load(dataFile) };
             host.game = new GameServer(host.State);
             host.game.Start(tcpPort);
+            Tourneys.Start(host.State, host.game, dataFile);
             host.web = new WebApi(host.State, host.game);
             try
             {

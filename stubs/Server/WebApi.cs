@@ -120,6 +120,12 @@ namespace StandInServer
                     case "ActiveTblListCount": return ActiveTblListCount(request);
                     case "GetRewards": return GetRewards(request);
                     case "GetBannerList": return GetBannerList(request);
+                    case "GetTourneyLobby": return Tourneys.GetTourneyLobby(state, request);
+                    case "GetTournamentDetails": return Tourneys.GetTournamentDetails(state, game, request);
+                    case "GetTournamentRegStatus": return Tourneys.GetTournamentRegStatus(state, request);
+                    case "GetTourTicketList": return Tourneys.GetTourTicketList(state, request);
+                    case "GetBountyDetails": return Tourneys.GetBountyDetails(state, request);
+                    case "GetRunningTourneyData": return Tourneys.GetRunningTourneyData(state, game, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");

@@ -126,6 +126,9 @@ namespace TelviVia.ViewModels.Lobby
                                 VIPChips = double.Parse(objparam[4], CultureInfo.InvariantCulture);
                             });
                             break;
+                        case "STARTTOURNAMENT":
+                            Views.GlobalTournaments.AutoPopupTournament.OnTournamentStarted(objparam);
+                            break;
                         case "ADMINMESSAGE":
                             Device.BeginInvokeOnMainThread(() => DisplayAdminMessages?.Invoke(objparam[1]));
                             break;

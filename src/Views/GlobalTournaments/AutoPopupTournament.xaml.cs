@@ -154,6 +154,35 @@ namespace TelviVia.Views.GlobalTournaments
                 ModCommon.TraceLog("Error AutoPopupTournament ClosePopup " + Ex.Message.ToString() + Ex.StackTrace);
             }
         }
+        /// <summary>
+        /// STARTTOURNAMENT\tTourID\tName\tGameType on the lobby socket: a tournament the player is
+        /// registered in has started. It joins the running list, and the popup opens unless it is
+        /// open already.
+        /// </summary>
+        public static void OnTournamentStarted(string[] objparam)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    if (!ModCommon.RunningTourneyList.Any(m => m.TournamentId == objparam[1]))
+                    {
+                        ModCommon.RunningTourneyList.Add(new Models.RunningTourney { TournamentId = objparam[1], TournamentName = objparam[2], TournamentGameType = objparam[3] });
+                    }
+                    if (!PopupNavigation.Instance.PopupStack.Any(m => m is AutoPopupTournament))
+                    {
+                        AutoPopupTournament popup = new AutoPopupTournament();
+                        popup.IsPageOpen = true;
+                        await PopupNavigation.Instance.PushAsync(popup);
+                    }
+                }
+                catch (Exception Ex)
+                {
+                    ModCommon.TraceLog("Error AutoPopupTournament-OnTournamentStarted " + Ex.Message.ToString());
+                }
+            });
+        }
+
         protected override void OnDisappearing()
         {
             try

@@ -4,7 +4,6 @@ namespace TelviVia.Views.GlobalTournaments
     using Rg.Plugins.Popup.Animations;
     using Rg.Plugins.Popup.Enums;
     using Rg.Plugins.Popup.Pages;
-    using RedPoker.Model.CommonDataModel;
     using TelviVia.LanguageHelpers;
     using TelviVia.UtilityClasses;
     using TelviVia.Views.ActionButton;
@@ -49,7 +48,7 @@ namespace TelviVia.Views.GlobalTournaments
         /// <summary>
         /// The OK button's Completed event also closes the popup, just like the close icon.
         /// </summary>
-        public void Handle_TouchCompleted(object sender, TouchedEventArgs e)
+        public void Handle_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs e)
         {
             ClosepopUp();
         }
@@ -227,7 +226,7 @@ namespace TelviVia.Views.GlobalTournaments
             mainGrid.Children.Add(popupGrid);
 
             var mainLayout = new RelativeLayout();
-            mainLayout.Children.Add(mainGrid);
+            mainLayout.Children.Add(mainGrid, widthConstraint: Constraint.RelativeToParent(parent => parent.Width));
 
             this.Content = new ScrollView { Content = mainLayout };
         }
@@ -236,6 +235,43 @@ namespace TelviVia.Views.GlobalTournaments
         /// Makes a translated caption. The bounty player and pool captions both use row 2 and start
         /// hidden, so showing both makes them overlap.
         /// </summary>
+        /// <summary>
+        /// Loads the bounty's type, fee, players, pool and description from the web API and
+        /// shows them.
+        /// </summary>
+        private async void PopulateDetails(int BountyID)
+        {
+            try
+            {
+                Models.TourneyLobbyFilter filter = new Models.TourneyLobbyFilter { BountyID = BountyID.ToString(), UserId = App.objMainUserViewModel.UserId };
+                string response = await WebCall.WebServiceCall.GetDataFromAPI("GetBountyDetails", filter);
+                Models.BountyDetails details = response == null ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<Models.BountyDetails>(response);
+                Device.BeginInvokeOnMainThread(() => BindingContext = details);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error BountyTournamentInfo-PopulateDetails " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Closes this popup.
+        /// </summary>
+        private async void ClosepopUp()
+        {
+            try
+            {
+                if (System.Linq.Enumerable.Contains(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, this))
+                {
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error BountyTournamentInfo-ClosepopUp " + ex.Message);
+            }
+        }
+
         private static Label CreateCaptionLabel(string translationKey, int row, int column, int columnSpan, bool isVisible)
         {
             var label = new Label

@@ -1,11 +1,13 @@
 using TelviVia.NativeControls;
 using TelviVia.UtilityClasses;
+using TelviVia.ViewModels.Tournament;
+using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static TelviVia.UtilityClasses.Constants;
 
 namespace TelviVia.Views.GlobalTournaments
 {
@@ -216,6 +218,161 @@ namespace TelviVia.Views.GlobalTournaments
             // The shared navigation bar's back tap is hooked up here, since the page's own
             // navigation bar is hidden.
             NavigationBar.OnBackTapped += BackButtonClickedAsync;
+            lv_Players.ItemTemplate = CreatePlayerTemplate();
         }
+
+        #region Tournament
+        TournamentViewModel vm = new TournamentViewModel();
+        long TourID;
+        bool IsFromHome;
+        string TourPassword;
+        bool disposed;
+
+        /// <summary>
+        /// The details of one tournament: the home tab's upcoming list and the tournament lobby
+        /// open it with the row's TourID and Password.
+        /// </summary>
+        public TournamentGameDetails(object TourID, bool IsFromHome, string Password) : this()
+        {
+            this.TourID = Convert.ToInt64(TourID);
+            this.IsFromHome = IsFromHome;
+            this.TourPassword = Password;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            LoadTournamentDetails();
+        }
+
+        /// <summary>
+        /// Loads the tournament, its tables and players, and the player's registration, and shows
+        /// the register, unregister and bounty buttons that apply.
+        /// </summary>
+        public async void LoadTournamentDetails()
+        {
+            try
+            {
+                Models.TournamentInfo details = await vm.GetTournamentDetails(TourID);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    try
+                    {
+                        if (details == null)
+                            return;
+                        NavigationBar.Title = details.TournamentName;
+                        lblTourName.Text = details.TournamentName;
+                        lblStatus.Text = "Status : " + details.Status;
+                        lblStart.Text = "Start : " + details.StartAndTime;
+                        lblBuyIn.Text = "Buy In : " + details.BuyIn;
+                        lblPlayers.Text = "Players : " + details.Players + "/" + details.MaxPlayers;
+                        lblPrizePool.Text = "Prize Pool : " + details.PrizePool;
+                        lblRegistered.Text = details.IsRegistered ? "You are registered" : "You are not registered";
+                        BtnRegister.IsVisible = details.CanRegister;
+                        BtnUnregister.IsVisible = details.IsRegistered && details.Status != "Running" && details.Status != "Finished";
+                        BtnBountyInfo.IsVisible = details.IsBounty;
+                        lv_Games.ItemsSource = details.Tables;
+                        lv_Players.ItemsSource = details.PlayersList;
+                    }
+                    catch (Exception ex)
+                    {
+                        ModCommon.TraceLog("Error TournamentGameDetails-LoadTournamentDetails " + ex.Message);
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-LoadTournamentDetails " + ex.Message);
+            }
+        }
+
+        void OnTablesTabClick(object sender, EventArgs e)
+        {
+            lv_Games.IsVisible = true;
+            lv_Players.IsVisible = false;
+        }
+
+        void OnPlayersTabClick(object sender, EventArgs e)
+        {
+            lv_Games.IsVisible = false;
+            lv_Players.IsVisible = true;
+        }
+
+        async void OnRegisterClick(object sender, EventArgs e)
+        {
+            try
+            {
+                if (vm.Details == null || PopupNavigation.Instance.PopupStack.Any(p => p is TournamentRegistration))
+                    return;
+                TournamentRegistration popup = new TournamentRegistration();
+                popup.tournamentInfo = vm.Details;
+                popup.TournyRegisterCommand += LoadTournamentDetails;
+                popup.IsPageOpen = true;
+                await PopupNavigation.Instance.PushAsync(popup);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-OnRegisterClick " + ex.Message);
+            }
+        }
+
+        async void OnUnregisterClick(object sender, EventArgs e)
+        {
+            try
+            {
+                if (PopupNavigation.Instance.PopupStack.Any(p => p is UnregisterTournament))
+                    return;
+                UnregisterTournament popup = new UnregisterTournament(TourID);
+                popup.TournyRegisterCommand += LoadTournamentDetails;
+                popup.IsPageOpen = true;
+                await PopupNavigation.Instance.PushAsync(popup);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-OnUnregisterClick " + ex.Message);
+            }
+        }
+
+        async void OnBountyInfoClick(object sender, EventArgs e)
+        {
+            try
+            {
+                if (vm.Details != null && !PopupNavigation.Instance.PopupStack.Any(p => p is BountyTournamentInfo))
+                    await PopupNavigation.Instance.PushAsync(new BountyTournamentInfo(vm.Details.BountyID));
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-OnBountyInfoClick " + ex.Message);
+            }
+        }
+
+        async void BackButtonClickedAsync(object sender, EventArgs e)
+        {
+            try
+            {
+                if (Navigation.ModalStack.Count > 0 && Navigation.ModalStack.Last() == this)
+                    await Navigation.PopModalAsync();
+                Dispose();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error TournamentGameDetails-BackButtonClickedAsync " + ex.Message);
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            BackButtonClickedAsync(this, EventArgs.Empty);
+            return true;
+        }
+
+        public void Dispose()
+        {
+            if (disposed)
+                return;
+            disposed = true;
+            NavigationBar.OnBackTapped -= BackButtonClickedAsync;
+        }
+        #endregion
     }
 }

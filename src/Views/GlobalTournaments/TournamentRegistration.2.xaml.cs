@@ -3,13 +3,10 @@ using System.Linq;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MR.Gestures.Plugin;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 
 using TelviVia.ViewModels;
-using TelviVia.APIResult;
-using TelviVia.Helper;
 using TelviVia.LanguageHelpers;
 using TelviVia.Resx;
 using System.Resources;
@@ -21,6 +18,10 @@ namespace TelviVia.Views.GlobalTournaments
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
 	public partial class TournamentRegistration : Rg.Plugins.Popup.Pages.PopupPage
 	{
+        // The older registration flow (web API "Topup" calls) that this piece held besides the
+        // layout stays out of the build: its constructor, OnAppearing and handlers repeat the
+        // ones of TournamentRegistration.xaml.cs, which go with this layout.
+#if TOPUP_REGISTRATION
         #region Global Variable
         /// <summary>
         /// Parameterless handler type behind clickOnTourneyTicket, so subscribers receive no
@@ -41,6 +42,7 @@ namespace TelviVia.Views.GlobalTournaments
         /// </summary>
         int regDisabled = 0;
         #endregion Global Variable
+#endif
         #region Layout
         Label TournamentFeesLbl;
         Image ImgClosePopup;
@@ -381,6 +383,7 @@ namespace TelviVia.Views.GlobalTournaments
             return button;
         }
         #endregion Layout
+#if TOPUP_REGISTRATION
         #region Constructor
         public TournamentRegistration ()
 		{
@@ -707,5 +710,6 @@ namespace TelviVia.Views.GlobalTournaments
             MessagingCenter.Send<TournamentRegistration, string>(this, "TourneyRegistration", "TourneyRegistration");
         }
         #endregion
+#endif
 	}
 }

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelviVia.Views.GlobalTournaments
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TournamentRegistration : Rg.Plugins.Popup.Pages.PopupPage
     {
         TournamentViewModel tvm;

@@ -10,7 +10,6 @@ using Rg.Plugins.Popup.Interfaces.Animations;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Contracts;
 using TelviVia.UtilityClasses;
-using TelviVia.Views.Tournaments;
 using TelviVia.ViewModels.Tournament;
 
 
