@@ -43,7 +43,6 @@ namespace TelviVia.Models
         public string PrizePool { get; set; }
         public string StartingChips { get; set; }
         public bool IsRegistered { get; set; }
-        public bool CanRegister { get; set; }
         public bool IsBounty { get; set; }
         public int BountyID { get; set; }
         public List<TourneyTableDetails> Tables { get; set; }

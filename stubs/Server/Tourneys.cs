@@ -403,7 +403,6 @@ namespace StandInServer
             info["IsRegistered"] = a != null && t.Players.Contains(a.Email);
             info["IsBounty"] = t.Bounty;
             info["BountyID"] = t.Bounty ? t.TourID : 0;
-            info["CanRegister"] = a != null && !t.Players.Contains(a.Email) && !run.Started && t.IsOpen(now) && t.PlayerCount < t.MaxPlayers;
 
             var tables = new JArray();
             foreach (var g in run.Seats.Where(s => s.Place == 0).GroupBy(s => s.TableId).OrderBy(g => int.Parse(g.Key, CultureInfo.InvariantCulture)))

@@ -22,9 +22,9 @@ namespace TelviVia.ViewModels.Tournament
         public long TourID { get; set; }
         public string GenericTicket { get; set; }
         public string SpecificTicket { get; set; }
-        public string BuyIn { get; set; }
-        public double TourneyChips { get; set; }
-        public double VipPoints { get; set; }
+        private string _BuyIn; public string BuyIn { get { return _BuyIn; } set { SetProperty(ref _BuyIn, value); } }
+        private double _TourneyChips; public double TourneyChips { get { return _TourneyChips; } set { SetProperty(ref _TourneyChips, value); } }
+        private double _VipPoints; public double VipPoints { get { return _VipPoints; } set { SetProperty(ref _VipPoints, value); } }
         public string IsFreeRoll { get; set; }
         public int TourFeeTotal { get; set; }
         public List<TourTicket> tourTickets { get; set; }

@@ -268,7 +268,7 @@ namespace TelviVia.Views.GlobalTournaments
                         lblPlayers.Text = "Players : " + details.Players + "/" + details.MaxPlayers;
                         lblPrizePool.Text = "Prize Pool : " + details.PrizePool;
                         lblRegistered.Text = details.IsRegistered ? "You are registered" : "You are not registered";
-                        BtnRegister.IsVisible = details.CanRegister;
+                        BtnRegister.IsVisible = details.Status == "Registering" || details.Status == "Late Registration";
                         BtnUnregister.IsVisible = details.IsRegistered && details.Status != "Running" && details.Status != "Finished";
                         BtnBountyInfo.IsVisible = details.IsBounty;
                         lv_Games.ItemsSource = details.Tables;

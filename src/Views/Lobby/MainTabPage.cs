@@ -10,6 +10,7 @@ namespace TelviVia.Views.Lobby
     {
         public MainTabPage()
         {
+            Children.Add(new NewTourneyLobby());
         }
     }
 }

@@ -6,7 +6,7 @@ using TelviVia.UtilityClasses;
 namespace TelviVia.Views.Lobby {
     public partial class NewTourneyLobby {
 
-        private sealed partial class gl {
+        private sealed partial class ListTemplateLoader {
 
             /// <summary>
             /// Builds the view for one lobby row. Every call returns a new cell, with its own grid

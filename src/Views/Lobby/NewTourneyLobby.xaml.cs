@@ -307,7 +307,7 @@ namespace TelviVia.Views.Lobby
             IconSwipeDownGesture.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
             IconSwipeDownGesture.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
             MainGrid.Children.Add(IconSwipeDownGesture);
-            R1.Children.Add(MainGrid);
+            ((System.Collections.Generic.ICollection<View>)R1.Children).Add(MainGrid);
             this.Content = R1;
         }
     }

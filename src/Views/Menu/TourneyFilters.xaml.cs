@@ -9,6 +9,15 @@ namespace TelviVia.Views.Menu
 {
 	public partial class TourneyFilters : ContentView
 	{
+      /// <summary>
+      /// Raised when the filters are cleared, so the lobby closes the panel and reloads its list.
+      /// </summary>
+      public event EventHandler ItemClicked_Reset;
+
+      public TourneyFilters()
+      {
+         InitializeComponent();
+      }
    
       /// <summary>
       /// Each toggle handler flips one filter flag and swaps which of its two images shows. Exactly
@@ -558,6 +567,448 @@ namespace TelviVia.Views.Menu
          catch (Exception ex)
          {
             ModCommon.TraceLog("Error TournyFilters-OnStakesClick" + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the No Limit filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnNoLimitClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_NoLimitImage.Opacity == 1)
+            {
+               LobbyFilters.b_NoLimit = true;
+               RB_NoLimitImage.Opacity = 0;
+               RB_NoLimitImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_NoLimit = false;
+               RB_NoLimitImage.Opacity = 1;
+               RB_NoLimitImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnNoLimitClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Pot Limit filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnPotLimitClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_PotLimitImage.Opacity == 1)
+            {
+               LobbyFilters.b_PotLimit = true;
+               RB_PotLimitImage.Opacity = 0;
+               RB_PotLimitImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_PotLimit = false;
+               RB_PotLimitImage.Opacity = 1;
+               RB_PotLimitImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnPotLimitClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Fixed Limit filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnBetLimitClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_BetLimitImage.Opacity == 1)
+            {
+               LobbyFilters.b_BetLimit = true;
+               RB_BetLimitImage.Opacity = 0;
+               RB_BetLimitImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_BetLimit = false;
+               RB_BetLimitImage.Opacity = 1;
+               RB_BetLimitImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnBetLimitClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Freeroll filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnFreeRollClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_FreeRollImage.Opacity == 1)
+            {
+               TournamentFilters.b_FreeRoll = true;
+               RB_FreeRollImage.Opacity = 0;
+               RB_FreeRollImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_FreeRoll = false;
+               RB_FreeRollImage.Opacity = 1;
+               RB_FreeRollImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnFreeRollClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Guaranteed filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnGuaranteedClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_GuranantedTourImage.Opacity == 1)
+            {
+               TournamentFilters.b_GuranantedTour = true;
+               RB_GuranantedTourImage.Opacity = 0;
+               RB_GuranantedTourImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_GuranantedTour = false;
+               RB_GuranantedTourImage.Opacity = 1;
+               RB_GuranantedTourImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnGuaranteedClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Non Guaranteed filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnNonGuaranteedClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_NonGurImage.Opacity == 1)
+            {
+               TournamentFilters.b_NonGauranted = true;
+               RB_NonGurImage.Opacity = 0;
+               RB_NonGurImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_NonGauranted = false;
+               RB_NonGurImage.Opacity = 1;
+               RB_NonGurImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnNonGuaranteedClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Normal filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnSpeedNormalClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_NormalImage.Opacity == 1)
+            {
+               LobbyFilters.b_SpeedNormal = true;
+               RB_NormalImage.Opacity = 0;
+               RB_NormalImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_SpeedNormal = false;
+               RB_NormalImage.Opacity = 1;
+               RB_NormalImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnSpeedNormalClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Turbo filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnSpeedTurboClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_TurboImage.Opacity == 1)
+            {
+               LobbyFilters.b_SpeedTurbo = true;
+               RB_TurboImage.Opacity = 0;
+               RB_TurboImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_SpeedTurbo = false;
+               RB_TurboImage.Opacity = 1;
+               RB_TurboImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnSpeedTurboClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Super Turbo filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnSpeedSpTurboClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_SuperTbroImage.Opacity == 1)
+            {
+               LobbyFilters.b_SpeedSuperTurbo = true;
+               RB_SuperTbroImage.Opacity = 0;
+               RB_SuperTbroImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_SpeedSuperTurbo = false;
+               RB_SuperTbroImage.Opacity = 1;
+               RB_SuperTbroImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnSpeedSpTurboClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Announced filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnAnnouncedClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_AnnouncedImage.Opacity == 1)
+            {
+               TournamentFilters.b_AnnouncedStatus = true;
+               RB_AnnouncedImage.Opacity = 0;
+               RB_AnnouncedImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_AnnouncedStatus = false;
+               RB_AnnouncedImage.Opacity = 1;
+               RB_AnnouncedImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnAnnouncedClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Registering filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnRegisteringClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_RegStatmage.Opacity == 1)
+            {
+               TournamentFilters.b_RegisteringStatus = true;
+               RB_RegStatmage.Opacity = 0;
+               RB_RegStatmage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_RegisteringStatus = false;
+               RB_RegStatmage.Opacity = 1;
+               RB_RegStatmage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnRegisteringClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Running filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnRunningClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_RunImage.Opacity == 1)
+            {
+               TournamentFilters.b_RunningStatus = true;
+               RB_RunImage.Opacity = 0;
+               RB_RunImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_RunningStatus = false;
+               RB_RunImage.Opacity = 1;
+               RB_RunImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnRunningClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Cancelled filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnCancelledClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_CancelledImage.Opacity == 1)
+            {
+               TournamentFilters.b_CancelledStatus = true;
+               RB_CancelledImage.Opacity = 0;
+               RB_CancelledImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_CancelledStatus = false;
+               RB_CancelledImage.Opacity = 1;
+               RB_CancelledImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnCancelledClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Finished filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnFinishedClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_FinishImage.Opacity == 1)
+            {
+               TournamentFilters.b_FinishStatus = true;
+               RB_FinishImage.Opacity = 0;
+               RB_FinishImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_FinishStatus = false;
+               RB_FinishImage.Opacity = 1;
+               RB_FinishImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnFinishedClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Private filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnPrivateTblClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_PrivatetblImage.Opacity == 1)
+            {
+               LobbyFilters.b_PrivateTbl = true;
+               RB_PrivatetblImage.Opacity = 0;
+               RB_PrivatetblImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_PrivateTbl = false;
+               RB_PrivatetblImage.Opacity = 1;
+               RB_PrivatetblImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnPrivateTblClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Late Registration filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnLateRegClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_HideTblImage.Opacity == 1)
+            {
+               TournamentFilters.b_LateRegistration = true;
+               RB_HideTblImage.Opacity = 0;
+               RB_HideTblImage1.Opacity = 1;
+            }
+            else
+            {
+               TournamentFilters.b_LateRegistration = false;
+               RB_HideTblImage.Opacity = 1;
+               RB_HideTblImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnLateRegClick " + ex.Message.ToString());
+         }
+      }
+
+      /// <summary>
+      /// Toggles the Hide Empty filter, with the same opacity convention as the game toggles.
+      /// </summary>
+      void OnHideEmptyTblClick(Object sender, EventArgs args)
+      {
+         try
+         {
+            if (RB_HideEmpttblImage.Opacity == 1)
+            {
+               LobbyFilters.b_HideEmptyTbl = true;
+               RB_HideEmpttblImage.Opacity = 0;
+               RB_HideEmpttblImage1.Opacity = 1;
+            }
+            else
+            {
+               LobbyFilters.b_HideEmptyTbl = false;
+               RB_HideEmpttblImage.Opacity = 1;
+               RB_HideEmpttblImage1.Opacity = 0;
+            }
+         }
+         catch (Exception ex)
+         {
+            ModCommon.TraceLog("Error OnHideEmptyTblClick " + ex.Message.ToString());
          }
       }
 	}
