@@ -286,6 +286,19 @@ namespace TelviVia.Views.GlobalTournaments
             }
         }
 
+        /// <summary>
+        /// The registration popups send their command on the lobby socket and close; the details
+        /// are loaded again once the server has had the time to take it.
+        /// </summary>
+        void OnRegistrationChanged()
+        {
+            Device.StartTimer(TimeSpan.FromMilliseconds(500), () =>
+            {
+                LoadTournamentDetails();
+                return false;
+            });
+        }
+
         void OnTablesTabClick(object sender, EventArgs e)
         {
             lv_Games.IsVisible = true;
@@ -306,7 +319,7 @@ namespace TelviVia.Views.GlobalTournaments
                     return;
                 TournamentRegistration popup = new TournamentRegistration();
                 popup.tournamentInfo = vm.Details;
-                popup.TournyRegisterCommand += LoadTournamentDetails;
+                popup.TournyRegisterCommand += OnRegistrationChanged;
                 popup.IsPageOpen = true;
                 await PopupNavigation.Instance.PushAsync(popup);
             }
@@ -323,7 +336,7 @@ namespace TelviVia.Views.GlobalTournaments
                 if (PopupNavigation.Instance.PopupStack.Any(p => p is UnregisterTournament))
                     return;
                 UnregisterTournament popup = new UnregisterTournament(TourID);
-                popup.TournyRegisterCommand += LoadTournamentDetails;
+                popup.TournyRegisterCommand += OnRegistrationChanged;
                 popup.IsPageOpen = true;
                 await PopupNavigation.Instance.PushAsync(popup);
             }

@@ -449,11 +449,9 @@ namespace TelviVia.Views.GlobalTournaments
                     }
                     else
                     {
-                        // Without parentheses, the "Select Ticket" and "No Ticket Found" checks
-                        // apply in every mode. A cash failure can therefore show the ticket
-                        // message.
-                        if ((String.IsNullOrEmpty(tvm.TicketName) && TournamentType == "TK") ||
-                            tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found")
+                        // The ticket message is for the ticket mode only.
+                        if ((String.IsNullOrEmpty(tvm.TicketName) ||
+                            tvm.TicketName == "Select Ticket" || tvm.TicketName == "No Ticket Found") && TournamentType == "TK")
                             CustomToast.ShortMessage("You don't have any ticket for this tournament");
                         else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips < Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                             CustomToast.ShortMessage("Not enough tourney chips to register");
