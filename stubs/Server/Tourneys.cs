@@ -15,7 +15,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandInServer
 {
-    /// <summary>What else a tournament accepts as its entry, besides cash.</summary>
+    /// <summary>What else a tournament accepts as its entry, besides cash, and its clock.</summary>
     public class TourneyPayment
     {
         public int TourID;
@@ -26,6 +26,9 @@ namespace StandInServer
         public bool AcceptTicket;
         /// <summary>Seconds a blind level lasts (0: the tournament's LevelMinutes).</summary>
         public int LevelSeconds;
+        /// <summary>Seconds a player has to act, and the time bank on top.</summary>
+        public int MoveSeconds = 15;
+        public int TimeBankSeconds = 30;
     }
 
     /// <summary>A ticket an account holds for a tournament.</summary>
@@ -544,6 +547,29 @@ namespace StandInServer
             TourneySeat seat = Run(t).Seats.FirstOrDefault(s => s.Place == 0 && string.Equals(s.Email, a.Email, StringComparison.OrdinalIgnoreCase));
             if (seat == null) return "null";
             return Info(state, game, t, a, seat).ToString(Formatting.None);
+        }
+
+        /// <summary>{TourId} → the running tournament's game, level, places paid, prize pool and stacks (GetTourneyData), or null.</summary>
+        public static string GetTourneyInfoData(ServerState state, JObject r)
+        {
+            Tournament t = state.FindTournament(Int(r, "TourId"));
+            if (t == null) return "null";
+            TourneyRun run = Run(t);
+            var playing = run.Seats.Where(s => s.Place == 0).ToList();
+            int paid = run.Seats.Count <= 2 ? 1 : Math.Min(3, run.Seats.Count);
+            return new JObject
+            {
+                ["Gametype"] = IsOmaha(t.GameID) ? "Omaha" : "Texas Hold'em",
+                ["Limit"] = IsOmaha(t.GameID) ? "Pot Limit" : "No Limit",
+                ["MoveTime"] = Payment(state, t).MoveSeconds.ToString(CultureInfo.InvariantCulture),
+                ["BonusTime"] = Payment(state, t).TimeBankSeconds.ToString(CultureInfo.InvariantCulture),
+                ["CurrentLevel"] = Blinds(t, Math.Max(1, run.Level)),
+                ["NextLevel"] = Blinds(t, Math.Max(1, run.Level) + 1),
+                ["CurrentPlacesPaid"] = paid.ToString(CultureInfo.InvariantCulture),
+                ["TotalPrize"] = WebApi.Num(run.Started ? run.Prize : t.PrizePool),
+                ["LargestStack"] = WebApi.Num(playing.Count > 0 ? playing.Max(s => s.Chips) : 0),
+                ["AverageStack"] = WebApi.Num(playing.Count > 0 ? Math.Round(playing.Average(s => s.Chips), 0) : 0)
+            }.ToString(Formatting.None);
         }
 
         // ---------------------------------------------------------------- helpers

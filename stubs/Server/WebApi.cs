@@ -126,6 +126,7 @@ namespace StandInServer
                     case "GetTourTicketList": return Tourneys.GetTourTicketList(state, request);
                     case "GetBountyDetails": return Tourneys.GetBountyDetails(state, request);
                     case "GetRunningTourneyData": return Tourneys.GetRunningTourneyData(state, game, request);
+                    case "GetTourneyInfoData": return Tourneys.GetTourneyInfoData(state, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");
