@@ -77,6 +77,7 @@ namespace StandInServer
         {
             web?.Stop();
             game?.Stop();
+            Tourneys.Stop(State);
         }
     }
 }

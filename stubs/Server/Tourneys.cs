@@ -120,6 +120,16 @@ namespace StandInServer
             timers.AddOrUpdate(state, timer);
         }
 
+        /// <summary>Stops the tournaments' clock.</summary>
+        public static void Stop(ServerState state)
+        {
+            if (state != null && timers.TryGetValue(state, out Timer timer))
+            {
+                timer.Dispose();
+                timers.Remove(state);
+            }
+        }
+
         public static TourneyExtrasData Extras(ServerState state) => extras.TryGetValue(state, out TourneyExtrasData d) ? d : new TourneyExtrasData();
         public static TourneyRun Run(Tournament t) => runs.GetValue(t, _ => new TourneyRun());
         public static TourneyPayment Payment(ServerState state, Tournament t) =>
