@@ -103,6 +103,20 @@ namespace TelviVia.Tests
             string rows = tables.Substring(tables.IndexOf("[lv_Games]"));
             Assert.Contains("Label \"2\"", rows);
             Assert.Contains("Label \"3000\"", rows);
+
+            // Its blinds go up level by level (a level of this tournament lasts two seconds).
+            string blinds = System.Text.RegularExpressions.Regex.Match(rows, "Label \"(\\d+/\\d+)\"").Groups[1].Value;
+            Assert.NotEqual("", blinds);
+            var page = (TournamentGameDetails)AppHarness.Top();
+            Thread.Sleep(2500);
+            AppHarness.OnUi(() => { page.LoadTournamentDetails(); return true; });
+            Stopwatch watch = Stopwatch.StartNew();
+            while (AppHarness.Screen().Contains("Label \"" + blinds + "\""))
+            {
+                Assert.True(watch.ElapsedMilliseconds < 5000, "the blinds stay " + blinds);
+                Thread.Sleep(50);
+            }
+
             string players = AppHarness.Run("tap BtnPlayers");
             Assert.Contains("\"RealRon\"", players);
             Assert.Contains("\"Player 1\"", players);
