@@ -33,6 +33,12 @@ namespace TelviVia.UtilityClasses
         {
             get { return DependencyService.Get<TelviVia.Models.AppVersionBuild>()?.GetVersionNumber() ?? string.Empty; }
         }
+        public static string CurrentDevice { get { return Device.RuntimePlatform; } }
+        /// <summary>
+        /// The running tournaments the player is registered in and has not joined yet; the
+        /// join popup (AutoPopupTournament) lists them.
+        /// </summary>
+        public static System.Collections.ObjectModel.ObservableCollection<Models.RunningTourney> RunningTourneyList = new System.Collections.ObjectModel.ObservableCollection<Models.RunningTourney>();
 
         /// <summary>
         /// Root URL of the web site: its pages are under it and DataService posts to BaseURL + "/api/" + function name.

@@ -32,6 +32,25 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
+        /// A new App logged in through its login page, on the lobby's home tab (the notification
+        /// banners that the lobby opens for a real-money player closed).
+        /// </summary>
+        public static void LogIn(string email, string password)
+        {
+            TelviVia.UtilityClasses.SettingsImplementationChanges.IsRememberMe = false;
+            TelviVia.UtilityClasses.SettingsImplementationChanges.App_Id = string.Empty;
+            Start();
+            Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
+            WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is TelviVia.Views.Lobby.MainTabPage);
+            if (!TelviVia.UtilityClasses.ModCommon.IsPlayMoneyUser)
+            {
+                WaitFor(() => Top() is TelviVia.Views.CommanPages.NotificationBaners);
+                Run("back");
+            }
+            WaitFor(() => Top() is TelviVia.Views.Home.HomeLobby);
+        }
+
+        /// <summary>
         /// Runs host commands and returns the screen that the last one leaves.
         /// </summary>
         public static string Run(params string[] commands)

@@ -16,6 +16,7 @@ namespace TelviVia.Views.Lobby
             #region Lobby tabs (issue 3)
             Children.Add(new HomeLobby { Title = "Home" });
             Children.Add(new NewGameLobby { Title = "Cash Games" });
+            Children.Add(new NewTourneyLobby());
             Children.Add(new ActiveTablePage { Title = "My Tables" });
             // The header's tab bar picks a tab by index.
             MessagingCenter.Subscribe<App, int>(this, "SetLobbyTab", (sender, index) =>
