@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace StandInServer
 {
-    public class TableServer
+    public partial class TableServer
     {
         readonly ServerState state;
         readonly object sync = new object();
@@ -77,7 +77,7 @@ namespace StandInServer
                 case "LOGIN": Login(conn, f); return true;
                 case "STANDUPWATCHER": StandUp(conn, false); return true;
                 case "LOGGEDOUTPLAYER": StandUp(conn, true); return true;
-                default: return false;
+                default: return DealerLine(conn, f);
             }
         }
 
@@ -192,6 +192,7 @@ namespace StandInServer
             }
             conn.Send(string.Join("\t", "OK", tableId, seat.ToString(CultureInfo.InvariantCulture), session.ToString(CultureInfo.InvariantCulture)));
             Broadcast(tableId, playersLine);
+            StartDealer(tableId);
         }
 
         /// <summary>Gives the seat up (stack back to the balance); on leaving, the watcher goes too.</summary>
