@@ -80,6 +80,129 @@ namespace TelviVia.Tests
             lock (HostApp.Server.State.Sync) return HostApp.Server.State.Hands.Where(h => h.TableId == tableId).ToList();
         }
 
+        /// <summary>
+        /// Two players all in for different amounts (4000 and 6000) with the stand-ins calling: a
+        /// main pot all can win and a side pot the short stack cannot; each goes to the best hand
+        /// among its own players, and the WINNER lines give out every chip put in.
+        /// </summary>
+        [Fact]
+        public void AllInsMakeASidePotWithItsOwnWinner()
+        {
+            LogInPlayMoney();
+            const string other = "real@telvivia.test";
+            lock (HostApp.Server.State.Sync) HostApp.Server.State.FindAccount(other).PlayChips += 6000;
+            var seen = new Seen();
+            var moves = new System.Collections.Concurrent.ConcurrentQueue<string[]>();
+            GameTablesViewModel vm = OpenLisbon(seen, f => moves.Enqueue(f));
+            AppHarness.WaitFor(() => vm.MySeatNo == -1 && seen.All("PLAYERS").Count >= 3);
+
+            // The second player over a plain socket, going all in in a hand both are dealt into.
+            using var client = new TcpClient("127.0.0.1", HostApp.Server.TcpPort);
+            var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            var reader = new StreamReader(client.GetStream());
+            var bothIn = new HashSet<string>();
+            var otherThread = new Thread(() =>
+            {
+                try
+                {
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        string[] f = line.Split('\t');
+                        if (f[0] == "PLAYERCARDS" && f.Any(x => x.StartsWith("4&")) && f.Any(x => x.StartsWith("5&"))) lock (bothIn) bothIn.Add(f[1]);
+                        if (f[0] == "MOVE" && f[1] == "4")
+                        {
+                            bool all; lock (bothIn) all = bothIn.Contains(f[7]);
+                            writer.WriteLine(string.Join("\t", all ? "ALLIN" : "FOLD", other, "202", "0"));
+                        }
+                    }
+                }
+                catch (IOException) { }
+            }) { IsBackground = true };
+            otherThread.Start();
+            writer.WriteLine("JOINTBL\t" + other + "\t1\t202\tP\tNL\t6\t127.0.0.1\t1001");
+            writer.WriteLine("LOGIN\t" + other + "\t4\t1\t202\t6000\tP\t100\t200\t4000");
+            Send(vm, "LOGIN", Me, "5", "1", "202", "4000", "P", "100", "200", "4000");
+            AppHarness.WaitFor(() => vm.MySeatNo == 5);
+
+            HandRecord hand = null;
+            WaitUntil(() =>
+            {
+                while (moves.TryDequeue(out string[] m))
+                {
+                    bool all = seen.All("PLAYERCARDS").Any(f => f[1] == m[7] && f.Any(x => x.StartsWith("4&")));
+                    Send(vm, all ? "ALLIN" : "FOLD", Me, "202", "0");
+                }
+                hand = Hands("202").FirstOrDefault(h => h.Actions.Count(a => a.Action == "All-In" && a.Seat >= 4) == 2);
+                return hand != null && seen.All("WINNER").Count(w => w[8] == hand.HandNumber.ToString()) == 2;
+            });
+
+            List<string[]> winners = seen.All("WINNER").Where(w => w[8] == hand.HandNumber.ToString()).ToList();
+            Assert.Contains(seen.All("SIDEPOT"), f => f[1] == "1");
+            Assert.Equal(new[] { "0", "1" }, winners.Select(w => w[2]));
+            Assert.NotEqual("5", winners[1][3]);
+            Assert.Equal(hand.Players.Sum(p => p.Committed), winners.Sum(w => decimal.Parse(w[5])));
+            Assert.Equal(4000 * hand.Players.Count, hand.Pots[0].Amount);
+            Assert.Equal(2000 * (hand.Players.Count - 1), hand.Pots[1].Amount);
+            // Each pot's winner holds the best hand among the players who may win it.
+            foreach (PotRecord pot in hand.Pots)
+            {
+                long Score(HandPlayer p) => HandRanking.Best(p.Cards, hand.Board, false, out _);
+                IEnumerable<HandPlayer> eligible = hand.Players.Where(p => pot.PotId == 0 || p.Seat != 5);
+                Assert.Equal(eligible.Max(Score), Score(hand.Players.Single(p => p.Seat == pot.Winners[0])));
+            }
+
+            writer.WriteLine("LOGGEDOUTPLAYER\t1\t202\t" + other + "\t4");
+            vm.isCloseApplication = true;
+            Send(vm, "LOGGEDOUTPLAYER", "1", "202", Me, "5");
+            AppHarness.WaitFor(() => vm.MySeatNo == -1);
+            WaitForLastHand("202");
+        }
+
+        private static int Card(string text)
+        {
+            int rank = "23456789TJQKA".IndexOf(text[0]);
+            int suit = "cdhs".IndexOf(text[1]);
+            return suit * 13 + rank;
+        }
+
+        private static long Score(string cards) => HandRanking.Score5(cards.Split(' ').Select(Card).ToList());
+
+        private static long Best(string hole, string board, bool omaha) =>
+            HandRanking.Best(hole.Split(' ').Select(Card).ToList(), board.Split(' ').Select(Card).ToList(), omaha, out _);
+
+        [Fact]
+        public void FlushBeatsStraightAndTheWheelIsTheLowestStraight()
+        {
+            Assert.True(Score("2h 7h 9h Jh Kh") > Score("9c Td Jh Qs Kc"));
+            Assert.Equal("Straight", HandRanking.Name(Score("Ac 2d 3h 4s 5c")));
+            Assert.True(Score("Ac 2d 3h 4s 5c") < Score("2c 3d 4h 5s 6c"));
+            Assert.True(Score("Ac 2d 3h 4s 5c") > Score("Ac Ad Ah 4s 5c"));
+            Assert.Equal("Straight Flush", HandRanking.Name(Score("Ah 2h 3h 4h 5h")));
+        }
+
+        [Fact]
+        public void KickersDecideEqualPairsAndTwoPairs()
+        {
+            Assert.True(Score("Ac Ad Kh 4s 3c") > Score("Ah As Qh Js Tc"));
+            Assert.True(Score("Kc Kd 4h 4s Ac") > Score("Kh Ks 4c 4d Qc"));
+            Assert.Equal(Score("Ac Ad Kh 4s 3c"), Score("Ah As Kc 4d 3h"));
+            // Best of seven keeps the higher kicker.
+            Assert.Equal(Score("Ac Ad Kh Qs 9c"), Best("Ac Kh", "Ad Qs 9c 4d 2h", false));
+        }
+
+        [Fact]
+        public void OmahaUsesExactlyTwoHoleCards()
+        {
+            // Four hearts on the board and one in the hand: a royal flush in Texas, nothing in Omaha;
+            // two hearts in the Omaha hand make the flush.
+            Assert.Equal("Straight Flush", HandRanking.Name(Best("Th 3c", "Ah Kh Qh Jh 2c", false)));
+            Assert.Equal("High Card", HandRanking.Name(Best("Th 3c 4d 6s", "Ah Kh Qh Jh 2c", true)));
+            Assert.Equal("Flush", HandRanking.Name(Best("Th 8h 4d 6s", "Ah Kh Qh Jh 2c", true)));
+            // Quads on the board count only as three of them in Omaha.
+            Assert.Equal("Full House", HandRanking.Name(Best("Kc Kd 3c 4d", "9c 9d 9h 9s 2c", true)));
+        }
+
         private static decimal Balance(string email)
         {
             lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount(email).PlayChips;
