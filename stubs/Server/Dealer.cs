@@ -297,10 +297,12 @@ namespace StandInServer
             string move = string.Join("\t", "MOVE", N(p.Seat), o.Buttons, p.Who, M(o.ToCall), M(o.MinTo), M(pot), N(h.Number), h.TableId,
                 N(ActionTimeoutMs / 1000), M(p.Stack), M(h.CurrentBet), M(p.Bet), h.Street, N(5000 + (int)pot), N(5000 + (int)pot), o.Amounts);
             SendTo(h.TableId, p.Who, move);
-            Task done = await Task.WhenAny(answer.Task, Task.Delay(ActionTimeoutMs)).ConfigureAwait(false);
+            // The wait ends early when the player leaves the seat.
+            for (int waited = 0; waited < ActionTimeoutMs && !answer.Task.IsCompleted && StillSeated(h, p); waited += 250)
+                await Task.WhenAny(answer.Task, Task.Delay(250)).ConfigureAwait(false);
             lock (h) h.Waiting = null;
-            if (done == answer.Task) return answer.Task.Result;
-            return new[] { o.ToCall > 0 ? "FOLD" : "CHECK" };
+            if (answer.Task.IsCompleted) return answer.Task.Result;
+            return new[] { o.ToCall > 0 || !StillSeated(h, p) ? "FOLD" : "CHECK" };
         }
 
         class Options

@@ -43,14 +43,18 @@ namespace TelviVia.Tests
 
         private static GameTablesViewModel OpenLisbon(Seen seen, Action<string[]> onMove)
         {
-            TableServer.BotDelayMs = 30;
-            TableServer.HandPauseMs = 300;
-            var row = new Models.Table
+            return OpenTable(new Models.Table
             {
                 tableid = "202", GameID = "1", MoneyType = "P", Blinds = "100/200", StakeAmt = "100/200", StakeType = "NL",
                 Maxplayers = "6", WaitingPlrs = "0", Min_Limit = "4000", Max_Limit = "20000", GameSpeed = "Turbo",
                 RPercent = "0", MRake = "0", TableName = "Lisbon", ShowGameType = "NLH"
-            };
+            }, seen, onMove);
+        }
+
+        private static GameTablesViewModel OpenTable(Models.Table row, Seen seen, Action<string[]> onMove)
+        {
+            TableServer.BotDelayMs = 30;
+            TableServer.HandPauseMs = 300;
             return AppHarness.OnUi(() =>
             {
                 var vm = new GameTablesViewModel(row);
@@ -126,6 +130,7 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => vm.MySeatNo == 5);
 
             HandRecord hand = null;
+            long firstHand = Hands("202").Select(h => h.HandNumber).DefaultIfEmpty(0).Max();
             WaitUntil(() =>
             {
                 while (moves.TryDequeue(out string[] m))
@@ -133,9 +138,14 @@ namespace TelviVia.Tests
                     bool all = seen.All("PLAYERCARDS").Any(f => f[1] == m[7] && f.Any(x => x.StartsWith("4&")));
                     Send(vm, all ? "ALLIN" : "FOLD", Me, "202", "0");
                 }
-                hand = Hands("202").FirstOrDefault(h => h.Actions.Count(a => a.Action == "All-In" && a.Seat >= 4) == 2);
-                return hand != null && seen.All("WINNER").Count(w => w[8] == hand.HandNumber.ToString()) == 2;
+                hand = Hands("202").FirstOrDefault(h => h.HandNumber > firstHand && h.Actions.Count(a => a.Action == "All-In" && a.Seat >= 4) == 2);
+                return hand != null;
             });
+            // Both leave; the view model has handed on every line of the hand once it sees its LOGOUT.
+            writer.WriteLine("LOGGEDOUTPLAYER\t1\t202\t" + other + "\t4");
+            vm.isCloseApplication = true;
+            Send(vm, "LOGGEDOUTPLAYER", "1", "202", Me, "5");
+            WaitUntil(() => vm.MySeatNo == -1);
 
             List<string[]> winners = seen.All("WINNER").Where(w => w[8] == hand.HandNumber.ToString()).ToList();
             Assert.Contains(seen.All("SIDEPOT"), f => f[1] == "1");
@@ -151,12 +161,58 @@ namespace TelviVia.Tests
                 IEnumerable<HandPlayer> eligible = hand.Players.Where(p => pot.PotId == 0 || p.Seat != 5);
                 Assert.Equal(eligible.Max(Score), Score(hand.Players.Single(p => p.Seat == pot.Winners[0])));
             }
-
-            writer.WriteLine("LOGGEDOUTPLAYER\t1\t202\t" + other + "\t4");
-            vm.isCloseApplication = true;
-            Send(vm, "LOGGEDOUTPLAYER", "1", "202", Me, "5");
-            AppHarness.WaitFor(() => vm.MySeatNo == -1);
             WaitForLastHand("202");
+        }
+
+        /// <summary>
+        /// At a run-it-twice table (Prague, 206: Omaha six cards, one stand-in seat) the player all
+        /// in is offered to run it twice; accepting deals a second board and each board wins half.
+        /// </summary>
+        [Fact]
+        public void AcceptedRunItTwiceDealsTwoBoards()
+        {
+            LogInPlayMoney();
+            lock (HostApp.Server.State.Sync) HostApp.Server.State.FindAccount(Me).PlayChips += 8000;
+            var seen = new Seen();
+            var moves = new System.Collections.Concurrent.ConcurrentQueue<string[]>();
+            var row = new Models.Table
+            {
+                tableid = "206", GameID = "24", MoneyType = "P", Blinds = "200/400", StakeAmt = "200/400", StakeType = "PL",
+                Maxplayers = "6", WaitingPlrs = "0", Min_Limit = "8000", Max_Limit = "40000", GameSpeed = "Turbo",
+                RPercent = "0", MRake = "0", TableName = "Prague", ShowGameType = "PLO6"
+            };
+            GameTablesViewModel vm = OpenTable(row, seen, f => moves.Enqueue(f));
+            var rit = new List<int>();
+            vm.SetRITTableRoundAction = (round, c1, c2, c3) => { lock (rit) rit.Add(round); };
+            AppHarness.WaitFor(() => vm.MySeatNo == -1 && seen.All("PLAYERS").Count >= 1);
+            long firstHand = Hands("206").Select(h => h.HandNumber).DefaultIfEmpty(0).Max();
+            Send(vm, "LOGIN", Me, "3", "24", "206", "8000", "P", "200", "400", "8000");
+            AppHarness.WaitFor(() => vm.MySeatNo == 3);
+
+            HandRecord hand = null;
+            bool accepted = false;
+            WaitUntil(() =>
+            {
+                while (moves.TryDequeue(out string[] m)) Send(vm, "ALLIN", Me, "206", "0");
+                if (!accepted && seen.All("RUNITTWICEALLOW").Count > 0)
+                {
+                    accepted = true;
+                    Send(vm, "RUNITTWICEACCEPT");
+                }
+                hand = Hands("206").FirstOrDefault(h => h.HandNumber > firstHand && h.Board2 != null);
+                return hand != null;
+            });
+            Assert.Equal(5, hand.Board2.Count);
+            Assert.Equal(hand.Board.Take(4), hand.Board2.Take(4));
+            Assert.Equal(6, hand.Players[0].Cards.Count);
+            Assert.Equal(2, hand.Pots.Count);
+            Assert.Equal(hand.Players.Sum(p => p.Committed), hand.Pots.Sum(p => p.Amount));
+            AppHarness.WaitFor(() => { lock (rit) return rit.Contains(3); });
+
+            vm.isCloseApplication = true;
+            Send(vm, "LOGGEDOUTPLAYER", "24", "206", Me, "3");
+            WaitUntil(() => vm.MySeatNo == -1);
+            WaitForLastHand("206");
         }
 
         private static int Card(string text)
@@ -289,7 +345,7 @@ namespace TelviVia.Tests
             // The stack given back on leaving is the buy-in plus the results of the hands played.
             vm.isCloseApplication = true;
             Send(vm, "LOGGEDOUTPLAYER", "1", "202", Me, "5");
-            AppHarness.WaitFor(() => vm.MySeatNo == -1);
+            WaitUntil(() => vm.MySeatNo == -1);
             WaitForLastHand("202");
             List<HandRecord> played = Hands("202").Where(h => h.HandNumber > firstHand).ToList();
             Assert.Contains(played, h => h.Actions.Any(a => a.Seat == 5 && a.Action == "Call"));
