@@ -212,8 +212,11 @@ namespace StandInServer
                 p.Cards = h.Deck.Take(holeCount).ToArray();
                 h.Deck.RemoveRange(0, holeCount);
             }
-            foreach (Player p in h.Players)
-                h.Record.Players.Add(new HandPlayer { Seat = p.Seat, Name = p.Name, Email = p.Human ? p.Who : "", Cards = p.Cards.ToList() });
+            lock (state.Sync)
+            {
+                foreach (Player p in h.Players)
+                    h.Record.Players.Add(new HandPlayer { Seat = p.Seat, Name = p.Name, Email = p.Human ? p.Who : "", UserId = p.Human ? state.FindAccount(p.Who)?.UserId ?? "" : "", Cards = p.Cards.ToList() });
+            }
             Broadcast(h.TableId, "SHUFFLECARDS\t" + N(h.Number));
             List<Connection> conns;
             lock (sync) conns = tableOf.Where(c => c.Value == h.TableId).Select(c => c.Key).ToList();
@@ -248,7 +251,7 @@ namespace StandInServer
         void Blind(Hand h, Player p, decimal amount, string name, string callout)
         {
             decimal paid = Pay(h, p, amount);
-            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = callout, Amount = paid });
+            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = callout, Amount = paid, Stack = p.Stack });
             Broadcast(h.TableId, string.Join("\t", name, p.Human ? p.Who : p.Name, M(paid), h.TableId, N(h.Dealer), N(p.Seat)));
             Announce(h, p, callout);
         }
@@ -375,7 +378,7 @@ namespace StandInServer
                     break;
             }
             p.Acted = true;
-            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = callout, Amount = action == "CHECK" ? 0 : p.Bet });
+            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = callout, Amount = action == "CHECK" ? 0 : p.Bet, Stack = p.Stack });
             Announce(h, p, callout);
         }
 
@@ -384,7 +387,7 @@ namespace StandInServer
             p.Folded = true;
             p.Acted = true;
             h.LastFolded = p;
-            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = "Fold" });
+            h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = p.Seat, Name = p.Name, Action = "Fold", Stack = p.Stack });
             Broadcast(h.TableId, string.Join("\t", "REFOLD", h.TableId, N(p.Seat)));
             Broadcast(h.TableId, string.Join("\t", "PLAYERSTATUS", N(p.Seat), "Fold"));
         }
@@ -564,6 +567,7 @@ namespace StandInServer
                 h.Record.Players.First(x => x.Seat == w.Seat).Won += won;
                 potRecord.Winners.Add(w.Seat);
                 potRecord.Shares.Add(won);
+                potRecord.Stacks.Add(w.Stack);
                 if (winners.Count > 1) Broadcast(h.TableId, string.Join("\t", "SPLIPLAYERCHIP", M(won), N(id)));
             }
             h.Record.Pots.Add(potRecord);
@@ -729,8 +733,8 @@ namespace StandInServer
     public class HandPlayer
     {
         public int Seat;
-        /// <summary>Email is empty for a stand-in seat.</summary>
-        public string Name, Email;
+        /// <summary>Email and UserId are empty for a stand-in seat.</summary>
+        public string Name, Email, UserId;
         public List<int> Cards;
         public bool Shown;
         public decimal Committed, Won, Net;
@@ -741,8 +745,8 @@ namespace StandInServer
         /// <summary>PREFLOP, FLOP, TURN or RIVER.</summary>
         public string Street, Name, Action;
         public int Seat;
-        /// <summary>The player's bet on the street after the action.</summary>
-        public decimal Amount;
+        /// <summary>The player's bet on the street, and stack, after the action.</summary>
+        public decimal Amount, Stack;
     }
 
     public class PotRecord
@@ -753,5 +757,7 @@ namespace StandInServer
         public string HandName;
         public List<int> Winners = new List<int>();
         public List<decimal> Shares = new List<decimal>();
+        /// <summary>Each winner's stack after the share.</summary>
+        public List<decimal> Stacks = new List<decimal>();
     }
 }

@@ -120,6 +120,7 @@ namespace StandInServer
                     case "ActiveTblListCount": return ActiveTblListCount(request);
                     case "GetRewards": return GetRewards(request);
                     case "GetBannerList": return GetBannerList(request);
+                    case "GetHandDetailsData": return HandHistoryApi.GetHandDetailsData(state, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");

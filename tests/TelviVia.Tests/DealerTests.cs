@@ -20,9 +20,21 @@ namespace TelviVia.Tests
     /// The stand-in server's dealer, played through a GameTablesViewModel over its own socket (as
     /// GameTableTests does) at the play-money table Lisbon (202: three stand-in seats, blinds 100/200).
     /// </summary>
-    public class DealerTests
+    public class DealerTests : IDisposable
     {
         const string Me = "play@telvivia.test";
+
+        public DealerTests()
+        {
+            TableServer.BotDelayMs = 30;
+            TableServer.HandPauseMs = 300;
+        }
+
+        public void Dispose()
+        {
+            TableServer.BotDelayMs = 300;
+            TableServer.HandPauseMs = 1500;
+        }
 
         /// <summary>The lines the view model hands on, in the order it processed them.</summary>
         class Seen
@@ -53,8 +65,6 @@ namespace TelviVia.Tests
 
         private static GameTablesViewModel OpenTable(Models.Table row, Seen seen, Action<string[]> onMove)
         {
-            TableServer.BotDelayMs = 30;
-            TableServer.HandPauseMs = 300;
             return AppHarness.OnUi(() =>
             {
                 var vm = new GameTablesViewModel(row);
@@ -341,6 +351,15 @@ namespace TelviVia.Tests
             decimal won = seen.All("WINNER").Where(w => w[8] == betHand).Sum(w => decimal.Parse(w[5]));
             Assert.Equal(shown.Players.Sum(p => p.Committed), won);
             Assert.Equal(0, shown.Players.Sum(p => p.Net));
+
+            // The hand's history over the web API: a stage a street, with its board and actions, and the result.
+            var details = Newtonsoft.Json.Linq.JObject.Parse(WebCall.DataService.GetDataFromService("GetHandDetailsData",
+                "{\"HandId\":" + betHand + ",\"GameId\":1}").GetAwaiter().GetResult());
+            var stages = (Newtonsoft.Json.Linq.JArray)details["ObjGamestatus"];
+            Assert.Equal(new[] { "0", "1", "2", "3", "4" }, stages.Select(x => (string)x["GameStatus"]));
+            Assert.Equal(string.Join(",", shown.Board), (string)stages[3]["ActionValues"]);
+            Assert.Contains(stages[1]["GHH"], g => (string)g["Userid"] == "1002" && (string)g["ActionType"] == "Bet");
+            Assert.Equal(won, (decimal)stages[4]["ActionAmount"]);
 
             // The stack given back on leaving is the buy-in plus the results of the hands played.
             vm.isCloseApplication = true;
