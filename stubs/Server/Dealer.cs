@@ -44,7 +44,6 @@ namespace StandInServer
         /// <summary>The pause before a hand and after its result.</summary>
         public static int HandPauseMs = 1500;
 
-        static readonly Random shuffle = new Random();
         /// <summary>Tables whose dealer loop runs (guarded by sync).</summary>
         readonly HashSet<string> dealing = new HashSet<string>();
         /// <summary>The hand being played at each table (guarded by sync).</summary>
@@ -176,7 +175,7 @@ namespace StandInServer
                     var h = new Hand
                     {
                         TableId = tableId, Table = t, Number = nextHand++, Dealer = dealer.Seat, Players = players,
-                        Deck = Enumerable.Range(0, 52).OrderBy(x => shuffle.Next()).ToList(),
+                        Deck = Enumerable.Range(0, 52).OrderBy(x => Random.Shared.Next()).ToList(),
                     };
                     h.Record = new HandRecord
                     {
