@@ -25,6 +25,8 @@
 //   WINNERRIT\t<"<pot id>:<seat>,…;">\t<hand name>#<share>\t<amount>   (the second board's half)
 //   SHOWMUCK\t<tableid>\t<name of the last to fold>\t<seat> → SHOWCARDS / MUCKCARDS
 //   CLEARTABLE, then PLAYERS for each seat with the new stacks.
+//   Joining during a hand: THISHAND, DEALERBTN, TBLCARDS\tc1..c5 (-1 not dealt), the own PLAYERS line
+//   with cards, POTAMT, and the MOVE again when it is the player's turn.
 // Each finished hand is kept in ServerState.Hands (HandRecord) for the hand history and replayer.
 // No rake is taken.
 using System;
@@ -60,6 +62,33 @@ namespace StandInServer
                 if (!dealing.Add(tableId)) return;
             }
             Task.Run(() => DealLoop(tableId));
+        }
+
+        /// <summary>
+        /// A connection joined (or joined again after a drop): the dealer starts if it can, and a
+        /// hand in play is shown as it stands; a player in it gets the own cards and, on their
+        /// turn, the MOVE again.
+        /// </summary>
+        void JoinedDuringHand(Connection conn, string tableId)
+        {
+            StartDealer(tableId);
+            Hand h;
+            lock (sync) playing.TryGetValue(tableId, out h);
+            if (h == null) return;
+            int[] board;
+            string move;
+            lock (h)
+            {
+                board = h.Board.ToArray();
+                move = h.Waiting != null && Same(h.Waiting.Who, conn.Email) ? h.LastMove : null;
+            }
+            conn.Send("THISHAND\t" + N(h.Number));
+            conn.Send("DEALERBTN\t" + N(h.Dealer));
+            conn.Send("TBLCARDS\t" + string.Join("\t", Enumerable.Range(0, 5).Select(i => i < board.Length ? N(board[i]) : "-1")));
+            Player mine = h.Players.FirstOrDefault(p => p.Human && !p.Folded && Same(p.Who, conn.Email));
+            if (mine != null) conn.Send(SeatLine(h, mine, string.Join(" ", mine.Cards)));
+            SendPot(h);
+            if (move != null) conn.Send(move);
         }
 
         async Task DealLoop(string tableId)
@@ -290,14 +319,15 @@ namespace StandInServer
                 return new[] { o.ToCall > 0 ? "CALL" : "CHECK" };
             }
             var answer = new TaskCompletionSource<string[]>(TaskCreationOptions.RunContinuationsAsynchronously);
+            decimal pot = h.Players.Sum(x => x.Total);
+            string move = string.Join("\t", "MOVE", N(p.Seat), o.Buttons, p.Who, M(o.ToCall), M(o.MinTo), M(pot), N(h.Number), h.TableId,
+                N(ActionTimeoutMs / 1000), M(p.Stack), M(h.CurrentBet), M(p.Bet), h.Street, N(5000 + (int)pot), N(5000 + (int)pot), o.Amounts);
             lock (h)
             {
                 h.Waiting = p;
                 h.Answer = answer;
+                h.LastMove = move;
             }
-            decimal pot = h.Players.Sum(x => x.Total);
-            string move = string.Join("\t", "MOVE", N(p.Seat), o.Buttons, p.Who, M(o.ToCall), M(o.MinTo), M(pot), N(h.Number), h.TableId,
-                N(ActionTimeoutMs / 1000), M(p.Stack), M(h.CurrentBet), M(p.Bet), h.Street, N(5000 + (int)pot), N(5000 + (int)pot), o.Amounts);
             SendTo(h.TableId, p.Who, move);
             // The wait ends early when the player leaves the seat.
             for (int waited = 0; waited < ActionTimeoutMs && !answer.Task.IsCompleted && StillSeated(h, p); waited += 250)
@@ -439,7 +469,7 @@ namespace StandInServer
             if (board.Count >= 3 + street) return; // the second board shares the cards already out
             List<int> cards = h.Deck.Take(count).ToList();
             h.Deck.RemoveRange(0, count);
-            board.AddRange(cards);
+            lock (h) board.AddRange(cards);
             Broadcast(h.TableId, prefix + (street + 1) + "\t" + string.Join("\t", cards.Select(N)));
         }
 
@@ -707,6 +737,8 @@ namespace StandInServer
             public decimal CurrentBet, MinRaise;
             public Player Waiting, LastFolded;
             public TaskCompletionSource<string[]> Answer;
+            /// <summary>The MOVE line of the turn being waited for.</summary>
+            public string LastMove;
             public Dictionary<int, bool> RitVotes;
             public TaskCompletionSource<bool> RitDone;
             public HandRecord Record;

@@ -64,7 +64,7 @@ namespace StandInServer
                 }
             }
             foreach (string line in lines) conn.Send(line);
-            StartDealer(t.TableId);
+            JoinedDuringHand(conn, t.TableId);
         }
 
         /// <summary>The table lines after JOINTBL. False for a line that is not a table command.</summary>
