@@ -111,5 +111,12 @@ namespace TelviVia.UtilityClasses
                 default: return true;
             }
         }
+
+        /// <summary>The default avatars a player can take: name → picture.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> ObjDefaultAvatar = new System.Collections.Generic.Dictionary<string, string>
+        {
+            { "AvatarPurple", "AvatarPurple" }, { "AvatarSeaGreen", "AvatarSeaGreen" }, { "AvatarBlue", "AvatarBlue" }, { "AvatarRed", "AvatarRed" },
+            { "AvatarYellow", "AvatarYellow" }, { "AvatarGreen", "AvatarGreen" }, { "AvatarBlack", "AvatarBlack" },
+        };
     }
 }

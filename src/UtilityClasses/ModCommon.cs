@@ -228,5 +228,21 @@ namespace TelviVia.UtilityClasses
             }
         }
         #endregion
+
+        /// <summary>The face-card deck the table draws, taken from the saved theme.</summary>
+        public static string FaceCardDeck;
+
+        /// <summary>Takes the saved face-card deck into use (theme settings).</summary>
+        public static void SetFaceCard()
+        {
+            try
+            {
+                FaceCardDeck = SettingsImplementationChanges.CARDDECK;
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-SetFaceCard " + ex.Message);
+            }
+        }
     }
 }

@@ -202,5 +202,88 @@ namespace TelviVia.UtilityClasses
             set { AppSettings.AddOrUpdateValue(nameof(IsChipMove), value); }
         }
         #endregion
+
+        #region Game settings (the bet bar's preset buttons)
+        public static string PreFlopBtn1
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreFlopBtn1), "Min"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreFlopBtn1), value); }
+        }
+        public static string PreFlopBtn2
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreFlopBtn2), "Big Blind"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreFlopBtn2), value); }
+        }
+        public static string PreFlopBtn3
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreFlopBtn3), "Big Blind"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreFlopBtn3), value); }
+        }
+        public static string PreFlopBtn4
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreFlopBtn4), "Big Blind"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreFlopBtn4), value); }
+        }
+        public static string PostFlopBtn1
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostFlopBtn1), "Min"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostFlopBtn1), value); }
+        }
+        public static string PostFlopBtn2
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostFlopBtn2), "1/2 Pot"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostFlopBtn2), value); }
+        }
+        public static string PostFlopBtn3
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostFlopBtn3), "2/3 Pot"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostFlopBtn3), value); }
+        }
+        public static string PostFlopBtn4
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostFlopBtn4), "3/4 Pot"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostFlopBtn4), value); }
+        }
+        public static string PreRange1
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreRange1), "2"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreRange1), value); }
+        }
+        public static string PreRange2
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreRange2), "2.5"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreRange2), value); }
+        }
+        public static string PreRange3
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreRange3), "3"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreRange3), value); }
+        }
+        public static string PreRange4
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PreRange4), "4"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PreRange4), value); }
+        }
+        public static string PostRange1
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostRange1), "50"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostRange1), value); }
+        }
+        public static string PostRange2
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostRange2), "50"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostRange2), value); }
+        }
+        public static string PostRange3
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostRange3), "75"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostRange3), value); }
+        }
+        public static string PostRange4
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PostRange4), "100"); }
+            set { AppSettings.AddOrUpdateValue(nameof(PostRange4), value); }
+        }
+        #endregion
     }
 }

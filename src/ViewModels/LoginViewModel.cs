@@ -39,6 +39,7 @@ namespace TelviVia.ViewModels
             IsRememberMe = SettingsImplementationChanges.IsRememberMe;
             LoginCommand = new Command(async () => await Login());
             RegisterUserIPhone = new Command(async () => await Register());
+            SendEmailOTPEmailBinding = new Command(async () => await SendEmailOTP());
         }
 
         #region Login
@@ -129,6 +130,66 @@ namespace TelviVia.ViewModels
             finally
             {
                 ShowHideRegistrationLoader?.Invoke("REGISTERCLICK", false);
+            }
+        }
+        #endregion
+
+        #region Bind email
+        private bool _IsEmailNotbind; public bool IsEmailNotbind { get { return _IsEmailNotbind; } set { SetProperty(ref _IsEmailNotbind, value); } }
+        private string _RegUserEmailId; public string RegUserEmailId { get { return _RegUserEmailId; } set { SetProperty(ref _RegUserEmailId, value); } }
+        private string _EmailOTP; public string EmailOTP { get { return _EmailOTP; } set { SetProperty(ref _EmailOTP, value); } }
+        public ICommand SendEmailOTPEmailBinding { get; private set; }
+
+        /// <summary>
+        /// Asks the server to mail a verification code to RegUserEmailId.
+        /// </summary>
+        public async Task SendEmailOTP()
+        {
+            ShowHideRegistrationLoader?.Invoke("SENDEMAILOTP", true);
+            try
+            {
+                string result = await WebServiceCall.GetDataFromAPI("SendEmailOTP", new { UserEmail = App.objMainUserViewModel.UserEmail, Email = RegUserEmailId });
+                if (result == null)
+                {
+                    CustomToast.ShortMessage("Could not connect to server!!");
+                    return;
+                }
+                CustomToast.ShortMessage((string)JObject.Parse(result)["Message"]);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error LoginViewModel-SendEmailOTP " + ex.Message);
+            }
+            finally
+            {
+                ShowHideRegistrationLoader?.Invoke("SENDEMAILOTP", false);
+            }
+        }
+
+        /// <summary>
+        /// Sends the code the player typed; when the server takes it the e-mail is bound and verified.
+        /// </summary>
+        public async void OnVerifyAndBindMail()
+        {
+            try
+            {
+                string result = await WebServiceCall.GetDataFromAPI("VerifyBindEmail", new { UserEmail = App.objMainUserViewModel.UserEmail, Email = RegUserEmailId, OTP = EmailOTP });
+                if (result == null)
+                {
+                    CustomToast.ShortMessage("Could not connect to server!!");
+                    return;
+                }
+                JObject data = JObject.Parse(result);
+                CustomToast.ShortMessage((string)data["Message"]);
+                if ((string)data["Status"] == "Success")
+                {
+                    App.objMainUserViewModel.IsEmailVerified = true;
+                    IsEmailNotbind = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error LoginViewModel-OnVerifyAndBindMail " + ex.Message);
             }
         }
         #endregion

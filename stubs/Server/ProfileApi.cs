@@ -36,6 +36,10 @@ namespace StandInServer
                 case "SendFeedback": return SendFeedback(r);
                 case "GetFeedbackList": return GetFeedbackList(r);
                 case "ChangePassword": return ChangePassword(r);
+                case "SendEmailOTP": return SendEmailOTP(r);
+                case "VerifyBindEmail": return VerifyBindEmail(r);
+                case "GetProfileData": return GetProfileData(r);
+                case "SavePlayerAvatar": return SavePlayerAvatar(r);
                 default: return null;
             }
         }
@@ -89,6 +93,87 @@ namespace StandInServer
             if (newPassword.Length < 6) return Failed("Password must be at least 6 characters");
             a.Password = newPassword;
             return new JObject { ["Status"] = "Success", ["Message"] = "Password changed" }.ToString(Formatting.None);
+        }
+
+        // ---------------------------------------------------------------- bind email
+
+        /// <summary>The codes waiting to be checked: account email → (address to bind, code).</summary>
+        readonly Dictionary<string, (string Address, string Code)> pendingBinds = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>The stand-in mail box: the last verification code mailed to each address.</summary>
+        readonly Dictionary<string, string> mailed = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        readonly Random random = new Random();
+
+        /// <summary>The site root ("http://127.0.0.1:port"), for the avatar pictures' addresses.</summary>
+        public string SiteRoot = "";
+
+        string SendEmailOTP(JObject r)
+        {
+            Account a = Player(r);
+            if (a == null) return Failed("Unknown player");
+            string address = ((string)r["Email"] ?? "").Trim();
+            if (address.Length == 0 || !address.Contains("@") || address.IndexOf('.', address.IndexOf('@')) < 0) return Failed("Please enter a valid e-mail address");
+            string code = random.Next(100000, 1000000).ToString();
+            pendingBinds[a.Email] = (address, code);
+            mailed[address] = code;
+            return new JObject { ["Status"] = "Success", ["Message"] = "Verification code sent to " + address }.ToString(Formatting.None);
+        }
+
+        string VerifyBindEmail(JObject r)
+        {
+            Account a = Player(r);
+            if (a == null) return Failed("Unknown player");
+            string code = ((string)r["OTP"] ?? "").Trim();
+            string address = ((string)r["Email"] ?? "").Trim();
+            if (!pendingBinds.TryGetValue(a.Email, out var pending)) return Failed("Please ask for a verification code first");
+            if (pending.Code != code || !string.Equals(pending.Address, address, StringComparison.OrdinalIgnoreCase)) return Failed("Wrong verification code");
+            pendingBinds.Remove(a.Email);
+            a.IsEmailVerified = true;
+            return new JObject { ["Status"] = "Success", ["Message"] = "Email verified" }.ToString(Formatting.None);
+        }
+
+        /// <summary>Admin "mailbox": the last code mailed to {"Email"} (what the player reads in the mail).</summary>
+        public string Admin(string action, JObject r)
+        {
+            if (action != "mailbox") return null;
+            lock (state.Sync)
+            {
+                string address = (string)r["Email"] ?? "";
+                if (!mailed.TryGetValue(address, out string code)) return Failed("No mail for " + address);
+                return new JObject { ["Status"] = "Success", ["Code"] = code }.ToString(Formatting.None);
+            }
+        }
+
+        // ---------------------------------------------------------------- profile data and avatar
+
+        string GetProfileData(JObject r)
+        {
+            Account a = Player(r);
+            if (a == null) return Failed("Unknown player");
+            return new JObject
+            {
+                ["Status"] = "Success",
+                ["ScreenName"] = a.ScreenName,
+                ["UserEmail"] = a.Email,
+                ["VIPLevel"] = a.VIPLevel,
+                ["MTTRank"] = a.MTTRank,
+                ["TotalPoints"] = a.TotalPoints,
+                ["PlayerChip"] = a.IsPlayMoney ? a.PlayChips : a.RealChips,
+                ["IsEmailVerified"] = a.IsEmailVerified,
+                ["ProfileImage"] = a.ProfileImage ?? ""
+            }.ToString(Formatting.None);
+        }
+
+        static readonly string[] Avatars = { "AvatarPurple", "AvatarSeaGreen", "AvatarBlue", "AvatarRed", "AvatarYellow", "AvatarGreen", "AvatarBlack" };
+
+        /// <summary>Keeps one of the default avatars as the player's picture.</summary>
+        string SavePlayerAvatar(JObject r)
+        {
+            Account a = Player(r);
+            if (a == null) return Failed("Unknown player");
+            string name = (string)r["AvatarName"] ?? "";
+            if (!Avatars.Contains(name)) return Failed("Unknown avatar");
+            a.ProfileImage = SiteRoot + "/avatars/" + name + ".png";
+            return new JObject { ["Status"] = "Success", ["Message"] = "Avatar saved", ["ProfileImage"] = a.ProfileImage }.ToString(Formatting.None);
         }
 
         static string Failed(string message) =>

@@ -37,6 +37,7 @@ namespace StandInServer
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             Port = port;
+            profile.SiteRoot = "http://127.0.0.1:" + port;
             Task.Run(AcceptLoop);
         }
 
@@ -60,6 +61,7 @@ namespace StandInServer
         {
             int status = 200;
             string answer;
+            if (Downloads.TryServe(ctx, state)) return;
             try
             {
                 string body;
@@ -124,6 +126,7 @@ namespace StandInServer
                     case "GetRewards": return GetRewards(request);
                     case "GetBannerList": return GetBannerList(request);
                     case "GetSettingList": case "SendFeedback": case "GetFeedbackList": case "ChangePassword": return profile.Call(function, request);
+                    case "SendEmailOTP": case "VerifyBindEmail": case "GetProfileData": case "SavePlayerAvatar": return profile.Call(function, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");
@@ -421,6 +424,7 @@ namespace StandInServer
             string line;
             bool close = false;
             string cashierAdmin = CashierApi.Admin(state, action, r); if (cashierAdmin != null) return cashierAdmin;
+            string profileAdmin = profile.Admin(action, r); if (profileAdmin != null) return profileAdmin;
             switch (action)
             {
                 case "message": line = "ADMINMESSAGE\t" + GameServer.Field(text); break;

@@ -56,6 +56,14 @@ namespace TelviVia.Views.CommanPages {
                 ImgUpdate.IsEnabled = false;
                 if (Device.RuntimePlatform == Device.Android) {
                     Uri apkUri = new Uri(ModCommon.UpdateURL + "/TelviVia.apk");
+                    // The package is downloaded first, showing its progress; once it is saved
+                    // OnFileDownloaded comes back here to open it, log out and close.
+                    if (downloader != null && !IsDownloadComplete) {
+                        downloader.OnFileDownloaded += OnFileDownloaded;
+                        downloader.OnProgressValue += OnProgressValueChanged;
+                        downloader.DownloadFile(apkUri.ToString(), "Download");
+                        return;
+                    }
                     // The link is opened before logout and shutdown, so the browser gets the URL
                     // even if those later steps throw.
                     openURL(apkUri.ToString());
@@ -131,8 +139,12 @@ namespace TelviVia.Views.CommanPages {
         }
 
         private void OnFileDownloaded(object sender, DownloadEventArgs e) {
+            downloader.OnFileDownloaded -= OnFileDownloaded;
+            downloader.OnProgressValue -= OnProgressValueChanged;
             if (e.FileSaved) {
                 ShowActivityIndicator(false);
+                IsDownloadComplete = true;
+                OnBtnUpdatePopup(ImgUpdate, null);
                 return;
             }
             ShowActivityIndicator(false);

@@ -13,12 +13,3 @@ namespace TelviVia.Views.GlobalTournaments
         }
     }
 }
-
-namespace TelviVia.Views.Profile
-{
-    // The side menu's targets (issue 9).
-    public class SettingPopup : Rg.Plugins.Popup.Pages.PopupPage
-    {
-    }
-
-}

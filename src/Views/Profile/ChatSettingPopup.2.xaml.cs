@@ -17,7 +17,7 @@ namespace TelviVia.Views.Profile
 
             CloseWhenBackgroundIsClicked = false;
             HasKeyboardOffset = false;
-            BackgroundColor = Color.FromRgba(7, 8, 10, 0.6);
+            BackgroundColor = Color.FromRgba(7, 8, 10, 153);
 
             var scaleAnimation = new Rg.Plugins.Popup.Animations.ScaleAnimation
             {
@@ -162,7 +162,7 @@ namespace TelviVia.Views.Profile
             tapReset.Tapped += ResetSetting;
             Image imgReset = new Image
             {
-                Source = new ImageSourceConverter().ConvertFromInvariantString("IconReset"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("IconReset"),
                 WidthRequest = 30,
                 HeightRequest = 30,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -202,7 +202,7 @@ namespace TelviVia.Views.Profile
 
             Image ImgDealerChatPicker = new Image
             {
-                Source = new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
                 VerticalOptions = LayoutOptions.Center,
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -244,7 +244,7 @@ namespace TelviVia.Views.Profile
 
             Image ImgPlayerChatPicker = new Image
             {
-                Source = new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
                 VerticalOptions = LayoutOptions.Center,
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -286,7 +286,7 @@ namespace TelviVia.Views.Profile
 
             Image ImgWinningTextPicker = new Image
             {
-                Source = new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
                 VerticalOptions = LayoutOptions.Center,
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -345,7 +345,7 @@ namespace TelviVia.Views.Profile
 
             Image ImgFontSizePicker = new Image
             {
-                Source = new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("iconmore"),
                 VerticalOptions = LayoutOptions.Center,
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -362,7 +362,7 @@ namespace TelviVia.Views.Profile
             Uncheck = new Image
             {
                 Margin = new Thickness(2),
-                Source = new ImageSourceConverter().ConvertFromInvariantString("CheckBox1"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("CheckBox1"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 Opacity = 1,
@@ -379,7 +379,7 @@ namespace TelviVia.Views.Profile
             Check = new Image
             {
                 Margin = new Thickness(2),
-                Source = new ImageSourceConverter().ConvertFromInvariantString("CheckBox2"),
+                Source = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("CheckBox2"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 Opacity = 1,
@@ -481,7 +481,7 @@ namespace TelviVia.Views.Profile
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
-                RegularSource = new ImageSourceConverter().ConvertFromInvariantString("BtnBlank"),
+                RegularSource = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("BtnBlank"),
                 WidthRequest = 164,
                 HeightRequest = 40,
                 LabelText = Translate("LblBack"),
@@ -497,7 +497,7 @@ namespace TelviVia.Views.Profile
             {
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
-                RegularSource = new ImageSourceConverter().ConvertFromInvariantString("BtnBlank"),
+                RegularSource = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString("BtnBlank"),
                 WidthRequest = 164,
                 HeightRequest = 40,
                 LabelText = Translate("lblSaveButton"),
@@ -511,7 +511,7 @@ namespace TelviVia.Views.Profile
 
             MainGrid.Children.Add(innerGrid);
 
-            layout.Children.Add(MainGrid);
+            ((System.Collections.Generic.ICollection<View>)layout.Children).Add(MainGrid);
 
             Content = layout;
         }

@@ -18,6 +18,16 @@ namespace TelviVia.Views.Profile
         public bool IsPageOpen = false;
 
         ProfilePageViewModel vm = new ProfilePageViewModel();
+
+        // The controls InitializeComponent (ChatSettingPopup.2) builds.
+        private Label lblchatheader, lblDealerchat, lblPlayerchat, lblWinText, lblfontsize, lblDisableEmo;
+        private Image ImgClosePopup, Uncheck, Check, ImgFooterBG;
+        private RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView DealerChatPicker, PlayerChatPicker, WinningTextPicker, FontSizePicker;
+        private DealerColorPicker ColorPickerSlide1;
+        private PlayerColorPicker ColorPickerSlide2;
+        private WinningTextColorPicker ColorPickerSlide3;
+        private FontSizeSlide FontSizeSLide;
+        private ActionButton.SubmitImage LblBack, lblSaveButton;
         #endregion
 
         public ChatSettingPopup()

@@ -365,7 +365,7 @@ namespace TelviVia.Views.Profile {
             contentGrid.Children.Add(lblSaveButton);
 
             frameGrid.Children.Add(contentGrid);
-            relativeLayout.Children.Add(frameGrid);
+            ((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(frameGrid);
             popupScroll.Content = relativeLayout;
             Content = popupScroll;
         }

@@ -10,6 +10,13 @@ namespace TelviVia.Views.Profile
     
     public partial class ThemeSettingPopupPage : PopupPage {
 
+    private sealed class TableItemsCLSDataTemplate
+    {
+        internal object[] parentValues;
+        internal ThemeSettingPopupPage root;
+        internal object LoadDataTemplate() { return LoadTableThemeItem(); }
+    }
+
     /// <summary>
     /// Builds one table-theme cell from a fresh grid on each call, so each cell gets its own views;
     /// the picture, marker and name all bind to the item's BindingContext, so unbound use shows

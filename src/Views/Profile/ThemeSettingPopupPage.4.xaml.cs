@@ -9,6 +9,12 @@ namespace TelviVia.Views.Profile
 {
 	public partial class ThemeSettingPopupPage : PopupPage
 	{
+        private sealed class FacecardItemsCLSTemplate
+        {
+            internal object[] parentValues;
+            internal ThemeSettingPopupPage root;
+            internal object LoadDataTemplate() { return CreateFaceCardTemplate().CreateContent(); }
+        }
 
         /// <summary>
         /// Builds the tile for one theme: face picture, selection marker and name, all stacked in

@@ -5,8 +5,11 @@ namespace TelviVia.Views.Profile
 {
 	public partial class ThemeSettingPopupPage : global::Rg.Plugins.Popup.Pages.PopupPage
 	{
-		private sealed partial class dj
+		private sealed partial class BackcardItemsCLSTemplate
 		{
+			internal object[] parentValues;
+			internal ThemeSettingPopupPage root;
+
 			/// <summary>
 			/// Builds a new grid on every call, so each list item gets its own controls bound to
 			/// that item.

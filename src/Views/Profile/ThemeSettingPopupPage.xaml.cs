@@ -15,6 +15,12 @@ namespace TelviVia.Views.Profile
     {
         #region Local Fields
         public bool IsPageOpen = false;        
+
+        // The controls InitializeComponent (ThemeSettingPopupPage.2) builds.
+        private Label lblThemeSettHdr, lbltable, lblFacecard, lblBackcard;
+        private Image ImgClosePopup, ImgFooterBG;
+        private DLToolkit.Forms.Controls.FlowListView TableItemList, FaceCardItemList, BackCardItemList;
+        private ActionButton.SubmitImage LblBack, lblSaveButton;
         #endregion
 
         #region Local Methods
