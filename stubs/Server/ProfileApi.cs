@@ -25,6 +25,11 @@ namespace StandInServer
         public ProfileApi(ServerState state)
         {
             this.state = state;
+            lock (state.Sync)
+            {
+                foreach (Account a in state.Data.ProfileAccounts)
+                    if (state.FindAccount(a.Email) == null) state.Accounts.Add(a);
+            }
         }
 
         /// <summary>The answer of one of these functions, or null when the function is not one of them. Called under state.Sync.</summary>

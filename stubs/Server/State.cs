@@ -139,6 +139,8 @@ namespace StandInServer
         public List<Tournament> Tournaments = new List<Tournament>();
         /// <summary>The cashier's seed (banks, saved banks, charges); CashierApi reads it.</summary>
         public Newtonsoft.Json.Linq.JObject Cashier;
+        /// <summary>The profile area's accounts (a real-money player whose e-mail is not verified yet); ProfileApi adds them.</summary>
+        public List<Account> ProfileAccounts = new List<Account>();
     }
 
     public class RewardsInfo

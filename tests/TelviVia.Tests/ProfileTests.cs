@@ -17,14 +17,14 @@ namespace TelviVia.Tests
     {
         private static readonly HttpClient Http = new HttpClient();
 
-        private static void LogIn(string password = "secret1")
+        private static void LogIn(string password = "secret1", string email = "real@telvivia.test")
         {
             SettingsImplementationChanges.IsRememberMe = false;
             SettingsImplementationChanges.App_Id = string.Empty;
             AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
             ClearPopups();
             AppHarness.Start();
-            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword " + password, "tap btnLogin");
+            AppHarness.Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
             AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage
                 && App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
             // The lobby opens the notification banners for a real-money player after login.
@@ -247,6 +247,124 @@ namespace TelviVia.Tests
             Assert.Equal("hi", SettingsImplementationChanges.Lang);
             Assert.IsType<Views.Profile.ConfirmLanguageSetting>(AppHarness.Top());
             SettingsImplementationChanges.Lang = "en";
+            ClearPopups();
+        }
+
+        /// <summary>
+        /// Taps the side menu's item with this text (the transparent box laid over its row).
+        /// </summary>
+        private static void TapMenuItem(string text)
+        {
+            AppHarness.Run("tap ImgMenuOption", "wait 200");
+            string path = AppHarness.OnUi(() =>
+            {
+                ScreenNode label = HostScreen.Find(text);
+                return System.Linq.Enumerable.First(System.Linq.Enumerable.SkipWhile(label.Parent.Children, n => n != label), n => n.Element?.GetType() == typeof(BoxView)).Path;
+            });
+            AppHarness.Run("tap #" + path, "wait 500");
+        }
+
+        [Fact]
+        public void SideMenuItemsOpenWhatTheyName()
+        {
+            LogIn();
+            TapMenuItem("Settings");
+            Assert.IsType<Views.Profile.SettingPopup>(AppHarness.Top());
+            ClearPopups();
+            TapMenuItem("My Account");
+            Assert.IsType<ProfileWebView>(AppHarness.Top());
+            ClearPopups();
+            TapMenuItem("Feedback");
+            Assert.IsType<Views.Profile.SendFeedback>(AppHarness.Top());
+            ClearPopups();
+            TapMenuItem("Logout");
+            Assert.Contains("Do you really want to Logout?", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void GameSettingsWriteTheBetBarPresetsAndResetPutsDefaultsBack()
+        {
+            LogIn();
+            TapMenuItem("Settings");
+            AppHarness.Run("pick SettingsMenu 3", "wait 300");
+            Assert.IsType<Views.Profile.GameSettingPopupPage>(AppHarness.Top());
+            AppHarness.Run("tap btnPreFlop1", "tap PreF1BigBlind", "slide BigBlind1Slider 5", "tap btnPostFlop4", "tap PostF4PercentPot", "slide PostFlop4Slider 60", "tap lblSaveButton", "wait 300");
+            Assert.Equal("Big Blind", SettingsImplementationChanges.PreFlopBtn1);
+            Assert.Equal("5", SettingsImplementationChanges.PreRange1);
+            Assert.Equal("% of Pot", SettingsImplementationChanges.PostFlopBtn4);
+            Assert.Equal("60", SettingsImplementationChanges.PostRange4);
+            AppHarness.Run("pick SettingsMenu 3", "wait 300", "tap IconReset");
+            Assert.Equal("Min", SettingsImplementationChanges.PreFlopBtn1);
+            Assert.Equal("3/4 Pot", SettingsImplementationChanges.PostFlopBtn4);
+            ClearPopups();
+        }
+
+        [Fact]
+        public void ThemeAndChatSettingsAreSavedAndResetPutsDefaultsBack()
+        {
+            LogIn();
+            Open(AppHarness.OnUi(() => new Views.Profile.ThemeSettingPopupPage()));
+            AppHarness.Run("pick TableItemList 0", "pick BackCardItemList 2", "tap lblSaveButton", "wait 300");
+            Assert.Equal("GameTable1", SettingsImplementationChanges.TABLENAME);
+            Assert.Equal("backcard3", SettingsImplementationChanges.BACKCARDNAME);
+            Open(AppHarness.OnUi(() => new Views.Profile.ThemeSettingPopupPage()));
+            AppHarness.Run("tap #0.4.0", "wait 300");
+            Assert.Equal("GameTable4", SettingsImplementationChanges.TABLENAME);
+            Assert.Equal("backcard1", SettingsImplementationChanges.BACKCARDNAME);
+            ClearPopups();
+            Open(AppHarness.OnUi(() => new Views.Profile.ChatSettingPopup()));
+            AppHarness.Run("tap DealerChatPicker", "wait 200", "pick ColorItemList 2", "tap FontSizePicker", "tap #0.4.17.0.8", "tap lblSaveButton", "wait 300");
+            Assert.Equal("#FFD700", SettingsImplementationChanges.DColor);
+            Assert.Equal("Large", SettingsImplementationChanges.ChatFontSizeText);
+            Assert.Equal("18", SettingsImplementationChanges.ChatFontSize);
+            Open(AppHarness.OnUi(() => new Views.Profile.ChatSettingPopup()));
+            AppHarness.Run("tap #0.4.0", "wait 300");
+            Assert.Equal("#00ffff", SettingsImplementationChanges.DColor);
+            Assert.Equal("12", SettingsImplementationChanges.ChatFontSize);
+            ClearPopups();
+        }
+
+        [Fact]
+        public void BindEmailAsksForACodeAndRefusesAWrongOne()
+        {
+            LogIn("secret3", "unbound@telvivia.test");
+            TapMenuItem("Settings");
+            AppHarness.Run("pick SettingsMenu 7", "wait 300");
+            Assert.IsType<Views.Profile.BindMailBox>(AppHarness.Top());
+            Assert.Contains("Verification code sent", Printed("type EmailAddress nora@mail.test", "tap Btn_SendEmailOTP", "wait 500"));
+            string mail = Http.PostAsync(HostApp.Server.BaseUrl + "/admin/mailbox", new StringContent("{\"Email\":\"nora@mail.test\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+            string code = (string)Newtonsoft.Json.Linq.JObject.Parse(mail)["Code"];
+            string wrong = code == "111111" ? "222222" : "111111";
+            Assert.Contains("Wrong verification code", Printed("type EmailOTP " + wrong, "tap lblSaveButton", "wait 500"));
+            Assert.False(App.objMainUserViewModel.IsEmailVerified);
+            Assert.Contains("Email verified", Printed("type EmailOTP " + code, "tap lblSaveButton", "wait 500"));
+            Assert.True(App.objMainUserViewModel.IsEmailVerified);
+            Assert.Contains("Email Verified!!", AppHarness.Screen());
+            ClearPopups();
+        }
+
+        [Fact]
+        public void ProfileFromNicknameShowsDataAndKeepsANewAvatar()
+        {
+            LogIn();
+            AppHarness.Run("tap lblNickname", "wait 500");
+            Assert.IsType<Views.Profile.ProfilePage>(AppHarness.Top());
+            Assert.Contains("Rank Silver", AppHarness.Screen());
+            Assert.Contains("Avatar saved", Printed("pick AvatarList 2", "wait 500"));
+            AppHarness.OnUi(() => Application.Current.MainPage.Navigation.PopModalAsync(false));
+            LogIn();
+            Assert.EndsWith("/avatars/AvatarBlue.png", ((UriImageSource)App.objMainUserViewModel.ProfileImageSource).Uri.ToString());
+        }
+
+        [Fact]
+        public void UpdateDownloadsThePackageShowingItsProgressThenClosesApp()
+        {
+            LogIn();
+            Admin("version", "2.0");
+            AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            Assert.True(ClosesApp("tap ImgUpdate", "wait 1500"));
+            Assert.Contains("100 %", AppHarness.Screen());
             ClearPopups();
         }
     }

@@ -49,6 +49,7 @@ namespace TelviVia.Views.Profile
             vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor;
             vm.SelectedFontColor = SettingsImplementationChanges.FColor;
             vm.ChatFontSizeText = SettingsImplementationChanges.ChatFontSizeText;
+            vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;
             vm.DisableEmo = SettingsImplementationChanges.DisableEmoticons;
             // Every slide starts hidden when the popup appears, whatever was open when it was last
             // closed.
@@ -348,6 +349,7 @@ namespace TelviVia.Views.Profile
                 vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor = "#FFFFFF";
                 ColorPickerSlide3.GetWTColorList();
                 vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = "12";
                 // Emoticons are only switched back on when the checked mark is showing. If it is
                 // not, the flag is already off.
                 if(Check.Opacity == 1)
