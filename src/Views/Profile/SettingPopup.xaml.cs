@@ -183,6 +183,8 @@ namespace TelviVia.Views.Profile
                 {
                     if (!ObjSwitchAccountPopup.IsPageOpen)
                     {
+                        // Made anew for each open: the popup drops its content when it closes.
+                        ObjSwitchAccountPopup = new SwitchAccountPopup("SETTINGS");
                         ObjSwitchAccountPopup.IsPageOpen = true;
                         await PopupNavigation.Instance.PushAsync(ObjSwitchAccountPopup);
                     }
