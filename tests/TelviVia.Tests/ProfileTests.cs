@@ -354,7 +354,9 @@ namespace TelviVia.Tests
             Assert.Contains("Avatar saved", Printed("pick AvatarList 2", "wait 500"));
             AppHarness.OnUi(() => Application.Current.MainPage.Navigation.PopModalAsync(false));
             LogIn();
-            Assert.EndsWith("/avatars/AvatarBlue.png", ((UriImageSource)App.objMainUserViewModel.ProfileImageSource).Uri.ToString());
+            System.Uri picture = ((UriImageSource)App.objMainUserViewModel.ProfileImageSource).Uri;
+            Assert.EndsWith("/avatars/AvatarBlue.png", picture.ToString());
+            Assert.Equal("image/png", Http.GetAsync(picture).Result.Content.Headers.ContentType.MediaType);
         }
 
         [Fact]
