@@ -37,6 +37,7 @@ namespace StandInServer
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             Port = port;
+            profile.SiteRoot = "http://127.0.0.1:" + port;
             Task.Run(AcceptLoop);
         }
 
@@ -60,6 +61,7 @@ namespace StandInServer
         {
             int status = 200;
             string answer;
+            if (Downloads.TryServe(ctx, state)) return;
             try
             {
                 string body;
@@ -132,6 +134,7 @@ namespace StandInServer
                     case "GetRunningTourneyData": return Tourneys.GetRunningTourneyData(state, game, request);
                     case "GetTourneyInfoData": return Tourneys.GetTourneyInfoData(state, request);
                     case "GetHandDetailsData": return HandHistoryApi.GetHandDetailsData(state, request);
+                    case "SendEmailOTP": case "VerifyBindEmail": case "GetProfileData": case "SavePlayerAvatar": return profile.Call(function, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");
@@ -429,6 +432,7 @@ namespace StandInServer
             string line;
             bool close = false;
             string cashierAdmin = CashierApi.Admin(state, action, r); if (cashierAdmin != null) return cashierAdmin;
+            string profileAdmin = profile.Admin(action, r); if (profileAdmin != null) return profileAdmin;
             switch (action)
             {
                 case "message": line = "ADMINMESSAGE\t" + GameServer.Field(text); break;

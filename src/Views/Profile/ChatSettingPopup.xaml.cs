@@ -18,6 +18,16 @@ namespace TelviVia.Views.Profile
         public bool IsPageOpen = false;
 
         ProfilePageViewModel vm = new ProfilePageViewModel();
+
+        // The controls InitializeComponent (ChatSettingPopup.2) builds.
+        private Label lblchatheader, lblDealerchat, lblPlayerchat, lblWinText, lblfontsize, lblDisableEmo;
+        private Image ImgClosePopup, Uncheck, Check, ImgFooterBG;
+        private RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView DealerChatPicker, PlayerChatPicker, WinningTextPicker, FontSizePicker;
+        private DealerColorPicker ColorPickerSlide1;
+        private PlayerColorPicker ColorPickerSlide2;
+        private WinningTextColorPicker ColorPickerSlide3;
+        private FontSizeSlide FontSizeSLide;
+        private ActionButton.SubmitImage LblBack, lblSaveButton;
         #endregion
 
         public ChatSettingPopup()
@@ -39,6 +49,7 @@ namespace TelviVia.Views.Profile
             vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor;
             vm.SelectedFontColor = SettingsImplementationChanges.FColor;
             vm.ChatFontSizeText = SettingsImplementationChanges.ChatFontSizeText;
+            vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;
             vm.DisableEmo = SettingsImplementationChanges.DisableEmoticons;
             // Every slide starts hidden when the popup appears, whatever was open when it was last
             // closed.
@@ -338,6 +349,7 @@ namespace TelviVia.Views.Profile
                 vm.SelectedWinningTextColor = SettingsImplementationChanges.WColor = "#FFFFFF";
                 ColorPickerSlide3.GetWTColorList();
                 vm.ChatFontSizeText = "Small";
+                vm.ChatFontSize = "12";
                 // Emoticons are only switched back on when the checked mark is showing. If it is
                 // not, the flag is already off.
                 if(Check.Opacity == 1)
