@@ -24,19 +24,9 @@ namespace TelviVia.Tests
         /// </summary>
         private static string OpenCashier(string email, string password)
         {
-            SettingsImplementationChanges.IsRememberMe = false;
-            SettingsImplementationChanges.App_Id = string.Empty;
             while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
                 AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
-            AppHarness.Start();
-            AppHarness.Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
-            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage);
-            if (!ModCommon.IsPlayMoneyUser)
-            {
-                // The lobby opens the notification banners for a real-money player after login.
-                AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
-                AppHarness.Run("back");
-            }
+            AppHarness.LogIn(email, password);
             AppHarness.OnUi(() => { MessagingCenter.Send((App)Application.Current, "OpenCashierPage"); return true; });
             AppHarness.WaitFor(() => AppHarness.Top() is CashierHomePage);
             return AppHarness.Run("wait 300");

@@ -21,17 +21,7 @@ namespace TelviVia.Tests
         /// </summary>
         private static void LogIn(string email, string password)
         {
-            SettingsImplementationChanges.IsRememberMe = false;
-            SettingsImplementationChanges.App_Id = string.Empty;
-            AppHarness.Start();
-            AppHarness.Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
-            AppHarness.WaitFor(() => AppHarness.Top() is HomeLobby && App.objMainUserViewModel.ScreenName != null || PopupNavigation.Instance.PopupStack.Count > 0);
-            if (!ModCommon.IsPlayMoneyUser)
-            {
-                AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
-                AppHarness.Run("back");
-            }
-            AppHarness.WaitFor(() => AppHarness.Top() is HomeLobby);
+            AppHarness.LogIn(email, password);
         }
 
         private static Account Account(string email)

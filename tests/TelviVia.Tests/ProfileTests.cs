@@ -19,17 +19,10 @@ namespace TelviVia.Tests
 
         private static void LogIn(string password = "secret1", string email = "real@telvivia.test")
         {
-            SettingsImplementationChanges.IsRememberMe = false;
-            SettingsImplementationChanges.App_Id = string.Empty;
             AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
             ClearPopups();
-            AppHarness.Start();
-            AppHarness.Run("type txtEmail " + email, "type txtPassword " + password, "tap btnLogin");
-            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage
-                && App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
-            // The lobby opens the notification banners for a real-money player after login.
-            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.CommanPages.NotificationBaners);
-            AppHarness.Run("back");
+            AppHarness.LogIn(email, password);
+            AppHarness.WaitFor(() => App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
         }
 
         private static void Admin(string action, string text)
