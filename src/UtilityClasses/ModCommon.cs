@@ -228,5 +228,45 @@ namespace TelviVia.UtilityClasses
             }
         }
         #endregion
+
+        #region Hand history and replayer
+        /// <summary>
+        /// The hands the replayer's filter found; previous/next hand walk this list.
+        /// </summary>
+        public static List<TelviVia.Models.HandVisualizerDataList> ObjHandVisualizerList = new List<TelviVia.Models.HandVisualizerDataList>();
+
+        /// <summary>
+        /// The game types offered by the replayer's filter (GetGameList fills it once).
+        /// </summary>
+        public static TelviVia.Models.GameTypeListData ObjGameTypeList;
+
+        /// <summary>
+        /// Loads the game types from the server into ObjGameTypeList; it stays null on failure.
+        /// </summary>
+        public static async Task GetGameList()
+        {
+            try
+            {
+                var strResult = await TelviVia.WebCall.WebServiceCall.GetDataFromAPI("GetGameList", new TelviVia.Models.CommonFilter());
+                ObjGameTypeList = Newtonsoft.Json.JsonConvert.DeserializeObject<TelviVia.Models.GameTypeListData>(strResult);
+            }
+            catch (Exception ex)
+            {
+                TraceLog("Error ModCommon-GetGameList " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A card number of the table's lines (0..51: suit * 13 + rank, rank 0 the deuce, suits
+        /// clubs, diamonds, hearts, spades) as its image name, e.g. 51 "As"; a face-down or missing
+        /// card (-2, -1) as the back of the card.
+        /// </summary>
+        public static string GetDeckCard(int CardNo)
+        {
+            if (CardNo < 0 || CardNo > 51)
+                return SettingsImplementationChanges.BACKCARDNAME;
+            return "23456789TJQKA"[CardNo % 13].ToString() + "cdhs"[CardNo / 13].ToString();
+        }
+        #endregion
     }
 }

@@ -171,6 +171,8 @@ namespace StandInServer
         public List<Account> Accounts => Data.Accounts;
         public List<RingTable> Tables => Data.RingTables;
         public List<Tournament> Tournaments => Data.Tournaments;
+        /// <summary>Finished hands of the ring tables, oldest first (the dealer adds them).</summary>
+        public readonly List<HandRecord> Hands = new List<HandRecord>();
 
         public static ServerState Load(string path)
         {

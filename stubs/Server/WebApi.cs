@@ -113,6 +113,7 @@ namespace StandInServer
             lock (state.Sync)
             {
                 string cashierAnswer = CashierApi.Call(state, function, request); if (cashierAnswer != null) return cashierAnswer;
+                string handAnswer = HandHistoryApi.Call(state, function, request); if (handAnswer != null) return handAnswer;
                 switch (function)
                 {
                     case "Login": return Login(request);
@@ -534,6 +535,8 @@ namespace StandInServer
                 default: return e;
             }
         }
+
+        public static string GameNameOf(int gameId) => GameName(gameId);
 
         static string GameName(int gameId)
         {

@@ -1,5 +1,3 @@
-using RedPoker.APIManager;
-using RedPoker.RealmDB;
 using TelviVia.UtilityClasses;
 using Rg.Plugins.Popup.Contracts;
 using System;
@@ -10,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PlayerHandHistory: Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
         /// <summary>
@@ -36,7 +33,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                     HandHistoryListview.ItemsSource = objHandHistoryList;
                     // The first list entry is taken as the newest hand; Convert.ToInt32 throws on
                     // non-numeric text, which the catch below logs.
-                    int handNumber = Convert.ToInt32(objHandHistoryList[0].HandNumber);
+                    int handNumber = Convert.ToInt32(((dynamic)objHandHistoryList[0]).HandNumber);
                     OnHandTap(handNumber);
                 }
                 else

@@ -12,8 +12,11 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 {
 	public partial class PlayerHandHistory : PopupPage, IDisposable
 	{
-		private sealed partial class qt
+		private sealed partial class LastHandDetailsTemplate
 		{
+			internal PlayerHandHistory root;
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one hand-history row per call: a header row with stage, five face cards, hand
 			/// strength and amount, and a second row holding a nested repeater bound to this item's
@@ -150,6 +153,49 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 			/// key, the application dictionary indexer throws, and a resource that is not an
 			/// IValueConverter makes the cast throw.
 			/// </summary>
+			private IValueConverter FindConverter(string key)
+			{
+				if (root != null && root.Resources != null && root.Resources.TryGetValue(key, out var value))
+				{
+					return (IValueConverter)value;
+				}
+				return (IValueConverter)Application.Current.Resources[key];
+			}
+		}
+
+		/// <summary>
+		/// One player's line of a stage (an item of GHH): position, name, action, amount and stack;
+		/// a winner's line in the winner colour.
+		/// </summary>
+		private sealed class qu
+		{
+			internal PlayerHandHistory root;
+			internal object[] parentValues;
+
+			internal object LoadDataTemplate()
+			{
+				var grid = new Grid { Padding = new Thickness(0), ColumnSpacing = 0, RowSpacing = 0 };
+				foreach (var width in new[] { 15, 30, 20, 15, 20 })
+				{
+					grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(width, GridUnitType.Star) });
+				}
+				grid.Children.Add(CreateLabel(0, new Binding("PlayerPosition", converter: FindConverter("HHPlayerPosition"))));
+				grid.Children.Add(CreateLabel(1, new Binding("Nickname")));
+				grid.Children.Add(CreateLabel(2, new Binding("ActionType", converter: FindConverter("HHPlayerAction"))));
+				grid.Children.Add(CreateLabel(3, new Binding("ActionAmount", stringFormat: "{0:0.##}")));
+				grid.Children.Add(CreateLabel(4, new Binding("PlayerCurrentCredit", stringFormat: "{0:0.##}")));
+				return new ViewCell { View = grid };
+			}
+
+			private Label CreateLabel(int column, Binding binding)
+			{
+				var label = new Label { FontSize = 11, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(5, 2, 0, 2) };
+				Grid.SetColumn(label, column);
+				label.SetBinding(Label.TextProperty, binding);
+				label.SetBinding(Label.TextColorProperty, new Binding("ActionType", converter: FindConverter("HHWinnerTextColor")));
+				return label;
+			}
+
 			private IValueConverter FindConverter(string key)
 			{
 				if (root != null && root.Resources != null && root.Resources.TryGetValue(key, out var value))

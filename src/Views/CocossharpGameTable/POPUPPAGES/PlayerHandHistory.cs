@@ -9,6 +9,19 @@ using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
 
 namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES {
     public partial class PlayerHandHistory : PopupPage, System.IDisposable {
+        private SubmitImage OnClickHandHistoryImage;
+        private SubmitImage OnClickReturnImage;
+        private Grid LastHandDetails;
+        private Grid HandHistoryListGrid;
+        private Label lblHandStartTime;
+        private Label lblHandNumber;
+        private Label lblHandBlinds;
+        private Label lblTourId;
+        private Label lblNoHandsPlayed;
+        private ListView LastHandDetailsListView;
+        private ListView HandHistoryListview;
+        private LoadingPage PageLoader;
+
         /// <summary>
         /// Builds the page in code; the close area is column 1 (20% width), so only taps right of
         /// the panel close it.
@@ -314,7 +327,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES {
             contentGrid.Children.Add(PageLoader);
 
             mainGrid.Children.Add(contentGrid);
-            mainLayout.Children.Add(mainGrid);
+            mainLayout.Children.Add(mainGrid, (Constraint)null);
             Content = mainLayout;
         }
     }

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Rg.Plugins.Popup.Services;
+using StandInServer;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
+using TelviVia.Views.Lobby;
+using TelviVia.Views.CommanPages;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    public class HandHistoryTests
+    {
+        static long nextHand = 880000;
+
+        /// <summary>
+        /// Logs in through the login page as the real-money player and closes the banners.
+        /// </summary>
+        internal static void LogIn()
+        {
+            SettingsImplementationChanges.IsRememberMe = false;
+            SettingsImplementationChanges.App_Id = string.Empty;
+            while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+                AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
+            AppHarness.Start();
+            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword secret1", "tap btnLogin");
+            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage);
+            AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
+            AppHarness.Run("back");
+        }
+
+        /// <summary>
+        /// A hand at the Amsterdam table: RealRon (seat 2, Ah Kh) raises, Ava (seat 1) calls, the
+        /// board comes and RealRon wins with a pair of aces; or, when won is false, Ava's pair of
+        /// queens wins against RealRon's ace high, recorded as the dealer records a hand.
+        /// </summary>
+        internal static HandRecord RecordHand(bool won, DateTime date)
+        {
+            var h = new HandRecord
+            {
+                HandNumber = nextHand++, TableId = "101", TableName = "Amsterdam", GameID = 1, GameType = "TEXAS", MoneyType = "R",
+                SmallBlind = 0.05m, BigBlind = 0.10m, DealerSeat = 1, DateUtc = date,
+                Board = new List<int> { 12, 20, 3, 30, 45 },
+            };
+            h.Players.Add(new HandPlayer { Seat = 1, Name = "Ava", Email = "", Cards = new List<int> { 23, 36 }, StartStack = 10, Shown = true });
+            h.Players.Add(new HandPlayer { Seat = 2, Name = "RealRon", Email = "real@telvivia.test", Cards = new List<int> { 38, won ? 37 : 11 }, StartStack = 8, Shown = true });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "SB", Amount = 0.05m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "BB", Amount = 0.10m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "Raise", Amount = 0.30m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "Call", Amount = 0.30m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Check" });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 2, Name = "RealRon", Action = "Bet", Amount = 0.50m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Call", Amount = 0.50m });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 1, Name = "Ava", Action = "Check" });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 2, Name = "RealRon", Action = "Check" });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 1, Name = "Ava", Action = "Check" });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 2, Name = "RealRon", Action = "Check" });
+            int winner = won ? 2 : 1;
+            h.Pots.Add(new PotRecord { PotId = 0, Amount = 1.60m, HandName = "One Pair", Winners = { winner }, Shares = { 1.60m } });
+            foreach (HandPlayer p in h.Players)
+            {
+                p.Committed = 0.80m;
+                p.Won = p.Seat == winner ? 1.60m : 0;
+                p.Net = p.Won - p.Committed;
+            }
+            HandHistoryApi.Record(TelviVia.Host.HostApp.Server.State, h);
+            return h;
+        }
+
+        internal static void CloseAll()
+        {
+            while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+                AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
+        }
+
+        [Fact]
+        public void TableMenuHandHistoryShowsLastHandAndList()
+        {
+            LogIn();
+            HandRecord first = RecordHand(true, DateTime.UtcNow);
+            HandRecord last = RecordHand(false, DateTime.UtcNow);
+            // As the table menu's HANDHISTORY opens it: the table's hands, newest first.
+            var page = AppHarness.OnUi(() => new PlayerHandHistory());
+            AppHarness.OnUi(() =>
+            {
+                page.IsPageOpen = true;
+                page.IsTourney = false;
+                page.HandGameId = "1";
+                page.TourneyId = "0";
+                page.Blinds = "0.05/0.10";
+                page.objHandHistoryList = new ObservableCollection<object>(new[] { last, first }.Select(h => (object)new TelviVia.Models.LastHandDetailsList { HandNumber = h.HandNumber, PlayerName = "real@telvivia.test", MyCard1 = ModCommon.GetDeckCard(h.Players[1].Cards[0]), MyCard4 = ModCommon.GetDeckCard(h.Players[1].Cards[1]), OpenCard1 = "12", OpenCard2 = "20", OpenCard3 = "3", OpenCard4 = "30", OpenCard5 = "45" }));
+                PopupNavigation.Instance.PushAsync(page);
+                return true;
+            });
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Id : " + last.HandNumber));
+            string screen = AppHarness.Run("wait 300");
+            Assert.Contains("Pre-Flop", screen);
+            Assert.Contains("River", screen);
+            Assert.Contains("Ava", screen);
+            Assert.Contains("Won", screen);
+            Assert.Contains("Lost", screen);
+
+            // The list of the table's hands, and tapping the other one shows it.
+            screen = AppHarness.Run("tap Hand History", "tap Hands ID: " + first.HandNumber, "wait 300");
+            Assert.Contains("Hand Id : " + first.HandNumber, screen);
+            AppHarness.Run("tap OnClickHandHistoryImage");
+
+            // No hand played yet.
+            CloseAll();
+            var empty = AppHarness.OnUi(() => new PlayerHandHistory { objHandHistoryList = new ObservableCollection<object>(), HandGameId = "1" });
+            AppHarness.OnUi(() => PopupNavigation.Instance.PushAsync(empty));
+            Assert.Contains("No Hands Played", AppHarness.Run("wait 200"));
+            CloseAll();
+        }
+    }
+}
