@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Xamarin.Forms;
 
 namespace TelviVia.UtilityClasses
@@ -111,5 +113,53 @@ namespace TelviVia.UtilityClasses
                 default: return true;
             }
         }
+
+        #region Game table (issue 4)
+        /// <summary>
+        /// The emoji a player can throw at another (key: the name sent on the EMOJI line; value:
+        /// its sprite), and the ones he can show on his own seat.
+        /// </summary>
+        public static Dictionary<string, string> objEmojiSpriteBtn = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Where((EmojiSoundfile[])System.Enum.GetValues(typeof(EmojiSoundfile)), e => e != EmojiSoundfile.Count), e => e.ToString(), e => "Emoji" + e);
+        public static Dictionary<string, string> objOwnEmojiSpriteBtn = new Dictionary<string, string>(objEmojiSpriteBtn);
+        /// <summary>
+        /// The default avatars a player can pick (key: the avatar name saved; value: its image).
+        /// </summary>
+        public static Dictionary<string, string> ObjDefaultAvatar = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Range(1, 12), n => "Avatar" + n, n => "Avatar" + n + ".png");
+
+        /// <summary>
+        /// Seat places round the table for the number of seats: seat 1 at the bottom, the rest
+        /// clockwise on an ellipse whose radii are scaled by the given factor.
+        /// </summary>
+        private static Dictionary<int, TelviVia.Models.PlayerChipCoOrdinates> GetSeatEllipse(int Maxplayers, double Factor)
+        {
+            var objPositions = new Dictionary<int, TelviVia.Models.PlayerChipCoOrdinates>();
+            int seats = Maxplayers > 0 ? Maxplayers : 10;
+            for (int seat = 1; seat <= 10; seat++)
+            {
+                double angle = Math.PI / 2 + 2 * Math.PI * (seat - 1) / seats;
+                objPositions[seat] = new TelviVia.Models.PlayerChipCoOrdinates
+                {
+                    X = Math.Round(Math.Cos(angle) * 150 * Factor * App.DisplayScaleX, 1),
+                    Y = Math.Round(Math.Sin(angle) * 260 * Factor * App.DisplayScaleY, 1)
+                };
+            }
+            return objPositions;
+        }
+
+        public static Dictionary<int, TelviVia.Models.PlayerChipCoOrdinates> GetPlayerControlCordinateNew(int Maxplayers)
+        {
+            return GetSeatEllipse(Maxplayers, 1.0);
+        }
+
+        public static Dictionary<int, TelviVia.Models.PlayerChipCoOrdinates> GetPlayerChipCoordinateNew(int Maxplayers)
+        {
+            return GetSeatEllipse(Maxplayers, 0.65);
+        }
+
+        public static Dictionary<int, TelviVia.Models.PlayerChipCoOrdinates> GetPlayerDealerCordinateNew(int Maxplayers)
+        {
+            return GetSeatEllipse(Maxplayers, 0.8);
+        }
+        #endregion
     }
 }

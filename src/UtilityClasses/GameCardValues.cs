@@ -9,3 +9,17 @@ namespace TelviVia.UtilityClasses
         public const string HIGHLIGHTIMAGE = "HIGHLIGHTIMAGE";
     }
 }
+
+namespace TelviVia.UtilityClasses
+{
+    /// <summary>
+    /// A seat's action in the replayer's seat actions (SETALLPLAYERACTION).
+    /// </summary>
+    public enum ClientActionType
+    {
+        PlayerFolds,
+        PlayerMuck,
+        PlayerAllin,
+        PlayerWins
+    }
+}

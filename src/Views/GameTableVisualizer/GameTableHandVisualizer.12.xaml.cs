@@ -10,7 +10,7 @@ namespace TelviVia.Views.GameTableVisualizer
 {
     public partial class GameTableHandVisualizer : ContentPage, IDisposable
     {
-        private async Task DrawCommunityCards1(int card1, int card2, int card3, int card4, int card5)
+        private async Task DrawCommunityCards(int card1, int card2, int card3, int card4, int card5)
         {
             try
             {

@@ -6,7 +6,6 @@ using TelviVia.Services;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.GameTableVisualizer;
 using TelviVia.Views.GameTables;
-using TelviVia.Views.Wallet;
 using Rg.Plugins.Popup.Extensions;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
@@ -17,7 +16,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace TelviVia.Views.GameTableVisualizer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GameTableHandVisualizer : ContentPage, IDisposable
     {
         private async Task MoveSidePotToWinner()
@@ -302,7 +300,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 ModCommon.TraceLog("Error GameTableHandVisualizer RunCardAniation (inner) " + ex.Message.ToString() + ex.StackTrace);
             }
         }
-        private async Task OnOpenCustomCreditPopup1()
+        private async Task OnOpenCustomCreditPopup()
         {
             try
             {

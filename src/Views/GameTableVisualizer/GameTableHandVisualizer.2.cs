@@ -2,6 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
 using TelviVia.ViewModels.GameTables;
 
 namespace TelviVia.Views.GameTableVisualizer

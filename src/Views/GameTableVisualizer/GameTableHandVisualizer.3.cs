@@ -9,7 +9,6 @@ using Rg.Plugins.Popup.Services;
 using System.Diagnostics;
 using Rg.Plugins.Popup.Contracts;
 using Plugin.SimpleAudioPlayer;
-using RedPoker.CardAnimation;
 
 
 
@@ -24,11 +23,9 @@ using TouchEffect = TelviVia.iOS.Effects.TouchEffect;
 #endif
 using TelviVia.Models;
 using TelviVia.Views.GameTables;
-using TelviVia.Views.SplashView;
 
 namespace TelviVia.Views.GameTableVisualizer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GameTableHandVisualizer : ContentPage, IDisposable
     {
 

@@ -1,5 +1,3 @@
-using Android.Content;
-using Firebase.Messaging;
 using Newtonsoft.Json;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;

@@ -1,17 +1,9 @@
 using Plugin.SimpleAudioPlayer;
-using TelviVia.Helpers;
 using TelviVia.Models;
-using TelviVia.Models.GameTables;
-using TelviVia.Resources;
-using TelviVia.ServiceConnections.NativeServices;
-using TelviVia.SqlliteDBConnections;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;
 using TelviVia.ViewModels.GameTableVisualizer;
-using TelviVia.ViewModels.Matrixt;
-using TelviVia.Views.GameComponents;
 using TelviVia.Views.GameTables;
-using TelviVia.Views.Matrixt;
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -3,8 +3,6 @@ using TelviVia.Models;
 using TelviVia.Services;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;
-using TelviVia.ViewModels.CashierViewModels;
-using TelviVia.ViewModels.GameTableViewModels;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Extensions;
 using RoundedBoxView.Forms.Plugin.Abstractions;
@@ -16,7 +14,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.SimpleAudioPlayer;
-using TelviVia.Models.GameTable;
 
 namespace TelviVia.Views.GameTableVisualizer
 {

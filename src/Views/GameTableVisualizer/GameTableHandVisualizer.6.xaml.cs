@@ -1,10 +1,5 @@
 using System;
 using System.Runtime.ExceptionServices;
-using RedPoker.Common;
-using RedPoker.CustomController;
-using RedPoker.GlobalResources;
-using RedPoker.HttpRequestModel;
-using RedPoker.HttpResponseModel;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;

@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using TelviVia.ViewModels.GameTableVisualizer;
 using TelviVia.UtilityClasses;
-using TelviVia.Views.Popup;
-using RedPoker.ApplicationManger;
 using TelviVia.Views.GameTables;
 using TelviVia.ViewModels;
 

@@ -1,14 +1,8 @@
 using Plugin.Toast;
-using RedPoker.ClientClasses;
-using RedPoker.Enums;
 using TelviVia.Models;
-using TelviVia.Models.GameTableHand;
 using TelviVia.Services;
-using TelviVia.Services.GameTableHands;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables;
-using TelviVia.Views.Popup.SitandGoPopup;
-using TelviVia.Views.Popup.TournamentPopup;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using System;
@@ -146,69 +140,6 @@ namespace TelviVia.Views.GameTableVisualizer
         }
         #region RIT Animation & Pot Win Animation
         /// <summary>
-        /// Slides the main pot chip (PlayerChip1) to each winning seat in turn, 250 ms apart. It is
-        /// async void, so callers cannot await it, and failures only reach the trace log.
-        /// </summary>
-        private async void MovePotToWinner(object seatNumber)
-        {
-            try
-            {
-                // PlayerChip Pot
-                double xPot = PlayerChip1.DefaultX;
-                // PlayerChip1 stands in for the main pot, and the slide below writes its
-                // DefaultX/DefaultY directly. That is why the start point is read once, before the
-                // loop: every winner's slide starts from the pot's original spot rather than from
-                // where the last slide left it.
-                double yPot = PlayerChip1.DefaultY;
-                string[] WinnerArray = null;
-                int Count = 0;
-                int j = 1;
-                // seatNumber must be a string[] of 1-based seat numbers. Any other type throws on
-                // the cast and is only logged. A null entry converts to 0, which matches no case
-                // in GetChipLocation.
-                WinnerArray = (string[])seatNumber;
-                Count = WinnerArray.Length;
-                foreach (var item in WinnerArray)
-                {
-                    Animation animations = new Animation();
-                    int SeatNo = Convert.ToInt32(item);
-                    TelviVia.Models.PlayerChipCoOrdinates CordinatesObj = GetChipLocation(SeatNo);
-                    // Movement fills the 0.3–1 span, so the chip holds still for the first 240 of
-                    // the 800 ms, then travels.
-                    animations.Add(0.3, 1, new Animation(v => PlayerChip1.DefaultX = v, xPot, CordinatesObj.X));
-                    animations.Add(0.3, 1, new Animation(v => PlayerChip1.DefaultY = v, yPot, CordinatesObj.Y));
-                    animations.WithConcurrent(obj =>
-                    {
-                        // This 1-to-0 value animation is owned by PlayerChip1 itself, so it does
-                        // not share a key with the page-level "PlayerChip" handle.
-                        PlayerChip1.Animate("PlayerChip", (v1) => PlayerChip1.PlayerChipValue = v1, 1, 0);
-                    }, 0, 1);
-                    if (j == Count)
-                    {
-                        // Only the last winner carries the completion handler, which goes on to
-                        // move the side pots. With an empty array nothing is committed and the
-                        // side pots never move.
-                        animations.Commit(this, "PlayerChip", 10, 800, Easing.SinIn, OnCompleteMovePotToWinner);
-                    }
-                    else
-                    {
-                        // Every commit reuses the "PlayerChip" handle on this page, so a new
-                        // commit replaces a slide still running under that name.
-                        animations.Commit(this, "PlayerChip", 10, 800, Easing.SinIn);
-                    }
-                    j++;
-                    // This delay staggers the winners. The caller regains control at the first
-                    // await, before the later winners are committed.
-                    await Task.Delay(250);
-                }
-            }
-            catch (Exception ex)
-            {
-                TelviVia.UtilityClasses.ModCommon.TraceLog("Error GameTableHandVisualizer MovePotToWinner " + ex.Message + ex.StackTrace);
-            }
-        }
-
-        /// <summary>
         /// Finished callback of the last main-pot commit. The cancelled flag (v2) is not checked,
         /// so this also runs if that slide is aborted.
         /// </summary>
@@ -230,115 +161,6 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 TelviVia.UtilityClasses.ModCommon.TraceLog("Error GameTableHandVisualizer OnCompleteMovePotToWinner " + ex.Message + ex.StackTrace);
             }
-        }
-
-        /// <summary>
-        /// Moves each side pot listed in SidePotPostions (comma-separated pot indexes) to its
-        /// winner. SideCupWin holds entries split by 'Ń', each "pot,seat". For example, "0,1" with
-        /// "0,3Ń1,5" slides pot 0 from PlayerChip2's default to seat 3's chip, then pot 1 from
-        /// PlayerChip3's default to seat 5's chip.
-        /// </summary>
-        private async Task MoveSidePotToWinner()
-        {
-            try
-            {
-                double xPot = 0;
-                double yPot = 0;
-                var SidePotPosition = SidePotPostions != null ? SidePotPostions.Split(',') : null;
-                // When SidePotPostions is null the completion is called directly, so the side pot
-                // values are still cleared.
-                if (SidePotPosition == null || SidePotPosition.Length == 0) { OnCompleteMoveSidePotToWinner(1, false); }
-                int i = 1;
-                foreach (var SidePotNo in SidePotPosition)
-                {
-                    Animation animations = new Animation();
-                    // SideCupWin is split again for every pot. If it is null, every pot is skipped
-                    // and nothing is committed.
-                    var SidePotData = SideCupWin != null ? SideCupWin.Split('Ń') : null;
-                    if (SidePotData == null) { continue; }
-                    foreach (var item in SidePotData)
-                    {
-                        if (item == null) { continue; }
-                        var PotPositionData = item.Split(',');
-                        // Only entries whose pot part equals this position string take part.
-                        // Several entries for one pot add onto the same animation.
-                        if (PotPositionData[0] != SidePotNo.ToString()) { continue; }
-                        // Pot index n starts from PlayerChip(n+2)'s default spot. An index outside
-                        // 0–7 keeps the start point from the previous match, or 0 before any
-                        // match.
-                        if (PotPositionData[0] == "0")
-                        {
-                            xPot = PlayerChip2.DefaultX;
-                            yPot = PlayerChip2.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "1")
-                        {
-                            xPot = PlayerChip3.DefaultX;
-                            yPot = PlayerChip3.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "2")
-                        {
-                            xPot = PlayerChip4.DefaultX;
-                            yPot = PlayerChip4.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "3")
-                        {
-                            xPot = PlayerChip5.DefaultX;
-                            yPot = PlayerChip5.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "4")
-                        {
-                            xPot = PlayerChip6.DefaultX;
-                            yPot = PlayerChip6.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "5")
-                        {
-                            xPot = PlayerChip7.DefaultX;
-                            yPot = PlayerChip7.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "6")
-                        {
-                            xPot = PlayerChip8.DefaultX;
-                            yPot = PlayerChip8.DefaultY;
-                        }
-                        else if (PotPositionData[0] == "7")
-                        {
-                            xPot = PlayerChip9.DefaultX;
-                            yPot = PlayerChip9.DefaultY;
-                        }
-                        // The seat part is 1-based, as GetChipLocation expects. An entry with no
-                        // seat part throws, and the catch then ends all remaining pots.
-                        TelviVia.Models.PlayerChipCoOrdinates CordinatesObj = GetChipLocation(Convert.ToInt32(item.Split(',')[1]));
-                        // Every side pot is drawn with the SidePot1 view, whatever its index.
-                        // Movement fills the second half, the last 400 of the 800 ms.
-                        animations.Add(0.5, 1, new Animation(v1 => SidePot1.DefaultX = v1, xPot, CordinatesObj.X));
-                        animations.Add(0.5, 1, new Animation(v1 => SidePot1.DefaultY = v1, yPot, CordinatesObj.Y));
-                        animations.WithConcurrent(obj =>
-                        {
-                            SidePot1.Animate("SidePot01", (v1) => SidePot1.PlayerChipValue = v1, 1, 0);
-                        }, 0, 1);
-                        // This waits after each matching entry and before the pot's commit, so a
-                        // pot with more winners starts later.
-                        await Task.Delay(400);
-                    }
-                    // Only the last listed pot gets the completion handler. All commits share the
-                    // "SidePot01" handle, so a new commit replaces a slide still running.
-                    if (SidePotPosition.Length == i)
-                    {
-                        animations.Commit(this, "SidePot01", 10, 800, Easing.SinIn, OnCompleteMoveSidePotToWinner);
-                    }
-                    else
-                    {
-                        animations.Commit(this, "SidePot01", 10, 800, Easing.SinIn);
-                    }
-                    i++;
-                }
-            }
-            catch (Exception ex)
-            {
-                TelviVia.UtilityClasses.ModCommon.TraceLog("Error GameTableHandVisualizer MoveSidePotToWinner " + ex.Message + ex.StackTrace);
-            }
-            return;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Plugin.SimpleAudioPlayer;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
-using RedPoker.ViewModel.GameTableViewModel;
 using TelviVia.Views.GameTables;
 using System;
 using System.Linq;

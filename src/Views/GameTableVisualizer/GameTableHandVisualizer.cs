@@ -11,9 +11,8 @@ using Microsoft.Win32.SafeHandles;
 using System.Runtime.InteropServices;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
 using TelviVia.ViewModels.GameTableVisualizer;
-using TelviVia.Logs.ExceptionLogs;
-using TelviVia.Language;
 using Plugin.Multilingual;
 
 namespace TelviVia.Views.GameTableVisualizer

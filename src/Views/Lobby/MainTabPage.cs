@@ -40,6 +40,9 @@ namespace TelviVia.Views.Lobby
             #endregion
             // The header's chips label (App.OnCreditClick) opens the cashier at its dashboard.
             MessagingCenter.Subscribe<App>(this, "OpenCashierPage", async (sender) => await Navigation.PushModalAsync(new TelviVia.Views.Cashier.CashierHomePage("DASHBOARD")));
+            // The side menu's Replayer ({"0"}), the table menu's ({"1", table, session, game}) and the
+            // replayer's own filter button ({"0"}/{"2"}) open the replayer's hand filter.
+            MessagingCenter.Subscribe<App, string[]>(this, "OPENVISUALIZERFILTER", async (sender, args) => await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new TelviVia.Views.CocossharpGameTable.POPUPPAGES.SelectHandForVisualizer { IsOpenFromTable = args.Length > 0 && args[0] != "0" }));
         }
 
         /// <summary>

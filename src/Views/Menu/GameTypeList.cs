@@ -6,7 +6,6 @@ using System.Net.Http;
 
 namespace TelviVia.Views.Menu
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Menu\\GameTypeList.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class GameTypeList : ContentView
     {

@@ -1,6 +1,14 @@
 using System;
 using System.Collections.ObjectModel;
-using RedPoker.GameTable;
+using TelviVia.Models;
+using TelviVia.UtilityClasses;
+using TelviVia.ViewModels.GameTableVisualizer;
+using TelviVia.Views.GameTableVisualizer;
+using TelviVia.Views.ActionButton;
+using TelviVia.Views.Menu;
+using XamForms.Controls;
+using System.Linq;
+using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,17 +20,39 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 	{
 		#region fields
 
-		static ObservableCollection<PopUpHandsModel> _popUpHandsModels;
+		static ObservableCollection<HandVisualizerDataList> _popUpHandsModels;
+
+		private Label lblFromDate;
+		private Label lblToDate;
+		private Label lblGameType;
+		private SubmitImage btnSearch;
+		private ListView HandDetailList;
+		private GameTypeList ObjGameTypeList;
+		private Calendar CalendarCtrl;
+		private ActivityIndicator ActPageLoder;
+		/// <summary>
+		/// Opened from a table (or from a replayer opened from a table): the replayer's close
+		/// returns there.
+		/// </summary>
+		public bool IsOpenFromTable;
+		bool IsStartDateCalendar;
+		readonly SelectHandForVisualizerViewModel vm = new SelectHandForVisualizerViewModel();
 
 		#endregion
 
-
-
 		#region ctor
 
-		public SelectHandForVisualizer()
+		/// <summary>
+		/// The hand list's rows (LoadDataTemplate's layout).
+		/// </summary>
+		private sealed class HandDetailTemplate
 		{
-			InitializeComponent();
+			internal SelectHandForVisualizer Root;
+
+			internal object LoadDataTemplate()
+			{
+				return ((DataTemplate)Root.LoadDataTemplate()).CreateContent();
+			}
 		}
 
 		/// <summary>
@@ -191,7 +221,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 					grdDetails.Children.Add(hands, 3, 0);
 
 					// Each row subscribes on creation, and the handler reads the row's
-					// BindingContext as a PopUpHandsModel, which is null when the context is
+					// BindingContext as a HandVisualizerDataList, which is null when the context is
 					// another type.
 					bindCell.Appearing += Cell_OnAppearing;
 
@@ -221,6 +251,107 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
+			BindingContext = vm;
+			HandDetailList.ItemsSource = vm.HandList;
+		}
+
+		void OnBtnClosePopup(object sender, EventArgs e)
+		{
+			try
+			{
+				PopupNavigation.Instance.RemovePageAsync(this, true);
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error SelectHandForVisualizer-OnBtnClosePopup " + ex.Message);
+			}
+		}
+
+		void OnShowCalendar(object sender, EventArgs e)
+		{
+			IsStartDateCalendar = true;
+			ObjGameTypeList.IsVisible = false;
+			CalendarCtrl.IsVisible = !CalendarCtrl.IsVisible;
+		}
+
+		void OnShowCalendarForEndDate(object sender, EventArgs e)
+		{
+			IsStartDateCalendar = false;
+			ObjGameTypeList.IsVisible = false;
+			CalendarCtrl.IsVisible = !CalendarCtrl.IsVisible;
+		}
+
+		void StartDate_DateClicked(object sender, DateTimeEventArgs e)
+		{
+			try
+			{
+				vm.SetDate(e.DateTime, IsStartDateCalendar);
+				CalendarCtrl.IsVisible = false;
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error SelectHandForVisualizer-StartDate_DateClicked " + ex.Message);
+			}
+		}
+
+		void OnShowGameTypeList(object sender, EventArgs e)
+		{
+			CalendarCtrl.IsVisible = false;
+			ObjGameTypeList.IsVisible = !ObjGameTypeList.IsVisible;
+		}
+
+		void ObjGameTypeList_OnSelectGameType(string GameName, string GameId)
+		{
+			vm.SelectedGameName = GameName;
+			vm.SelectedGameId = GameId;
+			ObjGameTypeList.IsVisible = false;
+		}
+
+		void OnWonHandsTap(object sender, EventArgs e)
+		{
+			vm.HandResult = "W";
+		}
+
+		void OnLostHandsTap(object sender, EventArgs e)
+		{
+			vm.HandResult = "L";
+		}
+
+		void OnAllHandsTap(object sender, EventArgs e)
+		{
+			vm.HandResult = "A";
+		}
+
+		async void OnSearch_TouchCompleted(VisualElement sender, TouchEffect.EventArgs.TouchCompletedEventArgs args)
+		{
+			CalendarCtrl.IsVisible = false;
+			ObjGameTypeList.IsVisible = false;
+			await vm.SearchHands();
+		}
+
+		/// <summary>
+		/// Replays the chosen hand: in the replayer already open (its filter button opened this
+		/// page), else in a new one.
+		/// </summary>
+		async void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
+		{
+			try
+			{
+				if (!(e.Item is HandVisualizerDataList objHand))
+					return;
+				await PopupNavigation.Instance.RemovePageAsync(this, false);
+				var objVisualizer = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as GameTableHandVisualizer;
+				if (objVisualizer == null)
+				{
+					objVisualizer = new GameTableHandVisualizer { VisualizerOpenFromTable = IsOpenFromTable };
+					await Application.Current.MainPage.Navigation.PushModalAsync(objVisualizer, false);
+				}
+				objVisualizer.VisualizerDetails(objHand);
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error SelectHandForVisualizer-Handle_ItemTapped " + ex.Message);
+			}
 		}
 
 		protected override void OnDisappearing()
@@ -231,8 +362,8 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 		async void Cell_OnAppearing(object sender, EventArgs e)
 		{
 			// The as cast yields null rather than throwing when the context is not a
-			// PopUpHandsModel.
-			var __cell = ((Cell)sender).BindingContext as PopUpHandsModel;
+			// HandVisualizerDataList.
+			var __cell = ((Cell)sender).BindingContext as HandVisualizerDataList;
 		}
 
 		#endregion

@@ -451,7 +451,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
             panelGrid.Children.Add(contentGrid);
             rootGrid.Children.Add(panelGrid);
-            mainLayout.Children.Add(rootGrid);
+            mainLayout.Children.Add(rootGrid, (Constraint)null);
 
             Content = mainLayout;
         }
