@@ -116,5 +116,68 @@ namespace TelviVia.Tests
             Assert.Contains("No Hands Played", AppHarness.Run("wait 200"));
             CloseAll();
         }
+
+        /// <summary>
+        /// Opens the replayer's filter as the side menu's Replayer does and searches.
+        /// </summary>
+        static string OpenFilterAndSearch()
+        {
+            AppHarness.OnUi(() => { MessagingCenter.Send((App)Application.Current, "OPENVISUALIZERFILTER", new[] { "0" }); return true; });
+            AppHarness.WaitFor(() => AppHarness.Top() is SelectHandForVisualizer);
+            return AppHarness.Run("tap btnSearch", "wait 500");
+        }
+
+        static string PathOf(string screen, string image) =>
+            System.Text.RegularExpressions.Regex.Match(screen, "src=" + image + @"\s+(#\S+)").Groups[1].Value;
+
+        [Fact]
+        public void ReplayerFilterFindsHandsByDateAndResult()
+        {
+            LogIn();
+            HandRecord won = RecordHand(true, DateTime.UtcNow);
+            HandRecord lost = RecordHand(false, DateTime.UtcNow);
+            string screen = OpenFilterAndSearch();
+            Assert.Contains("\"" + won.HandNumber + "\"", screen);
+            Assert.Contains("\"" + lost.HandNumber + "\"", screen);
+
+            // Won hands only.
+            screen = AppHarness.Run("tap " + PathOf(screen, "VisualizerWonHandsOff.png"), "tap btnSearch", "wait 500");
+            Assert.Contains("\"" + won.HandNumber + "\"", screen);
+            Assert.DoesNotContain("\"" + lost.HandNumber + "\"", screen);
+
+            // A range with none: up to yesterday.
+            AppHarness.Run("tap " + PathOf(screen, "VisualizerAllHandsOff.png"), "tap #0.1.1.6");
+            AppHarness.OnUi(() => { ((XamForms.Controls.Calendar)TelviVia.Host.HostScreen.Find("CalendarCtrl").Element).RaiseDateClicked(DateTime.Today.AddDays(-1)); return true; });
+            screen = AppHarness.Run("tap btnSearch", "wait 500");
+            Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), screen);
+            Assert.DoesNotContain("\"" + won.HandNumber + "\"", screen);
+            CloseAll();
+        }
+
+        [Fact]
+        public void ReplayerPlaysChosenHandToItsWinner()
+        {
+            LogIn();
+            HandRecord won = RecordHand(true, DateTime.UtcNow);
+            OpenFilterAndSearch();
+            string screen = AppHarness.Run("tap " + won.HandNumber, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Winner - One Pair"), 30000);
+            screen = AppHarness.Run("wait 1000");
+            Assert.Contains("Hand Number : " + won.HandNumber, screen);
+            Assert.Contains("\"RealRon\"", screen);
+            Assert.Contains("\"Ava\"", screen);
+            Assert.Contains("src=Ah", screen);
+            Assert.Contains("src=Qd", screen);
+            Assert.Contains("src=8s", screen);
+            Assert.Contains("\"8.8\"", screen);
+
+            // Stop clears the table; close returns to the lobby.
+            screen = AppHarness.Run("tap BtnStop", "wait 300");
+            Assert.DoesNotContain("Winner - One Pair", screen);
+            Assert.DoesNotContain("src=8s", screen);
+            AppHarness.Run("tap IconClose", "wait 300");
+            Assert.IsType<MainTabPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
+            Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
+        }
     }
 }

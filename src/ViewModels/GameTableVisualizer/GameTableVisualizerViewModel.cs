@@ -235,7 +235,8 @@ namespace TelviVia.ViewModels.GameTableVisualizer
         }
 
         /// <summary>
-        /// Stops the replay and clears the table; play starts the hand again.
+        /// Stops the replay and clears the table (as the table's CLEARTABLE does); play starts the
+        /// hand again.
         /// </summary>
         public void StopVisualizer()
         {
@@ -244,7 +245,9 @@ namespace TelviVia.ViewModels.GameTableVisualizer
             CommandIndex = 0;
             MessageQueue.Clear();
             IsClearTableWithAnimation = false;
-            SetClearTableAction?.Invoke();
+            IsAnimating = false;
+            MessageQueue.Enqueue("CLEARTABLE");
+            ProcessAllCommands();
         }
 
         /// <summary>

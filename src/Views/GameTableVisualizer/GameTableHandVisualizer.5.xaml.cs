@@ -402,7 +402,7 @@ namespace TelviVia.Views.GameTableVisualizer
                     // applied yet. If Player1's slot has Y 0, the polling keeps going.
                     if (Player1.TranslationY != 0)
                     {
-                        OnSetAllPlayerAction("SETPOSITIONS", null);
+                        SetAllPlayerAction("SETPOSITIONS");
                     }
                     else
                     {

@@ -78,14 +78,20 @@ namespace TelviVia.Views.GameTables.SubViews
             set { imgCard.Source = value; }
         }
 
+        /// <summary>
+        /// GameCardValues.CLEARIMAGE empties the place (the blank card); other values are image names.
+        /// </summary>
         public void SetCardValue(string CardValue)
         {
-            CardSource = CardValue;
+            CardSource = CardValue == GameCardValues.CLEARIMAGE ? TelviVia.Models.GameTableCard.BLANKIMAGE : CardValue;
         }
 
+        /// <summary>
+        /// A board card by its number (0..51) as the line carries it, or an image name.
+        /// </summary>
         public void SetTableCardValue(string CardValue)
         {
-            CardSource = CardValue;
+            CardSource = int.TryParse(CardValue, out int CardNo) ? ModCommon.GetDeckCard(CardNo) : CardValue;
         }
     }
 }
