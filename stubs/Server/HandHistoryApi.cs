@@ -47,6 +47,7 @@ namespace StandInServer
         /// <summary>The answer of a hand-history function, or null when the function is not one. Call with state.Sync held.</summary>
         public static string Call(ServerState state, string function, JObject r)
         {
+            Seed(state);
             switch (function)
             {
                 case "GetHandDetailsData":
@@ -55,6 +56,21 @@ namespace StandInServer
                 case "GetVisualizerHandData": return HandData(state, r);
                 case "GetGameList": return GameList(state);
                 default: return null;
+            }
+        }
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ServerState, object> Seeded = new System.Runtime.CompilerServices.ConditionalWeakTable<ServerState, object>();
+
+        /// <summary>The seed's hands go into the state once; a seed hand without a date is dated minutes before the server started, in order.</summary>
+        static void Seed(ServerState state)
+        {
+            if (Seeded.TryGetValue(state, out _)) return;
+            Seeded.Add(state, new object());
+            List<HandRecord> seed = state.Data.HandHistory ?? new List<HandRecord>();
+            for (int i = 0; i < seed.Count; i++)
+            {
+                if (seed[i].DateUtc == default) seed[i].DateUtc = state.LoadedUtc.AddMinutes(i - seed.Count);
+                state.Hands.Insert(i, seed[i]);
             }
         }
 

@@ -139,6 +139,8 @@ namespace StandInServer
         public List<Tournament> Tournaments = new List<Tournament>();
         /// <summary>The cashier's seed (banks, saved banks, charges); CashierApi reads it.</summary>
         public Newtonsoft.Json.Linq.JObject Cashier;
+        /// <summary>Hands already played (the hand history's seed); HandHistoryApi adds them to ServerState.Hands.</summary>
+        public List<HandRecord> HandHistory = new List<HandRecord>();
     }
 
     public class RewardsInfo
