@@ -37,7 +37,7 @@ namespace TelviVia.UtilityClasses
     }
 
     /// <summary>
-    /// A player line of the result stage (ActionType "W" or "L") is shown; other stages' lines too.
+    /// A player line with an action is shown.
     /// </summary>
     public class ShowdownView : IValueConverter
     {
@@ -103,14 +103,14 @@ namespace TelviVia.UtilityClasses
     }
 
     /// <summary>
-    /// A player's action: the result's "W" and "L" as "Won" and "Lost", others as they are.
+    /// A player's action: the blinds' "SB"/"BB" as "Small Blind"/"Big Blind", others as they are.
     /// </summary>
     public class HandHistoryPlayerAction : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             string action = System.Convert.ToString(value);
-            return action == "W" ? "Won" : action == "L" ? "Lost" : action;
+            return action == "SB" ? "Small Blind" : action == "BB" ? "Big Blind" : action;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotImplementedException(); }
@@ -159,13 +159,13 @@ namespace TelviVia.UtilityClasses
     }
 
     /// <summary>
-    /// A winner's line ("W") in gold, the others in white.
+    /// A winner's line ("Winner") in gold, the others in white.
     /// </summary>
     public class HandHistoryWinnerText : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return System.Convert.ToString(value) == "W" ? Color.FromHex("#F0D01E") : Color.White;
+            return System.Convert.ToString(value) == "Winner" ? Color.FromHex("#F0D01E") : Color.White;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) { throw new NotImplementedException(); }

@@ -1,22 +1,16 @@
-// Stand-in server for the hand history and the hand replayer, written for this project. Every
-// answer is computed from the finished hands kept in the server state (ServerState.Hands, which
-// the dealer fills; HandHistoryApi.Record adds one).
-//
-// The recorded hand, as the app reads it:
-//   GetHandDetailsData {HandId, GameId} and GetTourneyHandDetailsData {HandId, GameId, TournamentId}
-//   answer HandHistoryDetails (POPUPPAGES/HandHistoryDetails.cs):
-//     { "ObjGamestatus": [ one entry a stage reached, in order:
-//         { "GameStatus": "0" pre-flop | "1" flop | "2" turn | "3" river | "4" result,
-//           "ActionValues": "" on the pre-flop; the board so far as card numbers "c,c,c[,c[,c]]"
-//                           (0..51, suit * 13 + rank) on flop, turn and river; the winning hand's
-//                           name on the result ("" when all but one folded),
-//           "ActionAmount": the pot at the stage's end,
-//           "TransDate": the hand's date "yyyy-MM-dd HH:mm:ss" (UTC),
-//           "GHH": [ one entry an action of the stage (on the result: one a player):
-//               { "Userid", "Nickname", "PlayerPosition": the seat ("D"/"SB"/"BB" for the button
-//                 and the blinds), "PlayerCurrentCredit": the stack after it, "ActionType": SB, BB,
-//                 Fold, Check, Call, Bet, Raise, All-In (on the result W won / L lost),
-//                 "ActionAmount": the bet on the street after it (on the result: the net) } ] } ] }
+// Stand-in server, the hand history of the web API, from the hands the dealer recorded
+// (ServerState.Hands). GetHandDetailsData: HandHistoryFilter {HandId, GameId} →
+// {"ObjGamestatus":[stage…]}, one stage per street played and one for the result, as the app's
+// HandHistoryDetails reads it:
+//   GameStatus   "0" pre-flop, "1" flop, "2" turn, "3" river, "4" result
+//   ActionValues the board cards after the street, comma-separated card numbers ("" pre-flop)
+//   ActionAmount the pot after the street (the result: the pots added up)
+//   TransDate    the hand's date, "yyyy-MM-dd HH:mm:ss" UTC
+//   GHH          the street's actions: Userid ("" for a stand-in seat), Nickname, PlayerPosition
+//                ("D", "SB", "BB" or the seat number), PlayerCurrentCredit (stack after the action),
+//                ActionType, ActionAmount; the result lists each winner with ActionType "Winner".
+// An unknown hand, or one of another game, gives an empty list. GetTourneyHandDetailsData
+// {HandId, GameId, TournamentId} answers the same from the same records.
 //   GetVisualizerHandList {UserEmail, FromDate, ToDate ("yyyy-MM-dd", both days included),
 //   GameId ("0" all), HandResult ("W" won, "L" lost, "A" all)} answers the player's hands, newest
 //   first: { "HandList": [ { "HandID", "GameID", "tableid", "TableName", "Maxplayers",
@@ -36,7 +30,74 @@ namespace StandInServer
 {
     public static class HandHistoryApi
     {
-        static readonly string[] StreetNames = { "PREFLOP", "FLOP", "TURN", "RIVER" };
+        static readonly string[] Streets = { "PREFLOP", "FLOP", "TURN", "RIVER" };
+
+        /// <summary>Call with state.Sync held.</summary>
+        public static string GetHandDetailsData(ServerState state, JObject r)
+        {
+            long handId = (long?)r["HandId"] ?? 0;
+            int gameId = (int?)r["GameId"] ?? 0;
+            var stages = new JArray();
+            HandRecord h = state.Hands.FirstOrDefault(x => x.HandNumber == handId && (gameId == 0 || x.GameID == gameId));
+            if (h != null)
+            {
+                string date = h.DateUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                decimal pot = 0;
+                for (int s = 0; s < Streets.Length; s++)
+                {
+                    var actions = h.Actions.Where(a => a.Street == Streets[s]).ToList();
+                    int boardCards = s == 0 ? 0 : s + 2;
+                    if (s > 0 && h.Board.Count < boardCards) break;
+                    var ghh = new JArray();
+                    foreach (HandAction a in actions)
+                        ghh.Add(Row(h, a.Seat, a.Name, a.Stack, a.Action, a.Amount));
+                    // The pot after the street: what each put in on it is the largest bet they made there.
+                    pot += actions.GroupBy(a => a.Seat).Sum(g => g.Max(a => a.Amount));
+                    stages.Add(Stage(s.ToString(CultureInfo.InvariantCulture), string.Join(",", h.Board.Take(boardCards)), pot, date, ghh));
+                }
+                var winners = new JArray();
+                foreach (PotRecord p in h.Pots)
+                {
+                    for (int i = 0; i < p.Winners.Count; i++)
+                    {
+                        HandPlayer w = h.Players.First(x => x.Seat == p.Winners[i]);
+                        winners.Add(Row(h, w.Seat, w.Name, p.Stacks[i], "Winner", p.Shares[i]));
+                    }
+                }
+                stages.Add(Stage("4", string.Join(",", h.Board), h.Pots.Sum(p => p.Amount), date, winners));
+            }
+            return new JObject { ["ObjGamestatus"] = stages }.ToString(Formatting.None);
+        }
+
+        static JObject Stage(string status, string board, decimal amount, string date, JArray ghh) => new JObject
+        {
+            ["GameStatus"] = status,
+            ["ActionValues"] = board,
+            ["ActionAmount"] = amount,
+            ["TransDate"] = date,
+            ["GHH"] = ghh,
+        };
+
+        static JObject Row(HandRecord h, int seat, string name, decimal stack, string action, decimal amount)
+        {
+            HandPlayer p = h.Players.FirstOrDefault(x => x.Seat == seat);
+            return new JObject
+            {
+                ["Userid"] = p != null ? p.UserId : "",
+                ["Nickname"] = name,
+                ["PlayerPosition"] = Position(h, seat),
+                ["PlayerCurrentCredit"] = stack,
+                ["ActionType"] = action,
+                ["ActionAmount"] = amount,
+            };
+        }
+
+        static string Position(HandRecord h, int seat)
+        {
+            if (seat == h.DealerSeat) return "D";
+            HandAction blind = h.Actions.FirstOrDefault(a => a.Seat == seat && (a.Action == "SB" || a.Action == "BB"));
+            return blind != null ? blind.Action : seat.ToString(CultureInfo.InvariantCulture);
+        }
 
         /// <summary>Keeps a finished hand in the server state (the dealer calls it).</summary>
         public static void Record(ServerState state, HandRecord record)
@@ -50,8 +111,7 @@ namespace StandInServer
             Seed(state);
             switch (function)
             {
-                case "GetHandDetailsData":
-                case "GetTourneyHandDetailsData": return HandDetails(state, r);
+                case "GetTourneyHandDetailsData": return GetHandDetailsData(state, r);
                 case "GetVisualizerHandList": return HandList(state, r);
                 case "GetVisualizerHandData": return HandData(state, r);
                 case "GetGameList": return GameList(state);
@@ -79,78 +139,6 @@ namespace StandInServer
             long hand = (long?)r["HandId"] ?? -1;
             int game = (int?)r["GameId"] ?? 0;
             return state.Hands.LastOrDefault(h => h.HandNumber == hand && (game == 0 || h.GameID == game));
-        }
-
-        static string HandDetails(ServerState state, JObject r)
-        {
-            HandRecord h = Find(state, r);
-            var stages = new JArray();
-            if (h != null)
-            {
-                string date = h.DateUtc.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-                var start = h.Players.ToDictionary(p => p.Seat, p => StartStack(p));
-                var current = new Dictionary<int, decimal>(start);
-                decimal pot = 0;
-                for (int s = 0; s < StreetNames.Length; s++)
-                {
-                    var acts = h.Actions.Where(a => a.Street == StreetNames[s]).ToList();
-                    int boardCount = s == 0 ? 0 : s + 2;
-                    if (s > 0 && (h.Board.Count < boardCount)) break;
-                    var ghh = new JArray();
-                    var betOnStreet = new Dictionary<int, decimal>();
-                    foreach (HandAction a in acts)
-                    {
-                        betOnStreet.TryGetValue(a.Seat, out decimal before);
-                        decimal after = a.Action == "Fold" || a.Action == "Check" ? before : a.Amount;
-                        current[a.Seat] -= after - before;
-                        pot += after - before;
-                        betOnStreet[a.Seat] = after;
-                        HandPlayer p = h.Players.FirstOrDefault(x => x.Seat == a.Seat);
-                        ghh.Add(PlayerLine(state, h, p, a.Seat, a.Name, current[a.Seat], a.Action, after));
-                    }
-                    stages.Add(new JObject
-                    {
-                        ["GameStatus"] = s.ToString(CultureInfo.InvariantCulture),
-                        ["ActionValues"] = s == 0 ? "" : string.Join(",", h.Board.Take(boardCount).Select(c => c.ToString(CultureInfo.InvariantCulture))),
-                        ["ActionAmount"] = pot,
-                        ["TransDate"] = date,
-                        ["GHH"] = ghh
-                    });
-                }
-                var result = new JArray();
-                foreach (HandPlayer p in h.Players)
-                    result.Add(PlayerLine(state, h, p, p.Seat, p.Name, start[p.Seat] + p.Net, p.Won > 0 ? "W" : "L", p.Net));
-                PotRecord main = h.Pots.FirstOrDefault(x => !x.SecondBoard);
-                stages.Add(new JObject
-                {
-                    ["GameStatus"] = "4",
-                    ["ActionValues"] = main?.HandName ?? "",
-                    ["ActionAmount"] = h.Pots.Sum(x => x.Amount),
-                    ["TransDate"] = date,
-                    ["GHH"] = result
-                });
-            }
-            return new JObject { ["Status"] = h != null ? "Success" : "Failed", ["ObjGamestatus"] = stages }.ToString(Formatting.None);
-        }
-
-        /// <summary>The stack a player sat down to the hand with (at least what the player put in, for a record without it).</summary>
-        public static decimal StartStack(HandPlayer p) => Math.Max(p.StartStack, p.Committed);
-
-        static JObject PlayerLine(ServerState state, HandRecord h, HandPlayer p, int seat, string name, decimal stack, string action, decimal amount)
-        {
-            Account a = p != null && !string.IsNullOrEmpty(p.Email) ? state.FindAccount(p.Email) : null;
-            string position = seat == h.DealerSeat ? "D" : seat.ToString(CultureInfo.InvariantCulture);
-            HandAction blind = h.Actions.FirstOrDefault(x => x.Seat == seat && (x.Action == "SB" || x.Action == "BB"));
-            if (blind != null && seat != h.DealerSeat) position = blind.Action;
-            return new JObject
-            {
-                ["Userid"] = a != null ? a.UserId : "",
-                ["Nickname"] = a != null ? a.ScreenName : name ?? p?.Name ?? "",
-                ["PlayerPosition"] = position,
-                ["PlayerCurrentCredit"] = stack,
-                ["ActionType"] = action,
-                ["ActionAmount"] = amount
-            };
         }
 
         static string HandList(ServerState state, JObject r)
@@ -197,6 +185,12 @@ namespace StandInServer
             HandRecord h = Find(state, r);
             if (h == null) return new JObject { ["Status"] = "Failed", ["Message"] = "No Hand found!!" }.ToString(Formatting.None);
             JObject o = JObject.FromObject(h);
+            // The stack each sat down with: before the first thing the player did.
+            foreach (JObject p in o["Players"])
+            {
+                HandAction first = h.Actions.FirstOrDefault(a => a.Seat == (int)p["Seat"]);
+                p["StartStack"] = first != null ? first.Stack + first.Amount : (decimal)p["Committed"];
+            }
             RingTable t = state.Tables.FirstOrDefault(x => x.TableId == h.TableId);
             o["MaxPlayers"] = t != null ? t.MaxPlayers : 9;
             o["Status"] = "Success";
@@ -211,53 +205,4 @@ namespace StandInServer
             return new JObject { ["Status"] = "Success", ["ObjGameListDetails"] = list }.ToString(Formatting.None);
         }
     }
-
-    #region the hand record (the dealer's HandRecord, HandPlayer, HandAction, PotRecord; one copy after the merge, with HandPlayer.StartStack)
-    /// <summary>A finished hand, for the hand history and the replayer.</summary>
-    public class HandRecord
-    {
-        public long HandNumber;
-        public string TableId, TableName, GameType, MoneyType;
-        public int GameID, DealerSeat;
-        public decimal SmallBlind, BigBlind;
-        public DateTime DateUtc;
-        public List<HandPlayer> Players = new List<HandPlayer>();
-        public List<int> Board = new List<int>();
-        /// <summary>The second board of a hand run twice, else null.</summary>
-        public List<int> Board2;
-        public List<HandAction> Actions = new List<HandAction>();
-        public List<PotRecord> Pots = new List<PotRecord>();
-    }
-
-    public class HandPlayer
-    {
-        public int Seat;
-        /// <summary>Email is empty for a stand-in seat.</summary>
-        public string Name, Email;
-        public List<int> Cards;
-        public bool Shown;
-        public decimal Committed, Won, Net;
-        /// <summary>The stack the player sat down to the hand with.</summary>
-        public decimal StartStack;
-    }
-
-    public class HandAction
-    {
-        /// <summary>PREFLOP, FLOP, TURN or RIVER.</summary>
-        public string Street, Name, Action;
-        public int Seat;
-        /// <summary>The player's bet on the street after the action.</summary>
-        public decimal Amount;
-    }
-
-    public class PotRecord
-    {
-        public int PotId;
-        public decimal Amount;
-        public bool SecondBoard;
-        public string HandName;
-        public List<int> Winners = new List<int>();
-        public List<decimal> Shares = new List<decimal>();
-    }
-    #endregion
 }

@@ -125,6 +125,14 @@ namespace StandInServer
                     case "GetRewards": return GetRewards(request);
                     case "GetBannerList": return GetBannerList(request);
                     case "GetSettingList": case "SendFeedback": case "GetFeedbackList": case "ChangePassword": return profile.Call(function, request);
+                    case "GetTourneyLobby": return Tourneys.GetTourneyLobby(state, request);
+                    case "GetTournamentDetails": return Tourneys.GetTournamentDetails(state, game, request);
+                    case "GetTournamentRegStatus": return Tourneys.GetTournamentRegStatus(state, request);
+                    case "GetTourTicketList": return Tourneys.GetTourTicketList(state, request);
+                    case "GetBountyDetails": return Tourneys.GetBountyDetails(state, request);
+                    case "GetRunningTourneyData": return Tourneys.GetRunningTourneyData(state, game, request);
+                    case "GetTourneyInfoData": return Tourneys.GetTourneyInfoData(state, request);
+                    case "GetHandDetailsData": return HandHistoryApi.GetHandDetailsData(state, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");

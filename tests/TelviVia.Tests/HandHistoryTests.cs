@@ -46,21 +46,21 @@ namespace TelviVia.Tests
                 SmallBlind = 0.05m, BigBlind = 0.10m, DealerSeat = 1, DateUtc = date,
                 Board = new List<int> { 12, 20, 3, 30, 45 },
             };
-            h.Players.Add(new HandPlayer { Seat = 1, Name = "Ava", Email = "", Cards = new List<int> { 23, 36 }, StartStack = 10, Shown = true });
-            h.Players.Add(new HandPlayer { Seat = 2, Name = "RealRon", Email = "real@telvivia.test", Cards = new List<int> { 38, won ? 37 : 11 }, StartStack = 8, Shown = true });
-            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "SB", Amount = 0.05m });
-            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "BB", Amount = 0.10m });
-            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "Raise", Amount = 0.30m });
-            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "Call", Amount = 0.30m });
-            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Check" });
-            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 2, Name = "RealRon", Action = "Bet", Amount = 0.50m });
-            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Call", Amount = 0.50m });
-            h.Actions.Add(new HandAction { Street = "TURN", Seat = 1, Name = "Ava", Action = "Check" });
-            h.Actions.Add(new HandAction { Street = "TURN", Seat = 2, Name = "RealRon", Action = "Check" });
-            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 1, Name = "Ava", Action = "Check" });
-            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 2, Name = "RealRon", Action = "Check" });
+            h.Players.Add(new HandPlayer { Seat = 1, Name = "Ava", Email = "", UserId = "", Cards = new List<int> { 23, 36 }, Shown = true });
+            h.Players.Add(new HandPlayer { Seat = 2, Name = "RealRon", Email = "real@telvivia.test", UserId = "1001", Cards = new List<int> { 38, won ? 37 : 11 }, Shown = true });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "SB", Amount = 0.05m, Stack = 9.95m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "BB", Amount = 0.10m, Stack = 7.9m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "Raise", Amount = 0.30m, Stack = 9.7m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "Call", Amount = 0.30m, Stack = 7.7m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 2, Name = "RealRon", Action = "Bet", Amount = 0.50m, Stack = 7.2m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Call", Amount = 0.50m, Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 2, Name = "RealRon", Action = "Check", Stack = 7.2m });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 2, Name = "RealRon", Action = "Check", Stack = 7.2m });
             int winner = won ? 2 : 1;
-            h.Pots.Add(new PotRecord { PotId = 0, Amount = 1.60m, HandName = "One Pair", Winners = { winner }, Shares = { 1.60m } });
+            h.Pots.Add(new PotRecord { PotId = 0, Amount = 1.60m, HandName = "One Pair", Winners = { winner }, Shares = { 1.60m }, Stacks = { won ? 8.8m : 10.8m } });
             foreach (HandPlayer p in h.Players)
             {
                 p.Committed = 0.80m;
@@ -101,8 +101,7 @@ namespace TelviVia.Tests
             Assert.Contains("Pre-Flop", screen);
             Assert.Contains("River", screen);
             Assert.Contains("Ava", screen);
-            Assert.Contains("Won", screen);
-            Assert.Contains("Lost", screen);
+            Assert.Contains("Winner", screen);
 
             // The list of the table's hands, and tapping the other one shows it.
             screen = AppHarness.Run("tap Hand History", "tap Hands ID: " + first.HandNumber, "wait 300");

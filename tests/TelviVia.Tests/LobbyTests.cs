@@ -99,9 +99,12 @@ namespace TelviVia.Tests
                 if (!cairo.IsSeated("real@telvivia.test")) cairo.Seats[cairo.Seats.Length - 1] = "real@telvivia.test";
                 tables.First(t => t.Name == "Dublin").Watchers.Add("real@telvivia.test");
             }
+            int running;
+            lock (HostApp.Server.State.Sync)
+                running = HostApp.Server.State.Tournaments.Count(t => t.Players.Contains("real@telvivia.test") && t.Status(System.DateTime.UtcNow) != "Registering");
             LogIn("real@telvivia.test", "secret1");
             AppHarness.Run("tap lblTabActiveTables");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Cairo\"") && AppHarness.Screen().Contains("My Tables (2)"));
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Cairo\"") && AppHarness.Screen().Contains("My Tables (" + (2 + running) + ")"));
             Assert.DoesNotContain("\"Dublin\"", AppHarness.Screen());
             AppHarness.Run("tap lblWatcherTab");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));

@@ -1,19 +1,8 @@
 using Xamarin.Forms;
 
-// Placeholders for pages that the lobbies open but that other issues bring in (tournament details: issue 7;
-// side-menu targets: issue 9). They only let the lobby compile and show an empty page; this file
+// Placeholders for pages that the lobbies open but that other issues bring in (the side menu's
+// settings: issue 9). They only let the lobby compile and show an empty page; this file
 // goes when those pages are in the build.
-namespace TelviVia.Views.GlobalTournaments
-{
-    public class TournamentGameDetails : ContentPage
-    {
-        public TournamentGameDetails(string TourID, bool IsFromLobby, string Password)
-        {
-            Title = TourID;
-        }
-    }
-}
-
 namespace TelviVia.Views.Profile
 {
     // The side menu's targets (issue 9).
