@@ -141,6 +141,8 @@ namespace StandInServer
         public Newtonsoft.Json.Linq.JObject Cashier;
         /// <summary>The profile area's accounts (a real-money player whose e-mail is not verified yet); ProfileApi adds them.</summary>
         public List<Account> ProfileAccounts = new List<Account>();
+        /// <summary>Hands already played (the hand history's seed); HandHistoryApi adds them to ServerState.Hands.</summary>
+        public List<HandRecord> HandHistory = new List<HandRecord>();
     }
 
     public class RewardsInfo

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Rg.Plugins.Popup.Services;
+using StandInServer;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
+using TelviVia.Views.Lobby;
+using TelviVia.Views.CommanPages;
+using Xamarin.Forms;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    public class HandHistoryTests
+    {
+        static long nextHand = 880000;
+
+        /// <summary>
+        /// Logs in through the login page as the real-money player and closes the banners.
+        /// </summary>
+        internal static void LogIn()
+        {
+            SettingsImplementationChanges.IsRememberMe = false;
+            SettingsImplementationChanges.App_Id = string.Empty;
+            while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+                AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
+            AppHarness.Start();
+            AppHarness.Run("type txtEmail real@telvivia.test", "type txtPassword secret1", "tap btnLogin");
+            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage);
+            AppHarness.WaitFor(() => AppHarness.Top() is NotificationBaners);
+            AppHarness.Run("back");
+        }
+
+        /// <summary>
+        /// A hand at the Amsterdam table: RealRon (seat 2, Ah Kh) raises, Ava (seat 1) calls, the
+        /// board comes and RealRon wins with a pair of aces; or, when won is false, Ava's pair of
+        /// queens wins against RealRon's ace high, recorded as the dealer records a hand.
+        /// </summary>
+        internal static HandRecord RecordHand(bool won, DateTime date)
+        {
+            var h = new HandRecord
+            {
+                HandNumber = nextHand++, TableId = "101", TableName = "Amsterdam", GameID = 1, GameType = "TEXAS", MoneyType = "R",
+                SmallBlind = 0.05m, BigBlind = 0.10m, DealerSeat = 1, DateUtc = date,
+                Board = new List<int> { 12, 20, 3, 30, 45 },
+            };
+            h.Players.Add(new HandPlayer { Seat = 1, Name = "Ava", Email = "", UserId = "", Cards = new List<int> { 23, 36 }, Shown = true });
+            h.Players.Add(new HandPlayer { Seat = 2, Name = "RealRon", Email = "real@telvivia.test", UserId = "1001", Cards = new List<int> { 38, won ? 37 : 11 }, Shown = true });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "SB", Amount = 0.05m, Stack = 9.95m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "BB", Amount = 0.10m, Stack = 7.9m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 1, Name = "Ava", Action = "Raise", Amount = 0.30m, Stack = 9.7m });
+            h.Actions.Add(new HandAction { Street = "PREFLOP", Seat = 2, Name = "RealRon", Action = "Call", Amount = 0.30m, Stack = 7.7m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 2, Name = "RealRon", Action = "Bet", Amount = 0.50m, Stack = 7.2m });
+            h.Actions.Add(new HandAction { Street = "FLOP", Seat = 1, Name = "Ava", Action = "Call", Amount = 0.50m, Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "TURN", Seat = 2, Name = "RealRon", Action = "Check", Stack = 7.2m });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 1, Name = "Ava", Action = "Check", Stack = 9.2m });
+            h.Actions.Add(new HandAction { Street = "RIVER", Seat = 2, Name = "RealRon", Action = "Check", Stack = 7.2m });
+            int winner = won ? 2 : 1;
+            h.Pots.Add(new PotRecord { PotId = 0, Amount = 1.60m, HandName = "One Pair", Winners = { winner }, Shares = { 1.60m }, Stacks = { won ? 8.8m : 10.8m } });
+            foreach (HandPlayer p in h.Players)
+            {
+                p.Committed = 0.80m;
+                p.Won = p.Seat == winner ? 1.60m : 0;
+                p.Net = p.Won - p.Committed;
+            }
+            HandHistoryApi.Record(TelviVia.Host.HostApp.Server.State, h);
+            return h;
+        }
+
+        internal static void CloseAll()
+        {
+            while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
+                AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
+        }
+
+        [Fact]
+        public void TableMenuHandHistoryShowsLastHandAndList()
+        {
+            LogIn();
+            HandRecord first = RecordHand(true, DateTime.UtcNow);
+            HandRecord last = RecordHand(false, DateTime.UtcNow);
+            // As the table menu's HANDHISTORY opens it: the table's hands, newest first.
+            var page = AppHarness.OnUi(() => new PlayerHandHistory());
+            AppHarness.OnUi(() =>
+            {
+                page.IsPageOpen = true;
+                page.IsTourney = false;
+                page.HandGameId = "1";
+                page.TourneyId = "0";
+                page.Blinds = "0.05/0.10";
+                page.objHandHistoryList = new ObservableCollection<object>(new[] { last, first }.Select(h => (object)new TelviVia.Models.LastHandDetailsList { HandNumber = h.HandNumber, PlayerName = "real@telvivia.test", MyCard1 = ModCommon.GetDeckCard(h.Players[1].Cards[0]), MyCard4 = ModCommon.GetDeckCard(h.Players[1].Cards[1]), OpenCard1 = "12", OpenCard2 = "20", OpenCard3 = "3", OpenCard4 = "30", OpenCard5 = "45" }));
+                PopupNavigation.Instance.PushAsync(page);
+                return true;
+            });
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Id : " + last.HandNumber));
+            string screen = AppHarness.Run("wait 300");
+            Assert.Contains("Pre-Flop", screen);
+            Assert.Contains("River", screen);
+            Assert.Contains("Ava", screen);
+            Assert.Contains("Winner", screen);
+
+            // The list of the table's hands, and tapping the other one shows it.
+            screen = AppHarness.Run("tap Hand History", "tap Hands ID: " + first.HandNumber, "wait 300");
+            Assert.Contains("Hand Id : " + first.HandNumber, screen);
+            AppHarness.Run("tap OnClickHandHistoryImage");
+
+            // No hand played yet.
+            CloseAll();
+            var empty = AppHarness.OnUi(() => new PlayerHandHistory { objHandHistoryList = new ObservableCollection<object>(), HandGameId = "1" });
+            AppHarness.OnUi(() => PopupNavigation.Instance.PushAsync(empty));
+            Assert.Contains("No Hands Played", AppHarness.Run("wait 200"));
+            CloseAll();
+        }
+
+        /// <summary>
+        /// Opens the replayer's filter as the side menu's Replayer does and searches.
+        /// </summary>
+        static string OpenFilterAndSearch()
+        {
+            AppHarness.OnUi(() => { MessagingCenter.Send((App)Application.Current, "OPENVISUALIZERFILTER", new[] { "0" }); return true; });
+            AppHarness.WaitFor(() => AppHarness.Top() is SelectHandForVisualizer);
+            return AppHarness.Run("tap btnSearch", "wait 500");
+        }
+
+        static string PathOf(string screen, string image) =>
+            System.Text.RegularExpressions.Regex.Match(screen, "src=" + image + @"\s+(#\S+)").Groups[1].Value;
+
+        [Fact]
+        public void ReplayerFilterFindsHandsByDateAndResult()
+        {
+            LogIn();
+            HandRecord won = RecordHand(true, DateTime.UtcNow);
+            HandRecord lost = RecordHand(false, DateTime.UtcNow);
+            string screen = OpenFilterAndSearch();
+            Assert.Contains("\"" + won.HandNumber + "\"", screen);
+            Assert.Contains("\"" + lost.HandNumber + "\"", screen);
+
+            // Won hands only.
+            screen = AppHarness.Run("tap " + PathOf(screen, "VisualizerWonHandsOff.png"), "tap btnSearch", "wait 500");
+            Assert.Contains("\"" + won.HandNumber + "\"", screen);
+            Assert.DoesNotContain("\"" + lost.HandNumber + "\"", screen);
+
+            // A range with none: up to yesterday.
+            AppHarness.Run("tap " + PathOf(screen, "VisualizerAllHandsOff.png"), "tap #0.1.1.6");
+            AppHarness.OnUi(() => { ((XamForms.Controls.Calendar)TelviVia.Host.HostScreen.Find("CalendarCtrl").Element).RaiseDateClicked(DateTime.Today.AddDays(-1)); return true; });
+            screen = AppHarness.Run("tap btnSearch", "wait 500");
+            Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), screen);
+            Assert.DoesNotContain("\"" + won.HandNumber + "\"", screen);
+            CloseAll();
+        }
+
+        [Fact]
+        public void ReplayerPlaysChosenHandToItsWinner()
+        {
+            LogIn();
+            HandRecord won = RecordHand(true, DateTime.UtcNow);
+            OpenFilterAndSearch();
+            string screen = AppHarness.Run("tap " + won.HandNumber, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Winner - One Pair"), 30000);
+            screen = AppHarness.Run("wait 1000");
+            Assert.Contains("Hand Number : " + won.HandNumber, screen);
+            Assert.Contains("\"RealRon\"", screen);
+            Assert.Contains("\"Ava\"", screen);
+            Assert.Contains("src=Ah", screen);
+            Assert.Contains("src=Qd", screen);
+            Assert.Contains("src=8s", screen);
+            Assert.Contains("\"8.8\"", screen);
+
+            // Stop clears the table; close returns to the lobby.
+            screen = AppHarness.Run("tap BtnStop", "wait 300");
+            Assert.DoesNotContain("Winner - One Pair", screen);
+            Assert.DoesNotContain("src=8s", screen);
+            AppHarness.Run("tap IconClose", "wait 300");
+            Assert.IsType<MainTabPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
+            Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
+        }
+    }
+}
