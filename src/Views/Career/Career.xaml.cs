@@ -1,18 +1,11 @@
 using Newtonsoft.Json;
-using RedPoker.CustomRendarer;
-using RedPoker.Extension;
-using RedPoker.Helpers;
-using RedPoker.PopupForms;
-using RedPoker.Resources;
 using TelviVia.Services;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;
-using TelviVia.ViewModels.BAL.Multi_Language;
 using TelviVia.ViewModels.MicochartModel;
-using TelviVia.Views.AccountMenu;
-using TelviVia.Views.HandHistory;
+using Microcharts;
+using Rg.Plugins.Popup.Services;
 using TelviVia.Views.Lobby;
-using TelviVia.Views.Tournament;
 using System;
 using System.Globalization;
 using System.Net.Http;
@@ -24,8 +17,87 @@ using Xamarin.Forms.Xaml;
 
 namespace TelviVia.Views.Career
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Career : ContentPage
     {
+        private CareerViewModel vm;
+        private CareerTabData ObjCarrerTabData;
+        // The report day (StartDate) and the last day of the report (EndDate); StartDay and EndDay
+        // bound the chart.
+        private DateTime StartDate, EndDate, StartDay, EndDay;
+
+        public Career()
+        {
+            InitializeComponent();
+            vm = new CareerViewModel();
+            BindingContext = vm;
+            StartDate = DateTime.Today;
+            EndDate = DateTime.Today;
+            LobbyGameHandList.ItemTemplate = new DataTemplate(() => new vf { parentValues = new object[] { this } }.LoadDataTemplate());
+            CareerMenu.ClubItemClicked += OnClubItemClicked;
+            SetTab("Data");
+            SetReoprtTab("DAY");
+        }
+
+        #region Tab handlers
+        private void OnDataTabTap(object sender, EventArgs args)
+        {
+            SetTab("Data");
+        }
+
+        private void OnReportTabTap(object sender, EventArgs args)
+        {
+            SetTab("Report");
+        }
+
+        private void OnDayTabTap(object sender, EventArgs args)
+        {
+            SetReoprtTab("DAY");
+        }
+
+        private void OnMonthTabTap(object sender, EventArgs args)
+        {
+            SetReoprtTab("MONTH");
+        }
+
+        private void OnWeekTabTap(object sender, EventArgs args)
+        {
+            SetReoprtTab("LAST 7 DAYS");
+        }
+
+        /// <summary>
+        /// Opens the explanation of the figures.
+        /// </summary>
+        private async void OnInfoTap(object sender, EventArgs args)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PushAsync(new CareerNotice());
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Career-OnInfoTap " + ex.Message);
+            }
+        }
+
+        private async void OnBackTap(object sender, EventArgs args)
+        {
+            try
+            {
+                await Navigation.PopModalAsync();
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error Career-OnBackTap " + ex.Message);
+            }
+        }
+        #endregion
+
+        private sealed partial class vf
+        {
+            internal object[] parentValues;
+        }
+
         private async void SetReoprtTab(string v)
         {
             try
@@ -127,24 +199,24 @@ namespace TelviVia.Views.Career
                     // Each stat animates from 0 to its value over 1000 ms, one step every 16 ms.
                     // Starting a named animation on the same element replaces the one still
                     // running, so each name must stay unique per element.
-                    ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
+                    ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = (int)v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
                     // The label shows the animated value rounded to a whole number with '%'
                     // appended. For example, 42.6 is shown as "43%".
                     zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_VIPI), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
+                    ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = (int)v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
                     zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_PFR), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
+                    ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = (int)v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
                     zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WTSD), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
+                    ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = (int)v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
                     text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WSSD), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
+                    ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = (int)v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
                     text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_BET3), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
+                    ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = (int)v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
                     text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_CBET), Easing.CubicInOut), 16, 1000);
 
                     // Only the first chart returned is used. It goes to the view that matches
@@ -436,22 +508,22 @@ namespace TelviVia.Views.Career
                 {
                     LobbyGameHandList.ItemsSource = ObjCarrerTabData.CareerClubGameList;
 
-                    ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
+                    ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = (int)v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
                     zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_VIPI), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
+                    ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = (int)v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
                     zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_PFR), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
+                    ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = (int)v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
                     zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WTSD), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
+                    ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = (int)v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
                     text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WSSD), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
+                    ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = (int)v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
                     text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_BET3), Easing.CubicInOut), 16, 1000);
 
-                    ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
+                    ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = (int)v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
                     text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_CBET), Easing.CubicInOut), 16, 1000);
 
                     // StartDay and EndDay keep the values set by the last SetReoprtTab call.
@@ -493,7 +565,9 @@ namespace TelviVia.Views.Career
                 {
                     return;
                 }
+#if HAND_HISTORY_MENU
                 OnReportListTap(e.Item);
+#endif
             }
             catch (Exception)
             {
@@ -501,6 +575,8 @@ namespace TelviVia.Views.Career
             }
         }
 
+#if HAND_HISTORY_MENU
+        // The session's hand history page (HandHistoryMenu) is not in the tree yet.
         public async void OnReportListTap(object ObjReportData)
         {
             if ((ClubGameList)ObjReportData == null)
@@ -528,6 +604,7 @@ namespace TelviVia.Views.Career
 
             await Navigation.PopAsync();
         }
+#endif
         protected override void OnDisappearing()
         {
             base.OnDisappearing();

@@ -11,6 +11,13 @@ namespace TelviVia.Views.Menu
         private static readonly Color PanelColor = Color.FromRgb(49, 49, 49);
         private static readonly Color SeparatorColor = Color.FromRgb(39, 39, 39);
 
+        private Grid CareerAllMainMenu, LobbyMenu, GlobalMenu;
+        private Image DownLG, UpLG, DownGT, UpGT;
+        private Image RB_TexasImageLB, RB_TexasImageLB1, RB_OmahaImageLB, RB_OmahaImageLB1, RB_TRIT, RB_TRIT1, RB_ORIT, RB_ORIT1;
+        private Image RB_O5Card, RB_O5Card1, RB_ORIT5Card, RB_ORIT5Card1, RB_O6Card, RB_O6Card1;
+        private Image RB_SNGGTImage, RB_SNGGTImage1, RB_MTTGTImage, RB_MTTGTImage1;
+        private RoundedBox tornament;
+
         /// <summary>
         /// Builds the view in code in place of a generated XAML loader; every named element is
         /// registered so FindByName and StyleId lookups keep working.

@@ -1,11 +1,6 @@
 using System;
-using RedPoker.LIB.Network;
 
 using Xamarin.Forms;
-using RedPoker.LIB.Util;
-using RedPoker.LIB;
-using RedPoker.Popup.PopupUpdate;
-using RedPoker.LIB.Firebase;
 using Plugin.Multilingual;
 
 using RoundedBoxView.Forms.Plugin.Abstractions;

@@ -209,6 +209,26 @@ namespace TelviVia.Views.Menu
             OnMenuClicked.Invoke(false);
         }
 
+        private void OnCareerClick(object sender, EventArgs args)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    if (Navigation.ModalStack.Count == 0 ||
+                            Navigation.ModalStack.Last().GetType() != typeof(Views.Career.Career))
+                    {
+                        Navigation.PushModalAsync(new Views.Career.Career());
+                    }
+                    OnMenuClicked.Invoke(false);
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error OnCareerClick " + ex.Message.ToString());
+                }
+            });
+        }
+
         /// <summary>
         /// Only "KYCDocument" opens a page; any other name only closes the menu. The name is passed
         /// unchanged to the cashier page as its start section.
