@@ -131,6 +131,8 @@ namespace StandInServer
                     case "GetBountyDetails": return Tourneys.GetBountyDetails(state, request);
                     case "GetRunningTourneyData": return Tourneys.GetRunningTourneyData(state, game, request);
                     case "GetTourneyInfoData": return Tourneys.GetTourneyInfoData(state, request);
+                    case "GetHandDetailsData": return HandHistoryApi.GetHandDetailsData(state, request);
+                    case "GetCareerTabData": return CareerApi.GetCareerTabData(state, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");
