@@ -136,6 +136,7 @@ namespace StandInServer
                     case "GetTourneyInfoData": return Tourneys.GetTourneyInfoData(state, request);
                     case "GetHandDetailsData": return HandHistoryApi.GetHandDetailsData(state, request);
                     case "SendEmailOTP": case "VerifyBindEmail": case "GetProfileData": case "SavePlayerAvatar": return profile.Call(function, request);
+                    case "GetCareerTabData": return CareerApi.GetCareerTabData(state, request);
                     default:
                         status = 404;
                         return Failed("Unknown function");
