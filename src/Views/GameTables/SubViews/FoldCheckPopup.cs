@@ -93,6 +93,20 @@ namespace TelviVia.Views.GameTables.SubViews {
 
         public event TelviVia.Views.CocossharpGameTable.POPUPPAGES.PopupCommandDelegate PopupCommand;
 
+        /// <summary>
+        /// Takes this popup off the popup stack when it is on it (the table closes it when its menus close).
+        /// </summary>
+        public void Close() {
+            try {
+                if (System.Linq.Enumerable.Contains(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack, this)) {
+                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(this);
+                }
+            }
+            catch (Exception error) {
+                UtilityClasses.ModCommon.TraceLog("Error FoldCheckPopup-Close " + error.Message.ToString());
+            }
+        }
+
 
 
         /// <summary>
