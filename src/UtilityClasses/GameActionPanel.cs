@@ -23,6 +23,10 @@ namespace TelviVia.UtilityClasses
         ADDONPANEL = 13,
         BREAKTIMEPANEL = 14,
         WAITRANKPANEL = 15,
-        SITBACKPANEL = 16
+        SITBACKPANEL = 16,
+        /// <summary>
+        /// Back to the game: the seat panel shows no buttons.
+        /// </summary>
+        GAMEACTION = 17
     }
 }
