@@ -249,7 +249,8 @@ namespace TelviVia.Views.GameTables.SubViews
     /// <summary>
     /// The seat panel under the table: ControlPNLType chooses the buttons shown (I'm Back and
     /// Stand Up while sitting out, Sit Back after standing up, Show/Muck, the run-it-twice offer,
-    /// the blinds to post, the waiting list, invite friends); HIDEPANEL and GAMEACTION show none.
+    /// the blinds to post, the waiting list, invite friends); HIDEPANEL and GAMEACTION show none
+    /// (the control hides then).
     /// A tap raises OnButtonClickEvent with the button's command.
     /// </summary>
     public class CSTActionControl : ContentView
@@ -335,6 +336,7 @@ namespace TelviVia.Views.GameTables.SubViews
             }
             foreach (View view in Commands.Keys)
                 view.IsVisible = shown.Contains(view);
+            IsVisible = shown.Count > 0;
         }
     }
 
@@ -424,6 +426,7 @@ namespace TelviVia.Views.GameTables.SubViews
 
         public CSTGameTableSlideUpPanel()
         {
+            IsVisible = false;
             PlayerMenu.Children.Add(Row("Straddle", swStraddle));
             PlayerMenu.Children.Add(Row("Fold to any bet", swFoldToAnyBet));
             RebuyRow = new StackLayout { IsVisible = false, Children = { Row("Auto rebuy x1", swRebuy1), Row("Auto rebuy x2", swRebuy2) } };
