@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using TelviVia.Models;
@@ -35,6 +36,50 @@ namespace TelviVia.NativeControls
             {
                 ModCommon.TraceLog("Error ImageCropper-Show " + ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Takes a photo with the camera and hands it to the cropper; Success gets the cropped file.
+        /// </summary>
+        public async Task ShowCamera(Page page, object options)
+        {
+            try
+            {
+                await CrossMedia.Current.Initialize();
+                MediaFile file = await CrossMedia.Current.TakePhotoAsync();
+                Crop(file);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ImageCropper-ShowCamera " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Picks a photo from the gallery and hands it to the cropper; Success gets the cropped file.
+        /// </summary>
+        public async Task ShowGallary(Page page, object options)
+        {
+            try
+            {
+                await CrossMedia.Current.Initialize();
+                MediaFile file = await CrossMedia.Current.PickPhotoAsync();
+                Crop(file);
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ImageCropper-ShowGallary " + ex.Message);
+            }
+        }
+
+        void Crop(MediaFile file)
+        {
+            if (file == null)
+            {
+                Faiure?.Invoke();
+                return;
+            }
+            DependencyService.Get<IImageCropperWrapper>().ShowFromFile(this, file.Path);
         }
 
         public void Dispose()

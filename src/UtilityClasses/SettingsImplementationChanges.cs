@@ -90,6 +90,43 @@ namespace TelviVia.UtilityClasses
         }
         #endregion
 
+        #region Table popups (settings popup, player notes)
+        public static bool IsStraddle { get { return AppSettings.GetValueOrDefault(nameof(IsStraddle), false); } set { AppSettings.AddOrUpdateValue(nameof(IsStraddle), value); } }
+        public static bool AUTOMUCK { get { return AppSettings.GetValueOrDefault(nameof(AUTOMUCK), true); } set { AppSettings.AddOrUpdateValue(nameof(AUTOMUCK), value); } }
+        public static bool IsAutopPostBlind { get { return AppSettings.GetValueOrDefault(nameof(IsAutopPostBlind), true); } set { AppSettings.AddOrUpdateValue(nameof(IsAutopPostBlind), value); } }
+        public static bool IsAutoReloadCredit { get { return AppSettings.GetValueOrDefault(nameof(IsAutoReloadCredit), false); } set { AppSettings.AddOrUpdateValue(nameof(IsAutoReloadCredit), value); } }
+        public static bool IsVibrationOnturn { get { return AppSettings.GetValueOrDefault(nameof(IsVibrationOnturn), true); } set { AppSettings.AddOrUpdateValue(nameof(IsVibrationOnturn), value); } }
+        public static bool IsFoldToAnyBet { get { return AppSettings.GetValueOrDefault(nameof(IsFoldToAnyBet), false); } set { AppSettings.AddOrUpdateValue(nameof(IsFoldToAnyBet), value); } }
+        public static bool IsRunItTwice { get { return AppSettings.GetValueOrDefault(nameof(IsRunItTwice), false); } set { AppSettings.AddOrUpdateValue(nameof(IsRunItTwice), value); } }
+        public static bool IsMuteGameSound { get { return AppSettings.GetValueOrDefault(nameof(IsMuteGameSound), false); } set { AppSettings.AddOrUpdateValue(nameof(IsMuteGameSound), value); } }
+        public static bool IsMuteEmojiSound { get { return AppSettings.GetValueOrDefault(nameof(IsMuteEmojiSound), false); } set { AppSettings.AddOrUpdateValue(nameof(IsMuteEmojiSound), value); } }
+        public static bool IsHideHandStrength { get { return AppSettings.GetValueOrDefault(nameof(IsHideHandStrength), false); } set { AppSettings.AddOrUpdateValue(nameof(IsHideHandStrength), value); } }
+
+        /// <summary>
+        /// The notes on other players as JSON (player id → PlayerNoteDetails), kept between starts.
+        /// </summary>
+        public static string PlayerNoteData
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(PlayerNoteData), string.Empty); }
+            set { AppSettings.AddOrUpdateValue(nameof(PlayerNoteData), value); }
+        }
+
+        static System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails> _ObjPlayerNote;
+        /// <summary>
+        /// The notes on other players by player id, read once from PlayerNoteData.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails> ObjPlayerNote
+        {
+            get
+            {
+                if (_ObjPlayerNote == null)
+                    _ObjPlayerNote = (string.IsNullOrEmpty(PlayerNoteData) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails>>(PlayerNoteData))
+                        ?? new System.Collections.Generic.Dictionary<int, Models.PlayerNoteDetails>();
+                return _ObjPlayerNote;
+            }
+        }
+        #endregion
+
         #region Profile settings (sound, theme, chat, game)
         public static string TABLENAME
         {

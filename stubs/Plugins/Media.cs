@@ -14,6 +14,9 @@ namespace Plugin.Media.Abstractions
 
         /// <summary>The picked photo, or null when the user picked none.</summary>
         Task<MediaFile> PickPhotoAsync();
+
+        /// <summary>The photo taken, or null when the user took none.</summary>
+        Task<MediaFile> TakePhotoAsync();
     }
 
     public class MediaFile
@@ -38,7 +41,7 @@ namespace Plugin.Media
 
     /// <summary>
     /// The photo "picked" is the image file named by TELVIVIA_PICK_IMAGE; unset, or naming no
-    /// file, it is a cancelled pick.
+    /// file, it is a cancelled pick. The photo "taken" is the file named by TELVIVIA_CAMERA_IMAGE.
     /// </summary>
     internal sealed class EnvironmentMedia : IMedia
     {
@@ -48,9 +51,13 @@ namespace Plugin.Media
 
         public Task<bool> Initialize() => Task.FromResult(true);
 
-        public Task<MediaFile> PickPhotoAsync()
+        public Task<MediaFile> PickPhotoAsync() => FileOf(PickImageVariable);
+
+        public Task<MediaFile> TakePhotoAsync() => FileOf("TELVIVIA_CAMERA_IMAGE");
+
+        static Task<MediaFile> FileOf(string variable)
         {
-            var path = Environment.GetEnvironmentVariable(PickImageVariable);
+            var path = Environment.GetEnvironmentVariable(variable);
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 return Task.FromResult<MediaFile>(null);
             return Task.FromResult(new MediaFile(System.IO.Path.GetFullPath(path)));

@@ -382,6 +382,35 @@ namespace TelviVia.ViewModels.Profile
             }
         }
 
+        /// <summary>
+        /// The picture taken or picked (cropped) for the player's avatar.
+        /// </summary>
+        public byte[] ImageArray { get; set; }
+
+        /// <summary>
+        /// Uploads ImageArray as the player's picture; the header and the profile show it.
+        /// </summary>
+        public async Task UploadProfileImage()
+        {
+            try
+            {
+                string result = await WebServiceCall.GetDataFromAPI("UploadProfileImage", new { UserEmail = App.objMainUserViewModel.UserEmail, ImageData = Convert.ToBase64String(ImageArray) });
+                if (result != null)
+                {
+                    dynamic data = JsonConvert.DeserializeObject(result);
+                    CustomToast.ShortMessage((string)data.Message);
+                    if ((string)data.Status == "Success")
+                    {
+                        SetProfileImage((string)data.ProfileImage);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ProfilePageViewModel-UploadProfileImage " + ex.Message);
+            }
+        }
+
         private static void SetProfileImage(string profileImage)
         {
             if (!string.IsNullOrEmpty(profileImage))

@@ -289,6 +289,23 @@ namespace TelviVia.Views.Chat
                 PopupNavigation.Instance.PopAsync();
             }
         }
+        /// <summary>
+        /// Closes the chat when it is on the popup stack (the table closing its popups).
+        /// </summary>
+        public async Task HideChatBox(object obj)
+        {
+            try
+            {
+                if (PopupNavigation.Instance.PopupStack.Contains(this))
+                {
+                    await PopupNavigation.Instance.RemovePageAsync(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                ModCommon.TraceLog("Error ChatBox-HideChatBox " + ex.Message);
+            }
+        }
         void PlayerChat_Clicked(object sender, EventArgs e)
         {
             try

@@ -186,6 +186,24 @@ namespace TelviVia.Views.GameTables
 		}
 
 		/// <summary>
+		/// Closes the popup when it is on the popup stack (the table closing its popups).
+		/// </summary>
+		public void Close()
+		{
+			try
+			{
+				if (System.Linq.Enumerable.Contains(PopupNavigation.Instance.PopupStack, this))
+				{
+					PopupNavigation.Instance.RemovePageAsync(this);
+				}
+			}
+			catch (Exception ex)
+			{
+				ModCommon.TraceLog("Error GameTableSettingPopup-Close " + ex.Message);
+			}
+		}
+
+		/// <summary>
 		/// Returning false lets the back button carry on with its default handling.
 		/// </summary>
 		protected override bool OnBackButtonPressed()

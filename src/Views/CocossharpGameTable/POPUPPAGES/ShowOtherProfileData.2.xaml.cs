@@ -11,14 +11,16 @@ using TelviVia.LanguageHelpers;
 using TelviVia.NativeControls;
 using TelviVia.Views.GameTables.SubViews;
 using RoundedBox = RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView;
-using I = TelviVia.UtilityClasses.ImageCached;
 using A= TelviVia.UtilityClasses.AnimationCLS;
-using Z = TelviVia.UtilityClasses.CommonFunctions;
 namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShowOtherProfileData : Rg.Plugins.Popup.Pages.PopupPage, IDisposable
     {
+        Image ImgClosePopup, BG_PlayerAvatar, ImgPlayerAvatar, Tick1, Tick2, Tick3, Tick4, Tick5, Tick6;
+        NativeEntry ColorNote;
+        CSTCheckBox chkMutePlayer;
+        FlowListView EmojiItemList;
+
         /// <summary>
         /// Resources must be filled before the avatar binding, which looks up the converter by key.
         /// Scale 1 in and out means the popup only fades its background.
@@ -188,6 +190,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             Grid.SetColumn(ColorNote, 1);
             Grid.SetColumnSpan(ColorNote, 3);
             ColorNote.SetBinding(Entry.TextProperty, new Binding("TagText"));
+            ColorNote.TextChanged += ClubNotice_TextChanged;
             ColorNote.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
             mainGrid.Children.Add(ColorNote);
 
@@ -286,13 +289,14 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             Grid.SetColumn(EmojiItemList, 1);
             Grid.SetColumnSpan(EmojiItemList, 3);
             EmojiItemList.SetValue(FlowListView.FlowColumnCountProperty, (int?)4);
+            EmojiItemList.FlowColumnTemplate = CreateEmojiItemTemplate();
             EmojiItemList.FlowItemTapped += Handle_EmojiItemTapped;
             mainGrid.Children.Add(EmojiItemList);
 
             outerGrid.Children.Add(mainGrid);
 
             var relativeLayout = new RelativeLayout();
-            relativeLayout.Children.Add(outerGrid);
+            ((System.Collections.Generic.ICollection<View>)relativeLayout.Children).Add(outerGrid);
 
             Content = new ScrollView { Content = relativeLayout };
         }

@@ -82,9 +82,6 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             }
             catch (Exception e) { ModCommon.TraceLog("Error ShowOtherProfileData OnAppearing " + e.Message.ToString() + e.StackTrace); }
         }
-        public async Task GetPlayerCodeData()
-        {
-        }
         public void OnSaveColorCode()
         {
             try

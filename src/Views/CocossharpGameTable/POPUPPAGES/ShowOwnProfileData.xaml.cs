@@ -98,7 +98,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                 // The emoji is sent before the popup closes, so listeners receive the command
                 // while this page is still on the popup stack.
                 if (PopupCommand != null)
-                    PopupCommand("EMOJI", Convert.ToString(objEmoji), Convert.ToString(item.Key), "ISOWNEMOJI");
+                    PopupCommand(new string[] { "EMOJI", Convert.ToString(objEmoji), Convert.ToString(item.Key), "ISOWNEMOJI" });
                 PopupClose?.Invoke();
                 // The count check avoids PopAsync on an empty popup stack, which happens when
                 // another handler already removed the page.
