@@ -116,6 +116,7 @@ namespace StandInServer
             {
                 string cashierAnswer = CashierApi.Call(state, function, request); if (cashierAnswer != null) return cashierAnswer;
                 string handAnswer = HandHistoryApi.Call(state, function, request); if (handAnswer != null) return handAnswer;
+                string tableProfileAnswer = TableProfileApi.Call(state, profile.SiteRoot, function, request); if (tableProfileAnswer != null) return tableProfileAnswer;
                 switch (function)
                 {
                     case "Login": return Login(request);
