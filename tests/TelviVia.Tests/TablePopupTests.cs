@@ -204,5 +204,23 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"" + t.Name + "\""));
             HandHistoryTests.CloseAll();
         }
+
+        /// <summary>
+        /// The table's "could not connect" view: OK raises CLOSETABLE for the table and hides it.
+        /// </summary>
+        [Fact]
+        public void CloseGameTableViewOkClosesTheTable()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            string[] command = null;
+            var view = AppHarness.OnUi(() => new Views.GameTables.SubViews.CloseGameTableView());
+            view.PopupCommand += c => { command = c; return System.Threading.Tasks.Task.CompletedTask; };
+            Open(() => new Rg.Plugins.Popup.Pages.PopupPage { Content = view });
+            Assert.Contains("Could not connect to server!!", AppHarness.Screen());
+            AppHarness.Run("tap ImgExit");
+            Assert.Equal(new[] { "CLOSETABLE" }, command);
+            AppHarness.WaitFor(() => !view.IsVisible);
+            HandHistoryTests.CloseAll();
+        }
     }
 }
