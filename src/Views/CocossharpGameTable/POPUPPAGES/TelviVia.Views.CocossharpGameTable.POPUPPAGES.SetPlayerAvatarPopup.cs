@@ -47,16 +47,15 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 						await ClosePopup();
 						using (NativeControls.ImageCropper imgCropper = new NativeControls.ImageCropper())
 						{
-							await imgCropper.ShowCamera(this, null);
-							// Success is assigned only after ShowCamera has returned and the
-							// cropper sits inside a using block. This holds only if the cropper
-							// reports its result after this point. The popup is already closed by
+							// Success is wired before the camera opens, as on Android, so the
+							// cropper's result reaches the upload. The popup is already closed by
 							// then.
 							imgCropper.Success = (imageFile) =>
 							{
 								ModCommon.TraceLog("SetPlayerAvatarPopup- From OnCameraIcon ");
 								UploadPlayerAvatar(imageFile);
 							};
+							await imgCropper.ShowCamera(this, null);
 						}
 
 					}
@@ -86,12 +85,12 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 						await ClosePopup();
 						using (NativeControls.ImageCropper imgCropper = new NativeControls.ImageCropper())
 						{
-							await imgCropper.ShowGallary(this, null);
 							imgCropper.Success = (imageFile) =>
 							{
 								ModCommon.TraceLog("SetPlayerAvatarPopup- From OnGallaryIcon ");
 								UploadPlayerAvatar(imageFile);
 							};
+							await imgCropper.ShowGallary(this, null);
 						}
 						
 					}
