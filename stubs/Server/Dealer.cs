@@ -98,6 +98,7 @@ namespace StandInServer
                 while (true)
                 {
                     await Task.Delay(HandPauseMs).ConfigureAwait(false);
+                    BeforeHand(tableId);
                     Hand h = NewHand(tableId);
                     if (h == null) return;
                     await Play(h).ConfigureAwait(false);
@@ -173,7 +174,7 @@ namespace StandInServer
         {
             lock (state.Sync)
             {
-                RingTable t = state.FindTable(tableId);
+                RingTable t = state.FindTable(tableId) ?? TourneyTable(tableId);
                 lock (sync)
                 {
                     var players = new List<Player>();
@@ -184,9 +185,9 @@ namespace StandInServer
                         if (who == null) continue;
                         Account a = state.FindAccount(who);
                         if (!table.TryGetValue(seat, out decimal stack)) stack = t.MaxBuyIn;
-                        if (a == null && stack < t.BigBlind) stack = t.MaxBuyIn; // a stand-in seat buys in again
+                        if (a == null && stack < t.BigBlind && TourneyTable(tableId) == null) stack = t.MaxBuyIn; // a stand-in seat buys in again (not in a tournament)
                         table[seat] = stack;
-                        if (stack <= 0) continue;
+                        if (stack <= 0 || SatOut(tableId, who)) continue;
                         players.Add(new Player { Seat = seat, Who = who, Name = a != null ? a.ScreenName : who, Human = a != null, Stack = stack });
                     }
                     bool present = players.Any(p => p.Human && tableOf.Any(c => c.Value == tableId && Same(c.Key.Email, p.Who)));
@@ -234,6 +235,7 @@ namespace StandInServer
             Blind(h, bb, t.BigBlind, "POSTBIGBLIND", "BB");
             h.CurrentBet = t.BigBlind;
             h.MinRaise = t.BigBlind;
+            Player opens = Straddle(h, bb) ?? bb;
 
             foreach (Player p in h.Players)
             {
@@ -257,7 +259,7 @@ namespace StandInServer
             }
             SendPot(h);
 
-            bool onToShowdown = await Betting(h, bb).ConfigureAwait(false);
+            bool onToShowdown = await Betting(h, opens).ConfigureAwait(false);
             string[] streets = { "FLOP", "TURN", "RIVER" };
             for (int s = 0; s < 3 && onToShowdown; s++)
             {
@@ -560,7 +562,7 @@ namespace StandInServer
                 r.Committed = p.Total;
                 r.Net = r.Won - p.Total;
             }
-            if (live.Count == 1 && live[0].Human && h.LastFolded != null)
+            if (live.Count == 1 && live[0].Human && h.LastFolded != null && !AutoMuck(h.TableId, live[0].Who))
             {
                 live[0].OfferedShow = true;
                 SendTo(h.TableId, live[0].Who, string.Join("\t", "SHOWMUCK", h.TableId, h.LastFolded.Name, N(live[0].Seat)));
@@ -642,6 +644,7 @@ namespace StandInServer
                 }
             }
             foreach (string line in lines) Broadcast(h.TableId, line);
+            AfterTourneyHand(h);
         }
 
         // ---- dealer helpers ----

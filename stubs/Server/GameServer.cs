@@ -61,7 +61,7 @@ namespace StandInServer
         }
     }
 
-    public class GameServer
+    public partial class GameServer
     {
         readonly ServerState state;
         readonly TableServer tables;
@@ -170,6 +170,7 @@ namespace StandInServer
 
                 case "REGISTERPLAYER": Tourneys.Register(state, this, conn, f); break;
                 case "UNREGISTERPLAYER": Tourneys.Unregister(state, this, conn, f); break;
+                case "BROADCASTINVITATION": Invite(conn, f); break;
 
                 // ---- table connection ----
                 case "JOINTBL":

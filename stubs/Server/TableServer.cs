@@ -35,6 +35,7 @@ namespace StandInServer
         /// <summary>JOINTBL\temail\tGameID\ttableid\tMoneyType\tStakeType\tMaxplayers\tIP\tUserId.</summary>
         public void Join(Connection conn, string[] f)
         {
+            if (TourneyJoin(conn, f)) return;
             string email = At(f, 1), tableId = At(f, 3), userId = At(f, 8);
             RingTable t;
             var lines = new List<string>();
@@ -78,7 +79,7 @@ namespace StandInServer
                 case "LOGIN": Login(conn, f); return true;
                 case "STANDUPWATCHER": StandUp(conn, false); return true;
                 case "LOGGEDOUTPLAYER": StandUp(conn, true); return true;
-                default: return DealerLine(conn, f);
+                default: return DealerLine(conn, f) || ExtraLine(conn, f);
             }
         }
 
@@ -214,6 +215,7 @@ namespace StandInServer
                         Dictionary<int, decimal> table = Stacks(tableId);
                         decimal stack = table.TryGetValue(seat, out decimal s) ? s : 0;
                         table.Remove(seat);
+                        stack += LeftSeat(tableId, a.Email);
                         if (t.MoneyType == "R") a.RealChips += stack; else a.PlayChips += stack;
                     }
                     logout = string.Join("\t", "LOGOUT", t.GameID.ToString(CultureInfo.InvariantCulture), tableId, a.Email, seat.ToString(CultureInfo.InvariantCulture));
@@ -223,6 +225,7 @@ namespace StandInServer
             }
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);
             if (logout != null) Broadcast(tableId, logout);
+            if (logout != null) OfferSeat(tableId);
             if (!leave) conn.Send("CLEARSTANDUPNSITOUT\t" + conn.Email);
             if (leave)
             {
@@ -240,7 +243,7 @@ namespace StandInServer
             Dictionary<int, decimal> table = Stacks(t.TableId);
             if (!table.TryGetValue(seat, out decimal stack)) table[seat] = stack = t.MaxBuyIn;
             return string.Join("\t", "PLAYERS", GameServer.Field(a != null ? a.ScreenName : who), WebApi.Num(stack),
-                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", "False");
+                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", SatOut(t.TableId, who) ? "True" : "False");
         }
 
         IEnumerable<int> ReleaseReservations(string tableId, string email)

@@ -253,6 +253,7 @@ namespace StandInServer
         static void Tick(ServerState state, GameServer game)
         {
             var pushes = new List<KeyValuePair<string, string>>();
+            var levels = new List<Tournament>();
             lock (state.Sync)
             {
                 DateTime now = DateTime.UtcNow;
@@ -275,10 +276,12 @@ namespace StandInServer
                     {
                         run.Level++;
                         run.LevelStartUtc = now;
+                        levels.Add(t);
                     }
                 }
             }
             foreach (var p in pushes) game.Push(p.Key, p.Value, false);
+            foreach (Tournament t in levels) game.TourneyLevel(t);
         }
 
         /// <summary>Seats the registered accounts and the players registered before the server started (stand-ins) at tables of nine, with the starting chips.</summary>

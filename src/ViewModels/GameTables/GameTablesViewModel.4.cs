@@ -398,7 +398,7 @@ namespace TelviVia.ViewModels.GameTables
                                     IsClearTableWithAnimation = true;
                                     MySeatNo = -1;
                                     MyRank = "";
-                                    UpdateGameTablePlayerCommands?.Invoke(new Views.GameTables.CmdEventArgs(Convert.ToInt32(objparam[1]), "IMBUSTED", objparam));
+                                    UpdateGameTablePlayerCommands?.Invoke(new Views.GameTables.CmdEventArgs(Convert.ToInt32(objparam[4]), "IMBUSTED", objparam));
                                     SetClearTableAction.Invoke();
                                 }
                                 App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(string.Format("CREDITINFO\n"));
