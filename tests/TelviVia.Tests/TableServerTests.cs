@@ -26,12 +26,14 @@ namespace TelviVia.Tests
         {
             TableServer.BotDelayMs = 30;
             TableServer.HandPauseMs = 300;
+            TableServer.RebuySeconds = 3;
         }
 
         public void Dispose()
         {
             TableServer.BotDelayMs = 300;
             TableServer.HandPauseMs = 1500;
+            TableServer.RebuySeconds = 15;
         }
 
         /// <summary>The lines the view model hands on in order; a seat's are "@command", seat, fields.</summary>
@@ -43,7 +45,7 @@ namespace TelviVia.Tests
             public List<string[]> Lines() { lock (lines) return lines.ToList(); }
         }
 
-        private static GameTablesViewModel Open(object row, Seen seen, string answer = "FOLD")
+        private static GameTablesViewModel Open(object row, Seen seen, Func<string> answer = null)
         {
             return AppHarness.OnUi(() =>
             {
@@ -61,7 +63,7 @@ namespace TelviVia.Tests
                 vm.UpdateGameTable += e => Task.CompletedTask;
                 vm.UpdateGameTableAllCommands += e => { seen.Add(e.objCommandDetails); return Task.CompletedTask; };
                 vm.UpdateGameTablePlayerCommands += e => { seen.Add(new[] { "@" + e.command, e.playerSeatNo.ToString() }.Concat(e.objCommandDetails).ToArray()); return Task.CompletedTask; };
-                vm.UpdateGameTableMove += e => { Send(vm, answer, Me, vm.tableid, "0"); return Task.CompletedTask; };
+                vm.UpdateGameTableMove += e => { Send(vm, answer?.Invoke() ?? "FOLD", Me, vm.tableid, "0"); return Task.CompletedTask; };
                 vm.SetAnimationDuration(false);
                 return vm;
             });
@@ -233,11 +235,13 @@ namespace TelviVia.Tests
             Models.TournamentInfo info = null;
             WaitUntil(() => (info = new CommonPagesViewModel().GetRunningTourneyData("308").GetAwaiter().GetResult()) != null);
             var seen = new Seen();
-            GameTablesViewModel vm = Open(info, seen, "ALLIN");
+            string play = "CALL";
+            GameTablesViewModel vm = Open(info, seen, () => play);
             AppHarness.WaitFor(() => vm.MySeatNo > 0 && vm.IsTourney);
             Assert.Equal("Rebuy Duel [308-1]", vm.TableNameId);
             AppHarness.WaitFor(() => seen.All("LEVEL").Count >= 2);
             Assert.True(vm.BigBlind > 100);
+            play = "ALLIN";
             bool rebought = false;
             WaitUntil(() =>
             {
