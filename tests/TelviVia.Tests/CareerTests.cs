@@ -125,6 +125,27 @@ namespace TelviVia.Tests
         }
 
         [Fact]
+        public void AReportRowOpensThatSessionsHands()
+        {
+            Open();
+            Filter("PLO6");
+            AppHarness.Run("tap LblReportTab");
+            string session = "108-" + DateTime.UtcNow.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains(session));
+            AppHarness.Run("tap " + session);
+            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.HandHistory.HandHistoryMenu && AppHarness.Screen().Contains("\"980001\""));
+            string screen = AppHarness.Screen();
+            // Today's three hands at the table; the one of three days ago is another session.
+            Assert.Contains("\"980003\"", screen);
+            Assert.DoesNotContain("980004", screen);
+            AppHarness.Run("tap 980001");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Number : 980001"));
+            screen = AppHarness.Run("tap IconClose");
+            AppHarness.Run("tap " + Regex.Match(screen, @"src=icon_back  (#\S+)").Groups[1].Value);
+            AppHarness.WaitFor(() => AppHarness.Top() is Career);
+        }
+
+        [Fact]
         public void InfoButtonOpensCareerNotice()
         {
             Open();

@@ -29,6 +29,7 @@ namespace TelviVia.Views.Career
         public Career()
         {
             InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
             vm = new CareerViewModel();
             BindingContext = vm;
             StartDate = DateTime.Today;
@@ -565,9 +566,7 @@ namespace TelviVia.Views.Career
                 {
                     return;
                 }
-#if HAND_HISTORY_MENU
                 OnReportListTap(e.Item);
-#endif
             }
             catch (Exception)
             {
@@ -575,8 +574,6 @@ namespace TelviVia.Views.Career
             }
         }
 
-#if HAND_HISTORY_MENU
-        // The session's hand history page (HandHistoryMenu) is not in the tree yet.
         public async void OnReportListTap(object ObjReportData)
         {
             if ((ClubGameList)ObjReportData == null)
@@ -604,7 +601,6 @@ namespace TelviVia.Views.Career
 
             await Navigation.PopAsync();
         }
-#endif
         protected override void OnDisappearing()
         {
             base.OnDisappearing();

@@ -215,10 +215,11 @@ namespace TelviVia.Views.Menu
             {
                 try
                 {
+                    // Career sits in a navigation page: a report row puts the hand history in its place.
                     if (Navigation.ModalStack.Count == 0 ||
-                            Navigation.ModalStack.Last().GetType() != typeof(Views.Career.Career))
+                            !(Navigation.ModalStack.Last() is NavigationPage nav && nav.CurrentPage is Views.Career.Career))
                     {
-                        Navigation.PushModalAsync(new Views.Career.Career());
+                        Navigation.PushModalAsync(new NavigationPage(new Views.Career.Career()));
                     }
                     OnMenuClicked.Invoke(false);
                 }
