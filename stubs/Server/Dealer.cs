@@ -10,6 +10,7 @@
 //   POSTSMALLBLIND|POSTBIGBLIND\t<email>\t<amount>\t<tableid>\t<dealer seat>\t<seat>
 //   SHUFFLECARDS\t<hand>   PLAYERCARDS\t<hand>\t<seat&card&card…>… (own cards face up, others -2)
 //   PLAYERS … with the own hole cards in [7], to that player only
+//   PREPLAYBTNS\t<tableid>\t<F,K|F,L>\t<to call>   (to the others in the hand, with each MOVE)
 //   MOVE\t<seat>\t<buttons F,K,B|F,K,R|F,L,R|F,L>\t<email>\t<to call>\t<min to>\t<pot>\t<hand>\t<tableid>\t<seconds>
 //       \t<stack>\t<bet to match>\t<own bet>\t<street>\t<pot+5000>\t<pot+5000>\t<amounts: call,min,max | min,max | call>
 //       (to the acting player only)
@@ -331,6 +332,12 @@ namespace StandInServer
                 h.LastMove = move;
             }
             SendTo(h.TableId, p.Who, move);
+            // The others still in the hand are offered their pre-play choices for the coming turn.
+            foreach (Player other in h.Players.Where(x => x != p && x.Human && !x.Folded && !x.AllIn))
+            {
+                decimal toCall = Math.Min(h.CurrentBet - other.Bet, other.Stack);
+                SendTo(h.TableId, other.Who, string.Join("\t", "PREPLAYBTNS", h.TableId, toCall > 0 ? "F,L" : "F,K", M(toCall)));
+            }
             // The wait ends early when the player leaves the seat.
             for (int waited = 0; waited < ActionTimeoutMs && !answer.Task.IsCompleted && StillSeated(h, p); waited += 250)
                 await Task.WhenAny(answer.Task, Task.Delay(250)).ConfigureAwait(false);
