@@ -288,6 +288,27 @@ namespace TelviVia.UtilityClasses
                 return SettingsImplementationChanges.BACKCARDNAME;
             return "23456789TJQKA"[CardNo % 13].ToString() + "cdhs"[CardNo / 13].ToString();
         }
+
+        /// <summary>
+        /// A hole card as the table's tab shows it (the small card images): the deck card's name
+        /// with "m" before it; the card back when the card is not known.
+        /// </summary>
+        public static string GetMultiTabCard(int CardNo)
+        {
+            return CardNo < 0 || CardNo > 51 ? TelviVia.Models.GameTableCard.BLANKIMAGE : "m" + GetDeckCard(CardNo);
+        }
+
+        /// <summary>
+        /// "Y" writes the table's pre-play steps to the trace log.
+        /// </summary>
+        public static string isPrintLogs = "N";
+        /// <summary>
+        /// Chat limits the table keeps: the player banned from chat, "Y" when seated players may
+        /// not chat, "N" when watchers may not.
+        /// </summary>
+        public static bool IsChatBan = false;
+        public static string BlockTableChat = "N";
+        public static string AllowWatcherChat = "Y";
         #endregion
     }
 }

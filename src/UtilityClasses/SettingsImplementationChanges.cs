@@ -88,6 +88,34 @@ namespace TelviVia.UtilityClasses
             get { return AppSettings.GetValueOrDefault(nameof(IsDisablePopup), false); }
             set { AppSettings.AddOrUpdateValue(nameof(IsDisablePopup), value); }
         }
+
+        /// <summary>
+        /// True until the game table has shown its gesture hints once.
+        /// </summary>
+        public static bool IsShowGameTableGestures
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsShowGameTableGestures), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsShowGameTableGestures), value); }
+        }
+
+        /// <summary>
+        /// True when a tap on the table's sponsor logo opens the sponsor's page.
+        /// </summary>
+        public static bool IsEnableSponsor
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(IsEnableSponsor), true); }
+            set { AppSettings.AddOrUpdateValue(nameof(IsEnableSponsor), value); }
+        }
+
+        /// <summary>
+        /// The buy-in when a seat is taken: "SITMINILIMIT" or "SITMAXLIMIT" sit at once with the
+        /// table's minimum or maximum, anything else asks with the credit form.
+        /// </summary>
+        public static string DefaultCreditSit
+        {
+            get { return AppSettings.GetValueOrDefault(nameof(DefaultCreditSit), string.Empty); }
+            set { AppSettings.AddOrUpdateValue(nameof(DefaultCreditSit), value); }
+        }
         #endregion
 
         #region Profile settings (sound, theme, chat, game)

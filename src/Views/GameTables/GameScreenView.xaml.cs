@@ -42,7 +42,7 @@ namespace TelviVia.Views.GameTables
             tableName = name;
         }
 
-        public void NotifyPlayerControl(int seatNo, string Command, string[] objCommandDetails)
+        public void NotifyPlayerControl(int seatNo, string Command, params string[] objCommandDetails)
         {
             // With no subscriber nothing is raised and no event arguments are created.
             if (UpdatePlayerControl != null)

@@ -1,11 +1,9 @@
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using Lottie.Forms;
-using RedPoker.Lang;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables.SubViews;
-using TelviVia.Views.ProfileSubViews;
 using SkiaSharp.Views.Forms;
 using System;
 using System.Collections.Generic;

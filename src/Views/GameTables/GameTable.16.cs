@@ -4,11 +4,8 @@ using System.Threading.Tasks;
 using TelviVia.UtilityClasses;
 using Xamarin.Forms;
 using TelviVia.Models;
-using TelviVia.Resources;
 using Rg.Plugins.Popup.Services;
 using static System.DateTime;
-using TelviVia.Views.Poker;
-using TelviVia.Views.Commons;
 using System.IO;
 using Plugin.ShareFile;
 
@@ -405,35 +402,6 @@ namespace TelviVia.Views.GameTables
             }
         }
         #endregion
-        private async void TourneyWinnerShareScreenShot()
-        {
-            try
-            {
-                // Capturing the view and sharing need the UI thread. Exceptions inside this lambda
-                // happen after BeginInvokeOnMainThread returns, so the surrounding catch does not
-                // see them.
-                Device.BeginInvokeOnMainThread(async () =>
-                {
-                    var FileLocation = await DependencyService.Get<IDevice>().GetCapturedImage(TourneyWinnerBindGrid);
-
-                    if (!string.IsNullOrEmpty(FileLocation))
-                    {
-                        // The share uses a fixed cache path rather than the returned location, so
-                        // it only shares when the capture wrote "Tourneywinner.png" into the cache
-                        // directory.
-                        var FilePath = string.Concat(Xamarin.Essentials.FileSystem.CacheDirectory, "/", "Tourneywinner.png");
-                        if (File.Exists(FilePath))
-                        {
-                            CrossShareFile.Current.ShareLocalFile(FilePath, "");
-                        }
-                    }
-                });
-            }
-            catch (Exception ex)
-            {
-                ModCommon.TraceLog("GameTable TourneyWinnerShareScreenShot" + ex.Message);
-            }
-        }
         #endregion
     }
 }

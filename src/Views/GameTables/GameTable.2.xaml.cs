@@ -3,13 +3,9 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelviVia.Resources;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels.GameTables;
-using TelviVia.ViewModels.Leaderboard;
-using TelviVia.ViewModels.GameTables.MiddleViewModels.Leaderboard;
 using Rg.Plugins.Popup.Services;
-using TelviVia.Views.ControlViews;
 using TelviVia.Views.GameTables.SubViews;
 
 namespace TelviVia.Views.GameTables

@@ -4,8 +4,6 @@ using Xamarin.Forms;
 using TelviVia.UtilityClasses;
 using TelviVia.Services;
 using TelviVia.Models;
-using RedPoker.SoundClasses;
-using RedPoker.GameLogic;
 using System.Diagnostics;
 
 namespace TelviVia.Views.GameTables
@@ -124,37 +122,6 @@ namespace TelviVia.Views.GameTables
 
         }
 
-        //Main Pot to Winner
-        async void MovePotToWinner(object seatNumber)
-        {
-            //start Animation  chip1 Main Pot
-
-            var winnerChipLocation = GetPlayerLocation(Convert.ToInt32(seatNumber));
-            // The pot chip is placed on the winner's seat first, so every seat's chips below
-            // gather at the winner's seat. A seat number outside 1 to 10, including null (which
-            // converts to 0), gives a location with nothing assigned.
-            HeadsUpMainPotChip.TranslationX = winnerChipLocation.X;
-            HeadsUpMainPotChip.TranslationY = winnerChipLocation.Y;
-            var chip1 = Player1.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip1vOut, ui.chip1hOut);
-            var chip2 = Player2.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip2vOut, ui.chip2hOut);
-            var chip3 = Player3.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip3vOut, ui.chip3hOut);
-            var chip4 = Player4.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip4vOut, ui.chip4hOut);
-            var chip5 = Player5.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip5vOut, ui.chip5hOut);
-            var chip6 = Player6.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip6vOut, ui.chip6hOut);
-            var chip7 = Player7.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip7vOut, ui.chip7hOut);
-            var chip8 = Player8.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip8vOut, ui.chip8hOut);
-            var chip9 = Player9.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip9vOut, ui.chip9hOut);
-            var chip10 = Player10.ChipMoveToPotAnimation(HeadsUpMainPotChip.TranslationX, HeadsUpMainPotChip.TranslationY, ui.chip10vOut, ui.chip10hOut);
-
-            // All ten seats animate together, and the pot chip moves to the winner only after the
-            // slowest has finished.
-            await Task.WhenAll(chip1, chip2, chip3, chip4, chip5, chip6, chip7, chip8, chip9, chip10);
-            var winnerLocation = GetPlayerLocation(Convert.ToInt32(seatNumber));
-            await HeadsUpMainPotChip.ChipMoveToWinner(winnerLocation.X, winnerLocation.Y);
-            // Hidden only after the move to the winner has been awaited.
-            HeadsUpMainPotChip.IsVisible = false;
-
-        }
         //Animation Complete
         void OnCompleteMovePotToWinner(double v1, bool v2)
         {

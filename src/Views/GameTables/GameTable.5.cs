@@ -260,7 +260,7 @@ namespace TelviVia.Views.GameTables
                 };
 
                 objGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj); };
-                objGameTablesViewModel.SetDrawCommunityCards += async (obj, boj1, boj2, boj3, boj4) => { await DrawCommunityCards(obj, boj1, boj2, boj3, boj4); };
+                objGameTablesViewModel.SetDrawCommunityCards += async (obj, boj1, boj2, boj3, boj4) => { await DrawCommunityCards1(obj, boj1, boj2, boj3, boj4); };
 
                 // Maxplayers goes through Convert.ToInt32, so null becomes 0 and a non-numeric
                 // string throws and ends up in the outer catch, leaving the coordinates unset.

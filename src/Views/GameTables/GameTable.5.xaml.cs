@@ -352,13 +352,6 @@ namespace TelviVia.Views.GameTables
             return Task.CompletedTask;
         }
 
-        public async void TourneyWinnerShareScreenShot()
-        {
-            // The file name carries the current local time, so each share gets a distinct name to
-            // the second.
-            string imagename = "ShareTourneyWinner" + DateTime.Now.ToString("HH-mm-ss dd-MM-yyyy");
-        }
-
         /// <summary>
         /// IsReleaseMemory is set first, so other code can see that teardown has begun. Each
         /// handler is removed before its object is disposed, and the field is then set to null, so

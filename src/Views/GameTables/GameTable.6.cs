@@ -327,7 +327,7 @@ namespace TelviVia.Views.GameTables
                                 if (App.objMainUserViewModel.UserEmail == chatlist[0].ToString().Trim())
                                 {
                                     objPlayerTitle = chatlist[0].ToString().Trim();
-                                    objPlayerImage = App.objMainUserViewModel.ProfileImageSource;
+                                    objPlayerImage = (App.objMainUserViewModel.ProfileImageSource as UriImageSource)?.Uri?.ToString();
                                 }
                                 else if (e.playerSeatNo > 0)
                                 {

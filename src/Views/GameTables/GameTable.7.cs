@@ -419,7 +419,7 @@ namespace TelviVia.Views.GameTables
 				if (Player1 != null)
 				{
 					if (Player1.TranslationY != 0)
-						OnSetAllPlayerAction("SETPOSITIONS", null);
+						OnSetAllPlayerAction("SETPOSITIONS");
 					else
 					{
 						Task.Delay(500).ContinueWith(v =>

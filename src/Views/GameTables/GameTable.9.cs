@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using TelviVia.Models;
-using BelbeVio;
 using SkiaSharp.Views.Forms;
-using RedPoker.Failover;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using TelviVia.UtilityClasses;
@@ -11,21 +9,9 @@ using TelviVia.ViewModels.GameTables;
 using System.Transactions;
 using System.Diagnostics;
 using Plugin.Settings;
-using TelviVia.Services.Settings;
-using RedPoker.DataAccess;
-using RedPoker.Failover.ClientBillingData;
-using RedPoker.Widget.BaseclassControl;
-using TelviVia.Views.ScoreBoard;
 using Xamarin.Essentials;
-using TelviVia.Views.Lobbys;
 using Lottie.Forms;
 using Rg.Plugins.Popup.Services;
-using RedPoker.Pages.PopupViews.Buyin;
-using RedPoker.Widget;
-using RedPoker.Pages.popup;
-using RedPoker.Pages.PopupViews.GConfirmation;
-using TelviVia.Views.Settings;
-using TelviVia.Views.Wallet;
 
 namespace TelviVia.Views.GameTables
 {

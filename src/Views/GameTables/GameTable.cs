@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using TelviVia.ViewModels.GameTables;
 using TelviVia.Models;
-using RedPoker.Dependencies;
 
 using TelviVia.UtilityClasses;
-using RedPoker.CocossharpGameTable.Events;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using TelviVia.Views.GameTables.SubViews;
-using RedPoker.CocossharpGameTable;
 using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
-using RedPoker.DependencyServices;
 using System.Threading;
 using Microsoft.Win32.SafeHandles;
 using System.Collections.ObjectModel;
-using TelviVia.Views.GameTable.PopupPages;
 using TelviVia.Views.GlobalTournaments;
 using System.Timers;
 using Plugin.CurrentActivity;
@@ -110,12 +105,12 @@ namespace TelviVia.Views.GameTables
         #endregion
 
 
-        CSTNoInternetView NoInterNetConnectionView;
+        NoInternetView NoInterNetConnectionView;
         TourneyAddOnRebuyView TourneyAddOnRebuy;
         TourneyDealDetailsView TourneyDealView;
         //Close Tourney Game
         CloseGameTableView ObjCloseGameTableView;
-        TourneyWinnerPanel ObjTourneyWinnerPanel;
+        TournamentWinnerView ObjTourneyWinnerPanel;
         GameTablesViewModel objGameTablesViewModel;
         public BaseGameTable objBaseGameTable;
         public BaseGameTable objBaseGameTableAction;
@@ -224,7 +219,7 @@ namespace TelviVia.Views.GameTables
         double defualtCardYLocation = 0.0;
         int Count = 1;
         string ActionButtons = string.Empty;
-        object objTable;
+        dynamic objTable;
         AskCreditData ObjCreditData = new AskCreditData();
         TournamentRebuyAddOnData ObjTournamentRebuyData = new TournamentRebuyAddOnData();
 

@@ -1,10 +1,7 @@
 using Lottie.Forms;
 using Rg.Plugins.Popup.Services;
 using System;
-using RedPoker.SocketRocket;
-using RedPoker.Helpers;
 using TelviVia.Models;
-using TelviVia.ViewModels.SignUp;
 using TelviVia.Views;
 using DLToolkit.Forms.Controls;
 using Plugin.SimpleAudioPlayer;

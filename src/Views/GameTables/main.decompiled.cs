@@ -1,9 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using TelviVia;
-using TelviVia.Helpers;
-using TelviVia.Interfaces;
-using TelviVia.Interfaces.GameTableInterfaces;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.ViewModels;
@@ -61,7 +58,7 @@ namespace TelviVia.Views.GameTables
 				SetTableTheme();
 				objBaseGameTableAction?.NotifyPlayerControl(0, "HIDECONTROL", "");
 				objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", "");
-				ShowHideBetBar(IsShow: false);
+				ShowHideBetBar(isShow: false);
 				if (IsTourney)
 				{
 					objBaseGameTable?.NotifyPlayerControl(0, "TOURNAMENTSTRINGFORMAT", "TOURNAMENTSTRINGFORMAT");
