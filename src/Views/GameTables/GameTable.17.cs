@@ -210,6 +210,8 @@ namespace TelviVia.Views.GameTables
         /// </summary>
         public void GameTablePanel()
         {
+            PlayerPrePlayButton.OnButtonClickEvent += PlayerPrePlayButton_OnButtonClickEvent;
+
             BottomMenuBG = new BoxView { BackgroundColor = Color.Black, Opacity = 0.4, IsVisible = false };
             BottomMenuBG.GestureRecognizers.Add(BottomMenuBGRecognizer);
             BottomMenuBGRecognizer.Tapped += (sender, e) => OnBottomMenuBGTapped();
@@ -832,10 +834,10 @@ namespace TelviVia.Views.GameTables
         {
             try
             {
-                if (ActionType == "FOLD" && ActionButtons.Split(',').Contains("K") && !ObjFoldCheckPopup.IsPageOpen)
+                if (ActionType == "FOLD" && ActionButtons.Split(',').Contains("K"))
                 {
-                    ObjFoldCheckPopup.IsPageOpen = true;
-                    Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjFoldCheckPopup, true);
+                    if (!Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Contains(ObjFoldCheckPopup))
+                        Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(ObjFoldCheckPopup, true);
                     return;
                 }
                 IsActionTaken = true;
@@ -858,6 +860,8 @@ namespace TelviVia.Views.GameTables
         private bool IsPrePlay(string Buttons, string Amounts)
         {
             string[] buttons = Buttons.Split(',');
+            ActionButtons = Buttons;
+            PrePlayCallValue = buttons.Contains("L") ? Convert.ToDouble(Amounts.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture) : 0;
             if (slideUp.IsFoldToAnyBet && buttons.Contains("L"))
                 return true;
             double toCall = Convert.ToDouble(Amounts.Split(',')[0], System.Globalization.CultureInfo.InvariantCulture);
@@ -874,6 +878,35 @@ namespace TelviVia.Views.GameTables
                     return true;
                 default:
                     return false;
+            }
+        }
+
+        /// <summary>
+        /// The call of the turn a pre-play choice answers.
+        /// </summary>
+        double PrePlayCallValue;
+
+        /// <summary>
+        /// The pre-play choice, played when the turn comes, as the turn's action: Check/Fold
+        /// checks when a check is free, Call Any calls (or checks), a fold-to-any-bet folds.
+        /// </summary>
+        private void PlayerPrePlayButton_OnButtonClickEvent(string ActionType, double ActionValue)
+        {
+            bool checkFree = ActionButtons.Split(',').Contains("K");
+            switch (ActionType)
+            {
+                case "CHECKFOLD":
+                    OnButtonClickEvent(checkFree ? "CHECK" : "FOLD", 0);
+                    break;
+                case "CALLANY":
+                    OnButtonClickEvent(checkFree ? "CHECK" : "CALL", PrePlayCallValue);
+                    break;
+                case "":
+                    OnButtonClickEvent("FOLD", 0);
+                    break;
+                default:
+                    OnButtonClickEvent(ActionType, ActionValue);
+                    break;
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.Home;
 using Xamarin.Forms;
@@ -11,6 +12,13 @@ namespace TelviVia.Views.Lobby
     /// </summary>
     public class MainTabPage : TabbedPage
     {
+        /// <summary>
+        /// The game area (the open tables) and the lobby tab it was opened from.
+        /// </summary>
+        readonly GamePageTab GamePage;
+        Page LobbyPage;
+        readonly CommanPages.GamePageLoadingPopup GameLoadingPage = new CommanPages.GamePageLoadingPopup();
+
         public MainTabPage()
         {
             #region Lobby tabs (issue 3)
@@ -38,6 +46,50 @@ namespace TelviVia.Views.Lobby
             {
                 MessagingCenter.Send<App>((App)Application.Current, "ActiveTableList");
             };
+            #endregion
+            #region Game area (issue 4)
+            // The open tables of this login: a fresh multi-table host and list.
+            ModCommon.ImplemultiTable = new ObjInvokeGameTable();
+            ModCommon.ActiveGameList.Clear();
+            ModCommon.IsGameTableOpen = false;
+            GamePage = new GamePageTab();
+            Children.Add(GamePage);
+            // true: the game area comes to the front (the lobby tab shown is kept); false: back
+            // to that lobby tab, the tables stay open.
+            MessagingCenter.Subscribe<App, bool>(this, "ShowTableGameTable", (sender, IsShow) =>
+            {
+                try
+                {
+                    if (IsShow)
+                    {
+                        if (CurrentPage != GamePage)
+                            LobbyPage = CurrentPage;
+                        ModCommon.IsGameTableOpen = true;
+                        CurrentPage = GamePage;
+                    }
+                    else
+                    {
+                        ModCommon.IsGameTableOpen = false;
+                        CurrentPage = LobbyPage ?? Children[0];
+                    }
+                    GamePage.SetTopTable();
+                }
+                catch (Exception ex)
+                {
+                    ModCommon.TraceLog("Error MainTabPage-ShowTableGameTable " + ex.Message);
+                }
+            });
+            // The loading page over the game area while a table opens.
+            MessagingCenter.Subscribe<App>(this, "AddGameLoadingPage", async (sender) =>
+            {
+                if (!Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(p => p == GameLoadingPage))
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(GameLoadingPage);
+            });
+            MessagingCenter.Subscribe<App>(this, "RemoveGameLoadingPage", async (sender) =>
+            {
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(p => p == GameLoadingPage))
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(GameLoadingPage);
+            });
             #endregion
             // The header's chips label (App.OnCreditClick) opens the cashier at its dashboard.
             MessagingCenter.Subscribe<App>(this, "OpenCashierPage", async (sender) => await Navigation.PushModalAsync(new TelviVia.Views.Cashier.CashierHomePage("DASHBOARD")));
