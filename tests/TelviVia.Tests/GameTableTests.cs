@@ -1,93 +1,145 @@
-using System.Linq;
-using System.Threading.Tasks;
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using StandInServer;
+using TelviVia.Host;
 using TelviVia.UtilityClasses;
-using TelviVia.ViewModels.GameTables;
+using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
 using TelviVia.Views.GameTables;
-using TelviVia.Views.GameTables.SubViews;
 using TelviVia.Views.Lobby;
-using Xamarin.Forms;
 using Xunit;
 
 namespace TelviVia.Tests
 {
+    /// <summary>
+    /// The game table page as the program opens it: a lobby row tapped, the table in the game
+    /// area (MainTabPage's GamePageTab), against the stand-in server.
+    /// </summary>
     public class GameTableTests
     {
-        private static void LogInPlayMoney()
+        private static decimal PlayChips()
         {
-            SettingsImplementationChanges.IsRememberMe = false;
-            SettingsImplementationChanges.App_Id = string.Empty;
-            AppHarness.Start();
-            AppHarness.Run("type txtEmail play@telvivia.test", "type txtPassword secret2", "tap btnLogin");
-            AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is MainTabPage);
+            lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount("play@telvivia.test").PlayChips;
         }
 
-        /// <summary>The seeded play-money table Kyoto (201), as the lobby's row gives it.</summary>
-        private static Models.Table Kyoto()
+        /// <summary>Taps the table's row in the ring-game lobby; the table comes up in the game area.</summary>
+        private static GameTable Open(string name, string id)
         {
-            return new Models.Table
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"" + name + "\""));
+            AppHarness.Run("tap " + name);
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
+            return (GameTable)AppHarness.Top();
+        }
+
+        private static bool Shows(string text) => AppHarness.Screen().Contains(text);
+
+        private static string Printed(params string[] commands)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
             {
-                tableid = "201", GameID = "1", MoneyType = "P", Blinds = "10/20", StakeAmt = "10/20", StakeType = "NL",
-                Maxplayers = "9", WaitingPlrs = "0", Min_Limit = "2000", Max_Limit = "10000", GameSpeed = "Normal",
-                RPercent = "5", MRake = "1", TableName = "Kyoto", ShowGameType = "NLH"
-            };
+                AppHarness.Run(commands);
+                Thread.Sleep(300);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
         }
 
         /// <summary>
-        /// A table view model joins the table over its own socket as a watcher, fills its seats from
-        /// the server's PLAYERS lines, takes a seat with a buy-in from the balance (RESERVE, credit
-        /// form, LOGIN) and gives the stack back when it leaves.
-        /// </summary>
-        /// <summary>
-        /// A table view model joins the table over its own socket as a watcher, and its seat
-        /// controls fill from the server's PLAYERS lines (forwarded through BaseGameTable as the
-        /// game table does); a free seat tapped reserves it, the credit form's LOGIN seats the
-        /// player with the buy-in from the balance, and leaving gives the stack back.
+        /// A play-money table opens watched (its seats free, the Active tables tab lists it); a
+        /// free seat reserves, the credit form closed releases it, a buy-in seats the player with
+        /// that stack from the balance; the exit popup leaves (LOGGEDOUTPLAYER), the tab goes, the
+        /// stack returns and the lobby is back.
         /// </summary>
         [Fact]
-        public void JoinWatchSitAndLeaveTable()
+        public void OpenWatchSitAndLeave()
         {
-            LogInPlayMoney();
-            bool creditForm = false;
-            var table = new BaseGameTable(201, "Kyoto");
-            CSTPlayerControl[] players = null;
-            GameTablesViewModel vm = AppHarness.OnUi(() =>
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            decimal before = PlayChips();
+            GameTable table = Open("Nairobi", "204");
+            Assert.Contains("\"Seat Here\"", AppHarness.Screen());
+
+            AppHarness.Run("tap btnLobby", "tap lblTabActiveTables", "tap lblWatcherTab");
+            AppHarness.WaitFor(() => Shows("\"Nairobi\""));
+            AppHarness.Run("tap Nairobi");
+            AppHarness.WaitFor(() => AppHarness.Top() == table);
+
+            AppHarness.Run("tap Player3");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("tap ImgClosePopupSeatOnTable");
+            AppHarness.WaitFor(() => AppHarness.Top() == table && !Shows("\"Reserved\""));
+
+            AppHarness.Run("tap Player3");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 3000", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"PlayPam\"") && Shows("\"3000\"") && PlayChips() == before - 3000);
+
+            AppHarness.Run("tap btnClose");
+            AppHarness.WaitFor(() => AppHarness.Top() is TableExitPopup);
+            AppHarness.Run("tap ImgExit");
+            AppHarness.WaitFor(() => AppHarness.Top() is NewGameLobby && PlayChips() == before);
+            Assert.Empty(ModCommon.ActiveGameList);
+        }
+
+        /// <summary>
+        /// Two tables open: the tab bar switches between them; one past MaxTableOpenCount is
+        /// refused; a table closed from the Active tables tab goes with its tab.
+        /// </summary>
+        [Fact]
+        public void SwitchTablesAndCloseFromActiveList()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            GameTable kyoto = Open("Kyoto", "201");
+            AppHarness.Run("tap btnLobby");
+            GameTable lisbon = Open("Lisbon", "202");
+            AppHarness.Run("tap Table 201");
+            AppHarness.WaitFor(() => AppHarness.Top() == kyoto);
+
+            ModCommon.MaxTableOpenCount = 2;
+            try
             {
-                players = Enumerable.Range(1, 9).Select(i => new CSTPlayerControl { PlayerSeatPosition = i, PlayerControlState = PlayerState.AVIALABLETOSEAT }).ToArray();
-                foreach (CSTPlayerControl player in players) player.SetBaseTableEvent(table);
-                var model = new GameTablesViewModel(Kyoto());
-                model.SetAllPlayerAction = (cmd, args) => { };
-                model.OpenPlayerSeatControlAction = () => { };
-                model.SetPlayerSeatControlAction = () => { };
-                model.IsTourneyWatcher = watcher => { };
-                model.SetReserveUnReserveAction = (seat, isReserved) => { };
-                model.OpenCustomCreditPopup = () => creditForm = true;
-                model.UpdateGameTablePlayerCommands += e =>
-                {
-                    table.NotifyPlayerControl(e.playerSeatNo, e.command, e.objCommandDetails);
-                    return Task.CompletedTask;
-                };
-                model.SetAnimationDuration(false);
-                return model;
-            });
-            AppHarness.WaitFor(() => players.Count(p => p.PlayerControlState == PlayerState.SEATED) == 5);
-            Assert.Equal("Ava", players[0].OBJPlayerModel.PlayerDisplayName);
-            Assert.Equal(-1, vm.MySeatNo);
-            Assert.Equal("Kyoto [201]", vm.TableNameId);
+                AppHarness.Run("tap btnLobby");
+                Assert.Contains("[toast] You can play 2 tables at a time!!!", Printed("tap Madrid"));
+            }
+            finally
+            {
+                ModCommon.MaxTableOpenCount = 4;
+            }
 
-            double before = App.objMainUserViewModel.PlayerPlayChip;
-            players[6].OnSeatHereClicked += (action, seat) => vm.objAsyncSocketClient.SendCommand.Execute(
-                "RESERVE\tplay@telvivia.test\t" + seat + "\t1\t201\t0\tP\t10\t20\t2000\n");
-            AppHarness.OnUi(() => { players[6].SendTapped(); return true; });
-            AppHarness.WaitFor(() => creditForm);
-            vm.objAsyncSocketClient.SendCommand.Execute("LOGIN\tplay@telvivia.test\t7\t1\t201\t3000\tP\t10\t20\t2000\n");
-            AppHarness.WaitFor(() => vm.MySeatNo == 7 && players[6].PlayerControlState == PlayerState.SEATED);
-            Assert.Equal(3000, players[6].OBJPlayerModel.PlayerCredit);
-            AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == before - 3000);
+            AppHarness.Run("tap lblTabActiveTables", "tap lblWatcherTab");
+            AppHarness.WaitFor(() => Shows("\"Kyoto\""));
+            string row = Regex.Match(AppHarness.Screen(), "row \\d+:(?:(?!row \\d+:).)*?\"Kyoto\"(?:(?!row \\d+:).)*", RegexOptions.Singleline).Value;
+            AppHarness.Run("tap " + Regex.Match(row, "BoxView\\s+(#[0-9.]+)").Groups[1].Value);
+            AppHarness.WaitFor(() => !ModCommon.ActiveGameList.ContainsKey("201") && ModCommon.ActiveGameList.ContainsKey("202"));
+            AppHarness.Run("tap lblTabRingGames", "tap Lisbon");
+            AppHarness.WaitFor(() => AppHarness.Top() == lisbon);
+            AppHarness.Run("tap btnClose");
+            AppHarness.WaitFor(() => AppHarness.Top() is NewGameLobby && ModCommon.ActiveGameList.Count == 0);
+        }
 
-            vm.isCloseApplication = true;
-            vm.objAsyncSocketClient.SendCommand.Execute("LOGGEDOUTPLAYER\t1\t201\tplay@telvivia.test\t7\n");
-            AppHarness.WaitFor(() => vm.MySeatNo == -1 && players[6].PlayerControlState == PlayerState.AVIALABLETOSEAT);
-            AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerPlayChip == before);
+        /// <summary>
+        /// A password table asks first: a wrong password is refused, the right one opens it.
+        /// </summary>
+        [Fact]
+        public void PasswordTableOpensWithTheRightPassword()
+        {
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"Jakarta\""));
+            AppHarness.Run("tap Jakarta");
+            AppHarness.WaitFor(() => AppHarness.Top() is PasswordProtectedPanel);
+            Assert.Contains("[toast] Invalid Password !!!", Printed("type Password nope", "tap ImgOK"));
+            AppHarness.Run("type Password vip123", "tap ImgOK");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("Jakarta [110]"));
+            AppHarness.Run("tap btnClose");
+            AppHarness.WaitFor(() => AppHarness.Top() is NewGameLobby);
         }
     }
 }

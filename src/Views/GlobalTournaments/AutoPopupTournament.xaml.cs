@@ -111,7 +111,11 @@ namespace TelviVia.Views.GlobalTournaments
                     {
                         // One data request is made per chosen tournament, in the order they appear
                         // in the list.
-                        vm.GetRunningTourneyData(selectedtourney[i].ToString());
+                        // The player's table of the tournament opens in the game area (the
+                        // lobby's "ShowTableFromActiveList" takes the loading page off).
+                        Models.TournamentInfo info = await vm.GetRunningTourneyData(selectedtourney[i].ToString());
+                        if (info != null)
+                            MessagingCenter.Send<App, object>((App)Application.Current, "ShowTableFromActiveList", info);
                     }
 
                     //Remove the page from modal stack
