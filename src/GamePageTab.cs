@@ -55,10 +55,15 @@ namespace TelviVia
             return System.Threading.Tasks.Task.CompletedTask;
         }
 
+        /// <summary>
+        /// The table's key as GameTable makes its RefererID: tournament games (8 to 11) by
+        /// "Tournamentid-tableid", ring games by tableid.
+        /// </summary>
         static string TableKey(object TableData)
         {
             dynamic row = TableData;
-            if (TableData.GetType().GetProperty("Tournamentid") != null)
+            string game = Convert.ToString(row.GameID);
+            if (game == "8" || game == "9" || game == "10" || game == "11")
                 return Convert.ToString(row.Tournamentid) + "-" + Convert.ToString(row.tableid);
             return Convert.ToString(row.tableid);
         }

@@ -56,7 +56,7 @@ namespace TelviVia.Tests
         /// A play-money table opens watched (its seats free, the Active tables tab lists it); a
         /// free seat reserves, the credit form closed releases it, a buy-in seats the player with
         /// that stack from the balance; the exit popup leaves (LOGGEDOUTPLAYER), the tab goes, the
-        /// stack returns and the lobby is back.
+        /// stack returns and the lobby tab it came from is back.
         /// </summary>
         [Fact]
         public void OpenWatchSitAndLeave()
@@ -84,7 +84,7 @@ namespace TelviVia.Tests
             AppHarness.Run("tap btnClose");
             AppHarness.WaitFor(() => AppHarness.Top() is TableExitPopup);
             AppHarness.Run("tap ImgExit");
-            AppHarness.WaitFor(() => AppHarness.Top() is NewGameLobby && PlayChips() == before);
+            AppHarness.WaitFor(() => AppHarness.Top() is ActiveTablePage && PlayChips() == before);
             Assert.Empty(ModCommon.ActiveGameList);
         }
 

@@ -391,6 +391,10 @@ namespace TelviVia.Views.GameTables
         {
             try
             {
+                // The player's own held seat released (credit form closed): a seat may be
+                // chosen again.
+                if (!IsReserve && objGameTablesViewModel.SeatNoForReserve == SeatNo)
+                    objGameTablesViewModel.SeatNoForReserve = -1;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     var objSeat = GetPlayerComponent2(SeatNo);
