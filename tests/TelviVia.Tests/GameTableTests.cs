@@ -117,7 +117,7 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => Shows("\"Kyoto\""));
             string row = Regex.Match(AppHarness.Screen(), "row \\d+:(?:(?!row \\d+:).)*?\"Kyoto\"(?:(?!row \\d+:).)*", RegexOptions.Singleline).Value;
             AppHarness.Run("tap " + Regex.Match(row, "BoxView\\s+(#[0-9.]+)").Groups[1].Value);
-            AppHarness.WaitFor(() => !ModCommon.ActiveGameList.ContainsKey("201") && ModCommon.ActiveGameList.ContainsKey("202"));
+            AppHarness.WaitFor(() => !ModCommon.ActiveGameList.ContainsKey("201") && ModCommon.ActiveGameList.ContainsKey("202") && AppHarness.Top() is ActiveTablePage);
             AppHarness.Run("tap lblTabRingGames", "tap Lisbon");
             AppHarness.WaitFor(() => AppHarness.Top() == lisbon);
             AppHarness.Run("tap btnClose");
@@ -140,6 +140,42 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("Jakarta [110]"));
             AppHarness.Run("tap btnClose");
             AppHarness.WaitFor(() => AppHarness.Top() is NewGameLobby);
+        }
+
+        /// <summary>
+        /// Seated at a table with the stand-in players, the player answers each turn through the
+        /// page's action buttons (check when free, else call; each sent as its line) until the
+        /// hand's winner shows; the board was dealt on the way and the winner's stack shows.
+        /// </summary>
+        [Fact]
+        public void HandPlaysToTheEndThroughThePage()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            GameTable table = Open("Lisbon", "202");
+            AppHarness.Run("tap Player5");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 4000", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"PlayPam\""));
+            bool acted = false;
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
+                {
+                    AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
+                    acted = true;
+                }
+                return acted && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
+            }, 60000);
+            Assert.Matches("TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]", AppHarness.Screen());
+            // Leaving: a turn is answered first, then the exit popup.
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
+                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
+                return ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
         }
     }
 }

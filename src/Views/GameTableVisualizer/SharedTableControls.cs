@@ -79,11 +79,12 @@ namespace TelviVia.Views.GameTables.SubViews
         }
 
         /// <summary>
-        /// GameCardValues.CLEARIMAGE empties the place (the blank card); other values are image names.
+        /// GameCardValues.CLEARIMAGE empties the place (the blank card); a card number (0..51, as the
+        /// table's board snapshot gives it) shows that card; other values are image names.
         /// </summary>
         public void SetCardValue(string CardValue)
         {
-            CardSource = CardValue == GameCardValues.CLEARIMAGE ? TelviVia.Models.GameTableCard.BLANKIMAGE : CardValue;
+            CardSource = CardValue == GameCardValues.CLEARIMAGE ? TelviVia.Models.GameTableCard.BLANKIMAGE : int.TryParse(CardValue, out int CardNo) ? ModCommon.GetDeckCard(CardNo) : CardValue;
         }
 
         /// <summary>

@@ -277,7 +277,7 @@ namespace TelviVia.Views.GameTables
 
                         this.ActionButtons = Data[2];
 
-                        if (objTable.StakeType == "BL")
+                        if (objTable.StakeType != "BL")
                         {
                             BetBar.ChangeBetBarValues(Data[2], Data[16], Data[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, Data[10]);
                         }

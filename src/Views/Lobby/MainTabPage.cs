@@ -67,7 +67,7 @@ namespace TelviVia.Views.Lobby
                         ModCommon.IsGameTableOpen = true;
                         CurrentPage = GamePage;
                     }
-                    else
+                    else if (CurrentPage == GamePage)
                     {
                         ModCommon.IsGameTableOpen = false;
                         CurrentPage = LobbyPage ?? Children[0];
