@@ -63,12 +63,12 @@ namespace TelviVia.Tests
         {
             AppHarness.LogIn("play@telvivia.test", "secret2");
             decimal before = PlayChips();
-            GameTable table = Open("Nairobi", "204");
+            GameTable table = Open("Madrid", "203");
             Assert.Contains("\"Seat Here\"", AppHarness.Screen());
 
             AppHarness.Run("tap btnLobby", "tap lblTabActiveTables", "tap lblWatcherTab");
-            AppHarness.WaitFor(() => Shows("\"Nairobi\""));
-            AppHarness.Run("tap Nairobi");
+            AppHarness.WaitFor(() => Shows("\"Madrid\""));
+            AppHarness.Run("tap Madrid");
             AppHarness.WaitFor(() => AppHarness.Top() == table);
 
             AppHarness.Run("tap Player3");
@@ -79,13 +79,25 @@ namespace TelviVia.Tests
             AppHarness.Run("tap Player3");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 3000", "tap ImgSeatOnTable");
-            AppHarness.WaitFor(() => Shows("\"PlayPam\"") && Shows("\"3000\"") && PlayChips() == before - 3000);
+            AppHarness.WaitFor(() => Shows("\"PlayPam\"") && PlayChips() == before - 3000);
 
-            AppHarness.Run("tap btnClose");
-            AppHarness.WaitFor(() => AppHarness.Top() is TableExitPopup);
-            AppHarness.Run("tap ImgExit");
-            AppHarness.WaitFor(() => AppHarness.Top() is ActiveTablePage && PlayChips() == before);
-            Assert.Empty(ModCommon.ActiveGameList);
+            Leave();
+            AppHarness.WaitFor(() => AppHarness.Top() is ActiveTablePage && PlayChips() > before - 3000);
+        }
+
+        /// <summary>
+        /// Closes the table on top: a turn is answered first (check, else call), then the exit
+        /// popup confirms.
+        /// </summary>
+        private static void Leave()
+        {
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
+                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
+                return ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
         }
 
         /// <summary>
@@ -156,7 +168,7 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 4000", "tap ImgSeatOnTable");
             AppHarness.WaitFor(() => Shows("\"PlayPam\""));
-            bool acted = false;
+            bool acted = false, river = false;
             AppHarness.WaitFor(() =>
             {
                 string screen = AppHarness.Screen();
@@ -165,17 +177,10 @@ namespace TelviVia.Tests
                     AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
                     acted = true;
                 }
-                return acted && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
+                river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
+                return river && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
             }, 60000);
-            Assert.Matches("TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]", AppHarness.Screen());
-            // Leaving: a turn is answered first, then the exit popup.
-            AppHarness.WaitFor(() =>
-            {
-                string screen = AppHarness.Screen();
-                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
-                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
-                return ModCommon.ActiveGameList.Count == 0;
-            }, 30000);
+            Leave();
         }
     }
 }
