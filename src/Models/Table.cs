@@ -39,11 +39,11 @@ namespace TelviVia.Models
         public double BigBlind { get; set; }
         public double MinStake { get; set; }
         public double MaxStake { get; set; }
-        public double PotValue { get; set; }
+        private double _PotValue; public double PotValue { get { return _PotValue; } set { SetProperty(ref _PotValue, value); } }
         public double Ante { get; set; }
         public int MySeatNo { get; set; } = -1;
         public long SessionID { get; set; }
-        public long HandNumber { get; set; }
+        private long _HandNumber; public long HandNumber { get { return _HandNumber; } set { SetProperty(ref _HandNumber, value); } }
         #endregion
 
         #region Lobby row
