@@ -1,11 +1,9 @@
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using Lottie.Forms;
-using RedPoker.Lang;
 using TelviVia.Models;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables.SubViews;
-using TelviVia.Views.ProfileSubViews;
 using SkiaSharp.Views.Forms;
 using System;
 using System.Collections.Generic;
@@ -279,7 +277,7 @@ namespace TelviVia.Views.GameTables
 
                         this.ActionButtons = Data[2];
 
-                        if (objTable.StakeType == "BL")
+                        if (objTable.StakeType != "BL")
                         {
                             BetBar.ChangeBetBarValues(Data[2], Data[16], Data[6], objGameTablesViewModel.IsPreFlopTable, objGameTablesViewModel.BigBlind, objTable.StakeType, Data[10]);
                         }
