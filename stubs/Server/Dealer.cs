@@ -480,6 +480,7 @@ namespace StandInServer
             h.Deck.RemoveRange(0, count);
             lock (h) board.AddRange(cards);
             Broadcast(h.TableId, prefix + (street + 1) + "\t" + string.Join("\t", cards.Select(N)));
+            Broadcast(h.TableId, "MESSAGE\tDealing " + (street == 0 ? "flop" : street == 1 ? "turn" : "river")); // the dealer tab
         }
 
         /// <summary>With all but one all-in, a run-it-twice table asks the players in the hand (the stand-ins accept).</summary>
@@ -623,6 +624,7 @@ namespace StandInServer
                 Broadcast(h.TableId, string.Join("\t", "WINNER", first.Human ? first.Who : first.Name, N(id), N(first.Seat), handName + "#" + M(share),
                     M(amount), M(amount), cards, N(h.Number), h.TableId, M(first.Stack), N(potCount), split));
             }
+            foreach (Player w in winners) Broadcast(h.TableId, "MESSAGE\t" + w.Name + " won " + M(share) + (handName != "" ? " with " + handName : "")); // the dealer tab
             foreach (Player w in winners) Broadcast(h.TableId, string.Join("\t", "CREDIT", w.Human ? w.Who : w.Name, N(w.Seat), M(w.Stack)));
         }
 

@@ -11,6 +11,7 @@
 //   WAITRANK\t<place on the waiting list>   CLEARJOINWAITLIST   SEATAVAILABLE\t<email>\t<seat> (to the first
 //       waiting player when a seat frees)
 //   GSMBROADCASTINVITATION\t<text> (to the table connections of the skin's other logged-in players)
+//   MESSAGE\t<dealer's note> (Dealer.cs: the streets dealt and the winners, for the chat box's dealer tab)
 // Received: CHAT\t<text>\t<seat>; EMOJI\t<email>\t<target seat>\t<key>; MYAVATAR\t<UserId>\t<seat>;
 //   STRADDLE\t<true|false>; AUTOMUCK\t<email>\t<True|False>; AUTOPOSTBLINDON|AUTOPOSTBLINDOFF\t<email>;
 //   RELOADCHK[\t<email>\t<tableid>\t<1|2>] / RELOADCHKFALSE; CHKADDON|CHKADDOFF\t<email>\t<tableid>;

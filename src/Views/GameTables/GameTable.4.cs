@@ -185,7 +185,7 @@ namespace TelviVia.Views.GameTables
                 // For example a player with straddle off and auto-post on sends
                 // "STRADDLE\tfalse\n", then the AUTOMUCK line, then "AUTOPOSTBLINDON\t<email>\n",
                 // then the reload line.
-                strCommand = String.Format("STRADDLE\t{0}\n", (slideUp.IsStraddle ? "true" : "false"));
+                strCommand = String.Format("STRADDLE\t{0}\n", (ObjTableSettingPopup.IsStraddle ? "true" : "false"));
                 // The AUTOMUCK and auto-post lines carry the user's email as the first field. The
                 // auto-post setting is sent as a choice between two command names, not as a
                 // true/false value.

@@ -284,7 +284,7 @@ namespace TelviVia.Views.GameTables
                 AddPopups();
                 // Message subscriptions come after every control and popup exists, so a message
                 // arriving at once finds its targets built.
-                SubscribeMessages();
+                SubscribeMessages(); SubscribeTableSocial();
                 ObjPlayerCards = new PlayerCards();
                 AddSmallTableTabBar();
                 // MainGridLayout becomes the page content only once all children are added, so the

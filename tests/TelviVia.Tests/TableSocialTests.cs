@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using StandInServer;
+using TelviVia.Host;
+using TelviVia.Models;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
+using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    /// <summary>
+    /// Issue 6 at a seated real-money table (Barcelona, seat Player6 with 50): chat, emojis,
+    /// profiles and notes, the slider menu's settings and top-up, the seat panel.
+    /// </summary>
+    public class TableSocialTests
+    {
+        static GameTable Sit()
+        {
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"Barcelona\""));
+            AppHarness.Run("tap Barcelona");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("Barcelona [102]"));
+            AppHarness.Run("tap Player6");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"RealRon\""));
+            return (GameTable)AppHarness.Top();
+        }
+
+        static bool Shows(string text) => AppHarness.Screen().Contains(text);
+
+        static decimal RealChips()
+        {
+            lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount("real@telvivia.test").RealChips;
+        }
+
+        static PlayerModel Seat(GameTable table, string name) => AppHarness.OnUi(() =>
+            ((CSTPlayerControl)typeof(GameTable).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table)).OBJPlayerModel);
+
+        static string Printed(params string[] commands)
+        {
+            TextWriter console = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try { AppHarness.Run(commands); Thread.Sleep(300); }
+            finally { Console.SetOut(console); }
+            return printed.ToString();
+        }
+
+        /// <summary>Answers turns (check, else call) until the condition holds, then leaves.</summary>
+        static void PlayUntil(Func<bool> condition)
+        {
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
+                    AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
+                return condition();
+            }, 60000);
+        }
+
+        static void Leave()
+        {
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
+                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
+                return ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
+        }
+
+        /// <summary>
+        /// A line sent from the chat box comes back from the server (CHAT) and shows; the dealer
+        /// tab holds it and the hand's events (MESSAGE); a chat ban refuses with its toast.
+        /// </summary>
+        [Fact]
+        public void ChatSendsShowsAndRefusesABan()
+        {
+            Sit();
+            AppHarness.Run("tap IconChat");
+            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
+            AppHarness.Run("type TxtMessage hello table", "tap #0.1.5.1");
+            AppHarness.WaitFor(() => Shows("\"hello table\""));
+            ModCommon.IsChatBan = true;
+            try { Assert.Contains("[toast] Your chat has been blocked.", Printed("type TxtMessage again", "tap #0.1.5.1")); }
+            finally { ModCommon.IsChatBan = false; }
+            AppHarness.Run("tap lblDealerChatTab");
+            AppHarness.WaitFor(() => Shows("\"real@telvivia.test : hello table\"") && Shows("Dealing flop"), 40000);
+            AppHarness.Run("back");
+            Leave();
+        }
+
+        /// <summary>
+        /// An emoji thrown at another seat is sent (EMOJI) and flies there; a second one too soon
+        /// and one with emoticons disabled are refused.
+        /// </summary>
+        [Fact]
+        public void EmojiFliesAndTooSoonOrDisabledIsRefused()
+        {
+            Sit();
+            AppHarness.Run("tap Player2", "tap #0.22.0.0");
+            AppHarness.WaitFor(() => Shows("src=EmojiBomb"));
+            Assert.Contains("[toast] Please wait...!", Printed("tap Player2", "tap #0.22.1.0"));
+            SettingsImplementationChanges.DisableEmoticons = true;
+            try { Assert.Contains("[toast] Emoticons Disable.", Printed("tap Player2", "tap #0.22.1.0")); }
+            finally { SettingsImplementationChanges.DisableEmoticons = false; }
+            Leave();
+        }
+
+        /// <summary>
+        /// Another player's colour note, tag and mute are saved and the colour reaches their seat
+        /// (SetPlayerNoteColor); a new avatar chosen in the own profile reaches the own seat
+        /// (MYAVATAR).
+        /// </summary>
+        [Fact]
+        public void NoteReachesTheSeatAndNewAvatarTheOwnSeat()
+        {
+            GameTable table = Sit();
+            AppHarness.Run("tap Player2", "tap #0.9.0", "type ColorNote fish", "toggle chkMutePlayer", "tap ImgClosePopup");
+            AppHarness.WaitFor(() => Seat(table, "Player2").PlayerColorNote.A > 0);
+            var note = SettingsImplementationChanges.ObjPlayerNote[Seat(table, "Player2").PlayerId];
+            Assert.True(note.IsMutePlayer && note.PlayerTagText == "fish");
+            SettingsImplementationChanges.ObjPlayerNote.Clear();
+
+            AppHarness.Run("tap Player6");
+            AppHarness.WaitFor(() => AppHarness.Top() is ShowOwnProfileData);
+            AppHarness.Run("tap ImgPlayerAvatar", "tap #0.4.2.0");
+            AppHarness.WaitFor(() => (Seat(table, "Player6").PlayerImageURL ?? "").EndsWith("AvatarBlue.png"));
+            AppHarness.Run("back");
+            Leave();
+        }
+
+        /// <summary>
+        /// The settings popup from the slider menu saves and sends its choices; the table theme
+        /// it was given shows at once (ChangeTableTheme).
+        /// </summary>
+        [Fact]
+        public void SettingsFromTheSliderMenuChangeTheTable()
+        {
+            Sit();
+            string theme = SettingsImplementationChanges.TABLENAME;
+            try
+            {
+                AppHarness.Run("tap imgSlider", "tap btnSettings");
+                AppHarness.WaitFor(() => AppHarness.Top() is GameTableSettingPopup);
+                SettingsImplementationChanges.TABLENAME = "GameTable2";
+                AppHarness.Run("toggle chkAutoMuck", "tap ImgConfirm");
+                AppHarness.WaitFor(() => Shows("src=GameTable2.png"));
+            }
+            finally { SettingsImplementationChanges.TABLENAME = theme; }
+            Leave();
+        }
+
+        /// <summary>
+        /// Top-up from the slider menu: the balance falls at once, the stack grows at the next
+        /// hand.
+        /// </summary>
+        [Fact]
+        public void TopUpGrowsTheStackAtTheNextHand()
+        {
+            GameTable table = Sit();
+            decimal before = RealChips();
+            AppHarness.Run("tap imgSlider", "tap btnCredit");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => RealChips() == before - 20);
+            PlayUntil(() => Seat(table, "Player6").PlayerCredit >= 60);
+            Leave();
+        }
+
+        /// <summary>
+        /// Sit out from the slider menu is sent and shows on the own seat.
+        /// </summary>
+        [Fact]
+        public void SitOutShowsOnTheSeat()
+        {
+            Sit();
+            AppHarness.Run("tap imgSlider", "tap btnSitOut");
+            AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
+            Leave();
+        }
+
+        /// <summary>Issue 9: the theme chosen in the settings shows on the next table.</summary>
+        [Fact]
+        public void ThemeChosenInTheSettingsShowsOnTheNextTable()
+        {
+            string theme = SettingsImplementationChanges.TABLENAME;
+            SettingsImplementationChanges.TABLENAME = "GameTable3";
+            try { Sit(); Assert.Contains("src=GameTable3.png", AppHarness.Screen()); }
+            finally { SettingsImplementationChanges.TABLENAME = theme; }
+            Leave();
+        }
+    }
+}
