@@ -74,6 +74,7 @@ namespace TelviVia.Tests
                     : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
                 return ModCommon.ActiveGameList.Count == 0;
             }, 30000);
+            AppHarness.WaitFor(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0);
         }
 
         /// <summary>
@@ -176,14 +177,18 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Sit out from the slider menu is sent and shows on the own seat.
+        /// The seat panel: sit out (slider menu) shows on the seat and, from the next hand, offers
+        /// I'm back and stand up; I'm back seats the player again.
         /// </summary>
         [Fact]
-        public void SitOutShowsOnTheSeat()
+        public void SitOutAndBackThroughTheSeatPanel()
         {
             Sit();
             AppHarness.Run("tap imgSlider", "tap btnSitOut");
             AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
+            PlayUntil(() => Shows("Button [btnIamBack]") && Shows("Button [btnStandUp]"));
+            AppHarness.Run("tap btnIamBack");
+            AppHarness.WaitFor(() => !Shows("\"Sitting Out\"") && !Shows("Button [btnIamBack]"));
             Leave();
         }
 

@@ -752,6 +752,7 @@ namespace TelviVia.Views.GameTables
                         break;
                     case "IS_SITOUT":
                         objBaseGameTable?.NotifyPlayerControl(Convert.ToInt32(cmdArray[1]), "PLAYERBACK", new string[] { "false" });
+                        if (objGameTablesViewModel.MySeatNo == Convert.ToInt32(cmdArray[1])) Device.BeginInvokeOnMainThread(async () => await ONBackStateChanged(true));
                         break;
                     case "RUNITTWICEALLOW":
                         Device.BeginInvokeOnMainThread(() => ActionControl.ControlPNLType = GameActionPanel.RITPANEL);
