@@ -192,6 +192,21 @@ namespace TelviVia.Tests
             Leave();
         }
 
+        /// <summary>
+        /// The table socket lost: the no-internet view shows, and the table rejoins (the seat
+        /// still held) and the view goes.
+        /// </summary>
+        [Fact]
+        public void LostTableSocketShowsNoInternetAndRejoins()
+        {
+            GameTable table = Sit();
+            var vm = (TelviVia.ViewModels.GameTables.GameTablesViewModel)typeof(GameTable).GetField("objGameTablesViewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+            vm.objAsyncSocketClient.ObjSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
+            AppHarness.WaitFor(() => Shows("NoInternetView [NoInterNetConnectionView]"));
+            AppHarness.WaitFor(() => !Shows("NoInternetView [NoInterNetConnectionView]") && Shows("\"RealRon\""), 20000);
+            Leave();
+        }
+
         /// <summary>Issue 9: the theme chosen in the settings shows on the next table.</summary>
         [Fact]
         public void ThemeChosenInTheSettingsShowsOnTheNextTable()
