@@ -21,6 +21,9 @@ namespace TelviVia.Tests
     {
         static GameTable Sit()
         {
+            // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
+            // reach this app's popups.
+            App.objMainUserViewModel?.CloseSocketConnection();
             AppHarness.LogIn("real@telvivia.test", "secret1");
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"Barcelona\""));
@@ -29,8 +32,9 @@ namespace TelviVia.Tests
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
-            AppHarness.WaitFor(() => Shows("\"RealRon\""));
-            return (GameTable)AppHarness.Top();
+            GameTable table = (GameTable)AppHarness.Top();
+            AppHarness.WaitFor(() => Seat(table, "Player6").PlayerName == "real@telvivia.test" && Shows("Button [btnLobby]"));
+            return table;
         }
 
         static bool Shows(string text) => AppHarness.Screen().Contains(text);
@@ -203,7 +207,7 @@ namespace TelviVia.Tests
             var vm = (TelviVia.ViewModels.GameTables.GameTablesViewModel)typeof(GameTable).GetField("objGameTablesViewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
             vm.objAsyncSocketClient.ObjSocket.Shutdown(System.Net.Sockets.SocketShutdown.Both);
             AppHarness.WaitFor(() => Shows("NoInternetView [NoInterNetConnectionView]"));
-            AppHarness.WaitFor(() => !Shows("NoInternetView [NoInterNetConnectionView]") && Shows("\"RealRon\""), 20000);
+            AppHarness.WaitFor(() => !Shows("NoInternetView [NoInterNetConnectionView]") && Seat(table, "Player6").PlayerName == "real@telvivia.test", 20000);
             Leave();
         }
 
