@@ -316,6 +316,12 @@ namespace StandInServer
         async Task<string[]> Ask(Hand h, Player p)
         {
             Options o = OptionsFor(h, p);
+            // The others still in the hand are offered their pre-play choices for the coming turn (a stand-in's turn too).
+            foreach (Player other in h.Players.Where(x => x != p && x.Human && !x.Folded && !x.AllIn))
+            {
+                decimal toCall = Math.Min(h.CurrentBet - other.Bet, other.Stack);
+                SendTo(h.TableId, other.Who, string.Join("\t", "PREPLAYBTNS", h.TableId, toCall > 0 ? "F,L" : "F,K", M(toCall)));
+            }
             if (!p.Human)
             {
                 await Task.Delay(BotDelayMs).ConfigureAwait(false);
@@ -332,12 +338,6 @@ namespace StandInServer
                 h.LastMove = move;
             }
             SendTo(h.TableId, p.Who, move);
-            // The others still in the hand are offered their pre-play choices for the coming turn.
-            foreach (Player other in h.Players.Where(x => x != p && x.Human && !x.Folded && !x.AllIn))
-            {
-                decimal toCall = Math.Min(h.CurrentBet - other.Bet, other.Stack);
-                SendTo(h.TableId, other.Who, string.Join("\t", "PREPLAYBTNS", h.TableId, toCall > 0 ? "F,L" : "F,K", M(toCall)));
-            }
             // The wait ends early when the player leaves the seat.
             for (int waited = 0; waited < ActionTimeoutMs && !answer.Task.IsCompleted && StillSeated(h, p); waited += 250)
                 await Task.WhenAny(answer.Task, Task.Delay(250)).ConfigureAwait(false);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using StandInServer;
@@ -7,6 +8,7 @@ using TelviVia.Host;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
 using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
 using TelviVia.Views.Lobby;
 using Xunit;
 
@@ -180,6 +182,99 @@ namespace TelviVia.Tests
                 river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
                 return river && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
             }, 60000);
+            Leave();
+        }
+
+        /// <summary>Opens the table and sits PlayPam at the seat with the buy-in.</summary>
+        private static void Sit(string name, string id, string seat, int buyIn)
+        {
+            Open(name, id);
+            AppHarness.Run("tap " + seat);
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider " + buyIn, "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"PlayPam\""));
+        }
+
+        /// <summary>A finished hand of the table recorded by the server that matches.</summary>
+        private static HandRecord Hand(string id, Func<HandRecord, bool> match)
+        {
+            lock (HostApp.Server.State.Sync) return HostApp.Server.State.Hands.LastOrDefault(h => h.TableId == id && match(h));
+        }
+
+        /// <summary>
+        /// The bet bar's 3 BB preset raises to 600 (the server records it); on the flop a fold
+        /// while a check is free asks through FoldCheckPopup, and confirming folds.
+        /// </summary>
+        [Fact]
+        public void RaiseWithTheBetBarThenFoldWhenACheckIsFree()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            Sit("Lisbon", "202", "Player5", 4000);
+            AppHarness.WaitFor(() => Shows("Button [btnBetRaise] \"Raise"), 30000);
+            AppHarness.Run("tap btnPre3", "tap btnBetRaise");
+            AppHarness.WaitFor(() => Shows("Button [btnCheck]"), 30000);
+            AppHarness.Run("tap btnFold");
+            AppHarness.WaitFor(() => AppHarness.Top() is FoldCheckPopup);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => Hand("202", h => h.Actions.Any(a => a.Seat == 5 && a.Action == "Raise" && a.Amount == 600)
+                && h.Actions.Any(a => a.Seat == 5 && a.Action == "Fold" && a.Street == "FLOP")) != null, 30000);
+            Leave();
+        }
+
+        /// <summary>
+        /// Call Any chosen among the pre-play buttons while the others act plays itself when the
+        /// turn comes: the server records more calls and checks of the seat than were tapped.
+        /// </summary>
+        [Fact]
+        public void PrePlayChoiceActsWhenTheTurnComes()
+        {
+            TableServer.BotDelayMs = 1000;
+            try
+            {
+                AppHarness.LogIn("play@telvivia.test", "secret2");
+                long from = Hand("202", h => true)?.HandNumber ?? 0;
+                Sit("Lisbon", "202", "Player5", 4000);
+                int tapped = 0;
+                AppHarness.WaitFor(() =>
+                {
+                    string screen = AppHarness.Screen();
+                    if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
+                    {
+                        AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
+                        tapped++;
+                    }
+                    else if (screen.Contains("Button [btnPreCallAny] \"Call Any"))
+                        AppHarness.Run("tap btnPreCallAny");
+                    lock (HostApp.Server.State.Sync)
+                        return HostApp.Server.State.Hands.Where(h => h.TableId == "202" && h.HandNumber > from)
+                            .Sum(h => h.Actions.Count(x => x.Seat == 5 && (x.Action == "Call" || x.Action == "Check"))) > tapped;
+                }, 90000);
+            }
+            finally
+            {
+                TableServer.BotDelayMs = 300;
+            }
+            Leave();
+        }
+
+        /// <summary>
+        /// At a run-it-twice table (Prague) the bet bar's MAX each street puts the player all in;
+        /// accepting the offer deals the second board, shown and recorded.
+        /// </summary>
+        [Fact]
+        public void RunItTwiceAcceptedDealsTheSecondBoard()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            lock (HostApp.Server.State.Sync) HostApp.Server.State.FindAccount("play@telvivia.test").PlayChips += 8000;
+            Sit("Prague", "206", "Player3", 8000);
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                if (screen.Contains("Button [btnAccept]")) AppHarness.Run("tap btnAccept");
+                else if (screen.Contains("Button [btnBetRaise]")) AppHarness.Run(screen.Contains("[btnPre1]") ? "tap btnPre1" : "tap btnPost1", "tap btnBetRaise");
+                return Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
+            }, 60000);
+            AppHarness.WaitFor(() => Hand("206", h => h.Board2 != null && h.Actions.Any(a => a.Seat == 3 && a.Action == "All-In")) != null, 20000);
             Leave();
         }
     }

@@ -179,7 +179,8 @@ namespace TelviVia.Views.GameTables.SubViews
                                 break;
                             case "CLEARDETAILS":
                                 ClearHand();
-                                PlayerControlState = details[0] == "1" && !isOwnSeat ? PlayerState.NOTAVIALABLETOSEAT : PlayerState.AVIALABLETOSEAT;
+                                if (PlayerControlState != PlayerState.HIDE) // a seat past the table's size stays hidden
+                                    PlayerControlState = details[0] == "1" && !isOwnSeat ? PlayerState.NOTAVIALABLETOSEAT : PlayerState.AVIALABLETOSEAT;
                                 break;
                             case "SETMYASEATNUMBER":
                                 if (PlayerControlState == PlayerState.AVIALABLETOSEAT)
