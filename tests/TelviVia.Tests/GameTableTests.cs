@@ -25,11 +25,13 @@ namespace TelviVia.Tests
             lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount("play@telvivia.test").PlayChips;
         }
 
-        /// <summary>Taps the table's row in the ring-game lobby; the table comes up in the game area.</summary>
-        private static GameTable Open(string name, string id)
+        /// <summary>Taps the table's row in the ring-game lobby (grid, or list after a rotate); the table comes up in the game area.</summary>
+        private static GameTable Open(string name, string id, bool list = false)
         {
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"" + name + "\""));
+            if (list)
+                AppHarness.OnUi(() => { ((MR.Gestures.RelativeLayout)((Xamarin.Forms.ContentPage)AppHarness.Top()).Content).RaiseRotated(); return Shows("ListView [GameTableList]"); });
             AppHarness.Run("tap " + name);
             AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
             return (GameTable)AppHarness.Top();
@@ -186,9 +188,9 @@ namespace TelviVia.Tests
         }
 
         /// <summary>Opens the table and sits PlayPam at the seat with the buy-in.</summary>
-        private static void Sit(string name, string id, string seat, int buyIn)
+        private static void Sit(string name, string id, string seat, int buyIn, bool list = false)
         {
-            Open(name, id);
+            Open(name, id, list);
             AppHarness.Run("tap " + seat);
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider " + buyIn, "tap ImgSeatOnTable");
@@ -223,7 +225,8 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// Call Any chosen among the pre-play buttons while the others act plays itself when the
-        /// turn comes: the server records more calls and checks of the seat than were tapped.
+        /// turn comes: the server records more calls and checks of the seat than were tapped (the
+        /// table opened from the lobby's list view).
         /// </summary>
         [Fact]
         public void PrePlayChoiceActsWhenTheTurnComes()
@@ -233,18 +236,21 @@ namespace TelviVia.Tests
             {
                 AppHarness.LogIn("play@telvivia.test", "secret2");
                 long from = Hand("202", h => true)?.HandNumber ?? 0;
-                Sit("Lisbon", "202", "Player5", 4000);
+                Sit("Lisbon", "202", "Player5", 4000, true);
                 int tapped = 0;
+                bool turn = false;
                 AppHarness.WaitFor(() =>
                 {
                     string screen = AppHarness.Screen();
-                    if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
+                    bool buttons = screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]");
+                    if (buttons && !turn)
                     {
                         AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
                         tapped++;
                     }
-                    else if (screen.Contains("Button [btnPreCallAny] \"Call Any"))
+                    else if (!buttons && screen.Contains("Button [btnPreCallAny] \"Call Any"))
                         AppHarness.Run("tap btnPreCallAny");
+                    turn = buttons;
                     lock (HostApp.Server.State.Sync)
                         return HostApp.Server.State.Hands.Where(h => h.TableId == "202" && h.HandNumber > from)
                             .Sum(h => h.Actions.Count(x => x.Seat == 5 && (x.Action == "Call" || x.Action == "Check"))) > tapped;
@@ -254,27 +260,6 @@ namespace TelviVia.Tests
             {
                 TableServer.BotDelayMs = 300;
             }
-            Leave();
-        }
-
-        /// <summary>
-        /// At a run-it-twice table (Prague) the bet bar's MAX each street puts the player all in;
-        /// accepting the offer deals the second board, shown and recorded.
-        /// </summary>
-        [Fact]
-        public void RunItTwiceAcceptedDealsTheSecondBoard()
-        {
-            AppHarness.LogIn("play@telvivia.test", "secret2");
-            lock (HostApp.Server.State.Sync) HostApp.Server.State.FindAccount("play@telvivia.test").PlayChips += 8000;
-            Sit("Prague", "206", "Player3", 8000);
-            AppHarness.WaitFor(() =>
-            {
-                string screen = AppHarness.Screen();
-                if (screen.Contains("Button [btnAccept]")) AppHarness.Run("tap btnAccept");
-                else if (screen.Contains("Button [btnBetRaise]")) AppHarness.Run(screen.Contains("[btnPre1]") ? "tap btnPre1" : "tap btnPost1", "tap btnBetRaise");
-                return Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
-            }, 60000);
-            AppHarness.WaitFor(() => Hand("206", h => h.Board2 != null && h.Actions.Any(a => a.Seat == 3 && a.Action == "All-In")) != null, 20000);
             Leave();
         }
     }

@@ -673,6 +673,7 @@ namespace TelviVia.Views.GameTables
                         }
                         break;
                     case "DEALERBTN":
+                        Device.BeginInvokeOnMainThread(() => DealerBtn.IsVisible = true);
                         SetDealerChip(Convert.ToInt32(cmdArray[1]));
                         break;
                     case "POSTSMALLBLIND":
