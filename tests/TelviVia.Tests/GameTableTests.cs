@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using StandInServer;
@@ -7,6 +8,7 @@ using TelviVia.Host;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
 using TelviVia.Views.GameTables;
+using TelviVia.Views.GameTables.SubViews;
 using TelviVia.Views.Lobby;
 using Xunit;
 
@@ -180,6 +182,42 @@ namespace TelviVia.Tests
                 river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
                 return river && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
             }, 60000);
+            Leave();
+        }
+
+        /// <summary>Opens the table and sits PlayPam at the seat with the buy-in.</summary>
+        private static void Sit(string name, string id, string seat, int buyIn)
+        {
+            Open(name, id);
+            AppHarness.Run("tap " + seat);
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider " + buyIn, "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"PlayPam\""));
+        }
+
+        /// <summary>A finished hand of the table recorded by the server that matches.</summary>
+        private static HandRecord Hand(string id, Func<HandRecord, bool> match)
+        {
+            lock (HostApp.Server.State.Sync) return HostApp.Server.State.Hands.LastOrDefault(h => h.TableId == id && match(h));
+        }
+
+        /// <summary>
+        /// The bet bar's 3 BB preset raises to 600 (the server records it); on the flop a fold
+        /// while a check is free asks through FoldCheckPopup, and confirming folds.
+        /// </summary>
+        [Fact]
+        public void RaiseWithTheBetBarThenFoldWhenACheckIsFree()
+        {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
+            Sit("Lisbon", "202", "Player5", 4000);
+            AppHarness.WaitFor(() => Shows("Button [btnBetRaise] \"Raise"), 30000);
+            AppHarness.Run("tap btnPre3", "tap btnBetRaise");
+            AppHarness.WaitFor(() => Shows("Button [btnCheck]"), 30000);
+            AppHarness.Run("tap btnFold");
+            AppHarness.WaitFor(() => AppHarness.Top() is FoldCheckPopup);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => Hand("202", h => h.Actions.Any(a => a.Seat == 5 && a.Action == "Raise" && a.Amount == 600)
+                && h.Actions.Any(a => a.Seat == 5 && a.Action == "Fold" && a.Street == "FLOP")) != null, 30000);
             Leave();
         }
     }
