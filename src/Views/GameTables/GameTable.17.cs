@@ -707,6 +707,7 @@ namespace TelviVia.Views.GameTables
                             Device.BeginInvokeOnMainThread(async () => await PlayOtherPlayerEmoji(cmdArray));
                         break;
                     case "CLEARTABLE":
+                        StoreEndedHand();
                         objBaseGameTable?.NotifyPlayerControl(0, "CLEARDETAILS", new string[] { objGameTablesViewModel.MySeatNo > 0 ? "1" : "0" });
                         OnSetClearTableAction();
                         break;
@@ -777,6 +778,13 @@ namespace TelviVia.Views.GameTables
                         break;
                     case "LEVEL":
                         objGameTablesViewModel.Blinds = $"{cmdArray[1]} / {cmdArray[2]} ({cmdArray[3]})";
+                        break;
+                    case "LEVELTIME":
+                    case "ACTIVATEREBUY":
+                    case "ADDONCHIPS":
+                    case "TOURNAMENTPAYOUT":
+                    case "TOURNAMENTFINISHED":
+                        OnTourneyTableCommand(e.command, cmdArray);
                         break;
                     case "MOVEANTE":
                         ObjMainPot = Convert.ToDouble(cmdArray[1], System.Globalization.CultureInfo.InvariantCulture);

@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using System.Timers;
+using TelviVia.Models;
+using TelviVia.UtilityClasses;
+using Xamarin.Forms;
+
+namespace TelviVia.Views.GameTables
+{
+    /// <summary>
+    /// The tournament table's commands (level time, rebuy and add-on offers, the payout
+    /// and the end of the tournament) and the table's record of its hands.
+    /// </summary>
+    public partial class GameTable
+    {
+        /// <summary>The player's winnings from TOURNAMENTPAYOUT, shown when the tournament finishes.</summary>
+        double TourneyWinningAmount;
+
+        #region Tournament table
+        /// <summary>
+        /// LEVELTIME, ACTIVATEREBUY, ADDONCHIPS, TOURNAMENTPAYOUT and TOURNAMENTFINISHED at a
+        /// tournament table.
+        /// </summary>
+        private void OnTourneyTableCommand(string command, string[] cmdArray)
+        {
+            switch (command)
+            {
+                case "LEVELTIME"://$LEVELTIME,seconds$
+                    levelChangeCounter = int.Parse(cmdArray[1]);
+                    objGameTablesViewModel.LevelTime = "Level Time: " + ToLevelTime(levelChangeCounter);
+                    if (levelChangeTimer == null)
+                    {
+                        levelChangeTimer = new Timer(1000);
+                        levelChangeTimer.Elapsed += OnLevelTimeElapsed;
+                    }
+                    levelChangeTimer.Start();
+                    break;
+                case "ACTIVATEREBUY"://$ACTIVATEREBUY,seconds,balance,cost,chips,taken/allowed$
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        TourneyAddOnRebuy.IsVisible = true;
+                        TourneyAddOnRebuy.LoadTourneyAddonRebuyInfo(new TournamentRebuyAddOnData
+                        {
+                            HeaderText = "Rebuy",
+                            TotalTime = cmdArray[1],
+                            EligibleBalance = cmdArray[2],
+                            RubuyCost = cmdArray[3],
+                            ChipsToAdded = cmdArray[4],
+                            TotalRebuys = cmdArray[5],
+                        });
+                        PlayerMenuControl.IsActiveThreshold(true);
+                    });
+                    break;
+                case "ADDONCHIPS"://$ADDONCHIPS,seconds,chips,cost$
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        TourneyAddOnRebuy.IsVisible = true;
+                        TourneyAddOnRebuy.LoadTourneyAddonRebuyInfo(new TournamentRebuyAddOnData { HeaderText = "Add on", TotalTime = cmdArray[1], AddOnChips = cmdArray[2], AddOnAmount = cmdArray[3] });
+                    });
+                    break;
+                case "TOURNAMENTPAYOUT"://$TOURNAMENTPAYOUT,name:chips:won:place,...,hand,table$
+                    var mine = cmdArray[1].Split(',').Select(x => x.Split(':')).FirstOrDefault(x => x.Length > 3 && x[3] == objGameTablesViewModel.MyRank);
+                    if (mine != null)
+                        TourneyWinningAmount = Convert.ToDouble(mine[2], System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+                case "TOURNAMENTFINISHED"://$TOURNAMENTFINISHED,winner$
+                    objGameTablesViewModel.TourenyWinnerName = cmdArray[1];
+                    if (levelChangeTimer != null)
+                    {
+                        levelChangeTimer.Stop();
+                        levelChangeTimer.Dispose();
+                        levelChangeTimer = null;
+                    }
+                    objGameTablesViewModel.LevelTime = "Tournament finished";
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        TourneyAddOnRebuy.ClosePopup();
+                        ObjTourneyWinnerPanel.IsVisible = true;
+                        ObjTourneyWinnerPanel.AddMessage(objGameTablesViewModel.TourneyName, TourneyWinningAmount, objGameTablesViewModel.MyRank);
+                    });
+                    _ = CloseTableAfterTourneyFinishAsync();
+                    break;
+            }
+        }
+
+        /// <summary>Each second of the level: the time left, then that the level changes at the next hand.</summary>
+        private void OnLevelTimeElapsed(object sender, ElapsedEventArgs e)
+        {
+            if (levelChangeCounter <= 0)
+                objGameTablesViewModel.LevelTime = "Level will change on next hand";
+            else
+                objGameTablesViewModel.LevelTime = "Level Time: " + ToLevelTime(--levelChangeCounter);
+        }
+
+        static string ToLevelTime(int seconds)
+        {
+            return TimeSpan.FromSeconds(seconds).ToString(seconds >= 3600 ? @"hh\:mm\:ss" : @"mm\:ss");
+        }
+        #endregion
+
+        #region The table's hands
+        /// <summary>
+        /// At CLEARTABLE the hand that ended (the one the player was dealt into) goes into the
+        /// table's record, which the menu's HANDHISTORY shows.
+        /// </summary>
+        private void StoreEndedHand()
+        {
+            LastHandDetailsList hand = CurrentHandDeatials;
+            if (hand == null || hand.HandNumber <= 0)
+                return;
+            CurrentHandDeatials = null;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                if (!tablePlayerHandList.Any(x => x.HandNumber == hand.HandNumber))
+                    tablePlayerHandList.Add(hand);
+            });
+        }
+        #endregion
+    }
+}
