@@ -178,5 +178,84 @@ namespace TelviVia.Tests
             Assert.IsType<MainTabPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
             Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
         }
+
+        /// <summary>
+        /// Seated at the real-money Amsterdam table, the player checks or calls each turn until
+        /// the table has recorded the given number of hands; the table's slider menu is opened.
+        /// </summary>
+        static TelviVia.Views.GameTables.GameTable PlayAtTable(int hands)
+        {
+            LogIn();
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Amsterdam\""));
+            AppHarness.Run("tap Amsterdam");
+            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.GameTables.GameTable);
+            var table = (TelviVia.Views.GameTables.GameTable)AppHarness.Top();
+            AppHarness.Run("tap Player6");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 5", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                if (screen.Contains("Button [btnCheck]")) AppHarness.Run("tap btnCheck");
+                else if (screen.Contains("Button [btnCall]")) AppHarness.Run("tap btnCall");
+                return table.tablePlayerHandList.Count >= hands;
+            }, 90000);
+            AppHarness.Run("tap imgSlider");
+            return table;
+        }
+
+        /// <summary>
+        /// Two hands played at the table: the slider menu's Hand History shows the last one dealt,
+        /// its stages and players from the server; the table's list holds both, and tapping the
+        /// first shows it.
+        /// </summary>
+        [Fact]
+        public void TableHandsShowInTheSliderMenusHandHistory()
+        {
+            var table = PlayAtTable(2);
+            long[] hands = table.tablePlayerHandList.Select(h => h.HandNumber).OrderBy(n => n).ToArray();
+            AppHarness.Run("tap Hand History");
+            AppHarness.WaitFor(() => AppHarness.Top() is PlayerHandHistory && AppHarness.Screen().Contains("Hand Id : " + hands.Last()));
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Pre-Flop") && AppHarness.Screen().Contains("\"RealRon\""));
+            string screen = AppHarness.Run("tap Hand History", "wait 300");
+            Assert.Contains("Hands ID: " + hands.Last(), screen);
+            AppHarness.Run("tap Hands ID: " + hands[0]);
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Id : " + hands[0]));
+            CloseAll();
+            Leave();
+        }
+
+        /// <summary>Leaves the table: a turn is answered first, then the exit popup confirms.</summary>
+        static void Leave()
+        {
+            AppHarness.WaitFor(() =>
+            {
+                string screen = AppHarness.Screen();
+                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit" : screen.Contains("Button [btnCheck]") ? "tap btnCheck"
+                    : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
+                return ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
+        }
+
+        /// <summary>
+        /// The slider menu's Replayer opens the replayer's filter; the hand played at the table is
+        /// found and replayed to its winner; closing returns to the table.
+        /// </summary>
+        [Fact]
+        public void TableReplayerReplaysAHandPlayedThere()
+        {
+            var table = PlayAtTable(1);
+            long hand = table.tablePlayerHandList[0].HandNumber;
+            AppHarness.Run("tap Replayer");
+            AppHarness.WaitFor(() => AppHarness.Top() is SelectHandForVisualizer);
+            AppHarness.Run("tap btnSearch");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"" + hand + "\""));
+            AppHarness.Run("tap " + hand, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Number : " + hand) && AppHarness.Screen().Contains("Winner"), 30000);
+            AppHarness.Run("tap IconClose");
+            AppHarness.WaitFor(() => AppHarness.Top() == table);
+            Leave();
+        }
     }
 }
