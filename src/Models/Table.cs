@@ -11,7 +11,7 @@ namespace TelviVia.Models
         public string tableid { get; set; }
         public string GameID { get; set; }
         public string MoneyType { get; set; }
-        public string Blinds { get; set; }
+        private string _Blinds; public string Blinds { get { return _Blinds; } set { SetProperty(ref _Blinds, value); } }
         public string StakeAmt { get; set; }
         public string StakeType { get; set; }
         public string Maxplayers { get; set; }

@@ -1,3 +1,6 @@
+using Newtonsoft.Json;
+using StandInServer;
+using TelviVia.Host;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.GameTables;
 using Xunit;
@@ -16,12 +19,22 @@ namespace TelviVia.Tests
         [Fact]
         public void TournamentTableShowsLevelAndClosesAfterTheWinner()
         {
+            // A fresh Rebuy Duel (another test may have played 308 in this run).
+            ServerState state = HostApp.Server.State;
+            lock (state.Sync)
+            {
+                Tournament t = JsonConvert.DeserializeObject<Tournament>(JsonConvert.SerializeObject(state.FindTournament(308)));
+                t.TourID = 318;
+                t.StartUtc = state.FindTournament(308).StartUtc;
+                state.Tournaments.Add(t);
+                Tourneys.Extras(state).Payments.Add(new TourneyPayment { TourID = 318, LevelSeconds = 3 });
+            }
             AppHarness.LogIn("play@telvivia.test", "secret2");
-            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("REGISTERPLAYER\t308\tplay@telvivia.test\t\tR\t127.0.0.1\tRM\tdevice\n");
+            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("REGISTERPLAYER\t318\tplay@telvivia.test\t\tR\t127.0.0.1\tRM\tdevice\n");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("[ActiveTourneyList]") && AppHarness.Screen().Contains("\"Rebuy Duel\""));
             AppHarness.Run("tap Rebuy Duel", "tap ImgJoin");
-            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && AppHarness.Screen().Contains("Rebuy Duel [308-1]"));
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Level Time: 00:0") && AppHarness.Screen().Contains("\"Blinds:"));
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && AppHarness.Screen().Contains("Rebuy Duel [318-1]"));
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Level Time: 00:0") && System.Text.RegularExpressions.Regex.IsMatch(AppHarness.Screen(), "\"Blinds:\\d+ / \\d+ \\(0\\)\""));
             AppHarness.WaitFor(() =>
             {
                 string screen = AppHarness.Screen();
