@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using Rg.Plugins.Popup.Services;
 using StandInServer;
 using TelviVia.UtilityClasses;
@@ -191,6 +192,7 @@ namespace TelviVia.Tests
             AppHarness.Run("tap Amsterdam");
             AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.GameTables.GameTable);
             var table = (TelviVia.Views.GameTables.GameTable)AppHarness.Top();
+            lock (TelviVia.Host.HostApp.Server.State.Sync) chipsBefore = TelviVia.Host.HostApp.Server.State.FindAccount("real@telvivia.test").RealChips;
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 5", "tap ImgSeatOnTable");
@@ -226,7 +228,12 @@ namespace TelviVia.Tests
             Leave();
         }
 
-        /// <summary>Leaves the table: a turn is answered first, then the exit popup confirms.</summary>
+        static decimal chipsBefore;
+
+        /// <summary>
+        /// Leaves the table: a turn is answered first, then the exit popup confirms; once the
+        /// server has the seat free, the balance is put back as it was (other tests read it).
+        /// </summary>
         static void Leave()
         {
             AppHarness.WaitFor(() =>
@@ -236,6 +243,10 @@ namespace TelviVia.Tests
                     : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
                 return ModCommon.ActiveGameList.Count == 0;
             }, 30000);
+            ServerState state = TelviVia.Host.HostApp.Server.State;
+            AppHarness.WaitFor(() => { lock (state.Sync) return !state.Tables.First(t => t.TableId == "101").Seats.Contains("real@telvivia.test"); });
+            Thread.Sleep(500);
+            lock (state.Sync) state.FindAccount("real@telvivia.test").RealChips = chipsBefore;
         }
 
         /// <summary>
