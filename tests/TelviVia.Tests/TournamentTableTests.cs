@@ -19,6 +19,7 @@ namespace TelviVia.Tests
         [Fact]
         public void TournamentTableShowsLevelAndClosesAfterTheWinner()
         {
+            AppHarness.LogIn("play@telvivia.test", "secret2");
             // A fresh Rebuy Duel (another test may have played 308 in this run).
             ServerState state = HostApp.Server.State;
             lock (state.Sync)
@@ -29,7 +30,6 @@ namespace TelviVia.Tests
                 state.Tournaments.Add(t);
                 Tourneys.Extras(state).Payments.Add(new TourneyPayment { TourID = 318, LevelSeconds = 3 });
             }
-            AppHarness.LogIn("play@telvivia.test", "secret2");
             App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("REGISTERPLAYER\t318\tplay@telvivia.test\t\tR\t127.0.0.1\tRM\tdevice\n");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("[ActiveTourneyList]") && AppHarness.Screen().Contains("\"Rebuy Duel\""));
             AppHarness.Run("tap Rebuy Duel", "tap ImgJoin");
