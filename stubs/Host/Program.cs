@@ -90,7 +90,11 @@ namespace TelviVia.Host
         static void ForgetEarlierStart()
         {
             foreach (var page in Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Reverse())
-                Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(page).GetAwaiter().GetResult();
+            {
+                // The earlier App may still be closing one of them itself.
+                try { Rg.Plugins.Popup.Services.PopupNavigation.Instance.RemovePageAsync(page).GetAwaiter().GetResult(); }
+                catch (InvalidOperationException) { }
+            }
             typeof(MessagingCenter).GetMethod("ClearSubscribers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.Invoke(null, null);
         }
 
