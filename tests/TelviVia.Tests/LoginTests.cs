@@ -1,3 +1,4 @@
+using TelviVia.Host;
 using TelviVia.UtilityClasses;
 using TelviVia.Views.IPhone;
 using TelviVia.Views.LOGIN;
@@ -49,7 +50,8 @@ namespace TelviVia.Tests
             Assert.False(App.objMainUserViewModel.IsPlayMoneyUser);
             Assert.False(ModCommon.IsPlayMoneyUser);
             Assert.True(App.objMainUserViewModel.objAsyncSocketClient.Connected);
-            AppHarness.WaitFor(() => App.objMainUserViewModel.PlayerChip == 5000);
+            // The balance the server holds (tables played earlier in the run move it from the seed's 5000).
+            AppHarness.WaitFor(() => { lock (HostApp.Server.State.Sync) return App.objMainUserViewModel.PlayerChip == (double)HostApp.Server.State.FindAccount("real@telvivia.test").RealChips; });
         }
 
         [Fact]

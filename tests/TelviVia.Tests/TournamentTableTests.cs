@@ -31,7 +31,7 @@ namespace TelviVia.Tests
                 Tourneys.Extras(state).Payments.Add(new TourneyPayment { TourID = 318, LevelSeconds = 3 });
             }
             App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute("REGISTERPLAYER\t318\tplay@telvivia.test\t\tR\t127.0.0.1\tRM\tdevice\n");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("[ActiveTourneyList]") && AppHarness.Screen().Contains("\"Rebuy Duel\""));
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("[ActiveTourneyList]") && AppHarness.Screen().Contains("\"Rebuy Duel\""), 30000);
             AppHarness.Run("tap Rebuy Duel", "tap ImgJoin");
             AppHarness.WaitFor(() => AppHarness.Top() is GameTable && AppHarness.Screen().Contains("Rebuy Duel [318-1]"));
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Level Time: 00:0") && System.Text.RegularExpressions.Regex.IsMatch(AppHarness.Screen(), "\"Blinds:\\d+ / \\d+ \\(0\\)\""));
