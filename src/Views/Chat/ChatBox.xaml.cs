@@ -23,7 +23,7 @@ namespace TelviVia.Views.Chat
         public event ChatAddDelegate ChatMsgUpdate;
         MainChatViewModel vm = new MainChatViewModel();
         string outgoingText = string.Empty;
-        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ChatBox()
         {
             vm.ChatFontSize = SettingsImplementationChanges.ChatFontSize;

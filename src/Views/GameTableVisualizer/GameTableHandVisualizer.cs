@@ -127,7 +127,7 @@ namespace TelviVia.Views.GameTableVisualizer
         /// <summary>
         /// Wraps IntPtr.Zero with ownsHandle set to true.
         /// </summary>
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         public GameTableHandVisualizer()
         {

@@ -241,7 +241,7 @@ namespace TelviVia.Views.GameTables
         /// A SafeFileHandle around IntPtr.Zero with ownership set to true; it backs the IDisposable
         /// pattern together with the disposed flag.
         /// </summary>
-        System.Runtime.InteropServices.SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
        OpacityConverter ObjOpacityConverter = new OpacityConverter();
         /// <summary>

@@ -31,7 +31,7 @@ namespace TelviVia.Views.GameTables
 		public bool IsAutopPostBlind = true;
 		public bool IsVibrationOnturn = true;
 
-		private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+		private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
 		/// <summary>
 		/// Reads saved preferences into the public fields; the checkboxes are only filled from them

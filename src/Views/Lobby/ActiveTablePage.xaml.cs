@@ -21,7 +21,7 @@ namespace TelviVia.Views.Lobby
         bool IsTapped = false;
         readonly GameLobbyViewModel vm = new GameLobbyViewModel();
         string ActiveTab = "Active";
-        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         public ActiveTablePage()
         {
             BindingContext = vm;

@@ -30,7 +30,7 @@ namespace TelviVia.Views.Lobby
         public bool isBuyInAscDscClicked = false;
         private bool IsTapped;
         private bool disposed;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         #endregion
 
         #region "Layout Controls"

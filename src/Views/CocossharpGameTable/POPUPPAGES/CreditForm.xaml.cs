@@ -22,7 +22,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
         private int timeToWait = 30;
         public bool IsPageOpen;
         public bool IsSeated;
-        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        readonly SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         /// <summary>
         /// Popup close Event

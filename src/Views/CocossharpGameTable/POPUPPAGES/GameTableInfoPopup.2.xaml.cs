@@ -71,7 +71,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
         #region IDisposable Support
         bool disposed = false;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         ~GameTableInfoPopup() { Dispose(); }
         public void Dispose()
         {

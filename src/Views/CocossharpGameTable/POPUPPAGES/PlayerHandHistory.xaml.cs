@@ -427,7 +427,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             Dispose();
         }
 
-        private readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        private readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
         private bool disposed = false;
 

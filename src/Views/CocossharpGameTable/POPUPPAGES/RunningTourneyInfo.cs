@@ -107,7 +107,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
         #region IDisposable Support
         bool disposed = false;
-        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
         ~RunningTourneyInfo() { Dispose(); }
         public void Dispose()
         {

@@ -430,7 +430,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
         #region IDisposable Support
         bool disposed = false;
-        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         ~ShowOtherProfileData() { Dispose(); }
         public void Dispose()
         {

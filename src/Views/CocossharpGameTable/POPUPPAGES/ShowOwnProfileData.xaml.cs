@@ -164,7 +164,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
         {
             Dispose();
         }
-        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+        readonly System.Runtime.InteropServices.SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         bool disposed;
         public void Dispose()
         {

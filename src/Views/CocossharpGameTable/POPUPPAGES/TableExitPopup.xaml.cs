@@ -20,7 +20,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
         public bool IsInGame = false;
 
         private bool disposed = false;
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         #region Constructor and Destructor
 

@@ -22,7 +22,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 		public string TourneyId;
 		public string MyRank;
 		private bool disposed;
-		private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true);
+		private SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
 
 		public TourneyInfo()
 		{

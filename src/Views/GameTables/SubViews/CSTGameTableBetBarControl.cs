@@ -81,7 +81,7 @@ namespace TelviVia.Views.GameTables.SubViews
         /// Only released in Dispose(true). The disposed flag makes repeated Dispose calls do
         /// nothing.
         /// </summary>
-        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, true);
+        private SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 
         #endregion
         #region Construction method
