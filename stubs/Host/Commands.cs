@@ -1,5 +1,5 @@
 // Host stand-in for the Android head, written for this project: the commands a person would
-// give the phone (tap, type, toggle, pick, slide, back, wait), read one a line.
+// give the phone (tap, type, toggle, pick, slide, swipe, back, wait), read one a line.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -97,11 +97,17 @@ namespace TelviVia.Host
                     Slide(HostScreen.Find(name).Element, double.Parse(value, CultureInfo.InvariantCulture));
                     break;
                 }
+                case "swipe":
+                {
+                    SplitLast(rest, out string name, out string direction);
+                    Swipe(HostScreen.Find(name), (SwipeDirection)Enum.Parse(typeof(SwipeDirection), direction, true));
+                    break;
+                }
                 case "back":
                     Back();
                     break;
                 default:
-                    throw new InvalidOperationException("unknown command '" + verb + "' (show, tap, type, enter, toggle, pick, slide, back, wait, quit)");
+                    throw new InvalidOperationException("unknown command '" + verb + "' (show, tap, type, enter, toggle, pick, slide, swipe, back, wait, quit)");
             }
         }
 
@@ -167,6 +173,15 @@ namespace TelviVia.Host
                 }
             }
             throw new InvalidOperationException("nothing to tap at " + Describe(node));
+        }
+
+        /// <summary>A swipe on the element (up, down, left, right): its swipe recognizers for that direction.</summary>
+        static void Swipe(ScreenNode node, SwipeDirection direction)
+        {
+            var v = node.Element as View;
+            var swipes = v?.GestureRecognizers.OfType<SwipeGestureRecognizer>().Where(s => s.Direction.HasFlag(direction)).ToList();
+            if (swipes == null || swipes.Count == 0) throw new InvalidOperationException("nothing to swipe at " + Describe(node));
+            foreach (var s in swipes) s.SendSwiped(v, direction);
         }
 
         // ---------------------------------------------------------------- type, enter, toggle

@@ -2,19 +2,26 @@
 // (JOINTBL\temail\tTourID\ttableid\tTourneyIP\tmyIP\tUserId) joins a table of a tournament that
 // Tourneys.cs started; the dealer (Dealer.cs) deals its hands with the tournament's chips and the
 // blinds of its level (no money moves in a hand). A player out of chips leaves the tournament, and
-// when one player has all the chips the tournament is finished. Rebuys are open during the first
-// RebuyLevels levels to a player at or below the starting chips; the add-on is offered when the
+// when one player has all the chips the tournament is finished. From the bubble on (no more players
+// than the places paid and one, at one table) the players may make a deal: when all the players
+// still in are ready (the stand-in players always are) the ICM payouts of the stacks are offered,
+// and when all accept within DealSeconds the tournament ends with them; a refusal ends the offer.
+// Rebuys are open during the first RebuyLevels levels to a player at or below the starting chips; the add-on is offered when the
 // next level starts. Each costs the entry (buy-in and fee) and gives the starting chips, which join
 // the stack at the next hand. Inside the server the table is "<TourID>-<tableid>". Lines, as the
 // app's GameTablesViewModel reads them:
 //   OK\t<tableid>\t<my seat, 0 = watcher>\t<session>   PLAYERS … (as at a ring table)
-//   LEVEL\t<sb>\t<bb>\t<ante>\t<hand>\t<tableid>   LEVELTIME\t<seconds left in the level>   MYRANK\t<place>
+//   LEVEL\t<sb>\t<bb>\t<ante>\t<hand>\t<tableid>   LEVELTIME\t<seconds left in the level>
+//   MYRANK\tRank <place> (at the join and after each hand; TourneyInfo drops the first five characters)
 //   ACTIVATEREBUY\t<seconds>\t<balance>\t<cost>\t<chips>\t<rebuys taken>/<allowed> (to a player out of
 //       chips who may rebuy) → REBUYOK\tY\t<1|2> (or REBUY\tY\t<1|2> from the table's menu):
 //       REBUYTHRESHOLDDONE, REBUYCOUNT\t<taken>\t<allowed> | REBUYFAILED\t<reason>
 //   REBUYPERIODEXPIRED   ADDONCHIPS\t<seconds>\t<chips>\t<cost> → ADDONCHIPS\tY: MESSAGE\t<text> | REBUYFAILED\t<reason>
 //   LOGOUT\t<TourID>\t<tableid>\t<email or name>\t<seat> (out of the tournament)
 //   TOURNAMENTPAYOUT\t<name:chips:won:place,…>\t<hand>\t<tableid>   TOURNAMENTFINISHED\t<winner's e-mail or name>
+//   VISIBLEICM\t<hand>\t<tableid> (a deal may be made) ← ICM\t<true|false> (ready to deal or not):
+//       ICMAGREEDCOUNT\t<ready or accepted>\t<players in>\t<1 while an offer is out, else 0>\t<hand>\t<tableid>,
+//       FINALDEAL\t<place]e-mail or name-payout|…>\t<tableid> ← ICMACCEPT\ttrue | ICMDECLINED\tfalse
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +36,8 @@ namespace StandInServer
         public static int RebuyLevels = 2;
         /// <summary>How long a player out of chips has to take a rebuy, and the add-on offer's countdown.</summary>
         public static int RebuySeconds = 15;
+        /// <summary>How long a deal offer waits for all to accept (the app counts down as long).</summary>
+        public static int DealSeconds = 30;
 
         class TourneyTableInfo
         {
@@ -44,6 +53,16 @@ namespace StandInServer
             public bool AddOn, Offered;
         }
 
+        /// <summary>A tournament's deal: who is ready, the offer out and who accepted it.</summary>
+        class TourneyDeal
+        {
+            public HashSet<string> Ready = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            public HashSet<string> Accepted = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            public List<KeyValuePair<TourneySeat, decimal>> Offer;
+        }
+
+        /// <summary>By tournament (guarded by sync).</summary>
+        readonly Dictionary<Tournament, TourneyDeal> deals = new Dictionary<Tournament, TourneyDeal>();
         /// <summary>By "TourID-tableid" (guarded by sync).</summary>
         readonly Dictionary<string, TourneyTableInfo> tourneyTables = new Dictionary<string, TourneyTableInfo>();
         /// <summary>By "TourID\temail" (guarded by sync).</summary>
@@ -95,7 +114,8 @@ namespace StandInServer
                         if (table.Seats[seat - 1] != null) lines.Add(PlayersLine(table, seat));
                     lines.Add(LevelLine(t, key));
                     lines.Add("LEVELTIME\t" + N(LevelLeft(t)));
-                    lines.Add("MYRANK\t" + N(Rank(t, a.Email)));
+                    lines.Add(RankLine(t, a.Email));
+                    if (DealOpen(t)) lines.Add(string.Join("\t", "VISIBLEICM", N(HandNo(key)), At(f, 3)));
                     if (t.Rebuys > 0) lines.Add(string.Join("\t", "REBUYCOUNT", N(PlayerOf(t, a.Email).Rebuys), N(t.Rebuys)));
                 }
             }
@@ -137,9 +157,12 @@ namespace StandInServer
         string LevelLine(Tournament t, string key)
         {
             string[] b = Tourneys.Blinds(t, Tourneys.Run(t).Level).Split('/');
-            long hand;
-            lock (sync) hand = playing.TryGetValue(key, out Hand h) ? h.Number : 0;
-            return string.Join("\t", "LEVEL", b[0], b[1], "0", N(hand), key.Substring(key.IndexOf('-') + 1));
+            return string.Join("\t", "LEVEL", b[0], b[1], "0", N(HandNo(key)), key.Substring(key.IndexOf('-') + 1));
+        }
+
+        long HandNo(string key)
+        {
+            lock (sync) return playing.TryGetValue(key, out Hand h) ? h.Number : 0;
         }
 
         int LevelLeft(Tournament t)
@@ -156,6 +179,8 @@ namespace StandInServer
             if (me == null) return 0;
             return me.Place > 0 ? me.Place : 1 + run.Seats.Count(s => s.Place == 0 && s.Chips > me.Chips);
         }
+
+        string RankLine(Tournament t, string who) => "MYRANK\tRank " + N(Rank(t, who));
 
         /// <summary>Before a hand at a tournament table: the blinds of the level now.</summary>
         void TourneyBlinds(string tableId)
@@ -176,6 +201,7 @@ namespace StandInServer
             if (tt == null) return;
             var gone = new List<KeyValuePair<string, int>>();
             var offers = new List<string>();
+            var ranks = new List<KeyValuePair<string, string>>();
             lock (state.Sync)
             {
                 TourneyRun run = Tourneys.Run(tt.T);
@@ -192,8 +218,11 @@ namespace StandInServer
                         if (s.Email == null || RebuyRefusal(tt.T, s.Email, s.Chips) != null) gone.Add(new KeyValuePair<string, int>(who, seat));
                         else if (!PlayerOf(tt.T, s.Email).Offered) offers.Add(s.Email);
                     }
+                    foreach (TourneySeat s in run.Seats.Where(x => x.Place == 0 && x.Email != null && x.TableId == tt.No))
+                        ranks.Add(new KeyValuePair<string, string>(s.Email, RankLine(tt.T, s.Email)));
                 }
             }
+            foreach (var r in ranks) SendTo(h.TableId, r.Key, r.Value);
             foreach (var g in gone) Bust(tt, g.Key, g.Value);
             foreach (string email in offers) OfferRebuy(tt, email);
         }
@@ -301,11 +330,17 @@ namespace StandInServer
             return null;
         }
 
-        /// <summary>REBUYOK/REBUY\tY\t<1|2> and ADDONCHIPS\tY at a tournament table. False for other lines.</summary>
+        /// <summary>REBUYOK/REBUY\tY\t<1|2>, ADDONCHIPS\tY and the deal's lines at a tournament table. False for other lines.</summary>
         bool TourneyLine(Connection conn, string tableId, int seat, string[] f)
         {
-            if (f[0] != "REBUYOK" && f[0] != "REBUY" && f[0] != "ADDONCHIPS") return false;
+            bool deal = f[0] == "ICM" || f[0] == "ICMACCEPT" || f[0] == "ICMDECLINED";
+            if (!deal && f[0] != "REBUYOK" && f[0] != "REBUY" && f[0] != "ADDONCHIPS") return false;
             TourneyTableInfo tt = InfoOf(tableId);
+            if (deal)
+            {
+                if (tt != null && seat > 0) Deal(tt.T, conn.Email, f[0], Bool(At(f, 1)));
+                return true;
+            }
             if (tt == null || At(f, 1) != "Y") return true;
             string refusal = f[0] == "ADDONCHIPS" ? AddOn(tt, conn.Email) : Rebuy(tt, conn.Email, Int(At(f, 2)));
             if (refusal != null) conn.Send("REBUYFAILED\t" + refusal);
@@ -315,39 +350,136 @@ namespace StandInServer
         /// <summary>A player out of chips leaves the tournament (LOGOUT to the table, MYRANK to them); the last one left wins it.</summary>
         void Bust(TourneyTableInfo tt, string who, int seat)
         {
-            string winner = null, payout = null;
-            int place;
+            string rank;
+            bool finished, dealOpen;
             lock (state.Sync)
             {
                 if (tt.Table.Seats[seat - 1] == null || !Same(tt.Table.Seats[seat - 1], who)) return;
                 Tourneys.Eliminate(state, tt.T.TourID, who);
-                TourneyRun run = Tourneys.Run(tt.T);
-                place = Rank(tt.T, who);
+                finished = Tourneys.Run(tt.T).Finished;
+                rank = RankLine(tt.T, who);
                 lock (sync)
                 {
                     tt.Table.Seats[seat - 1] = null;
                     Stacks(tt.Table.TableId).Remove(seat);
-                }
-                if (run.Finished)
-                {
-                    TourneySeat first = run.Seats.First(s => s.Place == 1);
-                    winner = first.Email ?? first.Name;
-                    payout = string.Join(",", run.Seats.Where(s => s.Place > 0).OrderBy(s => s.Place)
-                        .Select(s => string.Join(":", GameServer.Field(s.Name).Replace(":", " "), M(s.Chips), M(s.Won), N(s.Place))));
+                    deals.Remove(tt.T);
+                    dealOpen = DealOpen(tt.T);
                 }
             }
             Broadcast(tt.Table.TableId, string.Join("\t", "LOGOUT", N(tt.T.TourID), tt.No, who, N(seat)));
-            SendTo(tt.Table.TableId, who, "MYRANK\t" + N(place));
-            if (winner == null) return;
-            List<KeyValuePair<string, string>> tables;
-            lock (sync) tables = tourneyTables.Where(x => x.Value.T == tt.T).Select(x => new KeyValuePair<string, string>(x.Key, x.Value.No)).ToList();
-            foreach (var table in tables)
+            SendTo(tt.Table.TableId, who, rank);
+            if (finished) Finished(tt.T);
+            else if (dealOpen) Broadcast(tt.Table.TableId, string.Join("\t", "VISIBLEICM", N(HandNo(tt.Table.TableId)), tt.No));
+        }
+
+        /// <summary>The tournament finished: to each of its tables the players' places (MYRANK), the payouts and the winner.</summary>
+        void Finished(Tournament t)
+        {
+            string winner, payout;
+            List<TourneyTableInfo> tables;
+            lock (state.Sync)
+            {
+                TourneyRun run = Tourneys.Run(t);
+                TourneySeat first = run.Seats.First(s => s.Place == 1);
+                winner = first.Email ?? first.Name;
+                payout = string.Join(",", run.Seats.Where(s => s.Place > 0).OrderBy(s => s.Place)
+                    .Select(s => string.Join(":", GameServer.Field(s.Name).Replace(":", " "), M(s.Chips), M(s.Won), N(s.Place))));
+                lock (sync)
+                {
+                    tables = tourneyTables.Values.Where(x => x.T == t).ToList();
+                }
+            }
+            foreach (TourneyTableInfo tt in tables)
             {
                 long hand;
-                lock (sync) hand = lastHand.TryGetValue(table.Key, out Hand h) ? h.Number : 0;
-                Broadcast(table.Key, string.Join("\t", "TOURNAMENTPAYOUT", payout, N(hand), table.Value));
-                SendTo(table.Key, winner, "MYRANK\t1");
-                Broadcast(table.Key, "TOURNAMENTFINISHED\t" + winner);
+                lock (sync) hand = lastHand.TryGetValue(tt.Table.TableId, out Hand h) ? h.Number : 0;
+                List<KeyValuePair<string, string>> ranks;
+                lock (state.Sync) ranks = Tourneys.Run(t).Seats.Where(s => s.Email != null && s.TableId == tt.No)
+                    .Select(s => new KeyValuePair<string, string>(s.Email, RankLine(t, s.Email))).ToList();
+                foreach (var r in ranks) SendTo(tt.Table.TableId, r.Key, r.Value);
+                Broadcast(tt.Table.TableId, string.Join("\t", "TOURNAMENTPAYOUT", payout, N(hand), tt.No));
+                Broadcast(tt.Table.TableId, "TOURNAMENTFINISHED\t" + winner);
+            }
+        }
+
+        /// <summary>From the bubble on: no more players than the places paid and one, all at one table.</summary>
+        static bool DealOpen(Tournament t)
+        {
+            TourneyRun run = Tourneys.Run(t);
+            var left = run.Seats.Where(s => s.Place == 0).ToList();
+            return run.Started && !run.Finished && left.Count >= 2 && left.Count <= Tourneys.Shares(run).Length + 1 && left.Select(s => s.TableId).Distinct().Count() == 1;
+        }
+
+        /// <summary>
+        /// ICM true/false (ready to deal or not), ICMACCEPT true and ICMDECLINED: when all the
+        /// players still in are ready the ICM payouts are offered (FINALDEAL); when all accept
+        /// the tournament ends with them; a refusal, or no answer from all within DealSeconds,
+        /// ends the offer and play goes on.
+        /// </summary>
+        void Deal(Tournament t, string email, string line, bool yes)
+        {
+            string offer = null, count;
+            bool done;
+            TourneyDeal d;
+            List<TourneyTableInfo> tables;
+            lock (state.Sync)
+            {
+                TourneyRun run = Tourneys.Run(t);
+                lock (sync)
+                {
+                    if (!DealOpen(t)) return;
+                    if (!deals.TryGetValue(t, out d)) deals[t] = d = new TourneyDeal();
+                    if (line == "ICMACCEPT") { if (d.Offer != null && yes) d.Accepted.Add(email); }
+                    else if (yes) d.Ready.Add(email);
+                    else
+                    {
+                        if (email == null) d.Ready.Clear(); else d.Ready.Remove(email);
+                        d.Offer = null;
+                        d.Accepted.Clear();
+                    }
+                    List<TourneySeat> left = run.Seats.Where(s => s.Place == 0).ToList();
+                    if (d.Offer == null && left.All(s => s.Email == null || d.Ready.Contains(s.Email)))
+                    {
+                        d.Offer = Tourneys.Icm(run);
+                        offer = "FINALDEAL\t" + string.Join("|", d.Offer.Select((x, i) => N(i + 1) + "]" + GameServer.Field(x.Key.Email ?? x.Key.Name).Replace("]", " ").Replace("-", " ") + "-" + M(x.Value)));
+                    }
+                    done = d.Offer != null && left.All(s => s.Email == null || d.Accepted.Contains(s.Email));
+                    int agreed = left.Count(s => s.Email == null || (d.Offer != null ? d.Accepted : d.Ready).Contains(s.Email));
+                    count = string.Join("\t", "ICMAGREEDCOUNT", N(agreed), N(left.Count), d.Offer != null && !done ? "1" : "0");
+                    tables = tourneyTables.Values.Where(x => x.T == t).ToList();
+                }
+            }
+            foreach (TourneyTableInfo tt in tables)
+            {
+                Broadcast(tt.Table.TableId, string.Join("\t", count, N(HandNo(tt.Table.TableId)), tt.No));
+                if (offer != null) Broadcast(tt.Table.TableId, offer + "\t" + tt.No);
+            }
+            if (done)
+            {
+                lock (state.Sync)
+                {
+                    Tourneys.Deal(state, t, d.Offer);
+                    lock (sync)
+                    {
+                        deals.Remove(t);
+                        foreach (TourneyTableInfo tt in tables)
+                        {
+                            Stacks(tt.Table.TableId).Clear();
+                            Array.Clear(tt.Table.Seats, 0, tt.Table.Seats.Length);
+                        }
+                    }
+                }
+                Finished(t);
+            }
+            else if (offer != null)
+            {
+                List<KeyValuePair<TourneySeat, decimal>> made = d.Offer;
+                Task.Delay(DealSeconds * 1000).ContinueWith(_ =>
+                {
+                    bool lapsed;
+                    lock (sync) lapsed = deals.TryGetValue(t, out TourneyDeal now) && now.Offer == made;
+                    if (lapsed) Deal(t, null, "ICM", false); // the offer lapses: all are asked to be ready again
+                });
             }
         }
 

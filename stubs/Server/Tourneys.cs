@@ -350,10 +350,62 @@ namespace StandInServer
             TourneyRun run = Run(t);
             seat.Place = place;
             if (place > 1) seat.Chips = 0;
-            decimal[] shares = run.Seats.Count <= 2 ? new[] { 1m } : new[] { 0.5m, 0.3m, 0.2m };
+            decimal[] shares = Shares(run);
             seat.Won = place <= shares.Length ? Math.Round(run.Prize * shares[place - 1], 2) : 0;
+            Pay(state, t, seat);
+        }
+
+        static void Pay(ServerState state, Tournament t, TourneySeat seat)
+        {
             Account a = state.FindAccount(seat.Email);
             if (a != null && seat.Won > 0) { if (t.MoneyType == "P") a.PlayChips += seat.Won; else a.RealChips += seat.Won; }
+        }
+
+        /// <summary>The parts of the prize pool the top places take.</summary>
+        public static decimal[] Shares(TourneyRun run) => run.Seats.Count <= 2 ? new[] { 1m } : new[] { 0.5m, 0.3m, 0.2m };
+
+        /// <summary>
+        /// The ICM deal of the players still in, biggest stack first: each one's chance of every
+        /// place left (Malmuth-Harville: first place in proportion to the stacks, then the same
+        /// among the others) times the prizes of those places.
+        /// </summary>
+        public static List<KeyValuePair<TourneySeat, decimal>> Icm(TourneyRun run)
+        {
+            List<TourneySeat> left = run.Seats.Where(s => s.Place == 0).OrderByDescending(s => s.Chips).ToList();
+            decimal[] shares = Shares(run);
+            double[] prizes = Enumerable.Range(0, left.Count).Select(p => p < shares.Length ? (double)(run.Prize * shares[p]) : 0).ToArray();
+            double[] equity = new double[left.Count];
+            IcmPlaces(left.Select(s => (double)s.Chips).ToArray(), prizes, new bool[left.Count], 1, 0, equity);
+            return left.Select((s, i) => new KeyValuePair<TourneySeat, decimal>(s, Math.Round((decimal)equity[i], 2))).ToList();
+        }
+
+        static void IcmPlaces(double[] stacks, double[] prizes, bool[] placed, double chance, int place, double[] equity)
+        {
+            double total = stacks.Where((s, i) => !placed[i]).Sum(), count = placed.Count(x => !x);
+            for (int i = 0; i < stacks.Length; i++)
+            {
+                if (placed[i]) continue;
+                double p = total > 0 ? chance * stacks[i] / total : chance / count;
+                equity[i] += p * prizes[place];
+                if (place + 1 >= prizes.Length) continue;
+                placed[i] = true;
+                IcmPlaces(stacks, prizes, placed, p, place + 1, equity);
+                placed[i] = false;
+            }
+        }
+
+        /// <summary>The players took the deal: they finish in the order of their stacks, each paid the deal's amount.</summary>
+        public static void Deal(ServerState state, Tournament t, List<KeyValuePair<TourneySeat, decimal>> deal)
+        {
+            TourneyRun run = Run(t);
+            if (run.Finished) return;
+            for (int i = 0; i < deal.Count; i++)
+            {
+                deal[i].Key.Place = i + 1;
+                deal[i].Key.Won = deal[i].Value;
+                Pay(state, t, deal[i].Key);
+            }
+            run.Finished = true;
         }
 
         // ---------------------------------------------------------------- web API

@@ -786,6 +786,9 @@ namespace TelviVia.Views.GameTables
                     case "ADDONCHIPS":
                     case "TOURNAMENTPAYOUT":
                     case "TOURNAMENTFINISHED":
+                    case "VISIBLEICM":
+                    case "ICMAGREEDCOUNT":
+                    case "FINALDEAL":
                         OnTourneyTableCommand(e.command, cmdArray);
                         break;
                     case "MOVEANTE":

@@ -15,11 +15,13 @@ namespace TelviVia.Views.GameTables
     {
         /// <summary>The player's winnings from TOURNAMENTPAYOUT, shown when the tournament finishes.</summary>
         double TourneyWinningAmount;
+        /// <summary>FINALDEAL carries no time: the server holds a deal offer this long.</summary>
+        const int DealSeconds = 30;
 
         #region Tournament table
         /// <summary>
-        /// LEVELTIME, ACTIVATEREBUY, ADDONCHIPS, TOURNAMENTPAYOUT and TOURNAMENTFINISHED at a
-        /// tournament table.
+        /// LEVELTIME, ACTIVATEREBUY, ADDONCHIPS, the deal (VISIBLEICM, ICMAGREEDCOUNT, FINALDEAL),
+        /// TOURNAMENTPAYOUT and TOURNAMENTFINISHED at a tournament table.
         /// </summary>
         private void OnTourneyTableCommand(string command, string[] cmdArray)
         {
@@ -58,8 +60,26 @@ namespace TelviVia.Views.GameTables
                         TourneyAddOnRebuy.LoadTourneyAddonRebuyInfo(new TournamentRebuyAddOnData { HeaderText = "Add on", TotalTime = cmdArray[1], AddOnChips = cmdArray[2], AddOnAmount = cmdArray[3] });
                     });
                     break;
+                case "VISIBLEICM"://$VISIBLEICM,hand,table$: the slide-up panel offers "Ready to deal"
+                    Device.BeginInvokeOnMainThread(() => slideUp.IsDealEnable = true);
+                    break;
+                case "ICMAGREEDCOUNT"://$ICMAGREEDCOUNT,agree,total,visible,hand,table$
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        TourneyDealView.ReadyToDeal = cmdArray[1] + "/" + cmdArray[2];
+                        if (cmdArray[3] != "1" && TourneyDealView.IsVisible)
+                            TourneyDealView.ClosePopup();
+                    });
+                    break;
+                case "FINALDEAL"://$FINALDEAL,rank]name-payout|...,table$
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        TourneyDealView.IsVisible = true;
+                        TourneyDealView.LoadTourneyDealInfo(cmdArray[1], DealSeconds, 0);
+                    });
+                    break;
                 case "TOURNAMENTPAYOUT"://$TOURNAMENTPAYOUT,name:chips:won:place,...,hand,table$
-                    var mine = cmdArray[1].Split(',').Select(x => x.Split(':')).FirstOrDefault(x => x.Length > 3 && x[3] == objGameTablesViewModel.MyRank);
+                    var mine = cmdArray[1].Split(',').Select(x => x.Split(':')).FirstOrDefault(x => x.Length > 3 && x[3] == MyPlace());
                     if (mine != null)
                         TourneyWinningAmount = Convert.ToDouble(mine[2], System.Globalization.CultureInfo.InvariantCulture);
                     break;
@@ -76,7 +96,7 @@ namespace TelviVia.Views.GameTables
                     {
                         TourneyAddOnRebuy.ClosePopup();
                         ObjTourneyWinnerPanel.IsVisible = true;
-                        ObjTourneyWinnerPanel.AddMessage(objGameTablesViewModel.TourneyName, TourneyWinningAmount, objGameTablesViewModel.MyRank);
+                        ObjTourneyWinnerPanel.AddMessage(objGameTablesViewModel.TourneyName, TourneyWinningAmount, MyPlace());
                     });
                     _ = CloseTableAfterTourneyFinishAsync();
                     break;
@@ -90,6 +110,13 @@ namespace TelviVia.Views.GameTables
                 objGameTablesViewModel.LevelTime = "Level will change on next hand";
             else
                 objGameTablesViewModel.LevelTime = "Level Time: " + ToLevelTime(--levelChangeCounter);
+        }
+
+        /// <summary>The place in MYRANK ("Rank 2"), after the five characters TourneyInfo also drops.</summary>
+        string MyPlace()
+        {
+            string rank = objGameTablesViewModel.MyRank ?? "";
+            return rank.Length > 5 ? rank.Substring(5) : rank;
         }
 
         static string ToLevelTime(int seconds)
