@@ -250,7 +250,7 @@ namespace TelviVia.Tests
             }, 60000);
             string winner = seen.All("TOURNAMENTFINISHED")[0][1];
             Assert.Contains(winner, new[] { Me, "Player 1" });
-            AppHarness.WaitFor(() => vm.MyRank == (winner == Me ? "1" : "2"));
+            AppHarness.WaitFor(() => vm.MyRank == (winner == Me ? "Rank 1" : "Rank 2"));
             int rebuys = seen.All("REBUYCOUNT").Count(f => f[1] == "1");
             Assert.Equal(before - 110 * (1 + rebuys), Balance() - (winner == Me ? 200 + 100 * rebuys : 0));
         }
