@@ -24,7 +24,9 @@ namespace TelviVia.Models
         public bool IsAnonymousTable { get; set; }
         public bool IsDealer { get { return _IsDealer; } set { SetProperty(ref _IsDealer, value); } }
         public int MySeatNo { get; set; } = -1;
-        public System.Drawing.Color PlayerColorNote { get; set; }
+        System.Drawing.Color _PlayerColorNote;
+        /// <summary>The colour of the note kept on the player (Empty: none), shown on the seat.</summary>
+        public System.Drawing.Color PlayerColorNote { get { return _PlayerColorNote; } set { SetProperty(ref _PlayerColorNote, value); } }
         public int PlayerEmojiCount { get; set; }
         public int PlayerTimeBankCount { get; set; }
     }

@@ -327,6 +327,10 @@ namespace TelviVia.Host
             {
                 case Label l:
                     text = l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+                    // Colours the app sets from data (a seat's note, the chat's chosen colours and size).
+                    if (l.BackgroundColor.A > 0) ex.Add("bg=" + l.BackgroundColor.ToHex());
+                    if (l.BindingContext is TelviVia.Models.Message || l.BindingContext is TelviVia.Models.AdminMessage)
+                        ex.Add("color=" + l.TextColor.ToHex() + " size=" + l.FontSize);
                     break;
                 case Button b:
                     text = b.Text;

@@ -3,7 +3,7 @@
 // with a buy-in from the account's balance, STANDUPWATCHER and LOGGEDOUTPLAYER give the seat up
 // (the stack goes back to the balance). Lines as the app's GameTablesViewModel parses them:
 //   OK\t<tableid>\t<my seat, 0 = watcher>\t<session id>
-//   PLAYERS\t<name>\t<stack>\t<seat>\t<email>\t<dealer True|False>\t<avatar>\t<hole cards, -1 = none>\t<sitting out True|False>
+//   PLAYERS\t<name>\t<stack>\t<seat>\t<email>\t<dealer True|False>\t<avatar>\t<hole cards, -1 = none>\t<sitting out True|False>\t<user id>
 //   RESERVEDSEATS\t<seat,seat...>   SEATRESERVED\t<seat>   SEATUNRESERVED\t<seat>   SENDCREDITFORM\t<seat>
 //   FREESEAT\t<seat>   INSUFFICIENTBALANCE\t<seat>\t<message>   INSUFFICIENTCREDIT\t<seat>\t<message>
 //   LOGOUT\t<GameID>\t<tableid>\t<email>\t<seat>   CLEARSTANDUPNSITOUT\t<email>
@@ -243,7 +243,14 @@ namespace StandInServer
             Dictionary<int, decimal> table = Stacks(t.TableId);
             if (!table.TryGetValue(seat, out decimal stack)) table[seat] = stack = t.MaxBuyIn;
             return string.Join("\t", "PLAYERS", GameServer.Field(a != null ? a.ScreenName : who), WebApi.Num(stack),
-                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", SatOut(t.TableId, who) ? "True" : "False");
+                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", SatOut(t.TableId, who) ? "True" : "False", a != null ? a.UserId : StandInId(who));
+        }
+
+        /// <summary>A stand-in player's id: 9001 on by its place among the data file's seated stand-ins (0 for others).</summary>
+        string StandInId(string name)
+        {
+            int i = state.Tables.SelectMany(t => t.Seated).Where(s => state.FindAccount(s) == null).Distinct(StringComparer.OrdinalIgnoreCase).ToList().FindIndex(s => Same(s, name));
+            return i < 0 ? "0" : (9001 + i).ToString(CultureInfo.InvariantCulture);
         }
 
         IEnumerable<int> ReleaseReservations(string tableId, string email)

@@ -129,7 +129,9 @@ namespace TelviVia.Tests
         {
             GameTable table = Sit();
             AppHarness.Run("tap Player2", "tap #0.9.0", "type ColorNote fish", "toggle chkMutePlayer", "tap ImgClosePopup");
-            AppHarness.WaitFor(() => Seat(table, "Player2").PlayerColorNote.A > 0);
+            // The server's id of the player (PLAYERS [9]) keys the note; the colour backs the seat's name.
+            AppHarness.WaitFor(() => Shows("[lblPlayerName] \"" + Seat(table, "Player2").PlayerDisplayName + "\" bg=#"));
+            Assert.True(Seat(table, "Player2").PlayerId > 9000);
             var note = SettingsImplementationChanges.ObjPlayerNote[Seat(table, "Player2").PlayerId];
             Assert.True(note.IsMutePlayer && note.PlayerTagText == "fish");
             SettingsImplementationChanges.ObjPlayerNote.Clear();
@@ -209,6 +211,43 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => Shows("NoInternetView [NoInterNetConnectionView]"));
             AppHarness.WaitFor(() => !Shows("NoInternetView [NoInterNetConnectionView]") && Seat(table, "Player6").PlayerName == "real@telvivia.test", 20000);
             Leave();
+        }
+
+        /// <summary>
+        /// Table info from the slider menu with the table's values (limit and game type each in
+        /// its place), closed by OK.
+        /// </summary>
+        [Fact]
+        public void TableInfoFromTheSliderMenu()
+        {
+            Sit();
+            AppHarness.Run("tap imgSlider", "tap btnInfo");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTableInfoPopup);
+            string screen = AppHarness.Screen();
+            foreach (string text in new[] { "102", "Barcelona", "20.00", "100.00", "5%", "3.00", "NL", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable);
+            Leave();
+        }
+
+        /// <summary>A table whose server can't be reached shows CloseGameTableView; its OK closes the table.</summary>
+        [Fact]
+        public void TableThatCannotConnectShowsTheCloseView()
+        {
+            App.objMainUserViewModel?.CloseSocketConnection();
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"Cairo\""));
+            string port = SettingsImplementationChanges.ServerPort;
+            try
+            {
+                SettingsImplementationChanges.ServerPort = "1";
+                AppHarness.Run("tap Cairo");
+                AppHarness.WaitFor(() => Shows("CloseGameTableView"));
+            }
+            finally { SettingsImplementationChanges.ServerPort = port; }
+            AppHarness.Run("tap ImgExit");
+            AppHarness.WaitFor(() => ModCommon.ActiveGameList.Count == 0 && !(AppHarness.Top() is GameTable));
         }
 
         /// <summary>Issue 9: the theme chosen in the settings shows on the next table.</summary>

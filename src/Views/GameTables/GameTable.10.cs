@@ -400,11 +400,9 @@ namespace TelviVia.Views.GameTables
                                         ObjgameTableInfoPopup.Min_Limit = float.Parse(objGameTablesViewModel.Min_Limit);
                                         ObjgameTableInfoPopup.Max_Limit = float.Parse(objGameTablesViewModel.Max_Limit);
                                         ObjgameTableInfoPopup.Rake = objGameTablesViewModel.RPercent;
-                                        ObjgameTableInfoPopup.ShowGameLimit = objGameTablesViewModel.ShowGameType;
+                                        ObjgameTableInfoPopup.ShowGameLimit = objGameTablesViewModel.StakeType;
                                         ObjgameTableInfoPopup.RakeCap = float.Parse(objGameTablesViewModel.MRake);
-                                        // ShowGameType receives GameID, while the game type shown
-                                        // by the view model goes into ShowGameLimit.
-                                        ObjgameTableInfoPopup.ShowGameType = objGameTablesViewModel.GameID;
+                                        ObjgameTableInfoPopup.ShowGameType = objGameTablesViewModel.ShowGameType;
                                         await PopupNavigation.Instance.PushAsync(ObjgameTableInfoPopup, true);
                                     }
                                 }

@@ -13,7 +13,8 @@ namespace TelviVia.Views.GameTables.SubViews
     /// One seat of the game table: the seated player's cards, name, stack, last action and turn
     /// timer, or "Seat Here" when the seat is free. It takes the seat commands of its own seat
     /// from the table's BaseGameTable (SETDETAILS from the server's PLAYERS line: [1] name,
-    /// [2] stack, [4] e-mail, [5] dealer, [6] avatar, [7] cards, [8] sitting out; PLAYERCREDIT
+    /// [2] stack, [4] e-mail, [5] dealer, [6] avatar, [7] cards, [8] sitting out, [9] player id, whose
+    /// note colour, kept in SettingsImplementationChanges.ObjPlayerNote, backs the name; PLAYERCREDIT
     /// [3] stack; CALLOUT [0] action or WINNER/SPLIT with [1] the hand; MOVEPLAYERACTION the turn,
     /// [9] its seconds; HIDECARDSFOLD; ALLPLAYERCARDS and PLAYERCARDSINGAME the shown cards;
     /// PLAYERBACK [0] back or sitting out; MYAVATAR [2] avatar; CLEARDETAILS when the player
@@ -26,7 +27,18 @@ namespace TelviVia.Views.GameTables.SubViews
     {
         #region Variables
         public int PlayerSeatPosition { get; set; }
-        public PlayerModel OBJPlayerModel { get; set; } = new PlayerModel();
+        PlayerModel _OBJPlayerModel;
+        /// <summary>The seat's player; a change of its note colour (SetColorCode) shows at once.</summary>
+        public PlayerModel OBJPlayerModel
+        {
+            get { return _OBJPlayerModel; }
+            set
+            {
+                if (_OBJPlayerModel != null) _OBJPlayerModel.PropertyChanged -= Model_PropertyChanged;
+                _OBJPlayerModel = value;
+                _OBJPlayerModel.PropertyChanged += Model_PropertyChanged;
+            }
+        }
         public event Action<string, int> OnSeatHereClicked;
         readonly Label lblPlayerName = new Label { HorizontalTextAlignment = TextAlignment.Center, TextColor = Color.White };
         readonly Label lblPlayerCredit = new Label { HorizontalTextAlignment = TextAlignment.Center, TextColor = Color.Yellow };
@@ -43,6 +55,7 @@ namespace TelviVia.Views.GameTables.SubViews
 
         public CSTPlayerControl()
         {
+            OBJPlayerModel = new PlayerModel();
             Content = new StackLayout { Spacing = 0, Children = { PlayerCards, lblPlayerName, lblPlayerCredit, lblPlayerAction, lblPlayerTimer } };
             var tap = new TapGestureRecognizer();
             tap.Tapped += (s, e) => SendTapped();
@@ -115,6 +128,12 @@ namespace TelviVia.Views.GameTables.SubViews
                         OBJPlayerModel.IsDealer = Convert.ToBoolean(details[5]);
                         if (details.Length > 6)
                             OBJPlayerModel.PlayerImageURL = details[6];
+                        if (details.Length > 9 && int.TryParse(details[9], out int id))
+                        {
+                            OBJPlayerModel.PlayerId = id;
+                            OBJPlayerModel.PlayerColorNote = SettingsImplementationChanges.ObjPlayerNote.TryGetValue(id, out PlayerNoteDetails note) && note.PlayerColorCode != ""
+                                ? (System.Drawing.Color)Color.FromHex(note.PlayerColorCode) : System.Drawing.Color.Empty;
+                        }
                         break;
                     case "PLAYERCREDIT":
                         OBJPlayerModel.PlayerCredit = Convert.ToDouble(details[3], CultureInfo.InvariantCulture);
@@ -271,6 +290,7 @@ namespace TelviVia.Views.GameTables.SubViews
             if (PlayerControlState == PlayerState.SEATED || PlayerControlState == PlayerState.SITOUT || PlayerControlState == PlayerState.OCCUPIED)
             {
                 lblPlayerName.Text = OBJPlayerModel.PlayerDisplayName;
+                lblPlayerName.BackgroundColor = OBJPlayerModel.PlayerColorNote.A > 0 ? (Color)OBJPlayerModel.PlayerColorNote : Color.Default;
                 lblPlayerCredit.Text = OBJPlayerModel.PlayerCredit.ToString("0.##", CultureInfo.InvariantCulture);
                 if (PlayerControlState == PlayerState.SITOUT)
                     lblPlayerAction.Text = "Sitting Out";
@@ -279,9 +299,16 @@ namespace TelviVia.Views.GameTables.SubViews
             }
             else
             {
+                lblPlayerName.BackgroundColor = Color.Default;
                 lblPlayerName.Text = PlayerControlState == PlayerState.RESERVED ? "Reserved" : PlayerControlState == PlayerState.AVIALABLETOSEAT ? "Seat Here" : "";
                 lblPlayerCredit.Text = "";
             }
+        }
+
+        void Model_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(PlayerModel.PlayerColorNote))
+                Device.BeginInvokeOnMainThread(ShowState);
         }
 
         /// <summary>
