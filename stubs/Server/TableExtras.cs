@@ -10,6 +10,8 @@
 //   IS_SITOUT\t<seat>   IS_BACK\t<seat>   (PLAYERS [8] is True while the seat sits out; it is dealt no hands)
 //   WAITRANK\t<place on the waiting list>   CLEARJOINWAITLIST   SEATAVAILABLE\t<email>\t<seat> (to the first
 //       waiting player when a seat frees)
+//   TABLEFULL (to a watcher joining a full table, and to the table when its last seat is taken)   NOTTABLEFULL (a seat freed)
+//   INVITEALL (to a player who sits down alone: friends may be invited)   DISABLEINVITE (a second player sat down)
 //   GSMBROADCASTINVITATION\t<text> (to the table connections of the skin's other logged-in players)
 //   MESSAGE\t<dealer's note> (Dealer.cs: the streets dealt and the winners, for the chat box's dealer tab)
 // Received: CHAT\t<text>\t<seat>; EMOJI\t<email>\t<target seat>\t<key>; MYAVATAR\t<UserId>\t<seat>;
@@ -219,6 +221,23 @@ namespace StandInServer
             h.Record.Actions.Add(new HandAction { Street = h.Street, Seat = utg.Seat, Name = utg.Name, Action = "Straddle", Amount = utg.Bet, Stack = utg.Stack });
             Announce(h, utg, "Straddle");
             return utg;
+        }
+
+        /// <summary>A seat was taken: alone, the player may invite friends; with a second player that offer goes; a full table is told so.</summary>
+        void SeatTaken(Connection conn, string tableId)
+        {
+            int seated;
+            bool full;
+            lock (state.Sync)
+            {
+                RingTable t = state.FindTable(tableId);
+                if (t == null) return;
+                seated = t.SeatedCount;
+                full = !t.Seats.Contains(null);
+            }
+            if (seated == 1) conn.Send("INVITEALL");
+            else if (seated == 2) Broadcast(tableId, "DISABLEINVITE");
+            if (full) Broadcast(tableId, "TABLEFULL");
         }
 
         void WaitList(Connection conn, string tableId, bool join)

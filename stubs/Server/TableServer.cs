@@ -62,6 +62,7 @@ namespace StandInServer
                     }
                     Dictionary<int, string> held = Reserved(t.TableId);
                     if (held.Count > 0) lines.Add("RESERVEDSEATS\t" + string.Join(",", held.Keys.OrderBy(k => k)));
+                    if (mySeat == 0 && !t.Seats.Contains(null)) lines.Add("TABLEFULL");
                 }
             }
             foreach (string line in lines) conn.Send(line);
@@ -194,6 +195,7 @@ namespace StandInServer
             }
             conn.Send(string.Join("\t", "OK", tableId, seat.ToString(CultureInfo.InvariantCulture), session.ToString(CultureInfo.InvariantCulture)));
             Broadcast(tableId, playersLine);
+            SeatTaken(conn, tableId);
             StartDealer(tableId);
         }
 
@@ -225,6 +227,7 @@ namespace StandInServer
             }
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);
             if (logout != null) Broadcast(tableId, logout);
+            if (logout != null) Broadcast(tableId, "NOTTABLEFULL");
             if (logout != null) OfferSeat(tableId);
             if (!leave) conn.Send("CLEARSTANDUPNSITOUT\t" + conn.Email);
             if (leave)

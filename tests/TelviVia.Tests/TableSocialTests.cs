@@ -19,22 +19,27 @@ namespace TelviVia.Tests
     /// </summary>
     public class TableSocialTests
     {
-        static GameTable Sit()
+        static GameTable Sit(string name = "Barcelona", string id = "102")
         {
-            // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
-            // reach this app's popups.
-            App.objMainUserViewModel?.CloseSocketConnection();
-            AppHarness.LogIn("real@telvivia.test", "secret1");
-            AppHarness.Run("tap lblTabRingGames");
-            AppHarness.WaitFor(() => Shows("\"Barcelona\""));
-            AppHarness.Run("tap Barcelona");
-            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("Barcelona [102]"));
+            Watch(name, id);
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
             GameTable table = (GameTable)AppHarness.Top();
             AppHarness.WaitFor(() => Seat(table, "Player6").PlayerName == "real@telvivia.test" && Shows("Button [btnLobby]"));
             return table;
+        }
+
+        static void Watch(string name, string id)
+        {
+            // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
+            // reach this app's popups.
+            App.objMainUserViewModel?.CloseSocketConnection();
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"" + name + "\""));
+            AppHarness.Run("tap " + name);
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
         }
 
         static bool Shows(string text) => AppHarness.Screen().Contains(text);
@@ -195,6 +200,44 @@ namespace TelviVia.Tests
             PlayUntil(() => Shows("Button [btnIamBack]") && Shows("Button [btnStandUp]"));
             AppHarness.Run("tap btnIamBack");
             AppHarness.WaitFor(() => !Shows("\"Sitting Out\"") && !Shows("Button [btnIamBack]"));
+            Leave();
+        }
+
+        /// <summary>
+        /// A watcher of a full table (Edinburgh) joins its waiting list and leaves it through the
+        /// seat panel, as the server's WAITRANK and CLEARJOINWAITLIST tell.
+        /// </summary>
+        [Fact]
+        public void WaitingListOfAFullTableThroughTheSeatPanel()
+        {
+            Watch("Edinburgh", "105");
+            RingTable t = HostApp.Server.State.FindTable("105");
+            AppHarness.WaitFor(() => Shows("Button [btnJoinWaitList]"));
+            AppHarness.Run("tap btnJoinWaitList");
+            AppHarness.WaitFor(() => Shows("Button [btnUnjoinWaitList]") && t.WaitingList.Contains("real@telvivia.test"));
+            AppHarness.Run("tap btnUnjoinWaitList");
+            AppHarness.WaitFor(() => Shows("Button [btnJoinWaitList]") && t.WaitingList.Count == 0);
+            Leave();
+        }
+
+        /// <summary>
+        /// Alone at a table (Cairo) the seat panel invites friends once (INVITEALL); a blind
+        /// posted from the blind panel deals the sitting-out player in again (IS_BACK).
+        /// </summary>
+        [Fact]
+        public void AloneInvitesFriendsAndAPostedBlindComesBack()
+        {
+            GameTable table = Sit("Cairo", "103");
+            AppHarness.WaitFor(() => Shows("Button [btnInviteFriend] \"Invite Friends\""));
+            AppHarness.Run("tap btnInviteFriend");
+            AppHarness.WaitFor(() => Shows("[btnInviteFriend] \"Invite Friends\" disabled"));
+            AppHarness.Run("tap imgSlider", "tap btnSitOut");
+            AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
+            // No line of the server opens the blind panels (nothing in the app sets them): set as the table would.
+            var panel = (CSTActionControl)typeof(GameTable).GetField("ActionControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+            AppHarness.OnUi(() => panel.ControlPNLType = GameActionPanel.POSTBBBLINDPANEL);
+            AppHarness.Run("tap btnPostBB");
+            AppHarness.WaitFor(() => !Shows("\"Sitting Out\""));
             Leave();
         }
 

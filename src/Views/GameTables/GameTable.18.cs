@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Threading.Tasks;
+using TelviVia.UtilityClasses;
 using Xamarin.Forms;
 
 namespace TelviVia.Views.GameTables
@@ -7,7 +9,8 @@ namespace TelviVia.Views.GameTables
     /// The table's social side that no other piece starts: the own avatar changed at the table
     /// (SetPlayerAvatarPopup keeps it as the main user's picture) is announced to the seat
     /// (MYAVATAR through ChangePlayerProfile), and the emoji movers are shown, so an emoji thrown
-    /// by PlayOtherPlayerEmoji (which fades them in) can be seen flying to its seat.
+    /// by PlayOtherPlayerEmoji (which fades them in) can be seen flying to its seat. The seat
+    /// panel follows the table's waiting list and invitation lines (OnSeatPanelCommand).
     /// </summary>
     public partial class GameTable
     {
@@ -16,6 +19,48 @@ namespace TelviVia.Views.GameTables
             App.objMainUserViewModel.PropertyChanged += MainUser_PropertyChanged;
             foreach (Image mover in new[] { EmojiMover1, EmojiMover2, EmojiMover3, EmojiMover4, EmojiMover5, EmojiMover6, EmojiMover7, EmojiMover8, EmojiMover9, EmojiMover10 })
                 mover.IsVisible = true;
+        }
+
+        /// <summary>
+        /// The table-wide lines of the seat panel: a full table offers the waiting list to a
+        /// watcher (TABLEFULL, and again after CLEARJOINWAITLIST), a place on it offers leaving it
+        /// (WAITRANK), a freed seat ends the offer (NOTTABLEFULL); a player alone may invite
+        /// friends (INVITEALL) until a second one sits down (DISABLEINVITE).
+        /// </summary>
+        Task OnSeatPanelCommand(CmdEventArgs e)
+        {
+            // Twice through the UI queue: a line that comes while the table is still being built
+            // then acts after the start-up's HideActionControlButtons (queued meanwhile).
+            Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(() => SeatPanel(e.command)));
+            return Task.CompletedTask;
+        }
+
+        void SeatPanel(string command)
+        {
+            bool watcher = objGameTablesViewModel.MySeatNo <= 0;
+            GameActionPanel panel = ActionControl.ControlPNLType;
+            switch (command)
+            {
+                case "TABLEFULL":
+                    if (watcher && panel != GameActionPanel.WAITRANKPANEL) ActionControl.ControlPNLType = GameActionPanel.JOINWAITLISTPANEL;
+                    break;
+                case "CLEARJOINWAITLIST":
+                    if (watcher) ActionControl.ControlPNLType = GameActionPanel.JOINWAITLISTPANEL;
+                    break;
+                case "WAITRANK":
+                    if (watcher) ActionControl.ControlPNLType = GameActionPanel.WAITRANKPANEL;
+                    break;
+                case "NOTTABLEFULL":
+                    if (panel == GameActionPanel.JOINWAITLISTPANEL) ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                    break;
+                case "INVITEALL":
+                    ActionControl.OnDisableInviteFriendPanel(false);
+                    ActionControl.ControlPNLType = GameActionPanel.INVITEFRIENDPANEL;
+                    break;
+                case "DISABLEINVITE":
+                    if (panel == GameActionPanel.INVITEFRIENDPANEL) ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
+                    break;
+            }
         }
 
         void MainUser_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -37,6 +37,7 @@ namespace TelviVia.Views.GameTables
 				{
 					await ObjBaseGameTableAllCommandAction_UpdatePlayerControl(obj);
 				};
+				objGameTablesViewModel.UpdateGameTableAllCommands += OnSeatPanelCommand;
 				objGameTablesViewModel.UpdateGameTablePlayerCommands += async delegate(CmdEventArgs obj)
 				{
 					await ObjBaseGamePlayerAllCommandAction_UpdatePlayerControl(obj);
