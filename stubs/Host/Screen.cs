@@ -352,6 +352,9 @@ namespace TelviVia.Host
                 case Image img:
                     AddSource(ex, img.Source);
                     break;
+                case WebView web:
+                    if (web.Source is UrlWebViewSource page) ex.Add("url=" + page.Url);
+                    break;
                 case ImageButton ib:
                     AddSource(ex, ib.Source);
                     break;

@@ -1,5 +1,6 @@
 // Stand-in for the Xam.Plugin.Geolocator package, written for this project.
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Plugin.Geolocator.Abstractions;
 
@@ -54,21 +55,26 @@ namespace Plugin.Geolocator
         public static IGeolocator Current { get; } = new SilentGeolocator();
     }
 
-    /// <summary>A desktop has no position source: it listens and never reports a position.</summary>
+    /// <summary>
+    /// A desktop has no position source unless TELVIVIA_LOCATION names one ("lat,lon", invariant
+    /// numbers): then it listens and reports that position once listening has started; without
+    /// one, location is off and it does not listen.
+    /// </summary>
     internal sealed class SilentGeolocator : IGeolocator
     {
         public bool IsListening { get; private set; }
 
-        public event EventHandler<PositionEventArgs> PositionChanged
-        {
-            add { }
-            remove { }
-        }
+        public event EventHandler<PositionEventArgs> PositionChanged;
 
         public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null)
         {
-            IsListening = true;
-            return Task.FromResult(true);
+            string[] at = (Environment.GetEnvironmentVariable("TELVIVIA_LOCATION") ?? "").Split(',');
+            double lat = 0, lon = 0;
+            IsListening = at.Length == 2 && double.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out lat)
+                && double.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out lon);
+            if (IsListening)
+                Task.Delay(200).ContinueWith(_ => PositionChanged?.Invoke(this, new PositionEventArgs(new Position { Latitude = lat, Longitude = lon })));
+            return Task.FromResult(IsListening);
         }
     }
 }

@@ -58,6 +58,10 @@ namespace StandInServer
         public bool BadBeatJackpot;
         public bool Anonymous;
         public string ColorCode = "#FFFFFF";
+        /// <summary>The sponsor's logo and page (TBLSPONSOR to each connection joining); empty: none.</summary>
+        public string SponsorLogo = "", SponsorLink = "";
+        /// <summary>The table needs the players' positions (IsGPSEnable; GEOLOCAITON, GEOLOGOUT).</summary>
+        public bool GPS;
         /// <summary>Stand-in players (screen names) seated when the server starts.</summary>
         public List<string> Seated = new List<string>();
 

@@ -13,18 +13,21 @@
 //   TABLEFULL (to a watcher joining a full table, and to the table when its last seat is taken)   NOTTABLEFULL (a seat freed)
 //   INVITEALL (to a player who sits down alone: friends may be invited)   DISABLEINVITE (a second player sat down)
 //   GSMBROADCASTINVITATION\t<text> (to the table connections of the skin's other logged-in players)
+//   GEOLOGOUT (a table that needs GPS: another connection at the table reported a position within 100 m)
 //   MESSAGE\t<dealer's note> (Dealer.cs: the streets dealt and the winners, for the chat box's dealer tab)
 // Received: CHAT\t<text>\t<seat>; EMOJI\t<email>\t<target seat>\t<key>; MYAVATAR\t<UserId>\t<seat>;
 //   STRADDLE\t<true|false>; AUTOMUCK\t<email>\t<True|False>; AUTOPOSTBLINDON|AUTOPOSTBLINDOFF\t<email>;
 //   RELOADCHK[\t<email>\t<tableid>\t<1|2>] / RELOADCHKFALSE; CHKADDON|CHKADDOFF\t<email>\t<tableid>;
 //   RELOADCREDIT\t<email>\t<amount>\t<tableid>; SITOUT|BACK\t<email>\t<tableid>; POSTBIGBLIND|POSTSMALLBLIND\t<email>\t<amount>
-//   (back in, posting at the next hand); JOINWAIT|UNJOINWAIT\t<email>\t<tableid>; BROADCASTINVITATION\t<SkinID>\t<text>.
+//   (back in, posting at the next hand); JOINWAIT|UNJOINWAIT\t<email>\t<tableid>; BROADCASTINVITATION\t<SkinID>\t<text>;
+//   GEOLOCAITON\t<latitude>\t<longitude> (kept per connection while it watches the table).
 // The dealer reads the settings where it has the notion: a straddle is posted by the seat after the
 // big blind (three or more players) and acts last before the flop; auto-muck takes the show-or-muck
 // question away; the tournament's auto rebuy and auto add-on take them without asking. Auto post
 // blind is kept only: the dealer posts the blinds of every seat it deals in.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace StandInServer
@@ -121,6 +124,7 @@ namespace StandInServer
                 case "POSTSMALLBLIND": SitOut(tableId, seat, conn.Email, f[0]); return true;
                 case "JOINWAIT":
                 case "UNJOINWAIT": WaitList(conn, tableId, f[0] == "JOINWAIT"); return true;
+                case "GEOLOCAITON": Located(conn, tableId, At(f, 1), At(f, 2)); return true;
                 default: return TourneyLine(conn, tableId, seat, f);
             }
         }
@@ -269,6 +273,33 @@ namespace StandInServer
                 email = t.WaitingList[0];
             }
             SendTo(tableId, email, string.Join("\t", "SEATAVAILABLE", email, N(seat)));
+        }
+
+        /// <summary>The last position of each table connection (guarded by sync).</summary>
+        readonly Dictionary<Connection, (double Lat, double Lon)> positions = new Dictionary<Connection, (double, double)>();
+
+        /// <summary>GEOLOCAITON at a table that needs GPS: refused (GEOLOGOUT) when another player there is within 100 m.</summary>
+        void Located(Connection conn, string tableId, string lat, string lon)
+        {
+            bool gps;
+            lock (state.Sync) gps = state.FindTable(tableId)?.GPS == true;
+            if (!gps || !double.TryParse(lat, NumberStyles.Float, CultureInfo.InvariantCulture, out double la)
+                || !double.TryParse(lon, NumberStyles.Float, CultureInfo.InvariantCulture, out double lo)) return;
+            bool near;
+            lock (sync)
+            {
+                positions[conn] = (la, lo);
+                near = positions.Any(p => p.Key != conn && !Same(p.Key.Email, conn.Email) && tableOf.TryGetValue(p.Key, out string t) && t == tableId
+                    && Metres(p.Value.Lat, p.Value.Lon, la, lo) < 100);
+            }
+            if (near) conn.Send("GEOLOGOUT");
+        }
+
+        static double Metres(double lat1, double lon1, double lat2, double lon2)
+        {
+            double rad = Math.PI / 180, dLat = (lat2 - lat1) * rad, dLon = (lon2 - lon1) * rad;
+            double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(lat1 * rad) * Math.Cos(lat2 * rad) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            return 6371000 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
         }
 
         /// <summary>A line to every table connection of a player.</summary>

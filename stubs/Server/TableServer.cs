@@ -7,6 +7,7 @@
 //   RESERVEDSEATS\t<seat,seat...>   SEATRESERVED\t<seat>   SEATUNRESERVED\t<seat>   SENDCREDITFORM\t<seat>
 //   FREESEAT\t<seat>   INSUFFICIENTBALANCE\t<seat>\t<message>   INSUFFICIENTCREDIT\t<seat>\t<message>
 //   LOGOUT\t<GameID>\t<tableid>\t<email>\t<seat>   CLEARSTANDUPNSITOUT\t<email>
+//   TBLSPONSOR\t<tableid>\t<logo>\t<page> (a table with a sponsor in the data file; its page opens on a tap of the logo)
 // Seeded players (RingTables[].Seated) sit with the table's maximum buy-in.
 using System;
 using System.Collections.Generic;
@@ -63,6 +64,7 @@ namespace StandInServer
                     Dictionary<int, string> held = Reserved(t.TableId);
                     if (held.Count > 0) lines.Add("RESERVEDSEATS\t" + string.Join(",", held.Keys.OrderBy(k => k)));
                     if (mySeat == 0 && !t.Seats.Contains(null)) lines.Add("TABLEFULL");
+                    if (t.SponsorLogo != "") lines.Add(string.Join("\t", "TBLSPONSOR", t.TableId, t.SponsorLogo, t.SponsorLink));
                 }
             }
             foreach (string line in lines) conn.Send(line);
@@ -92,6 +94,7 @@ namespace StandInServer
             {
                 if (!tableOf.TryGetValue(conn, out tableId)) return;
                 tableOf.Remove(conn);
+                positions.Remove(conn);
             }
             if (conn.Email != null) state.Unwatch(tableId, conn.Email);
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);

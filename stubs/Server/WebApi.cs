@@ -293,7 +293,7 @@ namespace StandInServer
                 ["ColorCode"] = t.ColorCode,
                 ["Images"] = "",
                 ["IsWatcher"] = isWatcher,
-                ["IsGPSEnable"] = false,
+                ["IsGPSEnable"] = t.GPS,
                 ["TourneyIP"] = "",
                 ["TourneyPORT"] = ""
             };

@@ -30,7 +30,7 @@ namespace TelviVia.Tests
             return table;
         }
 
-        static void Watch(string name, string id)
+        static void Watch(string name, string id, bool asksForGps = false)
         {
             // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
             // reach this app's popups.
@@ -39,7 +39,7 @@ namespace TelviVia.Tests
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"" + name + "\""));
             AppHarness.Run("tap " + name);
-            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
+            AppHarness.WaitFor(() => asksForGps ? AppHarness.Top() is TelviVia.Views.CommanPages.GPSPopup : AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
         }
 
         static bool Shows(string text) => AppHarness.Screen().Contains(text);
@@ -279,19 +279,49 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Table info from the slider menu with the table's values (limit and game type each in
-        /// its place), closed by OK.
+        /// Table info from the slider menu with the table's values (Cairo: limit and game type each
+        /// in its place), closed by OK; the sponsor's logo (TBLSPONSOR) opens its page.
         /// </summary>
         [Fact]
-        public void TableInfoFromTheSliderMenu()
+        public void TableInfoAndSponsorPage()
         {
-            Sit();
+            Watch("Cairo", "103");
             AppHarness.Run("tap imgSlider", "tap btnInfo");
             AppHarness.WaitFor(() => AppHarness.Top() is GameTableInfoPopup);
             string screen = AppHarness.Screen();
-            foreach (string text in new[] { "102", "Barcelona", "20.00", "100.00", "5%", "3.00", "NL", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
+            foreach (string text in new[] { "103", "Cairo", "20.00", "100.00", "5%", "3.00", "FL", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
             AppHarness.Run("tap ImgConfirm");
-            AppHarness.WaitFor(() => AppHarness.Top() is GameTable);
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("[SponserLogo] src=https://sponsor.example/logos/cairo.png"));
+            AppHarness.Run("tap SponserLogo");
+            AppHarness.WaitFor(() => Shows("WebView [Browser] url=https://sponsor.example/cairo"), 5000);
+            AppHarness.Run("back", "tap ImgClosePopup");
+            Leave();
+        }
+
+        /// <summary>
+        /// A table that needs GPS (Florence): with location off GPSPopup asks, and Allow turns it
+        /// on (the location stand-in's position); the position goes to the server (GEOLOCAITON),
+        /// which refuses it (GEOLOGOUT) next to another player's.
+        /// </summary>
+        [Fact]
+        public void TableThatNeedsGpsAsksAndSendsThePosition()
+        {
+            var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", null);
+            try
+            {
+                Watch("Florence", "106", true);
+                // Another player watching the table a few metres away.
+                using var other = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort);
+                new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("JOINTBL\tplay@telvivia.test\t3\t106\tR\tPL\t9\t127.0.0.1\t1002\nGEOLOCAITON\t38.7224\t-9.1393\n");
+                ServerHost.Log = lines.Enqueue;
+                Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", "38.7223,-9.1393");
+                string printed = Printed("tap ImgAllow", "wait 1000");
+                Assert.Contains("[gps] enable requested", printed);
+                Assert.Contains("[toast] Players in close proximity cannot play at the same table", printed);
+                Assert.Contains("TCP < real@telvivia.test GEOLOCAITON 38.7223 -9.1393", lines);
+            }
+            finally { ServerHost.Log = null; Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", null); }
             Leave();
         }
 

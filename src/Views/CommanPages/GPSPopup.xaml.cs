@@ -28,12 +28,17 @@ namespace TelviVia.Views.CommanPages
         /// </summary>
         private async void AllowedEvent(object sender, EventArgs args)
         {
+            // The device turns its location service on; the table that asked tries again once
+            // this popup has gone.
+            DependencyService.Get<IGPSPermission>()?.EnableGPS();
+            await PopupNavigation.Instance.PopAsync(true);
         }
         /// <summary>
         /// Wired in XAML to the Completed event of the Cancel button (ImgCancel).
         /// </summary>
         private void DontAllowEvent(System.Object sender, System.EventArgs args)
         {
+            PopupNavigation.Instance.PopAsync(true);
         }
         /// <summary>
         /// This overload matches TouchView's completed-event signature; the other matches plain

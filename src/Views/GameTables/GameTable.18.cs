@@ -19,6 +19,26 @@ namespace TelviVia.Views.GameTables
             App.objMainUserViewModel.PropertyChanged += MainUser_PropertyChanged;
             foreach (Image mover in new[] { EmojiMover1, EmojiMover2, EmojiMover3, EmojiMover4, EmojiMover5, EmojiMover6, EmojiMover7, EmojiMover8, EmojiMover9, EmojiMover10 })
                 mover.IsVisible = true;
+            // Once the table is built (its view model made): a table that needs GPS asks for it.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                if (objGameTablesViewModel?.IsGPSEnable == true)
+                    await AskForLocation();
+            });
+        }
+
+        /// <summary>
+        /// Location on (SetGPSOn: the positions go to the server as GEOLOCAITON); while it is off,
+        /// GPSPopup asks the player to turn it on, and the table tries again when the popup goes.
+        /// </summary>
+        async Task AskForLocation()
+        {
+            IsDeviceGPSIsEnable = await SetGPSOn();
+            if (IsDeviceGPSIsEnable)
+                return;
+            var popup = new Views.CommanPages.GPSPopup();
+            popup.Disappearing += async (s, e) => IsDeviceGPSIsEnable = await SetGPSOn();
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(popup);
         }
 
         /// <summary>
