@@ -19,6 +19,13 @@ namespace TelviVia.Tests
     /// </summary>
     public class TablePopupTests
     {
+        /// <summary>Logs in after closing the earlier app's lobby socket, so its LOGOUT (logged in again) can't reach this app's popups.</summary>
+        static void LogIn(string email, string password)
+        {
+            App.objMainUserViewModel?.CloseSocketConnection();
+            AppHarness.LogIn(email, password);
+        }
+
         static T Open<T>(Func<T> make) where T : Rg.Plugins.Popup.Pages.PopupPage
         {
             HandHistoryTests.CloseAll();
@@ -36,7 +43,7 @@ namespace TelviVia.Tests
         [Fact]
         public void OtherPlayersProfileKeepsNoteAndSendsEmoji()
         {
-            AppHarness.LogIn("play@telvivia.test", "secret2");
+            LogIn("play@telvivia.test", "secret2");
             HandHistoryTests.RecordHand(true, DateTime.UtcNow);
             Account ron = HostApp.Server.State.FindAccount("real@telvivia.test");
             int id = int.Parse(ron.UserId);
@@ -68,6 +75,7 @@ namespace TelviVia.Tests
             AppHarness.Run("pick EmojiItemList 0");
             Assert.Equal(new[] { "EMOJI", "3", AnimationCLS.objEmojiSpriteBtn.Keys.First(), "" }, commands.Single());
             Assert.Equal(0, AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count));
+            SettingsImplementationChanges.ObjPlayerNote.Remove(id); // the mute would hold RealRon's lines at the tables of later tests
         }
 
         static string PathOf(string screen, string image) =>
@@ -81,7 +89,7 @@ namespace TelviVia.Tests
         [Fact]
         public void OwnProfileSendsEmojiAndChangesAvatar()
         {
-            AppHarness.LogIn("real@telvivia.test", "secret1");
+            LogIn("real@telvivia.test", "secret1");
             Account ron = HostApp.Server.State.FindAccount("real@telvivia.test");
             var commands = new List<string[]>();
             var page = Open(() =>
@@ -120,7 +128,7 @@ namespace TelviVia.Tests
         [Fact]
         public void SettingsPopupConfirmsChoicesForTheTable()
         {
-            AppHarness.LogIn("play@telvivia.test", "secret2");
+            LogIn("play@telvivia.test", "secret2");
             bool confirmed = false, theme = false;
             MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", s => theme = true);
             var page = Open(() =>
@@ -150,7 +158,7 @@ namespace TelviVia.Tests
         [Fact]
         public void ChatBoxSendsAndShowsLines()
         {
-            AppHarness.LogIn("play@telvivia.test", "secret2");
+            LogIn("play@telvivia.test", "secret2");
             string[] sent = null;
             var chat = Open(() =>
             {
@@ -183,7 +191,7 @@ namespace TelviVia.Tests
         [Fact]
         public void InfoAndStatsPopupsShowTheTable()
         {
-            AppHarness.LogIn("real@telvivia.test", "secret1");
+            LogIn("real@telvivia.test", "secret1");
             var info = Open(() => new GameTableInfoPopup { IsPageOpen = true, tableid = "101", TableName = "Amsterdam", Min_Limit = 2, Max_Limit = 10, Rake = "5", RakeCap = 1, ShowGameLimit = "NL", ShowGameType = "NLH" });
             string screen = AppHarness.Run("wait 100");
             foreach (string text in new[] { "Table ID", "Amsterdam", "10.00", "5%", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
@@ -211,7 +219,7 @@ namespace TelviVia.Tests
         [Fact]
         public void CloseGameTableViewOkClosesTheTable()
         {
-            AppHarness.LogIn("play@telvivia.test", "secret2");
+            LogIn("play@telvivia.test", "secret2");
             string[] command = null;
             var view = AppHarness.OnUi(() => new Views.GameTables.SubViews.CloseGameTableView());
             view.PopupCommand += c => { command = c; return System.Threading.Tasks.Task.CompletedTask; };

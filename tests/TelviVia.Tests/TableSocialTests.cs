@@ -25,6 +25,7 @@ namespace TelviVia.Tests
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
             AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable);
             GameTable table = (GameTable)AppHarness.Top();
             AppHarness.WaitFor(() => Seat(table, "Player6").PlayerName == "real@telvivia.test" && Shows("Button [btnLobby]"));
             return table;
