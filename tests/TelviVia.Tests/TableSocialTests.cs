@@ -252,8 +252,19 @@ namespace TelviVia.Tests
         {
             GameTable table = Sit("Cairo", "103");
             AppHarness.WaitFor(() => Shows("Button [btnInviteFriend] \"Invite Friends\""));
+            // Another player of the skin, logged in and at a table, gets the invitation.
+            using var lobby = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
+            using var other = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
+            new StreamWriter(lobby.GetStream()) { AutoFlush = true }.Write("LOBBYLOGIN\tplay@telvivia.test\t1002\n");
+            new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("JOINTBL\tplay@telvivia.test\t1\t101\tR\tNL\t9\t127.0.0.1\t1002\n");
+            var reader = new StreamReader(other.GetStream());
+            new StreamReader(lobby.GetStream()).ReadLine();
+            reader.ReadLine();
             AppHarness.Run("tap btnInviteFriend");
             AppHarness.WaitFor(() => Shows("[btnInviteFriend] \"Invite Friends\" disabled"));
+            string line;
+            while (!(line = reader.ReadLine()).StartsWith("GSMBROADCASTINVITATION")) { }
+            Assert.Contains("real@telvivia.test invites you to join him at |Cairo", line);
             AppHarness.Run("tap imgSlider", "tap btnSitOut");
             AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
             // No line of the server opens the blind panels (nothing in the app sets them): set as the table would.
