@@ -3,10 +3,11 @@
 // with a buy-in from the account's balance, STANDUPWATCHER and LOGGEDOUTPLAYER give the seat up
 // (the stack goes back to the balance). Lines as the app's GameTablesViewModel parses them:
 //   OK\t<tableid>\t<my seat, 0 = watcher>\t<session id>
-//   PLAYERS\t<name>\t<stack>\t<seat>\t<email>\t<dealer True|False>\t<avatar>\t<hole cards, -1 = none>\t<sitting out True|False>
+//   PLAYERS\t<name>\t<stack>\t<seat>\t<email>\t<dealer True|False>\t<avatar>\t<hole cards, -1 = none>\t<sitting out True|False>\t<user id>
 //   RESERVEDSEATS\t<seat,seat...>   SEATRESERVED\t<seat>   SEATUNRESERVED\t<seat>   SENDCREDITFORM\t<seat>
 //   FREESEAT\t<seat>   INSUFFICIENTBALANCE\t<seat>\t<message>   INSUFFICIENTCREDIT\t<seat>\t<message>
 //   LOGOUT\t<GameID>\t<tableid>\t<email>\t<seat>   CLEARSTANDUPNSITOUT\t<email>
+//   TBLSPONSOR\t<tableid>\t<logo>\t<page> (a table with a sponsor in the data file; its page opens on a tap of the logo)
 // Seeded players (RingTables[].Seated) sit with the table's maximum buy-in.
 using System;
 using System.Collections.Generic;
@@ -62,6 +63,8 @@ namespace StandInServer
                     }
                     Dictionary<int, string> held = Reserved(t.TableId);
                     if (held.Count > 0) lines.Add("RESERVEDSEATS\t" + string.Join(",", held.Keys.OrderBy(k => k)));
+                    if (mySeat == 0 && !t.Seats.Contains(null)) lines.Add("TABLEFULL");
+                    if (t.SponsorLogo != "") lines.Add(string.Join("\t", "TBLSPONSOR", t.TableId, t.SponsorLogo, t.SponsorLink));
                 }
             }
             foreach (string line in lines) conn.Send(line);
@@ -91,6 +94,7 @@ namespace StandInServer
             {
                 if (!tableOf.TryGetValue(conn, out tableId)) return;
                 tableOf.Remove(conn);
+                positions.Remove(conn);
             }
             if (conn.Email != null) state.Unwatch(tableId, conn.Email);
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);
@@ -194,6 +198,7 @@ namespace StandInServer
             }
             conn.Send(string.Join("\t", "OK", tableId, seat.ToString(CultureInfo.InvariantCulture), session.ToString(CultureInfo.InvariantCulture)));
             Broadcast(tableId, playersLine);
+            SeatTaken(conn, tableId);
             StartDealer(tableId);
         }
 
@@ -225,6 +230,7 @@ namespace StandInServer
             }
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);
             if (logout != null) Broadcast(tableId, logout);
+            if (logout != null) Broadcast(tableId, "NOTTABLEFULL");
             if (logout != null) OfferSeat(tableId);
             if (!leave) conn.Send("CLEARSTANDUPNSITOUT\t" + conn.Email);
             if (leave)
@@ -243,7 +249,14 @@ namespace StandInServer
             Dictionary<int, decimal> table = Stacks(t.TableId);
             if (!table.TryGetValue(seat, out decimal stack)) table[seat] = stack = t.MaxBuyIn;
             return string.Join("\t", "PLAYERS", GameServer.Field(a != null ? a.ScreenName : who), WebApi.Num(stack),
-                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", SatOut(t.TableId, who) ? "True" : "False");
+                seat.ToString(CultureInfo.InvariantCulture), GameServer.Field(who), "False", a != null ? GameServer.Field(a.ProfileImage) : "", "-1", SatOut(t.TableId, who) ? "True" : "False", a != null ? a.UserId : StandInId(who));
+        }
+
+        /// <summary>A stand-in player's id: 9001 on by its place among the data file's seated stand-ins (0 for others).</summary>
+        string StandInId(string name)
+        {
+            int i = state.Tables.SelectMany(t => t.Seated).Where(s => state.FindAccount(s) == null).Distinct(StringComparer.OrdinalIgnoreCase).ToList().FindIndex(s => Same(s, name));
+            return i < 0 ? "0" : (9001 + i).ToString(CultureInfo.InvariantCulture);
         }
 
         IEnumerable<int> ReleaseReservations(string tableId, string email)

@@ -19,22 +19,28 @@ namespace TelviVia.Tests
     /// </summary>
     public class TableSocialTests
     {
-        static GameTable Sit()
+        static GameTable Sit(string name = "Barcelona", string id = "102")
+        {
+            Watch(name, id);
+            AppHarness.Run("tap Player6");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable);
+            GameTable table = (GameTable)AppHarness.Top();
+            AppHarness.WaitFor(() => Seat(table, "Player6").PlayerName == "real@telvivia.test" && Shows("Button [btnLobby]"));
+            return table;
+        }
+
+        static void Watch(string name, string id, bool asksForGps = false)
         {
             // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
             // reach this app's popups.
             App.objMainUserViewModel?.CloseSocketConnection();
             AppHarness.LogIn("real@telvivia.test", "secret1");
             AppHarness.Run("tap lblTabRingGames");
-            AppHarness.WaitFor(() => Shows("\"Barcelona\""));
-            AppHarness.Run("tap Barcelona");
-            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("Barcelona [102]"));
-            AppHarness.Run("tap Player6");
-            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
-            AppHarness.Run("slide BlindsRangeSlider 50", "tap ImgSeatOnTable");
-            GameTable table = (GameTable)AppHarness.Top();
-            AppHarness.WaitFor(() => Seat(table, "Player6").PlayerName == "real@telvivia.test" && Shows("Button [btnLobby]"));
-            return table;
+            AppHarness.WaitFor(() => Shows("\"" + name + "\""));
+            AppHarness.Run("tap " + name);
+            AppHarness.WaitFor(() => asksForGps ? AppHarness.Top() is TelviVia.Views.CommanPages.GPSPopup : AppHarness.Top() is GameTable && Shows(name + " [" + id + "]"));
         }
 
         static bool Shows(string text) => AppHarness.Screen().Contains(text);
@@ -84,20 +90,42 @@ namespace TelviVia.Tests
         /// <summary>
         /// A line sent from the chat box comes back from the server (CHAT) and shows; the dealer
         /// tab holds it and the hand's events (MESSAGE); a chat ban refuses with its toast.
+        /// Issue 9: the player and dealer colours and the font size of the chat settings show.
         /// </summary>
         [Fact]
         public void ChatSendsShowsAndRefusesABan()
         {
             Sit();
+            (string p, string d, string size) = (SettingsImplementationChanges.PColor, SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSize);
+            (SettingsImplementationChanges.PColor, SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSize) = ("#FF6347", "#7CFC00", "18");
+            try
+            {
+                AppHarness.Run("tap IconChat");
+                AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
+                AppHarness.Run("type TxtMessage hello table", "tap #0.1.5.1");
+                AppHarness.WaitFor(() => Shows("\"hello table\" color=#FFFF6347 size=18"));
+                ModCommon.IsChatBan = true;
+                try { Assert.Contains("[toast] Your chat has been blocked.", Printed("type TxtMessage again", "tap #0.1.5.1")); }
+                finally { ModCommon.IsChatBan = false; }
+                AppHarness.Run("tap lblDealerChatTab");
+                AppHarness.WaitFor(() => Shows("\"real@telvivia.test : hello table\"") && Shows("Dealing flop\" color=#FF7CFC00 size=18"), 40000);
+            }
+            finally { (SettingsImplementationChanges.PColor, SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSize) = (p, d, size); }
+            AppHarness.Run("back");
+            Leave();
+        }
+
+        /// <summary>A watcher's line is refused with its toast while watchers may not chat.</summary>
+        [Fact]
+        public void WatcherChatRefusedWhenNotAllowed()
+        {
+            Watch("Edinburgh", "105");
             AppHarness.Run("tap IconChat");
             AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
-            AppHarness.Run("type TxtMessage hello table", "tap #0.1.5.1");
-            AppHarness.WaitFor(() => Shows("\"hello table\""));
-            ModCommon.IsChatBan = true;
-            try { Assert.Contains("[toast] Your chat has been blocked.", Printed("type TxtMessage again", "tap #0.1.5.1")); }
-            finally { ModCommon.IsChatBan = false; }
-            AppHarness.Run("tap lblDealerChatTab");
-            AppHarness.WaitFor(() => Shows("\"real@telvivia.test : hello table\"") && Shows("Dealing flop"), 40000);
+            ModCommon.AllowWatcherChat = "N";
+            try { Assert.Contains("[toast] Observer is not allowed to chat.", Printed("type TxtMessage hi", "tap #0.1.5.1")); }
+            finally { ModCommon.AllowWatcherChat = "Y"; }
+            Assert.DoesNotContain("\"hi\"", AppHarness.Screen());
             AppHarness.Run("back");
             Leave();
         }
@@ -129,7 +157,9 @@ namespace TelviVia.Tests
         {
             GameTable table = Sit();
             AppHarness.Run("tap Player2", "tap #0.9.0", "type ColorNote fish", "toggle chkMutePlayer", "tap ImgClosePopup");
-            AppHarness.WaitFor(() => Seat(table, "Player2").PlayerColorNote.A > 0);
+            // The server's id of the player (PLAYERS [9]) keys the note; the colour backs the seat's name.
+            AppHarness.WaitFor(() => Shows("[lblPlayerName] \"" + Seat(table, "Player2").PlayerDisplayName + "\" bg=#"));
+            Assert.True(Seat(table, "Player2").PlayerId > 9000);
             var note = SettingsImplementationChanges.ObjPlayerNote[Seat(table, "Player2").PlayerId];
             Assert.True(note.IsMutePlayer && note.PlayerTagText == "fish");
             SettingsImplementationChanges.ObjPlayerNote.Clear();
@@ -197,6 +227,55 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
+        /// A watcher of a full table (Edinburgh) joins its waiting list and leaves it through the
+        /// seat panel, as the server's WAITRANK and CLEARJOINWAITLIST tell.
+        /// </summary>
+        [Fact]
+        public void WaitingListOfAFullTableThroughTheSeatPanel()
+        {
+            Watch("Edinburgh", "105");
+            RingTable t = HostApp.Server.State.FindTable("105");
+            AppHarness.WaitFor(() => Shows("Button [btnJoinWaitList]"));
+            AppHarness.Run("tap btnJoinWaitList");
+            AppHarness.WaitFor(() => Shows("Button [btnUnjoinWaitList]") && t.WaitingList.Contains("real@telvivia.test"));
+            AppHarness.Run("tap btnUnjoinWaitList");
+            AppHarness.WaitFor(() => Shows("Button [btnJoinWaitList]") && t.WaitingList.Count == 0);
+            Leave();
+        }
+
+        /// <summary>
+        /// Alone at a table (Cairo) the seat panel invites friends once (INVITEALL); a blind
+        /// posted from the blind panel deals the sitting-out player in again (IS_BACK).
+        /// </summary>
+        [Fact]
+        public void AloneInvitesFriendsAndAPostedBlindComesBack()
+        {
+            GameTable table = Sit("Cairo", "103");
+            AppHarness.WaitFor(() => Shows("Button [btnInviteFriend] \"Invite Friends\""));
+            // Another player of the skin, logged in and at a table, gets the invitation.
+            using var lobby = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
+            using var other = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
+            new StreamWriter(lobby.GetStream()) { AutoFlush = true }.Write("LOBBYLOGIN\tplay@telvivia.test\t1002\n");
+            new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("JOINTBL\tplay@telvivia.test\t1\t101\tR\tNL\t9\t127.0.0.1\t1002\n");
+            var reader = new StreamReader(other.GetStream());
+            new StreamReader(lobby.GetStream()).ReadLine();
+            reader.ReadLine();
+            AppHarness.Run("tap btnInviteFriend");
+            AppHarness.WaitFor(() => Shows("[btnInviteFriend] \"Invite Friends\" disabled"));
+            string line;
+            while (!(line = reader.ReadLine()).StartsWith("GSMBROADCASTINVITATION")) { }
+            Assert.Contains("real@telvivia.test invites you to join him at |Cairo", line);
+            AppHarness.Run("tap imgSlider", "tap btnSitOut");
+            AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
+            // No line of the server opens the blind panels (nothing in the app sets them): set as the table would.
+            var panel = (CSTActionControl)typeof(GameTable).GetField("ActionControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
+            AppHarness.OnUi(() => panel.ControlPNLType = GameActionPanel.POSTBBBLINDPANEL);
+            AppHarness.Run("tap btnPostBB");
+            AppHarness.WaitFor(() => !Shows("\"Sitting Out\""));
+            Leave();
+        }
+
+        /// <summary>
         /// The table socket lost: the no-internet view shows, and the table rejoins (the seat
         /// still held) and the view goes.
         /// </summary>
@@ -209,6 +288,73 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => Shows("NoInternetView [NoInterNetConnectionView]"));
             AppHarness.WaitFor(() => !Shows("NoInternetView [NoInterNetConnectionView]") && Seat(table, "Player6").PlayerName == "real@telvivia.test", 20000);
             Leave();
+        }
+
+        /// <summary>
+        /// Table info from the slider menu with the table's values (Cairo: limit and game type each
+        /// in its place), closed by OK; the sponsor's logo (TBLSPONSOR) opens its page.
+        /// </summary>
+        [Fact]
+        public void TableInfoAndSponsorPage()
+        {
+            Watch("Cairo", "103");
+            AppHarness.Run("tap imgSlider", "tap btnInfo");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTableInfoPopup);
+            string screen = AppHarness.Screen();
+            foreach (string text in new[] { "103", "Cairo", "20.00", "100.00", "5%", "3.00", "FL", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("[SponserLogo] src=https://sponsor.example/logos/cairo.png"));
+            AppHarness.Run("tap SponserLogo");
+            AppHarness.WaitFor(() => Shows("WebView [Browser] url=https://sponsor.example/cairo"), 5000);
+            AppHarness.Run("back", "tap ImgClosePopup");
+            Leave();
+        }
+
+        /// <summary>
+        /// A table that needs GPS (Florence): with location off GPSPopup asks, and Allow turns it
+        /// on (the location stand-in's position); the position goes to the server (GEOLOCAITON),
+        /// which refuses it (GEOLOGOUT) next to another player's.
+        /// </summary>
+        [Fact]
+        public void TableThatNeedsGpsAsksAndSendsThePosition()
+        {
+            var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", null);
+            try
+            {
+                Watch("Florence", "106", true);
+                // Another player watching the table a few metres away.
+                using var other = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort);
+                new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("JOINTBL\tplay@telvivia.test\t3\t106\tR\tPL\t9\t127.0.0.1\t1002\nGEOLOCAITON\t38.7224\t-9.1393\n");
+                ServerHost.Log = lines.Enqueue;
+                Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", "38.7223,-9.1393");
+                string printed = Printed("tap ImgAllow", "wait 1000");
+                Assert.Contains("[gps] enable requested", printed);
+                Assert.Contains("[toast] Players in close proximity cannot play at the same table", printed);
+                Assert.Contains("TCP < real@telvivia.test GEOLOCAITON 38.7223 -9.1393", lines);
+            }
+            finally { ServerHost.Log = null; Environment.SetEnvironmentVariable("TELVIVIA_LOCATION", null); }
+            Leave();
+        }
+
+        /// <summary>A table whose server can't be reached shows CloseGameTableView; its OK closes the table.</summary>
+        [Fact]
+        public void TableThatCannotConnectShowsTheCloseView()
+        {
+            App.objMainUserViewModel?.CloseSocketConnection();
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"Cairo\""));
+            string port = SettingsImplementationChanges.ServerPort;
+            try
+            {
+                SettingsImplementationChanges.ServerPort = "1";
+                AppHarness.Run("tap Cairo");
+                AppHarness.WaitFor(() => Shows("CloseGameTableView"));
+            }
+            finally { SettingsImplementationChanges.ServerPort = port; }
+            AppHarness.Run("tap ImgExit");
+            AppHarness.WaitFor(() => ModCommon.ActiveGameList.Count == 0 && !(AppHarness.Top() is GameTable));
         }
 
         /// <summary>Issue 9: the theme chosen in the settings shows on the next table.</summary>
