@@ -44,7 +44,7 @@ namespace StandInServer
         public static int ActionTimeoutMs = 30000;
         /// <summary>The stand-in seats act after this delay.</summary>
         public static int BotDelayMs = 300;
-        /// <summary>The pause before a hand and after its result.</summary>
+        /// <summary>The pause before a hand and after its result (also between its pots and the streets of an all-in run-out).</summary>
         public static int HandPauseMs = 1500;
 
         /// <summary>Tables whose dealer loop runs (guarded by sync).</summary>
@@ -153,11 +153,12 @@ namespace StandInServer
                 case "MUCKCARDS":
                     Hand shown;
                     lock (sync) lastHand.TryGetValue(TableOf(conn), out shown);
-                    shown = h ?? shown;
+                    // The offer is of the hand being settled, or (once the next one is dealt) of the last hand.
+                    shown = h != null && h.Players.Any(x => x.OfferedShow) ? h : shown;
                     Player who = shown?.Players.FirstOrDefault(x => Same(x.Who, conn.Email) && x.OfferedShow);
+                    if (who != null) who.OfferedShow = false; // answered: shown or mucked
                     if (who != null && f[0] == "SHOWCARDS")
                     {
-                        who.OfferedShow = false;
                         shown.Record.Players.First(x => x.Seat == who.Seat).Shown = true;
                         Broadcast(shown.TableId, string.Join("\t", "PLAYERCARDSINGAME", N(who.Seat), N(shown.Number), string.Join(" ", who.Cards)));
                     }
@@ -265,7 +266,8 @@ namespace StandInServer
             for (int s = 0; s < 3 && onToShowdown; s++)
             {
                 Collect(h);
-                await Task.Delay(BotDelayMs).ConfigureAwait(false);
+                // With no betting left (all in) the board runs out at the pace of a hand's result, so the tables show each street.
+                await Task.Delay(CanAct(h).Count <= 1 ? HandPauseMs : BotDelayMs).ConfigureAwait(false);
                 if (h.RitVotes == null && Live(h).Count >= 2 && CanAct(h).Count <= 1 && IsRunTwice(t.GameID))
                     await OfferRunTwice(h).ConfigureAwait(false);
                 h.Street = streets[s];
@@ -274,7 +276,7 @@ namespace StandInServer
                 onToShowdown = await Betting(h, null).ConfigureAwait(false);
             }
             Collect(h);
-            Settle(h);
+            await Settle(h).ConfigureAwait(false);
             await Task.Delay(HandPauseMs).ConfigureAwait(false);
             Finish(h);
         }
@@ -530,8 +532,8 @@ namespace StandInServer
             return pots;
         }
 
-        /// <summary>Each pot to its winner(s): WINNER (and WINNERRIT for a second board); stacks updated.</summary>
-        void Settle(Hand h)
+        /// <summary>Each pot to its winner(s): WINNER (and WINNERRIT for a second board), a pause between pots; stacks updated.</summary>
+        async Task Settle(Hand h)
         {
             RingTable t = h.Table;
             bool omaha = HoleCards(t.GameID) > 2;
@@ -560,6 +562,7 @@ namespace StandInServer
             for (int k = 0; k < pots.Count; k++)
             {
                 Pot pot = pots[k];
+                if (k > 0) await Task.Delay(HandPauseMs).ConfigureAwait(false);
                 decimal second = h.Board2 != null ? Math.Floor(pot.Amount * 50) / 100 : 0;
                 Award(h, pot, k, pots.Count, pot.Amount - second, h.Board, omaha, false);
                 if (h.Board2 != null) Award(h, pot, k, pots.Count, second, h.Board2, omaha, true);

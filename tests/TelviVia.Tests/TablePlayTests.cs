@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using StandInServer;
+using TelviVia.Host;
+using TelviVia.UtilityClasses;
+using TelviVia.Views.CocossharpGameTable.POPUPPAGES;
+using TelviVia.Views.GameTables;
+using Xunit;
+
+namespace TelviVia.Tests
+{
+    /// <summary>
+    /// Hands played through the game table page at tables of their own (added to the stand-in
+    /// server for the test and taken away after it, so no other test's hand is in play there),
+    /// some with a second player over a plain socket.
+    /// </summary>
+    public class TablePlayTests : IDisposable
+    {
+        const string Me = "play@telvivia.test", Second = "second@telvivia.test";
+        static ServerState State => HostApp.Server.State;
+
+        public TablePlayTests()
+        {
+            TableServer.BotDelayMs = 30;
+        }
+
+        public void Dispose()
+        {
+            TableServer.BotDelayMs = 300;
+        }
+
+        /// <summary>A play-money table (blinds 100/200, buy-in 4000 to 20000) with stand-ins from seat 3 on.</summary>
+        private static RingTable Fresh(string id, string name, int gameId, params string[] standIns)
+        {
+            AppHarness.LogIn(Me, "secret2");
+            var t = new RingTable { TableId = id, Name = name, GameID = gameId, MoneyType = "P", Limit = "NL", MaxPlayers = 6, SmallBlind = 100, BigBlind = 200, MinBuyIn = 4000, MaxBuyIn = 20000, Stakes = "Low", Seats = new string[6] };
+            standIns.CopyTo(t.Seats, 2);
+            lock (State.Sync)
+            {
+                State.Tables.Add(t);
+                State.FindAccount(Me).PlayChips += 4000;
+            }
+            return t;
+        }
+
+        /// <summary>The player leaves the table (a turn answered first), then the table goes.</summary>
+        private static void Leave(RingTable t)
+        {
+            AppHarness.WaitFor(() =>
+            {
+                string screen = Play();
+                if (!screen.Contains("Button [btnCheck]") && !screen.Contains("Button [btnCall]"))
+                    AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit" : "tap btnClose");
+                return ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
+            lock (State.Sync) State.Tables.Remove(t);
+        }
+
+        private static void Sit(RingTable t, string seat, int buyIn)
+        {
+            AppHarness.Run("tap lblTabRingGames");
+            AppHarness.WaitFor(() => Shows("\"" + t.Name + "\""));
+            AppHarness.Run("tap " + t.Name);
+            AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows(t.Name + " [" + t.TableId + "]"));
+            AppHarness.Run("tap " + seat);
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider " + buyIn, "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"PlayPam\""));
+        }
+
+        private static bool Shows(string text) => AppHarness.Screen().Contains(text);
+
+        /// <summary>A turn on the page answered with check, else call; returns the screen before.</summary>
+        private static string Play()
+        {
+            string screen = AppHarness.Screen();
+            if (screen.Contains("Button [btnCheck]")) AppHarness.Run("tap btnCheck");
+            else if (screen.Contains("Button [btnCall]")) AppHarness.Run("tap btnCall");
+            return screen;
+        }
+
+        /// <summary>A turn on the page answered all in: the bet bar's All In and Raise, else Call.</summary>
+        private static void AllIn(string screen)
+        {
+            if (screen.Contains("Button [btnBetRaise]")) AppHarness.Run(screen.Contains("[btnPre1]") ? "tap btnPre1" : "tap btnPost1", "tap btnBetRaise");
+            else if (screen.Contains("Button [btnCall]")) AppHarness.Run("tap btnCall");
+        }
+
+        private static long HandNumber(string screen) => long.Parse("0" + Regex.Match(screen, "Hand Number : (\\d+)").Groups[1].Value);
+
+        /// <summary>The seats whose callout reads Winner or Split.</summary>
+        private static IEnumerable<int> Winners(string screen) =>
+            Regex.Matches(screen, "\\[Player(\\d+)\\](?:(?!\\[lblPlayerTimer\\]).)*lblPlayerAction\\] \"(Winner|Split)", RegexOptions.Singleline).Select(m => int.Parse(m.Groups[1].Value));
+
+        private static HandRecord Hand(RingTable t, Func<HandRecord, bool> match)
+        {
+            lock (State.Sync) return State.Hands.LastOrDefault(h => h.TableId == t.TableId && match(h));
+        }
+
+        /// <summary>
+        /// A second player (a play-money account added for the test) at the table over a plain
+        /// socket; each of its turns is answered with what Act gives for the MOVE line.
+        /// </summary>
+        sealed class Other : IDisposable
+        {
+            readonly RingTable table;
+            readonly int seat;
+            readonly TcpClient client = new TcpClient("127.0.0.1", HostApp.Server.TcpPort);
+            readonly StreamWriter writer;
+            readonly List<string[]> lines = new List<string[]>();
+
+            public Other(RingTable table, int seat, int buyIn, Func<string[], string> act)
+            {
+                this.table = table;
+                this.seat = seat;
+                lock (State.Sync)
+                {
+                    if (State.FindAccount(Second) == null)
+                        State.Accounts.Add(new Account { UserId = "1909", Email = Second, Password = "secret9", ScreenName = "SecondSid", IsPlayMoney = true });
+                    State.FindAccount(Second).PlayChips += buyIn;
+                }
+                writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                var reader = new StreamReader(client.GetStream());
+                new Thread(() =>
+                {
+                    try
+                    {
+                        string line;
+                        while ((line = reader.ReadLine()) != null)
+                        {
+                            string[] f = line.Split('\t');
+                            lock (lines) lines.Add(f);
+                            if (f[0] == "MOVE" && f[1] == seat.ToString()) Send(act(f), Second, table.TableId, "0");
+                        }
+                    }
+                    catch (IOException) { }
+                    catch (ObjectDisposedException) { }
+                }) { IsBackground = true }.Start();
+                Send("JOINTBL", Second, table.GameID.ToString(), table.TableId, "P", "NL", "6", "127.0.0.1", "1909");
+                Send("LOGIN", Second, seat.ToString(), table.GameID.ToString(), table.TableId, buyIn.ToString(), "P", "100", "200", "4000");
+            }
+
+            void Send(params string[] fields)
+            {
+                lock (writer) writer.WriteLine(string.Join("\t", fields));
+            }
+
+            public bool Saw(Func<string[], bool> match)
+            {
+                lock (lines) return lines.Any(match);
+            }
+
+            /// <summary>Both seats were dealt into the hand.</summary>
+            public bool BothIn(long hand, int mine) =>
+                Saw(f => f[0] == "PLAYERCARDS" && f[1] == hand.ToString() && f.Any(x => x.StartsWith(mine + "&")) && f.Any(x => x.StartsWith(seat + "&")));
+
+            public void Dispose()
+            {
+                Send("LOGGEDOUTPLAYER", table.GameID.ToString(), table.TableId, Second, seat.ToString());
+                AppHarness.WaitFor(() => { lock (State.Sync) return !table.IsSeated(Second); });
+                client.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// With auto-muck off (the table's setting, sent on sitting), the player left alone when
+        /// the other folds is offered Show and Muck; Show sends SHOWCARDS and the server shows the
+        /// cards to the table (PLAYERCARDSINGAME of the seat); the buttons go.
+        /// </summary>
+        [Fact]
+        public void ShowIsOfferedWhenTheOtherFoldsAndShowsTheCards()
+        {
+            RingTable t = Fresh("911", "Riga", 1);
+            bool autoMuck = SettingsImplementationChanges.AUTOMUCK;
+            SettingsImplementationChanges.AUTOMUCK = false;
+            try
+            {
+                Sit(t, "Player1", 4000);
+                using var other = new Other(t, 2, 4000, move => "FOLD");
+                string offered = "";
+                AppHarness.WaitFor(() => (offered = Play()).Contains("Button [btnShow]"), 60000);
+                Assert.Contains("Button [btnMuck]", offered);
+                AppHarness.Run("tap btnShow");
+                AppHarness.WaitFor(() => other.Saw(f => f[0] == "PLAYERCARDSINGAME" && f[1] == "1") && !Shows("Button [btnShow]"), 30000);
+            }
+            finally
+            {
+                SettingsImplementationChanges.AUTOMUCK = autoMuck;
+                Leave(t);
+            }
+        }
+
+        /// <summary>
+        /// The player (4000) and the second player (6000) all in, the stand-in calling: the main
+        /// pot and the side pot each go to the best hand among their own players, and the page
+        /// shows the side pot and each pot's winner.
+        /// </summary>
+        [Fact]
+        public void SidePotAndMainPotGoToTheirOwnWinnersOnThePage()
+        {
+            RingTable t = Fresh("912", "Sofia", 1, "Ava");
+            var winners = new Dictionary<long, HashSet<int>>();
+            var sidePots = new HashSet<long>();
+            try
+            {
+                Sit(t, "Player1", 4000);
+                Other other = null;
+                using (other = new Other(t, 2, 6000, move => other.BothIn(long.Parse(move[7]), 1) ? "ALLIN" : "FOLD"))
+                {
+                    HandRecord hand = null;
+                    AppHarness.WaitFor(() =>
+                    {
+                        string screen = AppHarness.Screen();
+                        long number = HandNumber(screen);
+                        if (other.BothIn(number, 1)) AllIn(screen); else Play();
+                        if (!winners.ContainsKey(number)) winners[number] = new HashSet<int>();
+                        winners[number].UnionWith(Winners(screen));
+                        if (Regex.IsMatch(screen, "\\[SidePot1\\]\\s+StackLayout.*\\n.*\\n\\s+Label \\[lblChipValue\\] \"\\d")) sidePots.Add(number);
+                        hand = Hand(t, h => h.Pots.Count == 2 && h.Actions.Count(a => a.Action == "All-In" && a.Seat <= 2) == 2);
+                        return hand != null && winners.ContainsKey(hand.HandNumber) && hand.Pots.All(p => winners[hand.HandNumber].Contains(p.Winners[0]));
+                    }, 90000);
+                    Assert.Contains(hand.HandNumber, sidePots);
+                    foreach (PotRecord pot in hand.Pots)
+                    {
+                        long Score(HandPlayer p) => HandRanking.Best(p.Cards, hand.Board, false, out _);
+                        Assert.Equal(hand.Players.Where(p => pot.PotId == 0 || p.Committed > hand.Players.Min(x => x.Committed)).Max(Score), Score(hand.Players.Single(p => p.Seat == pot.Winners[0])));
+                    }
+                }
+            }
+            finally
+            {
+                Leave(t);
+            }
+        }
+
+        /// <summary>
+        /// At a run-it-twice table the player all in against the stand-in's call is asked to run
+        /// it twice; Accept deals the second board, shown on the page and recorded.
+        /// </summary>
+        [Fact]
+        public void RunItTwiceAcceptedDealsTheSecondBoardOnThePage()
+        {
+            RingTable t = Fresh("913", "Tallinn", 13, "Ava");
+            try
+            {
+                Sit(t, "Player1", 4000);
+                bool shown = false;
+                AppHarness.WaitFor(() =>
+                {
+                    string screen = AppHarness.Screen();
+                    if (screen.Contains("Button [btnAccept]")) AppHarness.Run("tap btnAccept");
+                    else AllIn(screen);
+                    shown |= Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
+                    return shown && Hand(t, h => h.Board2 != null) != null;
+                }, 60000);
+            }
+            finally
+            {
+                Leave(t);
+            }
+        }
+
+        /// <summary>
+        /// Call Any chosen among the pre-play buttons while the stand-in acts plays itself when
+        /// the turn comes: the server records more calls and checks of the seat than were tapped.
+        /// </summary>
+        [Fact]
+        public void PrePlayChoiceActsWhenTheTurnComes()
+        {
+            RingTable t = Fresh("914", "Utrecht", 1, "Ava");
+            TableServer.BotDelayMs = 1500;
+            try
+            {
+                Sit(t, "Player1", 4000);
+                int tapped = 0;
+                AppHarness.WaitFor(() =>
+                {
+                    string screen = AppHarness.Screen();
+                    if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
+                    {
+                        Play();
+                        tapped++;
+                    }
+                    else if (screen.Contains("Button [btnPreCallAny] \"Call Any"))
+                        AppHarness.Run("tap btnPreCallAny");
+                    lock (State.Sync)
+                        return State.Hands.Where(h => h.TableId == t.TableId).Sum(h => h.Actions.Count(x => x.Seat == 1 && (x.Action == "Call" || x.Action == "Check"))) > tapped;
+                }, 90000);
+            }
+            finally
+            {
+                TableServer.BotDelayMs = 30;
+                Leave(t);
+            }
+        }
+    }
+}
