@@ -34,10 +34,17 @@ namespace TelviVia.Tests
             TableServer.BotDelayMs = 300;
         }
 
+        /// <summary>Logs in a new app; the earlier app's lobby socket goes first, so its LOGOUT or lost connection can't reach this app's popups.</summary>
+        private static void LogIn(string email, string password)
+        {
+            AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
+            AppHarness.LogIn(email, password);
+        }
+
         /// <summary>A play-money table (blinds 100/200, buy-in 4000 to 20000) with stand-ins from seat 3 on.</summary>
         private static RingTable Fresh(string id, string name, int gameId, params string[] standIns)
         {
-            AppHarness.LogIn(Me, "secret2");
+            LogIn(Me, "secret2");
             var t = new RingTable { TableId = id, Name = name, GameID = gameId, MoneyType = "P", Limit = "NL", MaxPlayers = 6, SmallBlind = 100, BigBlind = 200, MinBuyIn = 4000, MaxBuyIn = 20000, Stakes = "Low", Seats = new string[6] };
             standIns.CopyTo(t.Seats, 2);
             lock (State.Sync)
@@ -296,6 +303,67 @@ namespace TelviVia.Tests
             {
                 TableServer.BotDelayMs = 30;
                 Leave(t);
+            }
+        }
+
+        /// <summary>The bet or raise button after the preset is tapped.</summary>
+        private static string After(string preset) => Regex.Match(AppHarness.Run("tap " + preset), "btnBetRaise\\] \"([^\"]*)").Groups[1].Value;
+
+        /// <summary>
+        /// The game settings saved from the side menu (pre-flop slots 1 and 2 at 1 and 5 big
+        /// blinds, post-flop slot 4 at 80% of the pot) give the table's bet bar its presets:
+        /// pre-flop big-blind multiples, one below the least raise greyed and refused, All In the
+        /// stack; after the flop (pot 400) Min, 1/2, 2/3 (0.66) and 80% of the pot.
+        /// </summary>
+        [Fact]
+        public void BetBarPresetsFollowTheGameSettings()
+        {
+            RingTable t = null;
+            string[] saved = { SettingsImplementationChanges.PreFlopBtn1, SettingsImplementationChanges.PreRange1, SettingsImplementationChanges.PreFlopBtn2,
+                SettingsImplementationChanges.PreRange2, SettingsImplementationChanges.PostFlopBtn4, SettingsImplementationChanges.PostRange4 };
+            try
+            {
+                // The side menu's Settings (a real-money player's menu; the settings are the device's).
+                LogIn("real@telvivia.test", "secret1");
+                AppHarness.WaitFor(() => App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
+                AppHarness.Run("tap ImgMenuOption", "wait 200");
+                string path = AppHarness.OnUi(() =>
+                {
+                    ScreenNode label = HostScreen.Find("Settings");
+                    return label.Parent.Children.SkipWhile(n => n != label).First(n => n.Element?.GetType() == typeof(Xamarin.Forms.BoxView)).Path;
+                });
+                AppHarness.Run("tap #" + path, "wait 500", "pick SettingsMenu 3", "wait 300", "tap btnPreFlop1", "tap PreF1BigBlind", "slide BigBlind1Slider 1",
+                    "tap btnPreFlop2", "tap PreF2BigBlind", "slide BigBlind2Slider 5", "tap btnPostFlop4", "tap PostF4PercentPot", "slide PostFlop4Slider 80", "tap lblSaveButton", "wait 300", "tap ImgClosePopup", "wait 300");
+                t = Fresh("915", "Vienna", 1, "Ava");
+                Sit(t, "Player1", 4000);
+
+                AppHarness.WaitFor(() => Shows("[btnPre1]") && Shows("Button [btnBetRaise]"), 30000);
+                string screen = AppHarness.Screen();
+                foreach (string preset in new[] { "btnPre1] \"All In", "btnPre2] \"4 BB", "btnPre3] \"3 BB", "btnPre4] \"5 BB", "btnPre5] \"1 BB" })
+                    Assert.Contains(preset, screen);
+                Assert.Equal("Raise 1000", After("btnPre4"));
+                Assert.Equal("Raise 1000", After("btnPre5"));
+                Assert.Equal("Raise 600", After("btnPre3"));
+                Assert.Equal("Raise 4000", After("btnPre1"));
+                Play();
+
+                AppHarness.WaitFor(() => Shows("[btnPost1]") && Shows("Button [btnBetRaise] \"Bet"), 30000);
+                Assert.Contains("btnPost2] \"80% Pt", AppHarness.Screen());
+                Assert.Equal("Bet 200", After("btnPost4"));
+                Assert.Equal("Bet 264", After("btnPost3"));
+                Assert.Equal("Bet 320", After("btnPost2"));
+                Assert.Equal("Bet 3800", After("btnPost1"));
+                Assert.Equal("Bet 200", After("btnPost5"));
+            }
+            finally
+            {
+                SettingsImplementationChanges.PreFlopBtn1 = saved[0];
+                SettingsImplementationChanges.PreRange1 = saved[1];
+                SettingsImplementationChanges.PreFlopBtn2 = saved[2];
+                SettingsImplementationChanges.PreRange2 = saved[3];
+                SettingsImplementationChanges.PostFlopBtn4 = saved[4];
+                SettingsImplementationChanges.PostRange4 = saved[5];
+                if (t != null) Leave(t);
             }
         }
     }
