@@ -934,7 +934,8 @@ namespace TelviVia.Views.GameTables
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                if (ActionControl.ControlPNLType != GameActionPanel.SITBACKPANEL && ActionControl.ControlPNLType != GameActionPanel.IAMBACKPANEL)
+                GameActionPanel panel = ActionControl.ControlPNLType;
+                if (panel != GameActionPanel.SITBACKPANEL && panel != GameActionPanel.IAMBACKPANEL && panel != GameActionPanel.JOINWAITLISTPANEL && panel != GameActionPanel.WAITRANKPANEL)
                     ActionControl.ControlPNLType = GameActionPanel.HIDEPANEL;
             });
         }
