@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -33,10 +34,19 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// A new App logged in through its login page, on the lobby's home tab (the notification
-        /// banners that the lobby opens for a real-money player closed).
+        /// banners that the lobby opens for a real-money player closed). The earlier app's lobby
+        /// socket goes first, so its LOGOUT or lost connection can't reach this app's popups.
         /// </summary>
         public static void LogIn(string email, string password)
         {
+            OnUi(() =>
+            {
+                App.objMainUserViewModel?.CloseSocketConnection();
+                // and its tables' sockets, as the closing app would: the server lets their seats go.
+                foreach (Page table in TelviVia.UtilityClasses.ModCommon.ActiveGameList.Values.OfType<Page>())
+                    (table.BindingContext as TelviVia.ViewModels.GameTables.GameTablesViewModel)?.CloseSocketConnection();
+                return true;
+            });
             TelviVia.UtilityClasses.SettingsImplementationChanges.IsRememberMe = false;
             TelviVia.UtilityClasses.SettingsImplementationChanges.App_Id = string.Empty;
             Start();
@@ -48,6 +58,19 @@ namespace TelviVia.Tests
                 Run("back");
             }
             WaitFor(() => Top() is TelviVia.Views.Home.HomeLobby);
+        }
+
+        /// <summary>Leaves every open table (a turn answered first) and waits until no popup is left.</summary>
+        public static void LeaveTables()
+        {
+            WaitFor(() =>
+            {
+                string screen = Screen();
+                Run(Top() is TelviVia.Views.CocossharpGameTable.POPUPPAGES.TableExitPopup ? "tap ImgExit"
+                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
+                return TelviVia.UtilityClasses.ModCommon.ActiveGameList.Count == 0;
+            }, 30000);
+            WaitFor(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0);
         }
 
         /// <summary>
@@ -81,7 +104,8 @@ namespace TelviVia.Tests
             Stopwatch watch = Stopwatch.StartNew();
             while (!HostPlatform.RunOnUi(condition))
             {
-                Assert.True(watch.ElapsedMilliseconds < timeoutMs, "timed out waiting");
+                if (watch.ElapsedMilliseconds >= timeoutMs)
+                    Assert.Fail("timed out waiting; the screen:\n" + Screen());
                 Thread.Sleep(20);
             }
         }

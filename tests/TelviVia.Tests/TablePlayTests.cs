@@ -34,17 +34,10 @@ namespace TelviVia.Tests
             TableServer.BotDelayMs = 300;
         }
 
-        /// <summary>Logs in a new app; the earlier app's lobby socket goes first, so its LOGOUT or lost connection can't reach this app's popups.</summary>
-        private static void LogIn(string email, string password)
-        {
-            AppHarness.OnUi(() => { App.objMainUserViewModel?.CloseSocketConnection(); return true; });
-            AppHarness.LogIn(email, password);
-        }
-
         /// <summary>A play-money table (blinds 100/200, buy-in 4000 to 20000) with stand-ins from seat 3 on.</summary>
         private static RingTable Fresh(string id, string name, int gameId, params string[] standIns)
         {
-            LogIn(Me, "secret2");
+            AppHarness.LogIn(Me, "secret2");
             var t = new RingTable { TableId = id, Name = name, GameID = gameId, MoneyType = "P", Limit = "NL", MaxPlayers = 6, SmallBlind = 100, BigBlind = 200, MinBuyIn = 4000, MaxBuyIn = 20000, Stakes = "Low", Seats = new string[6] };
             standIns.CopyTo(t.Seats, 2);
             lock (State.Sync)
@@ -324,7 +317,7 @@ namespace TelviVia.Tests
             try
             {
                 // The side menu's Settings (a real-money player's menu; the settings are the device's).
-                LogIn("real@telvivia.test", "secret1");
+                AppHarness.LogIn("real@telvivia.test", "secret1");
                 AppHarness.WaitFor(() => App.objMainUserViewModel.objAsyncSocketClient != null && App.objMainUserViewModel.PlayerChip > 0);
                 AppHarness.Run("tap ImgMenuOption", "wait 200");
                 string path = AppHarness.OnUi(() =>

@@ -19,13 +19,6 @@ namespace TelviVia.Tests
     /// </summary>
     public class TablePopupTests
     {
-        /// <summary>Logs in after closing the earlier app's lobby socket, so its LOGOUT (logged in again) can't reach this app's popups.</summary>
-        static void LogIn(string email, string password)
-        {
-            App.objMainUserViewModel?.CloseSocketConnection();
-            AppHarness.LogIn(email, password);
-        }
-
         static T Open<T>(Func<T> make) where T : Rg.Plugins.Popup.Pages.PopupPage
         {
             HandHistoryTests.CloseAll();
@@ -43,7 +36,7 @@ namespace TelviVia.Tests
         [Fact]
         public void OtherPlayersProfileKeepsNoteAndSendsEmoji()
         {
-            LogIn("play@telvivia.test", "secret2");
+            AppHarness.LogIn("play@telvivia.test", "secret2");
             HandHistoryTests.RecordHand(true, DateTime.UtcNow);
             Account ron = HostApp.Server.State.FindAccount("real@telvivia.test");
             int id = int.Parse(ron.UserId);
@@ -89,7 +82,7 @@ namespace TelviVia.Tests
         [Fact]
         public void OwnProfileSendsEmojiAndChangesAvatar()
         {
-            LogIn("real@telvivia.test", "secret1");
+            AppHarness.LogIn("real@telvivia.test", "secret1");
             Account ron = HostApp.Server.State.FindAccount("real@telvivia.test");
             var commands = new List<string[]>();
             var page = Open(() =>
@@ -128,7 +121,7 @@ namespace TelviVia.Tests
         [Fact]
         public void SettingsPopupConfirmsChoicesForTheTable()
         {
-            LogIn("play@telvivia.test", "secret2");
+            AppHarness.LogIn("play@telvivia.test", "secret2");
             bool confirmed = false, theme = false;
             MessagingCenter.Subscribe<App>(this, "ChangeTableTheme", s => theme = true);
             var page = Open(() =>
@@ -158,7 +151,7 @@ namespace TelviVia.Tests
         [Fact]
         public void ChatBoxSendsAndShowsLines()
         {
-            LogIn("play@telvivia.test", "secret2");
+            AppHarness.LogIn("play@telvivia.test", "secret2");
             string[] sent = null;
             var chat = Open(() =>
             {
@@ -191,7 +184,7 @@ namespace TelviVia.Tests
         [Fact]
         public void InfoAndStatsPopupsShowTheTable()
         {
-            LogIn("real@telvivia.test", "secret1");
+            AppHarness.LogIn("real@telvivia.test", "secret1");
             var info = Open(() => new GameTableInfoPopup { IsPageOpen = true, tableid = "101", TableName = "Amsterdam", Min_Limit = 2, Max_Limit = 10, Rake = "5", RakeCap = 1, ShowGameLimit = "NL", ShowGameType = "NLH" });
             string screen = AppHarness.Run("wait 100");
             foreach (string text in new[] { "Table ID", "Amsterdam", "10.00", "5%", "NLH" }) Assert.Contains("\"" + text + "\"", screen);
@@ -219,7 +212,7 @@ namespace TelviVia.Tests
         [Fact]
         public void CloseGameTableViewOkClosesTheTable()
         {
-            LogIn("play@telvivia.test", "secret2");
+            AppHarness.LogIn("play@telvivia.test", "secret2");
             string[] command = null;
             var view = AppHarness.OnUi(() => new Views.GameTables.SubViews.CloseGameTableView());
             view.PopupCommand += c => { command = c; return System.Threading.Tasks.Task.CompletedTask; };

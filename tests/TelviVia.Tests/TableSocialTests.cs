@@ -33,9 +33,6 @@ namespace TelviVia.Tests
 
         static void Watch(string name, string id, bool asksForGps = false)
         {
-            // The earlier app's lobby socket goes first, so its LOGOUT (logged in again) can't
-            // reach this app's popups.
-            App.objMainUserViewModel?.CloseSocketConnection();
             AppHarness.LogIn("real@telvivia.test", "secret1");
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"" + name + "\""));
@@ -75,17 +72,7 @@ namespace TelviVia.Tests
             }, 60000);
         }
 
-        static void Leave()
-        {
-            AppHarness.WaitFor(() =>
-            {
-                string screen = AppHarness.Screen();
-                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
-                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
-                return ModCommon.ActiveGameList.Count == 0;
-            }, 30000);
-            AppHarness.WaitFor(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count == 0);
-        }
+        static void Leave() => AppHarness.LeaveTables();
 
         /// <summary>
         /// A line sent from the chat box comes back from the server (CHAT) and shows; the dealer
@@ -341,7 +328,6 @@ namespace TelviVia.Tests
         [Fact]
         public void TableThatCannotConnectShowsTheCloseView()
         {
-            App.objMainUserViewModel?.CloseSocketConnection();
             AppHarness.LogIn("real@telvivia.test", "secret1");
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"Cairo\""));

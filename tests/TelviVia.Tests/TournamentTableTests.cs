@@ -73,6 +73,8 @@ namespace TelviVia.Tests
             AppHarness.Run("tap imgSlider", "tap Table Info");
             AppHarness.WaitFor(() => AppHarness.Top() is TourneyInfo && AppHarness.Screen().Contains("\"Highest Stack : \""), 30000);
             Assert.Matches("\"My Position : \"[^\\n]*\\n\\s*Label \"2\"", AppHarness.Screen());
+            AppHarness.Run("back");
+            AppHarness.LeaveTables();
         }
 
         /// <summary>
