@@ -67,6 +67,9 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("lblGameLobbyNoDataFound"));
             AppHarness.Run("tap BtnFilterGames", "tap Reset");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
+            // The panel's Reset leaves Hi-Lo out; the later tests' lobbies start as a new app's.
+            TelviVia.Models.LobbyFilters.b_OmahaHiloTbl = true;
+            TelviVia.Models.LobbyFilters.ApplyFilters();
 
             // The list view and its Blinds header sort.
             AppHarness.Run("tap BtnAllGames");
@@ -92,13 +95,27 @@ namespace TelviVia.Tests
             int running;
             lock (HostApp.Server.State.Sync)
                 running = HostApp.Server.State.Tournaments.Count(t => t.Players.Contains("real@telvivia.test") && t.Status(System.DateTime.UtcNow) != "Registering");
-            LogIn("real@telvivia.test", "secret1");
-            AppHarness.Run("tap lblTabActiveTables");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Cairo\"") && AppHarness.Screen().Contains("My Tables (" + (2 + running) + ")"));
-            Assert.DoesNotContain("\"Dublin\"", AppHarness.Screen());
-            AppHarness.Run("tap lblWatcherTab");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
-            Assert.DoesNotContain("\"Cairo\"", AppHarness.Screen());
+            try
+            {
+                LogIn("real@telvivia.test", "secret1");
+                AppHarness.Run("tap lblTabActiveTables");
+                AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Cairo\"") && AppHarness.Screen().Contains("My Tables (" + (2 + running) + ")"));
+                Assert.DoesNotContain("\"Dublin\"", AppHarness.Screen());
+                AppHarness.Run("tap lblWatcherTab");
+                AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
+                Assert.DoesNotContain("\"Cairo\"", AppHarness.Screen());
+            }
+            finally
+            {
+                // The seat and the watch go again, so later tests find Cairo free.
+                lock (HostApp.Server.State.Sync)
+                {
+                    var tables = HostApp.Server.State.Tables;
+                    var cairo = tables.First(t => t.Name == "Cairo");
+                    cairo.Seats[cairo.Seats.Length - 1] = null;
+                    tables.First(t => t.Name == "Dublin").Watchers.Remove("real@telvivia.test");
+                }
+            }
         }
 
         [Fact]
