@@ -91,16 +91,7 @@ namespace TelviVia.Tests
         /// Closes the table on top: a turn is answered first (check, else call), then the exit
         /// popup confirms.
         /// </summary>
-        private static void Leave()
-        {
-            AppHarness.WaitFor(() =>
-            {
-                string screen = AppHarness.Screen();
-                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit"
-                    : screen.Contains("Button [btnCheck]") ? "tap btnCheck" : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
-                return ModCommon.ActiveGameList.Count == 0;
-            }, 30000);
-        }
+        private static void Leave() => AppHarness.LeaveTables();
 
         /// <summary>
         /// Two tables open: the tab bar switches between them; one past MaxTableOpenCount is

@@ -236,13 +236,7 @@ namespace TelviVia.Tests
         /// </summary>
         static void Leave()
         {
-            AppHarness.WaitFor(() =>
-            {
-                string screen = AppHarness.Screen();
-                AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit" : screen.Contains("Button [btnCheck]") ? "tap btnCheck"
-                    : screen.Contains("Button [btnCall]") ? "tap btnCall" : "tap btnClose");
-                return ModCommon.ActiveGameList.Count == 0;
-            }, 30000);
+            AppHarness.LeaveTables();
             ServerState state = TelviVia.Host.HostApp.Server.State;
             AppHarness.WaitFor(() => { lock (state.Sync) return !state.Tables.First(t => t.TableId == "101").Seats.Contains("real@telvivia.test"); });
             Thread.Sleep(500);
