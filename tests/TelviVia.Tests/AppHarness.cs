@@ -24,6 +24,19 @@ namespace TelviVia.Tests
             HostApp.Configure();
         }
 
+        /// <summary>The times the app asked the host to close (ICloseApplication, QuitApplication).</summary>
+        public static int Exits;
+
+        /// <summary>
+        /// Before any test: the app's close is counted, not obeyed, so a close that comes late
+        /// (queued on the UI thread) can't end the test process.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void CountExits()
+        {
+            HostPlatform.Exit = code => Interlocked.Increment(ref Exits);
+        }
+
         /// <summary>
         /// A new App, as at the program's start.
         /// </summary>

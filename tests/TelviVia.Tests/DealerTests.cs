@@ -132,6 +132,7 @@ namespace TelviVia.Tests
                     }
                 }
                 catch (IOException) { }
+                catch (ObjectDisposedException) { }
             }) { IsBackground = true };
             otherThread.Start();
             writer.WriteLine("JOINTBL\t" + other + "\t1\t202\tP\tNL\t6\t127.0.0.1\t1001");

@@ -1,4 +1,5 @@
 using System.Net.Http;
+using System.Threading;
 using System.Text;
 using Rg.Plugins.Popup.Services;
 using TelviVia.Host;
@@ -32,23 +33,16 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Runs the commands with the host's exit caught; true if the app asked to close.
+        /// Runs the commands; true if the app asked to close within five seconds.
         /// </summary>
         private static bool ClosesApp(params string[] commands)
         {
-            bool closed = false;
-            var exit = HostPlatform.Exit;
-            HostPlatform.Exit = code => closed = true;
-            try
-            {
-                AppHarness.Run(commands);
-                AppHarness.Run("wait 200");
-            }
-            finally
-            {
-                HostPlatform.Exit = exit;
-            }
-            return closed;
+            int before = Volatile.Read(ref AppHarness.Exits);
+            AppHarness.Run(commands);
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (Volatile.Read(ref AppHarness.Exits) == before && watch.ElapsedMilliseconds < 5000)
+                AppHarness.Run("wait 100");
+            return Volatile.Read(ref AppHarness.Exits) > before;
         }
 
         private static void ClearPopups()

@@ -40,7 +40,10 @@ namespace TelviVia.Tests
             HandHistoryTests.RecordHand(true, DateTime.UtcNow);
             Account ron = HostApp.Server.State.FindAccount("real@telvivia.test");
             int id = int.Parse(ron.UserId);
-            int hands = HostApp.Server.State.Hands.Count(h => h.Players.Any(p => p.UserId == ron.UserId));
+            // RealRon may still be dealt hands at a table another test left (a tournament goes on
+            // without him), so the popup shows the count as it was at some time after this one.
+            Func<int> handsNow = () => { lock (HostApp.Server.State.Sync) return HostApp.Server.State.Hands.Count(h => h.Players.Any(p => p.UserId == ron.UserId || string.Equals(p.Email, ron.Email, StringComparison.OrdinalIgnoreCase))); };
+            int hands = handsNow();
             string[] noteSent = null;
             var commands = new List<string[]>();
             MessagingCenter.Subscribe<App, string[]>(this, "SetPlayerNoteColor", (s, a) => noteSent = a);
@@ -52,7 +55,7 @@ namespace TelviVia.Tests
                 p.PopupCommand += c => { commands.Add(c); return System.Threading.Tasks.Task.CompletedTask; };
                 return p;
             });
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"" + hands + "\""));
+            AppHarness.WaitFor(() => { string shown = AppHarness.Screen(); return Enumerable.Range(hands, handsNow() - hands + 1).Any(n => shown.Contains("\"" + n + "\"")); });
             AppHarness.Run("tap Tick2", "type ColorNote Shark", "toggle chkMutePlayer", "tap ImgClosePopup");
             AppHarness.WaitFor(() => noteSent != null);
             Assert.Equal(new[] { "3", "#83d7c0", ron.UserId }, noteSent);

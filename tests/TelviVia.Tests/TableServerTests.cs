@@ -109,6 +109,7 @@ namespace TelviVia.Tests
             {
                 try { string line; while ((line = reader.ReadLine()) != null) lock (got) got.Add(line.Split('\t')); }
                 catch (IOException) { }
+                catch (ObjectDisposedException) { }
             }) { IsBackground = true }.Start();
             return got;
         }

@@ -10,11 +10,11 @@ namespace TelviVia.Views.GameTables.SubViews {
     public partial class FoldCheckPopup : global::Rg.Plugins.Popup.Pages.PopupPage {
         
         /// <summary>
-        /// The handle wraps IntPtr.Zero with ownsHandle true; it exists only so Dispose(true) has
+        /// The handle wraps IntPtr.Zero without owning it; it exists only so Dispose(true) has
         /// something to release.
         /// </summary>
         private global::System.Runtime.InteropServices.SafeHandle
-         handle = new global::Microsoft.Win32.SafeHandles.SafeFileHandle(global::System.IntPtr.Zero, true);
+         handle = new global::Microsoft.Win32.SafeHandles.SafeFileHandle(global::System.IntPtr.Zero, false);
         
         public object ObjFormdata;
 
