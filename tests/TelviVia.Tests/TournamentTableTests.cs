@@ -101,6 +101,8 @@ namespace TelviVia.Tests
             AppHarness.Run("tap ImgAccept");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("won " + amount + " which"), 30000);
             Assert.Contains("Tournament finished", AppHarness.Screen());
+            // The finished table closes itself a few seconds later (its exit would otherwise reach the next test's app).
+            AppHarness.WaitFor(() => !(AppHarness.Top() is GameTable) && ModCommon.ActiveGameList.Count == 0, 15000);
         }
 
         /// <summary>Swipes up the slide-up panel, sets "Ready to deal" and closes the panel (sending ICM true) until the deal shows; turns are checked or called meanwhile.</summary>
