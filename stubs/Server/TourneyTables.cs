@@ -182,6 +182,11 @@ namespace StandInServer
 
         string RankLine(Tournament t, string who) => "MYRANK\tRank " + N(Rank(t, who));
 
+        /// <summary>MYRANK for each account of the tournament at this table (those still in only, when stillIn). Call with state.Sync held.</summary>
+        List<KeyValuePair<string, string>> RankLines(Tournament t, string tableNo, bool stillIn) =>
+            Tourneys.Run(t).Seats.Where(s => s.Email != null && s.TableId == tableNo && (!stillIn || s.Place == 0))
+                .Select(s => new KeyValuePair<string, string>(s.Email, RankLine(t, s.Email))).ToList();
+
         /// <summary>Before a hand at a tournament table: the blinds of the level now.</summary>
         void TourneyBlinds(string tableId)
         {
@@ -201,7 +206,7 @@ namespace StandInServer
             if (tt == null) return;
             var gone = new List<KeyValuePair<string, int>>();
             var offers = new List<string>();
-            var ranks = new List<KeyValuePair<string, string>>();
+            List<KeyValuePair<string, string>> ranks;
             lock (state.Sync)
             {
                 TourneyRun run = Tourneys.Run(tt.T);
@@ -218,8 +223,7 @@ namespace StandInServer
                         if (s.Email == null || RebuyRefusal(tt.T, s.Email, s.Chips) != null) gone.Add(new KeyValuePair<string, int>(who, seat));
                         else if (!PlayerOf(tt.T, s.Email).Offered) offers.Add(s.Email);
                     }
-                    foreach (TourneySeat s in run.Seats.Where(x => x.Place == 0 && x.Email != null && x.TableId == tt.No))
-                        ranks.Add(new KeyValuePair<string, string>(s.Email, RankLine(tt.T, s.Email)));
+                    ranks = RankLines(tt.T, tt.No, true);
                 }
             }
             foreach (var r in ranks) SendTo(h.TableId, r.Key, r.Value);
@@ -394,8 +398,7 @@ namespace StandInServer
                 long hand;
                 lock (sync) hand = lastHand.TryGetValue(tt.Table.TableId, out Hand h) ? h.Number : 0;
                 List<KeyValuePair<string, string>> ranks;
-                lock (state.Sync) ranks = Tourneys.Run(t).Seats.Where(s => s.Email != null && s.TableId == tt.No)
-                    .Select(s => new KeyValuePair<string, string>(s.Email, RankLine(t, s.Email))).ToList();
+                lock (state.Sync) ranks = RankLines(t, tt.No, false);
                 foreach (var r in ranks) SendTo(tt.Table.TableId, r.Key, r.Value);
                 Broadcast(tt.Table.TableId, string.Join("\t", "TOURNAMENTPAYOUT", payout, N(hand), tt.No));
                 Broadcast(tt.Table.TableId, "TOURNAMENTFINISHED\t" + winner);

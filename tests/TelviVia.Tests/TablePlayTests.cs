@@ -51,13 +51,7 @@ namespace TelviVia.Tests
         /// <summary>The player leaves the table (a turn answered first), then the table goes.</summary>
         private static void Leave(RingTable t)
         {
-            AppHarness.WaitFor(() =>
-            {
-                string screen = Play();
-                if (!screen.Contains("Button [btnCheck]") && !screen.Contains("Button [btnCall]"))
-                    AppHarness.Run(AppHarness.Top() is TableExitPopup ? "tap ImgExit" : "tap btnClose");
-                return ModCommon.ActiveGameList.Count == 0;
-            }, 30000);
+            AppHarness.LeaveTables();
             lock (State.Sync) State.Tables.Remove(t);
         }
 
