@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using StandInServer;
@@ -161,13 +162,15 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// The settings popup from the slider menu saves and sends its choices; the table theme
-        /// it was given shows at once (ChangeTableTheme).
+        /// it was given shows at once (ChangeTableTheme); the next seat sends the choice saved and
+        /// its popup shows it.
         /// </summary>
         [Fact]
         public void SettingsFromTheSliderMenuChangeTheTable()
         {
             Sit();
-            string theme = SettingsImplementationChanges.TABLENAME;
+            (string theme, bool muck) = (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.AUTOMUCK);
+            var lines = new System.Collections.Concurrent.ConcurrentQueue<string>();
             try
             {
                 AppHarness.Run("tap imgSlider", "tap btnSettings");
@@ -175,8 +178,16 @@ namespace TelviVia.Tests
                 SettingsImplementationChanges.TABLENAME = "GameTable2";
                 AppHarness.Run("toggle chkAutoMuck", "tap ImgConfirm");
                 AppHarness.WaitFor(() => Shows("src=GameTable2.png"));
+                Leave();
+                ServerHost.Log = lines.Enqueue;
+                Sit();
+                AppHarness.WaitFor(() => lines.Contains("TCP < real@telvivia.test AUTOMUCK real@telvivia.test False"));
+                AppHarness.Run("tap imgSlider", "tap btnSettings");
+                AppHarness.WaitFor(() => AppHarness.Top() is GameTableSettingPopup);
+                Assert.Matches(@"\[chkAutoMuck\]\s+StackLayout\s+\S+\s+Image \[imgCheck\] src=CheckBoxOff", AppHarness.Screen());
+                AppHarness.Run("tap ImgClosePopup");
             }
-            finally { SettingsImplementationChanges.TABLENAME = theme; }
+            finally { (SettingsImplementationChanges.TABLENAME, SettingsImplementationChanges.AUTOMUCK, ServerHost.Log) = (theme, muck, null); }
             Leave();
         }
 

@@ -125,8 +125,14 @@ namespace TelviVia.Views.GameTables
 		{
 			try
 			{
-				// The caller reads the fields through this event before the theme-change message
-				// is sent and the popup closes.
+				// The choices are saved where the next popup reads them (a tournament's forced blind
+				// posting is no choice). The caller reads the fields through this event before the
+				// theme-change message is sent and the popup closes.
+				SettingsImplementationChanges.IsStraddle = IsStraddle;
+				SettingsImplementationChanges.AUTOMUCK = AUTOMUCK;
+				if (chkAutoPostBlind.IsEnabled)
+					SettingsImplementationChanges.IsAutopPostBlind = IsAutopPostBlind;
+				SettingsImplementationChanges.IsAutoReloadCredit = IsAutoReloadCredit;
 				OnButtonClickEvent?.Invoke("", 0d);
 				MessagingCenter.Send<App>((App)Application.Current, "ChangeTableTheme");
 				if (PopupNavigation.Instance.PopupStack.Count > 0)
@@ -141,9 +147,9 @@ namespace TelviVia.Views.GameTables
 		}
 
 		/// <summary>
-		/// The popup keeps its own preferences (auto muck, blind posting, reload, vibration) only
-		/// in its fields for the caller to read. Emoji, sound muting and hand strength are written
-		/// straight to the shared settings as they change. Unknown IDs are ignored.
+		/// The popup keeps its own preferences (auto muck, blind posting, reload, vibration) in its
+		/// fields for the caller to read; Confirm saves all but vibration. Emoji, sound muting and
+		/// hand strength are written straight to the shared settings as they change. Unknown IDs are ignored.
 		/// </summary>
 		private void CSTCheckBox_OnCheckedChanged(string arg1, bool arg2)
 		{
