@@ -25,7 +25,7 @@
 //       \t<stack>\t<pots>\t<"" one winner | "<pot id>:<seat>,<seat>;" a split>
 //   WINNERRIT\t<"<pot id>:<seat>,…;">\t<hand name>#<share>\t<amount>   (the second board's half)
 //   SHOWMUCK\t<tableid>\t<name of the last to fold>\t<seat> → SHOWCARDS / MUCKCARDS
-//   CLEARTABLE, then PLAYERS for each seat with the new stacks.
+//   CLEARTABLE, then PLAYERS for each seat with the new stacks, and the table's stats (TableExtras.cs).
 //   Joining during a hand: THISHAND, DEALERBTN, TBLCARDS\tc1..c5 (-1 not dealt), the own PLAYERS line
 //   with cards, POTAMT, and the MOVE again when it is the player's turn.
 // Each finished hand is kept in ServerState.Hands (HandRecord) for the hand history and replayer.
@@ -187,7 +187,7 @@ namespace StandInServer
                         if (who == null) continue;
                         Account a = state.FindAccount(who);
                         if (!table.TryGetValue(seat, out decimal stack)) stack = t.MaxBuyIn;
-                        if (a == null && stack < t.BigBlind && TourneyTable(tableId) == null) stack = t.MaxBuyIn; // a stand-in seat buys in again (not in a tournament)
+                        if (a == null && stack < t.BigBlind && TourneyTable(tableId) == null) { PrefsOf(tableId, who).BuyIn = BuyIn(t, who) + t.MaxBuyIn - stack; stack = t.MaxBuyIn; } // a stand-in seat buys in again (not in a tournament)
                         table[seat] = stack;
                         if (stack <= 0 || SatOut(tableId, who)) continue;
                         players.Add(new Player { Seat = seat, Who = who, Name = a != null ? a.ScreenName : who, Human = a != null, Stack = stack });
@@ -656,6 +656,7 @@ namespace StandInServer
                 }
             }
             foreach (string line in lines) Broadcast(h.TableId, line);
+            TableInfo(h.TableId);
             AfterTourneyHand(h);
         }
 

@@ -15,6 +15,8 @@
 //   GSMBROADCASTINVITATION\t<text> (to the table connections of the skin's other logged-in players)
 //   GEOLOGOUT (a table that needs GPS: another connection at the table reported a position within 100 m)
 //   MESSAGE\t<dealer's note> (Dealer.cs: the streets dealt and the winners, for the chat box's dealer tab)
+//   TABLEINFOPLAYER\t<name>\t<buy-in>\t<stack>… (each seat)   TABLEINFOWATCHER\t<name>… (each watcher): the table's
+//       stats, to the table when someone joins, sits, stands up or leaves, and after each hand
 // Received: CHAT\t<text>\t<seat>; EMOJI\t<email>\t<target seat>\t<key>; MYAVATAR\t<UserId>\t<seat>;
 //   STRADDLE\t<true|false>; AUTOMUCK\t<email>\t<True|False>; AUTOPOSTBLINDON|AUTOPOSTBLINDOFF\t<email>;
 //   RELOADCHK[\t<email>\t<tableid>\t<1|2>] / RELOADCHKFALSE; CHKADDON|CHKADDOFF\t<email>\t<tableid>;
@@ -42,6 +44,8 @@ namespace StandInServer
             public int ReloadTimes = 1;
             /// <summary>Chips bought that join the stack at the next hand.</summary>
             public decimal TopUp;
+            /// <summary>Chips brought to the seat: the buy-in, the top-ups joined, a stand-in's buys.</summary>
+            public decimal BuyIn;
         }
 
         /// <summary>By table and player (guarded by sync).</summary>
@@ -204,6 +208,7 @@ namespace StandInServer
                         if (who == null || !prefs.TryGetValue(tableId + "\t" + who, out Prefs p) || p.TopUp <= 0) continue;
                         Dictionary<int, decimal> table = Stacks(tableId);
                         table[seat] = (table.TryGetValue(seat, out decimal s) ? s : 0) + p.TopUp;
+                        p.BuyIn += p.TopUp;
                         p.TopUp = 0;
                         lines.Add(string.Join("\t", "CREDIT", who, N(seat), M(table[seat])));
                     }
@@ -243,6 +248,31 @@ namespace StandInServer
             else if (seated == 2) Broadcast(tableId, "DISABLEINVITE");
             if (full) Broadcast(tableId, "TABLEFULL");
         }
+
+        /// <summary>The table's stats to each connection there: the seats' names, buy-ins and stacks, and the watchers' names.</summary>
+        void TableInfo(string tableId)
+        {
+            string players = "TABLEINFOPLAYER", watchers = "TABLEINFOWATCHER";
+            lock (state.Sync)
+            {
+                RingTable t = state.FindTable(tableId);
+                if (t == null) return;
+                lock (sync)
+                {
+                    for (int seat = 1; seat <= t.Seats.Length; seat++)
+                    {
+                        if (t.Seats[seat - 1] is string who)
+                            players += "\t" + GameServer.Field(state.FindAccount(who)?.ScreenName ?? who) + "\t" + M(BuyIn(t, who)) + "\t" + M(Stacks(tableId).TryGetValue(seat, out decimal s) ? s : t.MaxBuyIn);
+                    }
+                    foreach (string who in t.Watchers) watchers += "\t" + GameServer.Field(state.FindAccount(who)?.ScreenName ?? who);
+                }
+            }
+            Broadcast(tableId, players);
+            Broadcast(tableId, watchers);
+        }
+
+        /// <summary>The chips the seat brought (a seeded stand-in sits with the maximum buy-in). Call with sync held.</summary>
+        decimal BuyIn(RingTable t, string who) => prefs.TryGetValue(t.TableId + "\t" + who, out Prefs p) && p.BuyIn > 0 ? p.BuyIn : t.MaxBuyIn;
 
         void WaitList(Connection conn, string tableId, bool join)
         {

@@ -68,6 +68,7 @@ namespace StandInServer
                 }
             }
             foreach (string line in lines) conn.Send(line);
+            TableInfo(t.TableId);
             JoinedDuringHand(conn, t.TableId);
         }
 
@@ -98,6 +99,7 @@ namespace StandInServer
             }
             if (conn.Email != null) state.Unwatch(tableId, conn.Email);
             foreach (int seat in ReleaseReservations(tableId, conn.Email)) Broadcast(tableId, "SEATUNRESERVED\t" + seat);
+            TableInfo(tableId);
         }
 
         /// <summary>RESERVE\temail\tseat\tGameID\ttableid\t0\tMoneyType\tMinStake\tMaxStake\tMin_Limit.</summary>
@@ -178,6 +180,7 @@ namespace StandInServer
                             held.Remove(seat);
                             if (real) a.RealChips -= buyIn; else a.PlayChips -= buyIn;
                             Stacks(tableId)[seat] = buyIn;
+                            PrefsOf(tableId, a.Email).BuyIn = buyIn;
                             playersLine = PlayersLine(t, seat);
                             session = nextSession++;
                         }
@@ -199,6 +202,7 @@ namespace StandInServer
             conn.Send(string.Join("\t", "OK", tableId, seat.ToString(CultureInfo.InvariantCulture), session.ToString(CultureInfo.InvariantCulture)));
             Broadcast(tableId, playersLine);
             SeatTaken(conn, tableId);
+            TableInfo(tableId);
             StartDealer(tableId);
         }
 
@@ -237,6 +241,7 @@ namespace StandInServer
             {
                 lock (sync) tableOf.Remove(conn);
             }
+            TableInfo(tableId);
         }
 
         // ---- helpers ----

@@ -290,12 +290,15 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// Table info from the slider menu with the table's values (Cairo: limit and game type each
-        /// in its place), closed by OK; the sponsor's logo (TBLSPONSOR) opens its page.
+        /// in its place), closed by OK; the sponsor's logo (TBLSPONSOR) opens its page; the stats
+        /// (TABLEINFOPLAYER, TABLEINFOWATCHER) list the seat's buy-in, stack and result, and a watcher.
         /// </summary>
         [Fact]
         public void TableInfoAndSponsorPage()
         {
-            Watch("Cairo", "103");
+            Sit("Cairo", "103");
+            using var other = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort);
+            new StreamWriter(other.GetStream()) { AutoFlush = true }.Write("JOINTBL\tplay@telvivia.test\t1\t103\tR\tFL\t9\t127.0.0.1\t1002\n");
             AppHarness.Run("tap imgSlider", "tap btnInfo");
             AppHarness.WaitFor(() => AppHarness.Top() is GameTableInfoPopup);
             string screen = AppHarness.Screen();
@@ -304,7 +307,9 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Top() is GameTable && Shows("[SponserLogo] src=https://sponsor.example/logos/cairo.png"));
             AppHarness.Run("tap SponserLogo");
             AppHarness.WaitFor(() => Shows("WebView [Browser] url=https://sponsor.example/cairo"), 5000);
-            AppHarness.Run("back", "tap ImgClosePopup");
+            AppHarness.Run("back", "tap ImgClosePopup", "tap imgSlider", "tap btnStats");
+            AppHarness.WaitFor(() => Shows("\"RealRon\"") && Shows("\"50.00\"") && Shows("\"0.00\"") && Shows("\"PlayPam\""));
+            AppHarness.Run("back");
             Leave();
         }
 

@@ -698,6 +698,23 @@ namespace TelviVia.Views.GameTables
                         ObjCreditData.Max_Limit = Convert.ToDouble(cmdArray[3], System.Globalization.CultureInfo.InvariantCulture);
                         ObjCreditData.Credit = Convert.ToDouble(cmdArray[4], System.Globalization.CultureInfo.InvariantCulture);
                         break;
+                    case "TABLEINFOPLAYER":
+                        // The stats' rows: name, buy-in and stack of each seat.
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            tablePlayerList.Clear();
+                            for (int i = 1; i + 2 < cmdArray.Length; i += 3)
+                                tablePlayerList.Add(new TableResult { PlayerName = cmdArray[i], BuyIn = Convert.ToDouble(cmdArray[i + 1], System.Globalization.CultureInfo.InvariantCulture), Stack = Convert.ToDouble(cmdArray[i + 2], System.Globalization.CultureInfo.InvariantCulture) });
+                        });
+                        break;
+                    case "TABLEINFOWATCHER":
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            tableWatcherList.Clear();
+                            foreach (string name in cmdArray.Skip(1))
+                                tableWatcherList.Add(new TableResult { PlayerName = name });
+                        });
+                        break;
                     case "CLOSETABLE":
                         Device.BeginInvokeOnMainThread(() => OnExitTable(true));
                         break;
