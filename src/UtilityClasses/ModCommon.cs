@@ -303,8 +303,8 @@ namespace TelviVia.UtilityClasses
         /// </summary>
         public static string isPrintLogs = "N";
         /// <summary>
-        /// Chat limits the table keeps: the player banned from chat, "Y" when seated players may
-        /// not chat, "N" when watchers may not.
+        /// Chat limits from the login answer (MainUserViewModel.SetPlayerData): the player banned
+        /// from chat, "Y" when seated players may not chat, "N" when watchers may not.
         /// </summary>
         public static bool IsChatBan = false;
         public static string BlockTableChat = "N";

@@ -30,6 +30,8 @@ namespace StandInServer
         public string ProfileImage = "";
         /// <summary>The device the account last logged in from.</summary>
         public string DeviceIMEI = "";
+        /// <summary>Banned from chat (the login answer's IsChatBan).</summary>
+        public bool IsChatBan;
     }
 
     /// <summary>A ring (cash) table of the data file, with who sits and watches there now.</summary>
@@ -136,6 +138,8 @@ namespace StandInServer
         public int SkinID = 1;
         public decimal PlayMoneyRefill = 10000;
         public decimal BadBeatJackpot;
+        /// <summary>The skin's chat limits in the login answer: "Y" seated players may not chat; "N" watchers may not.</summary>
+        public string BlockTableChat = "N", AllowWatcherChat = "Y";
         public RewardsInfo Rewards = new RewardsInfo();
         public List<BannerInfo> Banners = new List<BannerInfo>();
         public List<Account> Accounts = new List<Account>();

@@ -178,7 +178,10 @@ namespace StandInServer
                 ["PrizePool"] = state.Tournaments.Where(t => t.IsOpen(now)).Sum(t => t.PrizePool),
                 ["BadBeatJackPot"] = state.Data.BadBeatJackpot,
                 ["IsEmailVerified"] = a.IsEmailVerified,
-                ["ProfileImage"] = a.ProfileImage ?? ""
+                ["ProfileImage"] = a.ProfileImage ?? "",
+                ["IsChatBan"] = a.IsChatBan,
+                ["BlockTableChat"] = state.Data.BlockTableChat,
+                ["AllowWatcherChat"] = state.Data.AllowWatcherChat
             };
             return o.ToString(Formatting.None);
         }

@@ -32,9 +32,9 @@ namespace TelviVia.Tests
             return table;
         }
 
-        static void Watch(string name, string id, bool asksForGps = false)
+        static void Watch(string name, string id, bool asksForGps = false, string email = "real@telvivia.test", string password = "secret1")
         {
-            AppHarness.LogIn("real@telvivia.test", "secret1");
+            AppHarness.LogIn(email, password);
             AppHarness.Run("tap lblTabRingGames");
             AppHarness.WaitFor(() => Shows("\"" + name + "\""));
             AppHarness.Run("tap " + name);
@@ -77,7 +77,7 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// A line sent from the chat box comes back from the server (CHAT) and shows; the dealer
-        /// tab holds it and the hand's events (MESSAGE); a chat ban refuses with its toast.
+        /// tab holds it and the hand's events (MESSAGE); the seed's banned account is refused with its toast.
         /// Issue 9: the player and dealer colours and the font size of the chat settings show.
         /// </summary>
         [Fact]
@@ -92,27 +92,28 @@ namespace TelviVia.Tests
                 AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
                 AppHarness.Run("type TxtMessage hello table", "tap #0.1.5.1");
                 AppHarness.WaitFor(() => Shows("\"hello table\" color=#FFFF6347 size=18"));
-                ModCommon.IsChatBan = true;
-                try { Assert.Contains("[toast] Your chat has been blocked.", Printed("type TxtMessage again", "tap #0.1.5.1")); }
-                finally { ModCommon.IsChatBan = false; }
                 AppHarness.Run("tap lblDealerChatTab");
                 AppHarness.WaitFor(() => Shows("\"real@telvivia.test : hello table\"") && Shows("Dealing flop\" color=#FF7CFC00 size=18"), 40000);
             }
             finally { (SettingsImplementationChanges.PColor, SettingsImplementationChanges.DColor, SettingsImplementationChanges.ChatFontSize) = (p, d, size); }
             AppHarness.Run("back");
             Leave();
+            Watch("Barcelona", "102", email: "muted@telvivia.test", password: "secret4");
+            AppHarness.Run("tap IconChat");
+            AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
+            Assert.Contains("[toast] Your chat has been blocked.", Printed("type TxtMessage again", "tap #0.1.5.1"));
+            AppHarness.Run("back");
+            Leave();
         }
 
-        /// <summary>A watcher's line is refused with its toast while watchers may not chat.</summary>
+        /// <summary>A watcher's line is refused with its toast: the skin does not let watchers chat.</summary>
         [Fact]
         public void WatcherChatRefusedWhenNotAllowed()
         {
             Watch("Edinburgh", "105");
             AppHarness.Run("tap IconChat");
             AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.Chat.ChatBox);
-            ModCommon.AllowWatcherChat = "N";
-            try { Assert.Contains("[toast] Observer is not allowed to chat.", Printed("type TxtMessage hi", "tap #0.1.5.1")); }
-            finally { ModCommon.AllowWatcherChat = "Y"; }
+            Assert.Contains("[toast] Observer is not allowed to chat.", Printed("type TxtMessage hi", "tap #0.1.5.1"));
             Assert.DoesNotContain("\"hi\"", AppHarness.Screen());
             AppHarness.Run("back");
             Leave();

@@ -89,6 +89,9 @@ namespace TelviVia.ViewModels.Lobby
             string profileImage = (string)data["ProfileImage"];
             ProfileImageSource = string.IsNullOrEmpty(profileImage) ? ImageSource.FromFile("User.png") : ImageSource.FromUri(new Uri(profileImage));
             ModCommon.IsPlayMoneyUser = IsPlayMoneyUser;
+            ModCommon.IsChatBan = (bool)data["IsChatBan"];
+            ModCommon.BlockTableChat = (string)data["BlockTableChat"];
+            ModCommon.AllowWatcherChat = (string)data["AllowWatcherChat"];
         }
         #endregion
 
