@@ -96,6 +96,8 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => Application.Current.MainPage is NavigationPage);
             Assert.Equal("newbie", App.objMainUserViewModel.ScreenName);
             Assert.True(App.objMainUserViewModel.IsPlayMoneyUser);
+            // The home card names a play-money player by the email.
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Label [lblUsername] \" newbie@telvivia.test\""));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace TelviVia.ViewModels.Lobby
     public class MainUserViewModel : ChangePropertyClass
     {
         #region Properties
-        public string UserEmail { get; set; }
+        private string _UserEmail; public string UserEmail { get { return _UserEmail; } set { SetProperty(ref _UserEmail, value); } }
         public string Password { get; set; }
         public string UserId { get; set; }
         public int SkinID { get; set; } = 1;
