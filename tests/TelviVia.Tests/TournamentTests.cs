@@ -70,6 +70,9 @@ namespace TelviVia.Tests
         public void LobbyShowsTournamentsByTabAndFilter()
         {
             LogIn();
+            // The header's menu icon opens and closes the side menu here too.
+            Assert.Contains("MenuOption [MenuOption]", AppHarness.Run("tap ImgMenuOption"));
+            Assert.DoesNotContain("MenuOption [MenuOption]", AppHarness.Run("tap ImgMenuOption"));
             string omaha = WaitScreen("Bounty Hunter PLO", "tap BtnOmaha");
             Assert.DoesNotContain("Daily Hold'em Freezeout", omaha);
 

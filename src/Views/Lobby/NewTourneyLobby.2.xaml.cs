@@ -82,6 +82,10 @@ namespace TelviVia.Views.Lobby
             BindingContext = vm;
             InitializeComponent();
             vm.OnRefreshTap += LoadTourneyData;
+            MessagingCenter.Subscribe<App>(Application.Current as App, "SetMenuOptionTabActive", (sender) =>
+            {
+                MenuOption_OnMenuClicked(!(MenuOption.IsVisible || IPhoneMenuOption.IsVisible));
+            });
         }
 
         protected override void OnAppearing()
