@@ -64,6 +64,7 @@ namespace StandInServer
             };
             if (!a.IsEmailVerified) names.Add(new[] { "BINDEMAIL", "Bind Email" });
             names.Add(new[] { "SwitchAccount", "Switch Account" });
+            names.Add(new[] { "Contact", "Contact" });
             var list = new JArray(names.Select(n => new JObject { ["SMenuName"] = n[0], ["SettingMenuName"] = n[1], ["ImageUrl"] = "SettingArrow" }));
             return new JObject { ["Status"] = "Success", ["SettingsMenuList"] = list }.ToString(Formatting.None);
         }

@@ -168,7 +168,12 @@ namespace TelviVia.Tests
         public void ContactShowsVersionAndOpensMail()
         {
             LogIn();
-            Open(AppHarness.OnUi(() => new Views.Profile.ContactPopup()));
+            // The side menu's Settings, then the settings list's Contact row.
+            string menu = AppHarness.Run("tap ImgMenuOption");
+            AppHarness.Run("tap " + System.Text.RegularExpressions.Regex.Match(menu, "\"Settings\".*?BoxView\\s+(#[0-9.]+)", System.Text.RegularExpressions.RegexOptions.Singleline).Groups[1].Value);
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Contact\""));
+            AppHarness.Run("tap Contact");
+            Assert.IsType<Views.Profile.ContactPopup>(AppHarness.Top());
             Assert.Matches("V [0-9]", AppHarness.Screen());
             Assert.Contains("[open] mailto:care@cardroom.example", Printed("tap ImgEmail"));
             ClearPopups();

@@ -226,6 +226,14 @@ namespace TelviVia.Views.Profile
                 }
                 #endregion
 
+                #region CONTACT
+                else if (ObjSettings.SMenuName == "Contact")
+                {
+                    await PopupNavigation.Instance.PushAsync(new ContactPopup());
+                    return;
+                }
+                #endregion
+
             }
             catch (Exception ex)
             {
