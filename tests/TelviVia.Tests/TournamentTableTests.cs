@@ -42,25 +42,29 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Registered in Rebuy Duel (heads-up, 3-second levels), the player joins from the
-        /// auto-popup; the table shows the blinds and the level time; turns are checked or called,
-        /// a rebuy offered is taken with its 1X button; at the end the winner notice shows and the
-        /// table closes.
+        /// Registered in Rebuy Duel (real money, heads-up, 3-second levels), the player joins from
+        /// the auto-popup; the table shows the blinds and the level time; the table menu's Add Chips
+        /// takes the rebuy, the add-on offered at the third level is taken, turns are checked or
+        /// called; at the end the winner notice shows and the table closes.
         /// </summary>
         [Fact]
         public void TournamentTableShowsLevelAndClosesAfterTheWinner()
         {
-            Join("play@telvivia.test", "secret2", 308, 318, "Rebuy Duel", "RM", 3, 0);
+            Tournament t = Join("real@telvivia.test", "secret1", 308, 318, "Rebuy Duel", "RM", 3, 0);
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Level Time: 00:0") && Regex.IsMatch(AppHarness.Screen(), "\"Blinds:\\d+ / \\d+ \\(0\\)\""));
+            AppHarness.Run("tap imgSlider", "tap Add Chips");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("[lblRebuy] \"Rebuy : 1/1\""));
             AppHarness.WaitFor(() =>
             {
                 string screen = AppHarness.Screen();
-                if (screen.Contains("Image [ImgRebuy1]")) AppHarness.Run("tap ImgRebuy1");
+                if (screen.Contains("[ImgAddOn]")) AppHarness.Run("tap ImgAddOn");
                 else if (screen.Contains("Button [btnCheck]")) AppHarness.Run("tap btnCheck");
                 else if (screen.Contains("Button [btnCall]")) AppHarness.Run("tap btnCall");
-                return screen.Contains("\"Dear play@telvivia.test,\"");
+                return screen.Contains("\"Dear real@telvivia.test,\"");
             }, 90000);
             Assert.Contains("Tournament finished", AppHarness.Screen());
+            // The prize: the two entries' buy-ins, the rebuy's and the add-on's.
+            lock (HostApp.Server.State.Sync) Assert.Equal(400, Tourneys.Run(t).Prize);
             AppHarness.WaitFor(() => !(AppHarness.Top() is GameTable) && ModCommon.ActiveGameList.Count == 0, 15000);
         }
 
