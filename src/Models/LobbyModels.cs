@@ -45,6 +45,10 @@ namespace TelviVia.Models
     {
     }
 
+    public class HomeTable
+    {
+    }
+
     public class TableFilter
     {
         public string[] GameSpeed { get; set; }
@@ -72,6 +76,14 @@ namespace TelviVia.Models
     public class CommonFilter
     {
         public int SkinId { get; set; }
+    }
+
+    public class PlayNowFilter
+    {
+        public int SkinId { get; set; }
+        public string UserId { get; set; }
+        public double PlayerChips { get; set; }
+        public string TableId { get; set; }
     }
 
 }
