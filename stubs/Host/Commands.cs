@@ -1,5 +1,5 @@
 // Host stand-in for the Android head, written for this project: the commands a person would
-// give the phone (tap, type, toggle, pick, slide, swipe, back, wait), read one a line.
+// give the phone (tap, type, toggle, pick, slide, swipe, rotate, back, wait), read one a line.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -103,11 +103,14 @@ namespace TelviVia.Host
                     Swipe(HostScreen.Find(name), (SwipeDirection)Enum.Parse(typeof(SwipeDirection), direction, true));
                     break;
                 }
+                case "rotate":
+                    Rotate(HostScreen.Find(rest));
+                    break;
                 case "back":
                     Back();
                     break;
                 default:
-                    throw new InvalidOperationException("unknown command '" + verb + "' (show, tap, type, enter, toggle, pick, slide, swipe, back, wait, quit)");
+                    throw new InvalidOperationException("unknown command '" + verb + "' (show, tap, type, enter, toggle, pick, slide, swipe, rotate, back, wait, quit)");
             }
         }
 
@@ -182,6 +185,20 @@ namespace TelviVia.Host
             var swipes = v?.GestureRecognizers.OfType<SwipeGestureRecognizer>().Where(s => s.Direction.HasFlag(direction)).ToList();
             if (swipes == null || swipes.Count == 0) throw new InvalidOperationException("nothing to swipe at " + Describe(node));
             foreach (var s in swipes) s.SendSwiped(v, direction);
+        }
+
+        /// <summary>A rotation on the element: the nearest of it and its parents that is an MR.Gestures layout raises Rotated.</summary>
+        static void Rotate(ScreenNode node)
+        {
+            for (var el = node.Element; el != null; el = el.Parent)
+            {
+                if (el is MR.Gestures.RelativeLayout layout)
+                {
+                    layout.RaiseRotated();
+                    return;
+                }
+            }
+            throw new InvalidOperationException("nothing to rotate at " + Describe(node));
         }
 
         // ---------------------------------------------------------------- type, enter, toggle

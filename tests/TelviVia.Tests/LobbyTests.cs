@@ -71,15 +71,16 @@ namespace TelviVia.Tests
             TelviVia.Models.LobbyFilters.b_OmahaHiloTbl = true;
             TelviVia.Models.LobbyFilters.ApplyFilters();
 
-            // The list view and its Blinds header sort.
+            // The list view (a rotation switches to it) and its Blinds and Buy-in header sorts.
             AppHarness.Run("tap BtnAllGames");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Amsterdam\""));
-            AppHarness.OnUi(() => { ((MR.Gestures.RelativeLayout)((ContentPage)AppHarness.Top()).Content).RaiseRotated(); return 0; });
-            AppHarness.Run("tap Blinds", "tap Blinds");
+            AppHarness.Run("rotate GameTableList2", "tap Blinds", "tap Blinds");
             string screen = AppHarness.Screen();
             int list = screen.IndexOf("ListView [GameTableList]");
             Assert.True(list >= 0);
             Assert.True(screen.IndexOf("\"Jakarta\"", list) < screen.IndexOf("\"Amsterdam\"", list));
+            screen = AppHarness.Run("tap Buy-in");
+            Assert.True(screen.IndexOf("\"Florence\"", list) < screen.IndexOf("\"Barcelona\"", list));
         }
 
         [Fact]
