@@ -309,7 +309,8 @@ namespace TelviVia.Host
         {
             if (el is Slider s) { s.Value = value; return; }
             if (el is Stepper st) { st.Value = value; return; }
-            foreach (var name in new[] { "UpperValue", "Value" })
+            // A range slider: the lower thumb where the control listens to its change, else the upper one.
+            foreach (var name in new[] { Heard(el, "LowerValueChanged") ? "LowerValue" : "UpperValue", "Value" })
             {
                 var p = el?.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
                 if (p != null && p.CanWrite)
@@ -319,6 +320,17 @@ namespace TelviVia.Host
                 }
             }
             throw new InvalidOperationException("cannot slide " + el?.GetType().Name);
+        }
+
+        /// <summary>True if the element's event (declared on it or a base type) has a handler.</summary>
+        static bool Heard(Element el, string eventName)
+        {
+            for (var t = el?.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(eventName, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null) return f.GetValue(el) != null;
+            }
+            return false;
         }
 
         // ---------------------------------------------------------------- back

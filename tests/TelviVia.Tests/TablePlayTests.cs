@@ -332,6 +332,8 @@ namespace TelviVia.Tests
                 Assert.Equal("Raise 1000", After("btnPre5"));
                 Assert.Equal("Raise 600", After("btnPre3"));
                 Assert.Equal("Raise 4000", After("btnPre1"));
+                // A free amount slid on the bet bar.
+                Assert.Contains("btnBetRaise] \"Raise 700\"", AppHarness.Run("slide betbar 700"));
                 Play();
 
                 AppHarness.WaitFor(() => Shows("[btnPost1]") && Shows("Button [btnBetRaise] \"Bet"), 30000);
