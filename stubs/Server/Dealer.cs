@@ -23,7 +23,7 @@
 //   MOVESIDEPOT\t<pot id>\t<seat>   SPLIPLAYERCHIP\t<share>\t<pot id>   CRDCOMBINATION\t<tableid>\t<five cards>\t<seat>
 //   WINNER\t<email>\t<pot id>\t<seat>\t<hand name>#<share>\t<pot amount>\t<pot amount>\t<five cards>\t<hand>\t<tableid>
 //       \t<stack>\t<pots>\t<"" one winner | "<pot id>:<seat>,<seat>;" a split>
-//   WINNERRIT\t<"<pot id>:<seat>,…;">\t<hand name>#<share>\t<amount>   (the second board's half)
+//   WINNERRIT\t<"<pot id>:<seat>,…;">\t<hand name>#<share>\t<amount>   (the second board's half, after its own CRDCOMBINATION)
 //   SHOWMUCK\t<tableid>\t<name of the last to fold>\t<seat> → SHOWCARDS / MUCKCARDS
 //   CLEARTABLE, then PLAYERS for each seat with the new stacks.
 //   Joining during a hand: THISHAND, DEALERBTN, TBLCARDS\tc1..c5 (-1 not dealt), the own PLAYERS line
@@ -272,7 +272,11 @@ namespace StandInServer
                     await OfferRunTwice(h).ConfigureAwait(false);
                 h.Street = streets[s];
                 DealStreet(h, h.Board, s, "ROUND");
-                if (h.Board2 != null) DealStreet(h, h.Board2, s, "RUNNINGTWICEROUND");
+                if (h.Board2 != null)
+                {
+                    await Task.Delay(HandPauseMs).ConfigureAwait(false); // the page shows each board's street in turn
+                    DealStreet(h, h.Board2, s, "RUNNINGTWICEROUND");
+                }
                 onToShowdown = await Betting(h, null).ConfigureAwait(false);
             }
             Collect(h);
@@ -565,7 +569,11 @@ namespace StandInServer
                 if (k > 0) await Task.Delay(HandPauseMs).ConfigureAwait(false);
                 decimal second = h.Board2 != null ? Math.Floor(pot.Amount * 50) / 100 : 0;
                 Award(h, pot, k, pots.Count, pot.Amount - second, h.Board, omaha, false);
-                if (h.Board2 != null) Award(h, pot, k, pots.Count, second, h.Board2, omaha, true);
+                if (h.Board2 != null)
+                {
+                    await Task.Delay(HandPauseMs).ConfigureAwait(false); // the page shows each board's result in turn
+                    Award(h, pot, k, pots.Count, second, h.Board2, omaha, true);
+                }
             }
             foreach (Player p in h.Players)
             {
@@ -616,14 +624,14 @@ namespace StandInServer
             Player first = winners[0];
             string split = winners.Count > 1 ? N(id) + ":" + string.Join(",", winners.Select(w => N(w.Seat))) + ";" : "";
             string cards = bestFive.TryGetValue(first, out int[] f5) ? string.Join(" ", f5) : "";
+            if (!secondBoard && potCount > 1) Broadcast(h.TableId, string.Join("\t", "MOVESIDEPOT", N(id), N(first.Seat)));
+            if (cards != "") Broadcast(h.TableId, string.Join("\t", "CRDCOMBINATION", h.TableId, cards, N(first.Seat))); // each board's, before its result
             if (secondBoard)
             {
                 Broadcast(h.TableId, string.Join("\t", "WINNERRIT", N(id) + ":" + string.Join(",", winners.Select(w => N(w.Seat))) + ";", handName + "#" + M(share), M(amount)));
             }
             else
             {
-                if (potCount > 1) Broadcast(h.TableId, string.Join("\t", "MOVESIDEPOT", N(id), N(first.Seat)));
-                if (cards != "") Broadcast(h.TableId, string.Join("\t", "CRDCOMBINATION", h.TableId, cards, N(first.Seat)));
                 Broadcast(h.TableId, string.Join("\t", "WINNER", first.Human ? first.Who : first.Name, N(id), N(first.Seat), handName + "#" + M(share),
                     M(amount), M(amount), cards, N(h.Number), h.TableId, M(first.Stack), N(potCount), split));
             }

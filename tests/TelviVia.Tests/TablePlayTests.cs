@@ -244,19 +244,38 @@ namespace TelviVia.Tests
             {
                 Sit(t, "Player1", 4000);
                 bool shown = false;
+                var screens = new List<string>();
+                HandRecord hand = null;
                 AppHarness.WaitFor(() =>
                 {
                     string screen = AppHarness.Screen();
+                    screens.Add(screen);
                     if (screen.Contains("Button [btnAccept]")) AppHarness.Run("tap btnAccept");
                     else AllIn(screen);
                     shown |= Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
-                    return shown && Hand(t, h => h.Board2 != null) != null;
+                    return shown && (hand = Hand(t, h => h.Board2 != null)) != null && screen.Contains("TableCard1]\n    Image [imgCard] src=BlankCard");
                 }, 60000);
+                // Each board's winner shows; each board's cards are checked against its own winning five.
+                screens = screens.Where(s => HandNumber(s) == hand.HandNumber).ToList();
+                Assert.Subset(screens.SelectMany(Winners).ToHashSet(), hand.Pots.SelectMany(p => p.Winners).ToHashSet());
+                Assert.Contains(screens, s => Checked(s, "TableCard", hand, hand.Board) && Checked(s, "TableRITCard", hand, hand.Board2));
             }
             finally
             {
                 Leave(t);
             }
+        }
+
+        /// <summary>
+        /// The board's places show the cards of its winning five and HIGHLIGHTIMAGE for the others
+        /// and for the places a second board shares with the first.
+        /// </summary>
+        private static bool Checked(string screen, string frame, HandRecord hand, List<int> board)
+        {
+            HandPlayer winner = hand.Players.Single(p => p.Seat == hand.Pots.First(x => x.SecondBoard == (board == hand.Board2)).Winners[0]);
+            HandRanking.Best(winner.Cards, board, false, out int[] five);
+            return Enumerable.Range(0, 5).All(i => Regex.IsMatch(screen, frame + (i + 1) + "\\]\\s+Image \\[imgCard\\] src=" +
+                (five.Contains(board[i]) && (board == hand.Board || board[i] != hand.Board[i]) ? ModCommon.GetDeckCard(board[i]) : "HIGHLIGHTIMAGE") + "\\s"));
         }
 
         /// <summary>

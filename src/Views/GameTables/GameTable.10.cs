@@ -167,27 +167,29 @@ namespace TelviVia.Views.GameTables
                 var val4 = global::TelviVia.UtilityClasses.ModCommon.GetDeckCard(global::System.Convert.ToInt32(str[3]));
                 var val5 = global::TelviVia.UtilityClasses.ModCommon.GetDeckCard(global::System.Convert.ToInt32(str[4]));
 
+                // A hand run twice (the second board's river dealt) has winning cards for each
+                // board, the first board's before the second's: each board is checked against its own.
+                bool secondBoard = IsRITTable && TableRITCard5.CardSource != GameTableCard.BLANKIMAGE && !(FirstBoardChecked = !FirstBoardChecked);
+
                 // The highlight image goes on a board card that is not among the five winning
                 // cards, so the cards of the winning hand stay visible. A card already holding the
                 // highlight image is matched against nothing and set to it again.
-                if (TableCard1.CardSource != val1 && TableCard1.CardSource != val2 && TableCard1.CardSource != val3 && TableCard1.CardSource != val4 && TableCard1.CardSource != val5)
+                if (!secondBoard && TableCard1.CardSource != val1 && TableCard1.CardSource != val2 && TableCard1.CardSource != val3 && TableCard1.CardSource != val4 && TableCard1.CardSource != val5)
                     TableCard1.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);
 
-                if (TableCard2.CardSource != val1 && TableCard2.CardSource != val2 && TableCard2.CardSource != val3 && TableCard2.CardSource != val4 && TableCard2.CardSource != val5)
+                if (!secondBoard && TableCard2.CardSource != val1 && TableCard2.CardSource != val2 && TableCard2.CardSource != val3 && TableCard2.CardSource != val4 && TableCard2.CardSource != val5)
                     TableCard2.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);
 
-                if (TableCard3.CardSource != val1 && TableCard3.CardSource != val2 && TableCard3.CardSource != val3 && TableCard3.CardSource != val4 && TableCard3.CardSource != val5)
+                if (!secondBoard && TableCard3.CardSource != val1 && TableCard3.CardSource != val2 && TableCard3.CardSource != val3 && TableCard3.CardSource != val4 && TableCard3.CardSource != val5)
                     TableCard3.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);
 
-                if (TableCard4.CardSource != val1 && TableCard4.CardSource != val2 && TableCard4.CardSource != val3 && TableCard4.CardSource != val4 && TableCard4.CardSource != val5)
+                if (!secondBoard && TableCard4.CardSource != val1 && TableCard4.CardSource != val2 && TableCard4.CardSource != val3 && TableCard4.CardSource != val4 && TableCard4.CardSource != val5)
                     TableCard4.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);
 
-                if (TableCard5.CardSource != val1 && TableCard5.CardSource != val2 && TableCard5.CardSource != val3 && TableCard5.CardSource != val4 && TableCard5.CardSource != val5)
+                if (!secondBoard && TableCard5.CardSource != val1 && TableCard5.CardSource != val2 && TableCard5.CardSource != val3 && TableCard5.CardSource != val4 && TableCard5.CardSource != val5)
                     TableCard5.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);
 
-                // The second board for run-it-twice tables is checked against the same five
-                // winning cards.
-                if (IsRITTable)
+                if (secondBoard)
                 {
                     if (TableRITCard1.CardSource != val1 && TableRITCard1.CardSource != val2 && TableRITCard1.CardSource != val3 && TableRITCard1.CardSource != val4 && TableRITCard1.CardSource != val5)
                         TableRITCard1.SetCardValue(GameCardValues.HIGHLIGHTIMAGE);

@@ -544,7 +544,7 @@ namespace TelviVia.Views.GameTables
                     }
                     foreach (var card in new[] { TableCard1, TableCard2, TableCard3, TableCard4, TableCard5, TableRITCard1, TableRITCard2, TableRITCard3, TableRITCard4, TableRITCard5 })
                         card?.SetCardValue(GameCardValues.CLEARIMAGE); // the second board exists at run-it-twice tables only
-                    OpenCardGroup1 = OpenCardGroup2 = OpenRITCardGroup1 = OpenRITCardGroup2 = false;
+                    OpenCardGroup1 = OpenCardGroup2 = OpenRITCardGroup1 = OpenRITCardGroup2 = FirstBoardChecked = false;
                     objBaseGameTable?.NotifyPlayerControl(0, "HIDECARDS", new string[] { "HIDECARDS" });
                 }
                 catch (Exception ex)

@@ -232,6 +232,10 @@ namespace TelviVia.Views.GameTables
         /// </summary>
         bool OpenRITCardGroup1, OpenRITCardGroup2;
         /// <summary>
+        /// A hand run twice: the first board's winning cards were checked, the next are the second board's.
+        /// </summary>
+        bool FirstBoardChecked;
+        /// <summary>
         /// Track whether each group of cards on the main board has been opened.
         /// </summary>
         bool OpenCardGroup1, OpenCardGroup2;
