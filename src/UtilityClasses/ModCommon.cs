@@ -236,7 +236,7 @@ namespace TelviVia.UtilityClasses
         #endregion
 
         /// <summary>The face-card deck the table draws, taken from the saved theme.</summary>
-        public static string FaceCardDeck;
+        public static string FaceCardDeck = SettingsImplementationChanges.CARDDECK;
 
         /// <summary>Takes the saved face-card deck into use (theme settings).</summary>
         public static void SetFaceCard()
@@ -279,14 +279,15 @@ namespace TelviVia.UtilityClasses
 
         /// <summary>
         /// A card number of the table's lines (0..51: suit * 13 + rank, rank 0 the deuce, suits
-        /// clubs, diamonds, hearts, spades) as its image name, e.g. 51 "As"; a face-down or missing
-        /// card (-2, -1) as the back of the card.
+        /// clubs, diamonds, hearts, spades) as its image in the chosen deck: the deck's name, "_" and
+        /// the card, as the deck's thumbnail is named (facecards1_thumb), e.g. 51 "facecards1_As"; a
+        /// face-down or missing card (-2, -1) as the back of the card.
         /// </summary>
         public static string GetDeckCard(int CardNo)
         {
             if (CardNo < 0 || CardNo > 51)
                 return SettingsImplementationChanges.BACKCARDNAME;
-            return "23456789TJQKA"[CardNo % 13].ToString() + "cdhs"[CardNo / 13].ToString();
+            return FaceCardDeck + "_" + "23456789TJQKA"[CardNo % 13].ToString() + "cdhs"[CardNo / 13].ToString();
         }
 
         /// <summary>

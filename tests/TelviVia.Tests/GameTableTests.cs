@@ -170,7 +170,7 @@ namespace TelviVia.Tests
                     AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
                     acted = true;
                 }
-                river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
+                river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=facecards\\d_[2-9TJQKA][cdhs]");
                 return river && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
             }, 60000);
             Leave();

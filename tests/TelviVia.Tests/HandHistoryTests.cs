@@ -166,15 +166,15 @@ namespace TelviVia.Tests
             Assert.Contains("Hand Number : " + won.HandNumber, screen);
             Assert.Contains("\"RealRon\"", screen);
             Assert.Contains("\"Ava\"", screen);
-            Assert.Contains("src=Ah", screen);
-            Assert.Contains("src=Qd", screen);
-            Assert.Contains("src=8s", screen);
+            Assert.Contains("src=" + ModCommon.FaceCardDeck + "_Ah", screen);
+            Assert.Contains("src=" + ModCommon.FaceCardDeck + "_Qd", screen);
+            Assert.Contains("src=" + ModCommon.FaceCardDeck + "_8s", screen);
             Assert.Contains("\"8.8\"", screen);
 
             // Stop clears the table; close returns to the lobby.
             screen = AppHarness.Run("tap BtnStop", "wait 300");
             Assert.DoesNotContain("Winner - One Pair", screen);
-            Assert.DoesNotContain("src=8s", screen);
+            Assert.DoesNotContain("src=" + ModCommon.FaceCardDeck + "_8s", screen);
             AppHarness.Run("tap IconClose", "wait 300");
             Assert.IsType<MainTabPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
             Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);

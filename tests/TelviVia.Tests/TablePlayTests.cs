@@ -252,7 +252,7 @@ namespace TelviVia.Tests
                     screens.Add(screen);
                     if (screen.Contains("Button [btnAccept]")) AppHarness.Run("tap btnAccept");
                     else AllIn(screen);
-                    shown |= Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
+                    shown |= Regex.IsMatch(screen, "TableRITCard5\\]\\s+Image \\[imgCard\\] src=facecards\\d_[2-9TJQKA][cdhs]");
                     return shown && (hand = Hand(t, h => h.Board2 != null)) != null && screen.Contains("TableCard1]\n    Image [imgCard] src=BlankCard");
                 }, 60000);
                 // Each board's winner shows; each board's cards are checked against its own winning five.

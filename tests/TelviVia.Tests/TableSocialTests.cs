@@ -343,14 +343,23 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => ModCommon.ActiveGameList.Count == 0 && !(AppHarness.Top() is GameTable));
         }
 
-        /// <summary>Issue 9: the theme chosen in the settings shows on the next table.</summary>
+        /// <summary>
+        /// Issue 9: the theme chosen in the settings shows on the next table. Issue 19: a deck
+        /// chosen at the table (its settings' theme) draws the board shown again from that deck.
+        /// </summary>
         [Fact]
         public void ThemeChosenInTheSettingsShowsOnTheNextTable()
         {
             string theme = SettingsImplementationChanges.TABLENAME;
             SettingsImplementationChanges.TABLENAME = "GameTable3";
-            try { Sit(); Assert.Contains("src=GameTable3.png", AppHarness.Screen()); }
-            finally { SettingsImplementationChanges.TABLENAME = theme; }
+            try
+            {
+                Sit(); Assert.Contains("src=GameTable3.png", AppHarness.Screen());
+                PlayUntil(() => Shows("TableCard3]\n    Image [imgCard] src=facecards1_"));
+                AppHarness.Run("tap imgSlider", "tap btnSettings", "tap TblBox", "pick FaceCardItemList 1", "tap lblSaveButton", "tap ImgClosePopup", "wait 300");
+                Assert.Matches("TableCard3\\]\\s+Image \\[imgCard\\] src=facecards2_[2-9TJQKA][cdhs]\\s", AppHarness.Screen());
+            }
+            finally { SettingsImplementationChanges.TABLENAME = theme; SettingsImplementationChanges.CARDDECK = "facecards1"; ModCommon.SetFaceCard(); }
             Leave();
         }
     }

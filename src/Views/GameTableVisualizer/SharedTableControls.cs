@@ -64,6 +64,7 @@ namespace TelviVia.Views.GameTables.SubViews
     public class CSTImageFrame : ContentView
     {
         readonly Image imgCard = new Image { HeightRequest = 50, WidthRequest = 36 };
+        int? ShownCard; // the card number shown, drawn again from the deck in use by "CHANGETHEME"
         public double DefaultX { get; set; }
         public double DefaultY { get; set; }
 
@@ -80,11 +81,15 @@ namespace TelviVia.Views.GameTables.SubViews
 
         /// <summary>
         /// GameCardValues.CLEARIMAGE empties the place (the blank card); a card number (0..51, as the
-        /// table's board snapshot gives it) shows that card; other values are image names.
+        /// table's board snapshot gives it) shows that card; "CHANGETHEME" draws the card shown
+        /// again from the deck in use; other values are image names.
         /// </summary>
         public void SetCardValue(string CardValue)
         {
-            CardSource = CardValue == GameCardValues.CLEARIMAGE ? TelviVia.Models.GameTableCard.BLANKIMAGE : int.TryParse(CardValue, out int CardNo) ? ModCommon.GetDeckCard(CardNo) : CardValue;
+            if (CardValue == "CHANGETHEME")
+                CardValue = ShownCard?.ToString() ?? CardSource;
+            ShownCard = int.TryParse(CardValue, out int CardNo) ? CardNo : (int?)null;
+            CardSource = CardValue == GameCardValues.CLEARIMAGE ? TelviVia.Models.GameTableCard.BLANKIMAGE : ShownCard != null ? ModCommon.GetDeckCard(CardNo) : CardValue;
         }
 
         /// <summary>
@@ -92,7 +97,8 @@ namespace TelviVia.Views.GameTables.SubViews
         /// </summary>
         public void SetTableCardValue(string CardValue)
         {
-            CardSource = int.TryParse(CardValue, out int CardNo) ? ModCommon.GetDeckCard(CardNo) : CardValue;
+            ShownCard = int.TryParse(CardValue, out int CardNo) ? CardNo : (int?)null;
+            CardSource = ShownCard != null ? ModCommon.GetDeckCard(CardNo) : CardValue;
         }
     }
 }
