@@ -260,31 +260,46 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Call Any chosen among the pre-play buttons while the stand-in acts plays itself when
-        /// the turn comes: the server records more calls and checks of the seat than were tapped.
+        /// Three-handed (the stand-ins act slowly), Call Any chosen among the pre-play buttons
+        /// while a call is due plays itself when the turn comes: the server records a call that no
+        /// tap made (its time-out folds). Call Any chosen after the player's last turn of a hand
+        /// (the river, a stand-in still to act) ends with the hand: in each hand the seat's checks
+        /// and calls are the taps and the choices that acted, no more.
         /// </summary>
         [Fact]
         public void PrePlayChoiceActsWhenTheTurnComes()
         {
-            RingTable t = Fresh("914", "Utrecht", 1, "Ava");
+            RingTable t = Fresh("914", "Utrecht", 1, "Ava", "Ben");
             TableServer.BotDelayMs = 1500;
+            var made = new Dictionary<long, int>();
+            long due = 0, carried = 0, riverTurn = 0;
+            List<HandRecord> hands = null;
+            int Acted(HandRecord h) => h.Actions.Count(x => x.Seat == 5 && (x.Action == "Call" || x.Action == "Check"));
             try
             {
-                Sit(t, "Player1", 4000);
-                int tapped = 0;
+                Sit(t, "Player5", 4000);
                 AppHarness.WaitFor(() =>
                 {
                     string screen = AppHarness.Screen();
+                    long hand = HandNumber(screen);
                     if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
                     {
-                        Play();
-                        tapped++;
+                        AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
+                        made[hand] = made.GetValueOrDefault(hand) + 1;
+                        if (Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]")) riverTurn = hand;
                     }
-                    else if (screen.Contains("Button [btnPreCallAny] \"Call Any"))
+                    else if (screen.Contains("Button [btnPreCallAny] \"Call Any") && (screen.Contains("[btnPreCheck] \"Call ") || (riverTurn == hand && carried == 0)))
+                    {
                         AppHarness.Run("tap btnPreCallAny");
-                    lock (State.Sync)
-                        return State.Hands.Where(h => h.TableId == t.TableId).Sum(h => h.Actions.Count(x => x.Seat == 1 && (x.Action == "Call" || x.Action == "Check"))) > tapped;
-                }, 90000);
+                        if (riverTurn == hand) carried = hand;
+                        else made[due = hand] = made.GetValueOrDefault(hand) + 1;
+                    }
+                    lock (State.Sync) hands = State.Hands.Where(h => h.TableId == t.TableId).ToList();
+                    return hands.Any(h => Acted(h) != made.GetValueOrDefault(h.HandNumber))
+                        || (hands.Any(h => h.HandNumber == due) && hands.Any(h => carried > 0 && h.HandNumber > carried));
+                }, 120000);
+                foreach (HandRecord h in hands)
+                    Assert.True(Acted(h) == made.GetValueOrDefault(h.HandNumber), "hand " + h.HandNumber + ": " + Acted(h) + " checks and calls, " + made.GetValueOrDefault(h.HandNumber) + " made");
             }
             finally
             {

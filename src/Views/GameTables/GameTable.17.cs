@@ -709,6 +709,8 @@ namespace TelviVia.Views.GameTables
                         break;
                     case "CLEARTABLE":
                         StoreEndedHand();
+                        PlayerPrePlayButton.PreplayActionType = string.Empty; // a pre-play choice ends with its hand
+                        objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", new string[] { "HIDEPREPLAY" });
                         objBaseGameTable?.NotifyPlayerControl(0, "CLEARDETAILS", new string[] { objGameTablesViewModel.MySeatNo > 0 ? "1" : "0" });
                         OnSetClearTableAction();
                         break;

@@ -133,7 +133,8 @@ namespace TelviVia.Views.GameTables.SubViews
     /// (PreplayActionType FOLD, CHECK, CHECKFOLD, CALL or CALLANY and PreplayActionValue the
     /// call), a second tap drops it. A choice stays while the same one is offered again; once the
     /// turn came or the street changed (HIDEPREPLAY with "HIDEPREPLAY") the next offer starts
-    /// afresh. OnButtonClickClicked plays the choice: it raises OnButtonClickEvent and clears it.
+    /// afresh, and the hand's end (CLEARTABLE) drops it. OnButtonClickClicked plays the choice: it
+    /// raises OnButtonClickEvent and clears it.
     /// </summary>
     public class CSTPrePlayButton : ContentView
     {
