@@ -1,3 +1,5 @@
+// Stand-in for the Microcharts package, written for this project: Chart, LineChart and Entry,
+// drawn with SkiaSharp when a platform renders them.
 using System.Collections.Generic;
 using System.Linq;
 using SkiaSharp;

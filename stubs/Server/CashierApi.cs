@@ -1,7 +1,7 @@
 // Stand-in server for the app's cashier web API calls, written for this project. Every answer is
-// computed from the account's state: balances, transactions, deposits (recorded unpaid; only the
-// admin call "markpaid", which tests make, sets one paid), withdraw criteria and requests, pending
-// requests and their cancel, banks, KYC status and upload, transfers between accounts.
+// computed from the account's state: balances, transactions, deposits (recorded unpaid), withdraw
+// criteria and requests, pending requests and their cancel, banks, KYC status and upload, transfers
+// between accounts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -70,24 +70,6 @@ namespace StandInServer
                 case "GetKYCStatus": return KycStatus(state, b, r);
                 case "SaveKycDocument": return SaveKyc(state, b, r);
                 default: return null;
-            }
-        }
-
-        /// <summary>Admin action "markpaid" {ReferenceId}: a test's own call that marks a deposit paid and credits it. Null when the action is not the cashier's.</summary>
-        public static string Admin(ServerState state, string action, JObject r)
-        {
-            if (action != "markpaid") return null;
-            lock (state.Sync)
-            {
-                Book b = BookOf(state);
-                Deposit d = b.Deposits.FirstOrDefault(x => x.ReferenceId == Str(r, "ReferenceId"));
-                if (d == null) return Failed("Deposit not found");
-                if (d.Status == "Paid") return Failed("Deposit already paid");
-                Account a = state.FindAccount(d.Email);
-                d.Status = "Paid";
-                a.RealChips += d.Amount;
-                b.Transactions.Add(new Trans { Email = a.Email, Date = DateTime.UtcNow, Amount = d.Amount, Mode = "Deposit", Source = d.Gateway });
-                return Ok(new JObject { ["ReferenceId"] = d.ReferenceId, ["Balance"] = a.RealChips });
             }
         }
 

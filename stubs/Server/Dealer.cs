@@ -1,7 +1,7 @@
 // Stand-in server, the dealer of a ring table: while two seats have chips and a player (an account,
 // not a stand-in) sits at the table with its connection open, hands are dealt one after another.
 // The stand-in seats play a plain rule (check, else call) after a short delay; a player's turn waits
-// for the player's line (FOLD/CHECK/CALL/BET/RAISE/ALLIN\t<email>\t<tableid>\t<amount>, the amount a
+// for the player's line (FOLD/CHECK/CALL/BET/RAISE\t<email>\t<tableid>\t<amount>, the amount a
 // bet or raise goes to on this street) or, after a generous timeout, checks or folds for them.
 // Cards are 0..51 (see HandRanking); -2 is a card face down, -1 no card. Lines, as the app's
 // GameTablesViewModel reads them:
@@ -128,7 +128,6 @@ namespace StandInServer
                 case "CALL":
                 case "BET":
                 case "RAISE":
-                case "ALLIN":
                     if (h != null)
                     {
                         lock (h)
@@ -268,7 +267,7 @@ namespace StandInServer
                 Collect(h);
                 // With no betting left (all in) the board runs out at the pace of a hand's result, so the tables show each street.
                 await Task.Delay(CanAct(h).Count <= 1 ? HandPauseMs : BotDelayMs).ConfigureAwait(false);
-                if (h.RitVotes == null && Live(h).Count >= 2 && CanAct(h).Count <= 1 && IsRunTwice(t.GameID))
+                if (h.RitVotes == null && Live(h).Count >= 2 && CanAct(h).Count <= 1 && WebApi.IsRunItTwice(t.GameID))
                     await OfferRunTwice(h).ConfigureAwait(false);
                 h.Street = streets[s];
                 DealStreet(h, h.Board, s, "ROUND");
@@ -386,8 +385,7 @@ namespace StandInServer
             Options o = OptionsFor(h, p);
             string action = f[0];
             decimal to = Dec(At(f, 3));
-            if (action == "ALLIN") to = p.Bet + p.Stack;
-            if ((action == "BET" || action == "RAISE" || action == "ALLIN") && (!o.CanRaise || to <= h.CurrentBet)) action = "CALL";
+            if ((action == "BET" || action == "RAISE") && (!o.CanRaise || to <= h.CurrentBet)) action = "CALL";
             if (action == "CHECK" && o.ToCall > 0) action = "CALL";
             if (action == "CALL" && o.ToCall == 0) action = "CHECK";
             string callout;
@@ -714,8 +712,6 @@ namespace StandInServer
                 default: return 2;
             }
         }
-
-        static bool IsRunTwice(int gameId) => gameId == 13 || gameId == 14 || gameId == 19 || gameId == 24 || gameId == 26;
 
         static string N(long n) => n.ToString(CultureInfo.InvariantCulture);
         static string N(int n) => n.ToString(CultureInfo.InvariantCulture);

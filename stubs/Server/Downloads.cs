@@ -1,8 +1,9 @@
 // Stand-in server: the files the app downloads (issue 9): GET /app/{name}.apk, the new version's
 // package that UpdateAppVersion fetches through IDownloader, and GET /avatars/{name}.png, the
-// default avatars a player keeps as the picture. The package is made from its name: a header line
-// naming it, then filler up to a fixed size, sent with its length so the download can show its
-// progress. An avatar is a small PNG filled with the avatar's colour.
+// default avatars a player keeps as the picture and the pictures players uploaded. The package is
+// made from its name: a header line naming it, then filler up to a fixed size, sent with its length
+// so the download can show its progress. A default avatar is a small PNG filled with its colour; an
+// uploaded one is sent as it came.
 using System;
 using System.Net;
 using System.Text;
@@ -18,7 +19,7 @@ namespace StandInServer
         {
             string[] segments = ctx.Request.Url.AbsolutePath.Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (ctx.Request.HttpMethod == "GET" && segments.Length == 2 && segments[0] == "avatars")
-                return ServeAvatar(ctx, segments[1]);
+                return ServeAvatar(ctx, state, segments[1]);
             if (ctx.Request.HttpMethod != "GET" || segments.Length != 2 || segments[0] != "app"
                 || !segments[1].EndsWith(".apk", StringComparison.OrdinalIgnoreCase))
                 return false;
@@ -47,16 +48,19 @@ namespace StandInServer
             ("AvatarYellow", 230, 200, 0), ("AvatarGreen", 0, 160, 0), ("AvatarBlack", 20, 20, 20),
         };
 
-        /// <summary>A default avatar's picture; an unknown name is not found.</summary>
-        static bool ServeAvatar(HttpListenerContext ctx, string file)
+        /// <summary>A default avatar's picture or an uploaded one; an unknown name is not found.</summary>
+        static bool ServeAvatar(HttpListenerContext ctx, ServerState state, string file)
         {
             var colour = Array.Find(AvatarColours, c => c.Name + ".png" == file);
-            byte[] body = colour.Name == null ? Encoding.UTF8.GetBytes("Not found") : Png(32, 32, colour.R, colour.G, colour.B);
-            ServerHost.Log?.Invoke("HTTP GET " + ctx.Request.Url.AbsolutePath + " -> " + (colour.Name == null ? 404 : 200));
+            byte[] upload;
+            lock (state.Sync) TableProfileApi.UploadedImages.TryGetValue(file, out upload);
+            bool found = colour.Name != null || upload != null;
+            byte[] body = upload ?? (colour.Name == null ? Encoding.UTF8.GetBytes("Not found") : Png(32, 32, colour.R, colour.G, colour.B));
+            ServerHost.Log?.Invoke("HTTP GET " + ctx.Request.Url.AbsolutePath + " -> " + (found ? 200 : 404));
             try
             {
-                ctx.Response.StatusCode = colour.Name == null ? 404 : 200;
-                ctx.Response.ContentType = colour.Name == null ? "text/plain" : "image/png";
+                ctx.Response.StatusCode = found ? 200 : 404;
+                ctx.Response.ContentType = found ? "image/png" : "text/plain";
                 ctx.Response.ContentLength64 = body.Length;
                 ctx.Response.OutputStream.Write(body, 0, body.Length);
                 ctx.Response.OutputStream.Close();

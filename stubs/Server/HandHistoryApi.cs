@@ -99,12 +99,6 @@ namespace StandInServer
             return blind != null ? blind.Action : seat.ToString(CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Keeps a finished hand in the server state (the dealer calls it).</summary>
-        public static void Record(ServerState state, HandRecord record)
-        {
-            lock (state.Sync) state.Hands.Add(record);
-        }
-
         /// <summary>The answer of a hand-history function, or null when the function is not one. Call with state.Sync held.</summary>
         public static string Call(ServerState state, string function, JObject r)
         {

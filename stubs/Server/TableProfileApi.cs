@@ -16,7 +16,7 @@ namespace StandInServer
 {
     public static class TableProfileApi
     {
-        /// <summary>The uploaded pictures by user id.</summary>
+        /// <summary>The uploaded pictures by their file name under /avatars/ (Downloads serves them).</summary>
         public static readonly Dictionary<string, byte[]> UploadedImages = new Dictionary<string, byte[]>();
 
         /// <summary>The answer of one of these functions, or null when the function is not one of them. Call with state.Sync held.</summary>
@@ -60,7 +60,7 @@ namespace StandInServer
             try { image = Convert.FromBase64String((string)r["ImageData"] ?? ""); }
             catch (FormatException) { return Failed("Invalid picture"); }
             if (image.Length == 0) return Failed("Invalid picture");
-            UploadedImages[a.UserId] = image;
+            UploadedImages["upload-" + a.UserId + ".png"] = image;
             a.ProfileImage = siteRoot + "/avatars/upload-" + a.UserId + ".png";
             return new JObject { ["Status"] = "Success", ["Message"] = "Profile picture saved", ["ProfileImage"] = a.ProfileImage }.ToString(Formatting.None);
         }

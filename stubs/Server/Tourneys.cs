@@ -267,7 +267,7 @@ namespace StandInServer
                         {
                             StartTournament(state, t, now);
                             foreach (string email in t.Players)
-                                pushes.Add(new KeyValuePair<string, string>(email, string.Join("\t", "STARTTOURNAMENT", t.TourID.ToString(CultureInfo.InvariantCulture), GameServer.Field(t.Name), ShowGameType(t.GameID))));
+                                pushes.Add(new KeyValuePair<string, string>(email, string.Join("\t", "STARTTOURNAMENT", t.TourID.ToString(CultureInfo.InvariantCulture), GameServer.Field(t.Name), WebApi.ShowGameType(t.GameID))));
                         }
                         continue;
                     }
@@ -426,7 +426,7 @@ namespace StandInServer
                     ["ColorCode"] = t.ColorCode,
                     ["GameID"] = t.GameID,
                     ["GameType"] = IsOmaha(t.GameID) ? "Omaha" : "Texas",
-                    ["ShowGameType"] = ShowGameType(t.GameID),
+                    ["ShowGameType"] = WebApi.ShowGameType(t.GameID),
                     ["Limit"] = IsOmaha(t.GameID) ? "PL" : "NL",
                     ["Speed"] = t.Turbo ? "Turbo" : t.Fast ? "SuperTurbo" : "Normal",
                     ["IsLateReg"] = t.LateRegMinutes > 0,
@@ -540,7 +540,7 @@ namespace StandInServer
                 ["TourneyIP"] = "127.0.0.1",
                 ["TourneyPORT"] = game.Port.ToString(CultureInfo.InvariantCulture),
                 ["TourType"] = t.IsSitAndGo ? "S" : "M",
-                ["GameType"] = ShowGameType(t.GameID),
+                ["GameType"] = WebApi.ShowGameType(t.GameID),
                 ["Maxplayers"] = (t.IsSitAndGo ? t.MaxPlayers : TableSize).ToString(CultureInfo.InvariantCulture),
                 ["CurrentLevel"] = Blinds(t, Math.Max(1, run.Level)),
                 ["TourStart"] = Time(t.StartUtc),
@@ -640,19 +640,6 @@ namespace StandInServer
         // ---------------------------------------------------------------- helpers
 
         static bool IsOmaha(int gameId) => gameId == 2 || gameId == 10 || gameId == 11 || gameId == 14 || gameId == 18 || gameId == 19 || gameId == 23 || gameId == 24 || gameId == 25 || gameId == 26 || gameId == 3 || gameId == 6;
-
-        static string ShowGameType(int gameId)
-        {
-            switch (gameId)
-            {
-                case 2: case 14: case 10: case 11: case 6: return "PLO4";
-                case 3: return "HILO";
-                case 18: case 19: return "PLO5";
-                case 23: case 24: return "PLO6";
-                case 25: case 26: return "PLO7";
-                default: return "NLH";
-            }
-        }
 
         static string Time(DateTime utc) => utc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 

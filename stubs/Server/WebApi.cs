@@ -434,7 +434,6 @@ namespace StandInServer
             string text = Str(r, "Text") ?? "";
             string line;
             bool close = false;
-            string cashierAdmin = CashierApi.Admin(state, action, r); if (cashierAdmin != null) return cashierAdmin;
             string profileAdmin = profile.Admin(action, r); if (profileAdmin != null) return profileAdmin;
             switch (action)
             {
@@ -578,7 +577,7 @@ namespace StandInServer
         }
 
         /// <summary>The game-type image name, as the active-tables list derives it from GameID (and HILO for Hi-Lo).</summary>
-        static string ShowGameType(int gameId)
+        internal static string ShowGameType(int gameId)
         {
             switch (gameId)
             {
@@ -591,7 +590,7 @@ namespace StandInServer
             }
         }
 
-        static bool IsRunItTwice(int gameId) => gameId == 13 || gameId == 14 || gameId == 19 || gameId == 24 || gameId == 26;
+        internal static bool IsRunItTwice(int gameId) => gameId == 13 || gameId == 14 || gameId == 19 || gameId == 24 || gameId == 26;
 
         /// <summary>A number as invariant text without thousands separators or trailing zeros.</summary>
         public static string Num(decimal d) => d.ToString("0.##", CultureInfo.InvariantCulture);

@@ -150,7 +150,9 @@ namespace TelviVia.Tests
         /// <summary>
         /// Seated at a table with the stand-in players, the player answers each turn through the
         /// page's action buttons (check when free, else call; each sent as its line) until the
-        /// hand's winner shows; the board was dealt on the way and the winner's stack shows.
+        /// hand's winner shows; the board was dealt on the way and the winner's stack shows. At the
+        /// first turn the dealer button and the big blind's chips show, the own cards face up and the
+        /// others' backs.
         /// </summary>
         [Fact]
         public void HandPlaysToTheEndThroughThePage()
@@ -162,17 +164,23 @@ namespace TelviVia.Tests
             AppHarness.Run("slide BlindsRangeSlider 4000", "tap ImgSeatOnTable");
             AppHarness.WaitFor(() => Shows("\"PlayPam\""));
             bool acted = false, river = false;
+            string dealt = null;
             AppHarness.WaitFor(() =>
             {
                 string screen = AppHarness.Screen();
                 if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
                 {
+                    dealt ??= screen;
                     AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
                     acted = true;
                 }
                 river |= acted && Regex.IsMatch(screen, "TableCard5\\]\\s+Image \\[imgCard\\] src=[2-9TJQKA][cdhs]");
                 return river && Regex.IsMatch(screen, "lblPlayerAction\\] \"(Winner|Split)");
             }, 60000);
+            Assert.Contains("Image [DealerBtn] src=dealer.png", dealt);
+            Assert.Contains("[lblChipValue] \"200\"", dealt);
+            Assert.Matches("\\[Player5\\]\\s+StackLayout\\S*\\s+#\\S+\\s+StackLayout \\[PlayerCards\\]\\s+Image src=[2-9TJQKA][cdhs] ", dealt);
+            Assert.Matches("StackLayout \\[PlayerCards\\]\\s+Image src=backcard", dealt);
             Leave();
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using Rg.Plugins.Popup.Services;
@@ -68,7 +67,7 @@ namespace TelviVia.Tests
                 p.Won = p.Seat == winner ? 1.60m : 0;
                 p.Net = p.Won - p.Committed;
             }
-            HandHistoryApi.Record(TelviVia.Host.HostApp.Server.State, h);
+            lock (TelviVia.Host.HostApp.Server.State.Sync) TelviVia.Host.HostApp.Server.State.Hands.Add(h);
             return h;
         }
 
@@ -76,45 +75,6 @@ namespace TelviVia.Tests
         {
             while (AppHarness.OnUi(() => PopupNavigation.Instance.PopupStack.Count) > 0)
                 AppHarness.OnUi(() => PopupNavigation.Instance.RemovePageAsync(PopupNavigation.Instance.PopupStack.Last(), false));
-        }
-
-        [Fact]
-        public void TableMenuHandHistoryShowsLastHandAndList()
-        {
-            LogIn();
-            HandRecord first = RecordHand(true, DateTime.UtcNow);
-            HandRecord last = RecordHand(false, DateTime.UtcNow);
-            // As the table menu's HANDHISTORY opens it: the table's hands, newest first.
-            var page = AppHarness.OnUi(() => new PlayerHandHistory());
-            AppHarness.OnUi(() =>
-            {
-                page.IsPageOpen = true;
-                page.IsTourney = false;
-                page.HandGameId = "1";
-                page.TourneyId = "0";
-                page.Blinds = "0.05/0.10";
-                page.objHandHistoryList = new ObservableCollection<object>(new[] { last, first }.Select(h => (object)new TelviVia.Models.LastHandDetailsList { HandNumber = h.HandNumber, PlayerName = "real@telvivia.test", MyCard1 = ModCommon.GetDeckCard(h.Players[1].Cards[0]), MyCard4 = ModCommon.GetDeckCard(h.Players[1].Cards[1]), OpenCard1 = "12", OpenCard2 = "20", OpenCard3 = "3", OpenCard4 = "30", OpenCard5 = "45" }));
-                PopupNavigation.Instance.PushAsync(page);
-                return true;
-            });
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Id : " + last.HandNumber));
-            string screen = AppHarness.Run("wait 300");
-            Assert.Contains("Pre-Flop", screen);
-            Assert.Contains("River", screen);
-            Assert.Contains("Ava", screen);
-            Assert.Contains("Winner", screen);
-
-            // The list of the table's hands, and tapping the other one shows it.
-            screen = AppHarness.Run("tap Hand History", "tap Hands ID: " + first.HandNumber, "wait 300");
-            Assert.Contains("Hand Id : " + first.HandNumber, screen);
-            AppHarness.Run("tap OnClickHandHistoryImage");
-
-            // No hand played yet.
-            CloseAll();
-            var empty = AppHarness.OnUi(() => new PlayerHandHistory { objHandHistoryList = new ObservableCollection<object>(), HandGameId = "1" });
-            AppHarness.OnUi(() => PopupNavigation.Instance.PushAsync(empty));
-            Assert.Contains("No Hands Played", AppHarness.Run("wait 200"));
-            CloseAll();
         }
 
         /// <summary>
@@ -154,37 +114,12 @@ namespace TelviVia.Tests
             CloseAll();
         }
 
-        [Fact]
-        public void ReplayerPlaysChosenHandToItsWinner()
-        {
-            LogIn();
-            HandRecord won = RecordHand(true, DateTime.UtcNow);
-            OpenFilterAndSearch();
-            string screen = AppHarness.Run("tap " + won.HandNumber, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Winner - One Pair"), 30000);
-            screen = AppHarness.Run("wait 1000");
-            Assert.Contains("Hand Number : " + won.HandNumber, screen);
-            Assert.Contains("\"RealRon\"", screen);
-            Assert.Contains("\"Ava\"", screen);
-            Assert.Contains("src=Ah", screen);
-            Assert.Contains("src=Qd", screen);
-            Assert.Contains("src=8s", screen);
-            Assert.Contains("\"8.8\"", screen);
-
-            // Stop clears the table; close returns to the lobby.
-            screen = AppHarness.Run("tap BtnStop", "wait 300");
-            Assert.DoesNotContain("Winner - One Pair", screen);
-            Assert.DoesNotContain("src=8s", screen);
-            AppHarness.Run("tap IconClose", "wait 300");
-            Assert.IsType<MainTabPage>(((NavigationPage)Application.Current.MainPage).CurrentPage);
-            Assert.Empty(Application.Current.MainPage.Navigation.ModalStack);
-        }
-
         /// <summary>
         /// Seated at the real-money Amsterdam table, the player checks or calls each turn until
         /// the table has recorded the given number of hands; the table's slider menu is opened.
+        /// Watching runs first, while the player only watches the table.
         /// </summary>
-        static TelviVia.Views.GameTables.GameTable PlayAtTable(int hands)
+        static TelviVia.Views.GameTables.GameTable PlayAtTable(int hands, Action watching = null)
         {
             LogIn();
             AppHarness.Run("tap lblTabRingGames");
@@ -192,6 +127,7 @@ namespace TelviVia.Tests
             AppHarness.Run("tap Amsterdam");
             AppHarness.WaitFor(() => AppHarness.Top() is TelviVia.Views.GameTables.GameTable);
             var table = (TelviVia.Views.GameTables.GameTable)AppHarness.Top();
+            watching?.Invoke();
             lock (TelviVia.Host.HostApp.Server.State.Sync) chipsBefore = TelviVia.Host.HostApp.Server.State.FindAccount("real@telvivia.test").RealChips;
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
@@ -208,14 +144,19 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Two hands played at the table: the slider menu's Hand History shows the last one dealt,
-        /// its stages and players from the server; the table's list holds both, and tapping the
-        /// first shows it.
+        /// The slider menu's Hand History says 'No Hands Played' before the player is dealt a hand.
+        /// Two hands played at the table: it shows the last one dealt, its stages and players from
+        /// the server; the table's list holds both, and tapping the first shows it.
         /// </summary>
         [Fact]
         public void TableHandsShowInTheSliderMenusHandHistory()
         {
-            var table = PlayAtTable(2);
+            var table = PlayAtTable(2, () =>
+            {
+                AppHarness.Run("tap imgSlider", "tap Hand History");
+                AppHarness.WaitFor(() => AppHarness.Screen().Contains("[lblNoHandsPlayed] \"No Hands Played\""));
+                AppHarness.Run("back");
+            });
             long[] hands = table.tablePlayerHandList.Select(h => h.HandNumber).OrderBy(n => n).ToArray();
             AppHarness.Run("tap Hand History");
             AppHarness.WaitFor(() => AppHarness.Top() is PlayerHandHistory && AppHarness.Screen().Contains("Hand Id : " + hands.Last()));
@@ -245,7 +186,7 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// The slider menu's Replayer opens the replayer's filter; the hand played at the table is
-        /// found and replayed to its winner; closing returns to the table.
+        /// found and replayed to its winner; Stop clears it; closing returns to the table.
         /// </summary>
         [Fact]
         public void TableReplayerReplaysAHandPlayedThere()
@@ -258,6 +199,8 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"" + hand + "\""));
             AppHarness.Run("tap " + hand, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Number : " + hand) && AppHarness.Screen().Contains("Winner"), 30000);
+            AppHarness.Run("tap BtnStop");
+            AppHarness.WaitFor(() => !AppHarness.Screen().Contains("Winner"));
             AppHarness.Run("tap IconClose");
             AppHarness.WaitFor(() => AppHarness.Top() == table);
             Leave();

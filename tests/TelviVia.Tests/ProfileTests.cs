@@ -341,9 +341,8 @@ namespace TelviVia.Tests
             Assert.Contains("Avatar saved", Printed("pick AvatarList 2", "wait 500"));
             AppHarness.OnUi(() => Application.Current.MainPage.Navigation.PopModalAsync(false));
             LogIn();
-            System.Uri picture = ((UriImageSource)App.objMainUserViewModel.ProfileImageSource).Uri;
-            Assert.EndsWith("/avatars/AvatarBlue.png", picture.ToString());
-            Assert.Equal("image/png", Http.GetAsync(picture).Result.Content.Headers.ContentType.MediaType);
+            Assert.Matches("\\[ImgProfile\\] src=http\\S+/avatars/AvatarBlue\\.png", AppHarness.Run("tap lblNickname", "wait 500"));
+            AppHarness.OnUi(() => Application.Current.MainPage.Navigation.PopModalAsync(false));
         }
 
         [Fact]

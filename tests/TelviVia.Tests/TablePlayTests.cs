@@ -98,7 +98,8 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// A second player (a play-money account added for the test) at the table over a plain
-        /// socket; each of its turns is answered with what Act gives for the MOVE line.
+        /// socket; each of its turns is answered with what Act gives for the MOVE line (a bet or
+        /// raise goes to the most the turn allows: all in at no limit).
         /// </summary>
         sealed class Other : IDisposable
         {
@@ -129,7 +130,7 @@ namespace TelviVia.Tests
                         {
                             string[] f = line.Split('\t');
                             lock (lines) lines.Add(f);
-                            if (f[0] == "MOVE" && f[1] == seat.ToString()) Send(act(f), Second, table.TableId, "0");
+                            if (f[0] == "MOVE" && f[1] == seat.ToString()) Send(act(f), Second, table.TableId, f[16].Split(',').Last());
                         }
                     }
                     catch (IOException) { }
@@ -204,7 +205,7 @@ namespace TelviVia.Tests
             {
                 Sit(t, "Player1", 4000);
                 Other other = null;
-                using (other = new Other(t, 2, 6000, move => other.BothIn(long.Parse(move[7]), 1) ? "ALLIN" : "FOLD"))
+                using (other = new Other(t, 2, 6000, move => other.BothIn(long.Parse(move[7]), 1) ? "RAISE" : "FOLD"))
                 {
                     HandRecord hand = null;
                     AppHarness.WaitFor(() =>

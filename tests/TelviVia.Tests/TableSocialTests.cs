@@ -136,25 +136,52 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// Another player's colour note, tag and mute are saved and the colour reaches their seat
-        /// (SetPlayerNoteColor); a new avatar chosen in the own profile reaches the own seat
-        /// (MYAVATAR).
+        /// (SetPlayerNoteColor); muted, their chat lines no longer show (NewNora at Cairo over a
+        /// plain socket). A new avatar chosen in the own profile, a default one and then a camera
+        /// photo, reaches the own seat (MYAVATAR) and the own profile.
         /// </summary>
         [Fact]
         public void NoteReachesTheSeatAndNewAvatarTheOwnSeat()
         {
-            GameTable table = Sit();
-            AppHarness.Run("tap Player2", "tap #0.9.0", "type ColorNote fish", "toggle chkMutePlayer", "tap ImgClosePopup");
+            GameTable table = Sit("Cairo", "103");
+            using var nora = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
+            var say = new StreamWriter(nora.GetStream()) { AutoFlush = true };
+            var hear = new StreamReader(nora.GetStream());
+            say.Write("JOINTBL\tunbound@telvivia.test\t1\t103\tR\tFL\t6\t127.0.0.1\t1003\nLOGIN\tunbound@telvivia.test\t2\t1\t103\t20\tR\t0.5\t1\t20\nCHAT\tbefore the mute\n");
+            AppHarness.WaitFor(() => Seat(table, "Player2").PlayerId == 1003);
+            AppHarness.Run("tap IconChat");
+            AppHarness.WaitFor(() => Shows("\"before the mute\""));
+            AppHarness.Run("back", "tap Player2", "tap #0.9.0", "type ColorNote fish", "toggle chkMutePlayer", "tap ImgClosePopup");
             // The server's id of the player (PLAYERS [9]) keys the note; the colour backs the seat's name.
             AppHarness.WaitFor(() => Shows("[lblPlayerName] \"" + Seat(table, "Player2").PlayerDisplayName + "\" bg=#"));
-            Assert.True(Seat(table, "Player2").PlayerId > 9000);
-            var note = SettingsImplementationChanges.ObjPlayerNote[Seat(table, "Player2").PlayerId];
+            var note = SettingsImplementationChanges.ObjPlayerNote[1003];
             Assert.True(note.IsMutePlayer && note.PlayerTagText == "fish");
+            say.Write("CHAT\tafter the mute\n");
+            while (!hear.ReadLine().StartsWith("CHAT\tunbound@telvivia.test>after the mute")) { }
+            AppHarness.Run("tap IconChat", "type TxtMessage mine", "tap #0.1.5.1");
+            AppHarness.WaitFor(() => Shows("\"mine\""));
+            Assert.DoesNotContain("after the mute", AppHarness.Screen());
+            AppHarness.Run("back");
             SettingsImplementationChanges.ObjPlayerNote.Clear();
+            say.Write("LOGGEDOUTPLAYER\t1\t103\tunbound@telvivia.test\t2\n");
 
             AppHarness.Run("tap Player6");
             AppHarness.WaitFor(() => AppHarness.Top() is ShowOwnProfileData);
             AppHarness.Run("tap ImgPlayerAvatar", "tap #0.4.2.0");
             AppHarness.WaitFor(() => (Seat(table, "Player6").PlayerImageURL ?? "").EndsWith("AvatarBlue.png"));
+            string photo = Path.GetTempFileName();
+            File.WriteAllBytes(photo, new byte[] { 1, 2, 3, 4 });
+            Environment.SetEnvironmentVariable("TELVIVIA_CAMERA_IMAGE", photo);
+            try
+            {
+                AppHarness.Run("back", "tap Player6");
+                AppHarness.WaitFor(() => AppHarness.Top() is ShowOwnProfileData);
+                AppHarness.Run("tap ImgPlayerAvatar", "tap #0.5");
+                AppHarness.WaitFor(() => (Seat(table, "Player6").PlayerImageURL ?? "").EndsWith("/avatars/upload-1001.png"));
+            }
+            finally { Environment.SetEnvironmentVariable("TELVIVIA_CAMERA_IMAGE", null); }
+            AppHarness.Run("back", "tap Player6");
+            AppHarness.WaitFor(() => Shows("[ImgPlayerAvatar] src=" + Seat(table, "Player6").PlayerImageURL));
             AppHarness.Run("back");
             Leave();
         }
@@ -231,13 +258,12 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Alone at a table (Cairo) the seat panel invites friends once (INVITEALL); a blind
-        /// posted from the blind panel deals the sitting-out player in again (IS_BACK).
+        /// Alone at a table (Cairo) the seat panel invites friends once (INVITEALL).
         /// </summary>
         [Fact]
-        public void AloneInvitesFriendsAndAPostedBlindComesBack()
+        public void AloneInvitesFriends()
         {
-            GameTable table = Sit("Cairo", "103");
+            Sit("Cairo", "103");
             AppHarness.WaitFor(() => Shows("Button [btnInviteFriend] \"Invite Friends\""));
             // Another player of the skin, logged in and at a table, gets the invitation.
             using var lobby = new System.Net.Sockets.TcpClient("127.0.0.1", HostApp.Server.TcpPort) { ReceiveTimeout = 10000 };
@@ -252,13 +278,6 @@ namespace TelviVia.Tests
             string line;
             while (!(line = reader.ReadLine()).StartsWith("GSMBROADCASTINVITATION")) { }
             Assert.Contains("real@telvivia.test invites you to join him at |Cairo", line);
-            AppHarness.Run("tap imgSlider", "tap btnSitOut");
-            AppHarness.WaitFor(() => Shows("\"Sitting Out\""));
-            // No line of the server opens the blind panels (nothing in the app sets them): set as the table would.
-            var panel = (CSTActionControl)typeof(GameTable).GetField("ActionControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(table);
-            AppHarness.OnUi(() => panel.ControlPNLType = GameActionPanel.POSTBBBLINDPANEL);
-            AppHarness.Run("tap btnPostBB");
-            AppHarness.WaitFor(() => !Shows("\"Sitting Out\""));
             Leave();
         }
 

@@ -125,7 +125,7 @@ namespace TelviVia.Views.GameTableVisualizer
         TapGestureRecognizer StopRecognizer = new TapGestureRecognizer(), PlayRecognizer = new TapGestureRecognizer(), ReplayRecognizer = new TapGestureRecognizer();
         TapGestureRecognizer ForwardRecognizer = new TapGestureRecognizer(), NextRecognizer = new TapGestureRecognizer();
         /// <summary>
-        /// Wraps IntPtr.Zero with ownsHandle set to true.
+        /// Wraps IntPtr.Zero with ownsHandle set to false.
         /// </summary>
         SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);
 

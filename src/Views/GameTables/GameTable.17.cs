@@ -845,7 +845,7 @@ namespace TelviVia.Views.GameTables
 
         #region Action row, panels and gestures
         /// <summary>
-        /// The action buttons: FOLD, CHECK, CALL, BET, RAISE, ALLIN, each as the FOLD line is
+        /// The action buttons: FOLD, CHECK, CALL, BET and RAISE, each as the FOLD line is
         /// sent (e-mail, table, amount); the amount of a bet or raise is the bet bar's. A fold when
         /// a check is free asks first.
         /// </summary>

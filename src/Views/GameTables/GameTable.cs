@@ -238,7 +238,7 @@ namespace TelviVia.Views.GameTables
         bool isRoundCommand;
         bool disposed;
         /// <summary>
-        /// A SafeFileHandle around IntPtr.Zero with ownership set to true; it backs the IDisposable
+        /// A SafeFileHandle around IntPtr.Zero that does not own it; it backs the IDisposable
         /// pattern together with the disposed flag.
         /// </summary>
         System.Runtime.InteropServices.SafeHandle handle = new SafeFileHandle(IntPtr.Zero, false);

@@ -556,7 +556,7 @@ namespace TelviVia.Views.Home
         }
 
         /// <summary>
-        /// The handle wraps IntPtr.Zero and owns it; its Dispose runs only on the disposing path.
+        /// The handle wraps IntPtr.Zero without owning it; its Dispose runs only on the disposing path.
         /// </summary>
         private readonly SafeHandle handle = new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, false);
         private bool disposed;

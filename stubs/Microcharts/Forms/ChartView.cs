@@ -1,3 +1,4 @@
+// Stand-in for the Microcharts.Forms package, written for this project: ChartView, holding a Chart.
 using Xamarin.Forms;
 
 namespace Microcharts.Forms
