@@ -186,7 +186,7 @@ namespace TelviVia.Tests
 
         /// <summary>
         /// The slider menu's Replayer opens the replayer's filter; the hand played at the table is
-        /// found and replayed to its winner; Stop clears it; closing returns to the table.
+        /// found and replayed to its winner (or split); Stop clears it; closing returns to the table.
         /// </summary>
         [Fact]
         public void TableReplayerReplaysAHandPlayedThere()
@@ -198,9 +198,11 @@ namespace TelviVia.Tests
             AppHarness.Run("tap btnSearch");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"" + hand + "\""));
             AppHarness.Run("tap " + hand, "wait 500", "tap BtnForward", "tap BtnForward", "tap BtnPlay");
-            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Number : " + hand) && AppHarness.Screen().Contains("Winner"), 30000);
+            // The pot's winner, or the players who split it.
+            Func<bool> won = () => System.Text.RegularExpressions.Regex.IsMatch(AppHarness.Screen(), "lblPlayerAction\\] \"(Winner|Split)");
+            AppHarness.WaitFor(() => AppHarness.Screen().Contains("Hand Number : " + hand) && won(), 30000);
             AppHarness.Run("tap BtnStop");
-            AppHarness.WaitFor(() => !AppHarness.Screen().Contains("Winner"));
+            AppHarness.WaitFor(() => !won());
             AppHarness.Run("tap IconClose");
             AppHarness.WaitFor(() => AppHarness.Top() == table);
             Leave();
