@@ -726,6 +726,8 @@ namespace TelviVia.Views.GameTables
                         break;
                     case "CLEARTABLE":
                         StoreEndedHand();
+                        PlayerPrePlayButton.PreplayActionType = string.Empty; // a pre-play choice ends with its hand
+                        objBaseGameTablePrePlayeAction?.NotifyPlayerControl(0, "HIDEPREPLAY", new string[] { "HIDEPREPLAY" });
                         objBaseGameTable?.NotifyPlayerControl(0, "CLEARDETAILS", new string[] { objGameTablesViewModel.MySeatNo > 0 ? "1" : "0" });
                         OnSetClearTableAction();
                         break;
@@ -860,7 +862,7 @@ namespace TelviVia.Views.GameTables
 
         #region Action row, panels and gestures
         /// <summary>
-        /// The action buttons: FOLD, CHECK, CALL, BET, RAISE, ALLIN, each as the FOLD line is
+        /// The action buttons: FOLD, CHECK, CALL, BET and RAISE, each as the FOLD line is
         /// sent (e-mail, table, amount); the amount of a bet or raise is the bet bar's. A fold when
         /// a check is free asks first.
         /// </summary>
