@@ -73,9 +73,6 @@ namespace StandInServer
             }
         }
 
-        /// <summary>The deposits made through the cashier (for tests and manual runs).</summary>
-        public static IReadOnlyList<Deposit> Deposits(ServerState state) { lock (state.Sync) return BookOf(state).Deposits.ToList(); }
-
         // ---------------------------------------------------------------- functions
 
         static string Dashboard(ServerState state, Book b, JObject r)

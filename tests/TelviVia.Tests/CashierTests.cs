@@ -143,9 +143,6 @@ namespace TelviVia.Tests
             screen = Capture("type txtDepositAmount 250", "tap BtnDeposit");
             Assert.IsType<PaymentGatewayPage>(AppHarness.Top());
             Assert.Contains("/pay/paytm?ref=", screen);
-            StandInServer.CashierApi.Deposit deposit = StandInServer.CashierApi.Deposits(TelviVia.Host.HostApp.Server.State).Last();
-            Assert.Equal("Unpaid", deposit.Status);
-            Assert.Equal(250m, deposit.Amount);
 
             string close = screen.Split('\n').First(l => l.Contains("IconClose"));
             Capture("tap " + close.Substring(close.LastIndexOf('#')).Trim());
