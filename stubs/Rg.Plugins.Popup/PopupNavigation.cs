@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Rg.Plugins.Popup.Contracts
 {
@@ -49,8 +50,10 @@ namespace Rg.Plugins.Popup.Services
 
     /// <summary>
     /// Keeps the popups in a stack. A pushed page gets Application.Current as its parent, so its
-    /// resources and bindings resolve, and is sent Appearing; a removed one is sent Disappearing
-    /// and loses its parent. Both happen on the main thread.
+    /// resources and bindings resolve, and the app's navigation as its Navigation, so it can pop
+    /// the app's pages; it is sent Appearing. A removed one is sent Disappearing and loses its
+    /// parent but keeps that navigation, as a closing popup goes on with the pages beneath. Both
+    /// happen on the main thread.
     /// </summary>
     internal sealed class PopupStackNavigation : IPopupNavigation
     {
@@ -75,6 +78,7 @@ namespace Rg.Plugins.Popup.Services
                     _stack.Add(page);
                 }
                 page.Parent = Application.Current;
+                ((NavigationProxy)page.Navigation).Inner = Application.Current?.MainPage?.Navigation;
                 page.SendAppearing();
             });
         }
@@ -113,7 +117,10 @@ namespace Rg.Plugins.Popup.Services
         private static void Close(PopupPage page)
         {
             page.SendDisappearing();
+            INavigation navigation = ((NavigationProxy)page.Navigation).Inner;
             page.Parent = null;
+            // Losing the parent drops the page's navigation.
+            ((NavigationProxy)page.Navigation).Inner = navigation;
         }
     }
 }

@@ -438,7 +438,7 @@ namespace StandInServer
                     ["IsDoubleUp"] = t.DoubleUp,
                     ["IsFreeRoll"] = EntryCost(t) == 0,
                     ["IsGuaranteed"] = t.Guarantee > 0,
-                    ["StartAndTime"] = Time(t.StartUtc),
+                    ["StartAndTime"] = WebApi.Time(t.StartUtc),
                     ["WinningAmt"] = t.PrizePool,
                     ["BuyInPts"] = EntryCost(t),
                     ["Players"] = t.PlayerCount,
@@ -463,7 +463,7 @@ namespace StandInServer
             TourneyPayment pay = Payment(state, t);
             var info = Info(state, game, t, a, null);
             info["Status"] = Status(t, now);
-            info["StartAndTime"] = Time(t.StartUtc);
+            info["StartAndTime"] = WebApi.Time(t.StartUtc);
             info["Players"] = t.PlayerCount;
             info["MaxPlayers"] = t.MaxPlayers;
             info["PrizePool"] = WebApi.Num(run.Started ? run.Prize : t.PrizePool);
@@ -543,7 +543,7 @@ namespace StandInServer
                 ["GameType"] = WebApi.ShowGameType(t.GameID),
                 ["Maxplayers"] = (t.IsSitAndGo ? t.MaxPlayers : TableSize).ToString(CultureInfo.InvariantCulture),
                 ["CurrentLevel"] = Blinds(t, Math.Max(1, run.Level)),
-                ["TourStart"] = Time(t.StartUtc),
+                ["TourStart"] = WebApi.Time(t.StartUtc),
                 ["LevelTime"] = LevelSeconds(state, t).ToString(CultureInfo.InvariantCulture),
                 ["ReBuyChips"] = WebApi.Num(t.Rebuys > 0 ? t.StartingChips : 0),
                 ["AddonChips"] = WebApi.Num(t.Addons > 0 ? t.StartingChips : 0),
@@ -640,8 +640,6 @@ namespace StandInServer
         // ---------------------------------------------------------------- helpers
 
         static bool IsOmaha(int gameId) => gameId == 2 || gameId == 10 || gameId == 11 || gameId == 14 || gameId == 18 || gameId == 19 || gameId == 23 || gameId == 24 || gameId == 25 || gameId == 26 || gameId == 3 || gameId == 6;
-
-        static string Time(DateTime utc) => utc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 
         static string Str(JObject r, string name)
         {

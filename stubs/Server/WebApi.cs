@@ -598,6 +598,6 @@ namespace StandInServer
         /// <summary>A number as invariant text without thousands separators or trailing zeros.</summary>
         public static string Num(decimal d) => d.ToString("0.##", CultureInfo.InvariantCulture);
 
-        static string Time(DateTime utc) => utc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+        internal static string Time(DateTime utc) => utc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
     }
 }

@@ -203,9 +203,6 @@ namespace TelviVia.Tests
             Assert.Contains("Tourney_TickOn", AppHarness.Run("tap Heads-Up Hyper"));
             AppHarness.Run("tap ImgJoin");
             Assert.Empty(ModCommon.RunningTourneyList);
-            // The table opens in the game area, under the details page.
-            AppHarness.WaitFor(() => ModCommon.ActiveGameList.Count > 0);
-            AppHarness.Run("back");
             AppHarness.WaitFor(() => AppHarness.Top() is Views.GameTables.GameTable && AppHarness.Screen().Contains("Heads-Up Hyper [306-1]"), 30000);
             AppHarness.LeaveTables();
         }
