@@ -61,15 +61,16 @@ namespace TelviVia.Tests
             return printed.ToString();
         }
 
-        /// <summary>Answers turns (check, else call) until the condition holds, then leaves.</summary>
+        /// <summary>Answers turns (check, else call) until the condition holds; a turn then due is left open.</summary>
         static void PlayUntil(Func<bool> condition)
         {
             AppHarness.WaitFor(() =>
             {
+                if (condition()) return true;
                 string screen = AppHarness.Screen();
                 if (screen.Contains("Button [btnCheck]") || screen.Contains("Button [btnCall]"))
                     AppHarness.Run(screen.Contains("Button [btnCheck]") ? "tap btnCheck" : "tap btnCall");
-                return condition();
+                return false;
             }, 60000);
         }
 
