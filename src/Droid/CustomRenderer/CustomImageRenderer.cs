@@ -39,15 +39,15 @@ namespace TelviVia.Droid.CustomRenderer
                     }
                     if (args.Event.Action == MotionEventActions.Down)
                     {
-                        customImage.OnPressed(getHexValue((int)args.Event.RawX, (int)args.Event.RawY, bitmap, customImage));
+                        customImage.OnPressed(getHexValue((int)args.Event.GetX(), (int)args.Event.GetY(), bitmap, customImage));
                     }
                     else if (args.Event.Action == MotionEventActions.Move)
                     {
-                        customImage.OnPressed(getHexValue((int)args.Event.RawX, (int)args.Event.RawY, bitmap, customImage));
+                        customImage.OnPressed(getHexValue((int)args.Event.GetX(), (int)args.Event.GetY(), bitmap, customImage));
                     }
                     else if (args.Event.Action == MotionEventActions.Up)
                     {
-                        customImage.OnPressed( getHexValue((int)args.Event.RawX, (int)args.Event.RawY, bitmap, customImage));
+                        customImage.OnPressed( getHexValue((int)args.Event.GetX(), (int)args.Event.GetY(), bitmap, customImage));
                     }
 
                 }
