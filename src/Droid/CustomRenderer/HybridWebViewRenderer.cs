@@ -69,7 +69,7 @@ namespace TelviVia.Droid.CustomRenderer
 				var hashVarsSeq = "key|txnid|amount|productinfo|firstname|email|udf1|udf2|udf3|udf4|udf5|udf6|udf7|udf8|udf9|udf10".Split('|');
 
 				var rnd = new Random();
-				var txnId = Generatehash512(String.Concat(rnd.ToString(), DateTime.Now.ToString())).ToString().Substring(0,20);
+				var txnId = Generatehash512(String.Concat(Guid.NewGuid().ToString(), rnd.Next().ToString(), DateTime.Now.ToString())).ToString().Substring(0,20);
 
 				hybridWebView.hash_string = "";
 				foreach (string hash_var in hashVarsSeq)
@@ -138,17 +138,17 @@ namespace TelviVia.Droid.CustomRenderer
 				result.Append(Convert.ToDecimal(hybridWebView.objPayGatewayDetails.TotalAmount).ToString("g29"));
 				result.Append("&");
 				result.Append("firstname=");
-				result.Append(hybridWebView.objPayGatewayDetails.Firstname);
+				result.Append(Uri.EscapeDataString(hybridWebView.objPayGatewayDetails.Firstname ?? ""));
 				result.Append("&");
 				result.Append("email=");
-                result.Append(hybridWebView.objPayGatewayDetails.Email);
+                result.Append(Uri.EscapeDataString(hybridWebView.objPayGatewayDetails.Email ?? ""));
 				result.Append("&");
 				result.Append("phone=");
-                result.Append(hybridWebView.objPayGatewayDetails.Mobile);
+                result.Append(Uri.EscapeDataString(hybridWebView.objPayGatewayDetails.Mobile ?? ""));
 
 				result.Append("&");
 				result.Append("productinfo=");
-                result.Append(hybridWebView.objPayGatewayDetails.ProductInfo);
+                result.Append(Uri.EscapeDataString(hybridWebView.objPayGatewayDetails.ProductInfo ?? ""));
 				result.Append("&");
 				result.Append("surl=");
 				result.Append(hybridWebView.objPayGatewayDetails.SUCCESS_URL);//surl
