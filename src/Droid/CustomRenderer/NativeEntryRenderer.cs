@@ -40,7 +40,7 @@ namespace TelviVia.Droid.CustomRenderer
 
 				if (element.IsAllLetersCap)
 				{
-					Control.InputType = InputTypes.TextFlagCapCharacters;
+					Control.InputType = InputTypes.ClassText | InputTypes.TextFlagCapCharacters;
 				}
 
 				if (element.IsOnlyNumbers)
