@@ -39,7 +39,6 @@ namespace TelviVia.Droid.CustomRenderer
 		{
 			try
 			{
-				base.DrawChild(canvas, child, drawingTime);
 				// Half the shorter side, e.g. a 200x120 view gives 60. A stroke width of 0 leaves
 				// the radius unchanged.
 				var radius = Math.Min(Width, Height) / 2;
@@ -73,7 +72,10 @@ namespace TelviVia.Droid.CustomRenderer
 				paint1.SetStyle(Paint.Style.Fill);
 				paint1.Color = Android.Graphics.Color.ParseColor("#2D2D2D");
 				canvas.DrawCircle(Width / 2, Height / 2, radius, paint1);
+				canvas.Save();
+				canvas.ClipPath(circlePath);
 				canvas.DrawBitmap(child.GetDrawingCache(true), 0, 0, new Paint());
+				canvas.Restore();
 
 				paint.Dispose();
 				paint1.Dispose();
