@@ -173,7 +173,7 @@ namespace TelviVia.ViewModels.GameTables
                                 // branch.
                                 if (!objAsyncSocketClient.ObjSocket.Connected)
                                 {
-                                    objAsyncSocketClient.ObjSocket.Disconnect(false);
+                                    try { objAsyncSocketClient.ObjSocket.Disconnect(false); } catch (SocketException) { }
                                     objAsyncSocketClient.ObjSocket.Close();
                                     objAsyncSocketClient.ObjSocket = null;
                                     objAsyncSocketClient.Connected = false;
