@@ -172,7 +172,7 @@ namespace TelviVia.ViewModels.GameTables
             }
             catch (Exception ex)
             {
-                return null;
+                return Task.CompletedTask;
             }
         }
         Task SocketReconnect()
