@@ -41,9 +41,9 @@ namespace TelviVia.Views.Career
         /// <returns></returns>
         protected override bool OnBackButtonPressed()
         {
-            // Returning false still keeps this popup open on the hardware back button, as the page
+            // Returning true keeps this popup open on the hardware back button, as the page
             // is meant to close only through OnBtnClosePopup.
-            return false;
+            return true;
         }
     }
 }
