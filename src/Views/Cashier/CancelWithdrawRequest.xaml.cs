@@ -138,13 +138,15 @@ namespace TelviVia.Views.Cashier
                     CustomToast.ShortMessage("Something went wrong, Please try again!!");
                 }
 
-                // Reached only when no exception is thrown; a failing call leaves IsInProcess true
-                // and the spinner keeps running.
+                // Reached only when no exception is thrown; a failing call clears IsInProcess in
+                // the catch below.
                 IsInProcess = false;
             }
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error CancelWithdrawRequest OnConfirmCancel " + ex.Message.ToString() + ex.StackTrace);
+                IsInProcess = false;
+                CustomToast.ShortMessage("Something went wrong, Please try again!!");
             }
         }
         // ---------------------------------------------------------------------------- Close popup
