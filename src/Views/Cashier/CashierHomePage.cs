@@ -155,6 +155,7 @@ namespace TelviVia.Views.Cashier
             }
             catch (Exception ex)
             {
+                vm.IsShowLoadrPage = false;
                 ModCommon.TraceLog("Error Cashier-WithdrawConfirmation_PopupConfirm " + ex.Message.ToString());
             }
         }
@@ -199,6 +200,10 @@ namespace TelviVia.Views.Cashier
             }
             catch (Exception ex)
             {
+                BtnWithdraw.IsEnabled = true;
+                LblWBank.IsEnabled = true;
+                LblAccountNumber.IsEnabled = true;
+                LblIconWithdraw.IsEnabled = true;
                 ModCommon.TraceLog("Error Cashier-ForWithdrawBank " + ex.Message.ToString());
             }
         }
