@@ -441,6 +441,7 @@ namespace TelviVia.Views.Cashier
             catch (Exception ex)
             {
                 ModCommon.TraceLog("Error Cashier-SetTabs " + ex.Message.ToString());
+                vm.IsEnablePage = true;
             }
         }
 
