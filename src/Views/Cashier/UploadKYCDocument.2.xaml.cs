@@ -316,6 +316,7 @@ namespace TelviVia.Views.Cashier
             Grid.SetColumn(txt_FirstName, 0);
             Grid.SetColumnSpan(txt_FirstName, 4);
             txt_FirstName.SetBinding(Entry.TextProperty, new Binding("PlayerFirstName"));
+            txt_FirstName.TextChanged += OnEditor2Clicked;
             txt_FirstName.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
             formGrid.Children.Add(txt_FirstName);
 
@@ -334,6 +335,7 @@ namespace TelviVia.Views.Cashier
             Grid.SetColumn(txt_LastName, 0);
             Grid.SetColumnSpan(txt_LastName, 4);
             txt_LastName.SetBinding(Entry.TextProperty, new Binding("PlayerLastName"));
+            txt_LastName.TextChanged += OnEditor3Clicked;
             txt_LastName.SetDynamicResource(VisualElement.StyleProperty, "CommonEntryPlaceholder");
             formGrid.Children.Add(txt_LastName);
 
@@ -442,8 +444,8 @@ namespace TelviVia.Views.Cashier
 
         /// <summary>
         /// Rebuilds the form from persisted settings. Every key defaults to "", and "" means
-        /// nothing is stored for that slot. It runs after each upload and delete, so settings are
-        /// the single source of what the form shows.
+        /// nothing is stored for that slot. It runs after each upload and delete; settings decide
+        /// what the form shows, except that a server file name already held in memory is kept.
         /// </summary>
         private void SetContent()
         {
@@ -457,10 +459,10 @@ namespace TelviVia.Views.Cashier
             KYCDocument2.Source = settings.GetValueOrDefault("KYCDocument2_Url", "");
             var lastPanimg = settings.GetValueOrDefault("KYCDocument1_ImgName", "");
             var lastAdharimg = settings.GetValueOrDefault("KYCDocument2_ImgName", "");
-            doc1 = settings.GetValueOrDefault("KYCDocument1_ServerFileName", "");
-            doc2 = settings.GetValueOrDefault("KYCDocument2_ServerFileName", "");
+            doc1 = string.IsNullOrEmpty(doc1) ? settings.GetValueOrDefault("KYCDocument1_ServerFileName", "") : doc1;
+            doc2 = string.IsNullOrEmpty(doc2) ? settings.GetValueOrDefault("KYCDocument2_ServerFileName", "") : doc2;
 
-            // The delete button for a slot is shown only when a server file name is stored for it.
+            // The delete button for a slot is shown only when a server file name is known for it.
             if(doc1 == "")
             {
                 btn1.IsVisible = false;
@@ -554,7 +556,18 @@ namespace TelviVia.Views.Cashier
             // the body. Any field added to or renamed in the payload changes both together and
             // must stay in step.
             client.DefaultRequestHeaders.Add("AIP-RETIRED", AppUtil.GetCheckSum(dataa));
-            var responsee = client.PostAsync(AppUtil.ApiBaseUrl + "/KycDocumentUpload", contentt).Result;
+            HttpResponseMessage responsee;
+            try
+            {
+                responsee = await client.PostAsync(AppUtil.ApiBaseUrl + "/KycDocumentUpload", contentt);
+            }
+            catch (Exception)
+            {
+                LoginPageLoder.IsRunning = false;
+                LoginPageLoder.IsVisible = false;
+                await DisplayAlert("Alert", "Something went wrong. Please try after few minutes", "OK");
+                return;
+            }
 
             if (responsee.IsSuccessStatusCode)
             {
@@ -726,7 +739,18 @@ namespace TelviVia.Views.Cashier
             var strrr = await SelfyImageUploadAsync(file.GetStream(), filenamee);
             
 
-            var response = client.GetAsync(AppUtil.ApiBaseUrl + "/GetSelfyImage").Result;
+            HttpResponseMessage response;
+            try
+            {
+                response = await client.GetAsync(AppUtil.ApiBaseUrl + "/GetSelfyImage");
+            }
+            catch (Exception)
+            {
+                LoginPageLoder.IsRunning = false;
+                LoginPageLoder.IsVisible = false;
+                await App.Current.MainPage.DisplayAlert("Alert", "Something went wrong", "OK");
+                return;
+            }
             if (response.IsSuccessStatusCode)
             {
                 var Response = response.Content.ReadAsStringAsync().Result;
