@@ -17,6 +17,7 @@ namespace TelviVia.Views.Cashier
     {
         public bool IsPageOpen = false;
         private WithdrawConditionsData ObjWithdrawData;
+        private bool isConfirming = false;
         public event PopupCloseDelegate PopupConfirm;
         public event PopupCloseDelegate PopupClose;
 
@@ -63,6 +64,9 @@ namespace TelviVia.Views.Cashier
                 // and is only logged, so the popup stays open either way.
                 if (Convert.ToDouble(ObjWithdrawData.ActualWithdraw) > 0)
                 {
+                    if (isConfirming)
+                        return;
+                    isConfirming = true;
                     // The popup is removed from the stack before PopupConfirm fires, so the
                     // caller's handler runs with this page already gone.
                     await ClosePopup();
