@@ -252,12 +252,11 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                 // the labels.
                 double amount = Math.Round(BlindsRangeSlider.UpperValue, 2);
                 // A credit is sent only when the balance covers the amount and the chips on the
-                // table are strictly between the limits. A player exactly at Min_Limit gets the
-                // "Cannot Buy-In" message.
+                // table are below Max_Limit. A player at Max_Limit gets the "Cannot Buy-In"
+                // message.
                 if (amount <= ObjCreditBox.Credit && ObjCreditBox.Credit > 0)
                 {
-                    if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit &&
-                        ObjCreditBox.TableCredit > ObjCreditBox.Min_Limit
+                    if (ObjCreditBox.TableCredit < ObjCreditBox.Max_Limit
                         )
                     {
                         PopupCommand?.Invoke(new String[] { "CREDIT", App.objMainUserViewModel.UserEmail, amount.ToString() });
