@@ -149,7 +149,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
         /// <summary>
         /// This is async void, so callers cannot await it or see its errors. Every exception is
-        /// caught and logged here, and ShowLoder(false) runs only when the whole try block
+        /// caught and logged here, and ShowLoder(false) runs whether or not the try block
         /// completes.
         /// </summary>
         public async void OnHandTap(int CurrentHandNo)
@@ -192,6 +192,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             catch (Exception ex)
             {
                 ModCommon.TraceLog($"Hand History OnHandTap() {ex.Message} {ex.StackTrace}");
+                ShowLoder(false);
             }
         }
 
