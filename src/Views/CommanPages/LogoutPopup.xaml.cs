@@ -63,6 +63,7 @@ namespace TelviVia.Views.CommanPages
             catch (Exception ex)
             {
                 ModCommon.TraceLog(string.Format("ERROR LogoutPopup OnBtnYes MESSAGE : {0} ,STACK TRACE : {1}", ex.Message, ex.StackTrace));
+                DisableButton(false);
             }
 
         }
