@@ -48,7 +48,7 @@ namespace TelviVia.Views.CommanPages {
             }
         }
 
-        private void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args) {
+        private async void OnBtnUpdatePopup(VisualElement sender, TouchCompletedEventArgs args) {
             try {
                 ShowActivityIndicator(true);
                 // The button is turned off so a second tap can't open the link and log out again.
@@ -68,9 +68,9 @@ namespace TelviVia.Views.CommanPages {
                     // even if those later steps throw.
                     openURL(apkUri.ToString());
                     try {
-                        // SendLogout is not awaited here, unlike in OnBtnMaintanance. The socket
-                        // may close before the logout message goes out.
-                        App.objMainUserViewModel.SendLogout();
+                        // SendLogout is awaited, as in OnBtnMaintanance, so the logout message
+                        // goes out before the socket is closed.
+                        await App.objMainUserViewModel.SendLogout();
                         ModCommon.UnsubscribeMessage();
                     } catch (Exception ex) {
                         ModCommon.TraceLog(string.Format("ERROR UpdateAppVersion OnBtnYes MESSAGE : {0} ,STACK TRACE : {1}", ex.Message, ex.StackTrace));
@@ -87,6 +87,7 @@ namespace TelviVia.Views.CommanPages {
                 } else if (Device.RuntimePlatform == Device.iOS) {
                     Uri downloadUri = new Uri(ModCommon.IOSDownloadLink);
                     openURL(downloadUri.ToString());
+                    ShowActivityIndicator(false);
                 }
             } catch (Exception ex) {
                 ModCommon.TraceLog("Error AppUpdate_OnBtnUpdatePopup" + ex.Message.ToString());
