@@ -23,7 +23,7 @@ namespace TelviVia.Views.GameTableVisualizer
         {
             // Each block is awaited before the next one starts, so the ten images are handled in
             // order, 1 through 10.
-            await Task.Run(()=> {
+            await Device.InvokeOnMainThreadAsync(()=> {
                 // Each block has its own try. If one image's steps throw, the later images are
                 // still processed.
                 try
@@ -50,7 +50,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     // Same steps as image 1, for EmojiMover2 and EmojiMoverSrc2.
@@ -67,7 +67,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover3.Animate("EMOJIMOVERANIM33", new Animation(u => EmojiMover3.IsVisible = false), 1, 1);
@@ -81,7 +81,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover4.Animate("EMOJIMOVERANIM44", new Animation(u => EmojiMover4.IsVisible = false), 1, 1);
@@ -95,7 +95,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover5.Animate("EMOJIMOVERANIM55", new Animation(u => EmojiMover5.IsVisible = false), 1, 1);
@@ -109,7 +109,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover6.Animate("EMOJIMOVERANIM66", new Animation(u => EmojiMover6.IsVisible = false), 1, 1);
@@ -123,7 +123,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover7.Animate("EMOJIMOVERANIM77", new Animation(u => EmojiMover7.IsVisible = false), 1, 1);
@@ -137,7 +137,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover8.Animate("EMOJIMOVERANIM88", new Animation(u => EmojiMover8.IsVisible = false), 1, 1);
@@ -151,7 +151,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     EmojiMover9.Animate("EMOJIMOVERANIM99", new Animation(u => EmojiMover9.IsVisible = false), 1, 1);
@@ -165,7 +165,7 @@ namespace TelviVia.Views.GameTableVisualizer
                 }
             });
 
-            await Task.Run(() => {
+            await Device.InvokeOnMainThreadAsync(() => {
                 try
                 {
                     // Image 10's names ("EMOJIMOVERANIM1110", "EMOJIMOVERTRANLATERE110") are
