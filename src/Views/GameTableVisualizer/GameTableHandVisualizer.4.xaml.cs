@@ -370,13 +370,16 @@ namespace TelviVia.Views.GameTableVisualizer
                             objGameTablesViewModel.RunningLevelTime = cmdArray[1];
                             levelChangeCounter = int.Parse(cmdArray[1]);
 
-                            // The elapsed handler is attached only when the timer is created,
+                            // Any break handler is removed and the level handler is attached once,
                             // which keeps level ticks to one per second.
                             if (null == levelChangeTimer)
                             {
                                 levelChangeTimer = new System.Timers.Timer(1000);
                                 levelChangeTimer.Elapsed += OnTimedEvent;
                             }
+                            levelChangeTimer.Elapsed -= OnTourneyBreak;
+                            levelChangeTimer.Elapsed -= OnTimedEvent;
+                            levelChangeTimer.Elapsed += OnTimedEvent;
 
                             levelChangeTimer?.Start();
                         }
@@ -400,9 +403,10 @@ namespace TelviVia.Views.GameTableVisualizer
                         {
                             levelChangeTimer = new System.Timers.Timer(1000);
                         }
-                        // OnTourneyBreak is added to a timer that may already carry OnTimedEvent
-                        // and earlier break handlers, so both can fire on each tick and stack
-                        // across breaks.
+                        // OnTourneyBreak replaces any level or earlier break handler, so only one
+                        // handler fires on each tick.
+                        levelChangeTimer.Elapsed -= OnTimedEvent;
+                        levelChangeTimer.Elapsed -= OnTourneyBreak;
                         levelChangeTimer.Elapsed += OnTourneyBreak;
                         levelChangeTimer?.Start();
                         break;
