@@ -313,9 +313,12 @@ namespace TelviVia.Views.GameTableVisualizer
                     }
                     catch (Exception ex)
                     {
-                        // When a pass throws, count++ and start++ are skipped, so the next pass
-                        // works on the same entry again.
+                        // When a pass throws, count and start still advance, so the next pass
+                        // moves on to the next entry.
                         ModCommon.TraceLog("Error GameTableHandVisualizer OnSetPlayerSeatControlAction1 " + ex.Message.ToString() + ex.StackTrace);
+                        count++;
+                        start++;
+                        if (start >= PlayerPositionArray.Count) start = 0;
                     }
                 }
                 // Runs for 800 ms in 16 ms ticks. The finished callback reads firstPlayer when it
