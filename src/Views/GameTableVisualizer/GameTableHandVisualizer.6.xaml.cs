@@ -22,6 +22,7 @@ namespace TelviVia.Views.GameTableVisualizer
             try
             {
                 Animation panelAnimation = new Animation();
+                bool dealCardShown = false;
                 switch (num)
                 {
                     case 1:
@@ -44,6 +45,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         // is not caught by this method's try/catch.
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             // Each of these Animate calls lasts 1 ms and ignores its value. It
                             // snaps opacity to 0 and translation to 0, hiding the card back at the
                             // dealer spot. Xamarin.Forms aborts a running animation that has the
@@ -69,6 +72,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards2.TranslationY = v1; }), DealCards2.TranslationY, Player2.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards2.Animate("DEALOPACITY2" + cardPos, new Animation((Action<double>)(vo => { DealCards2.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards2.Animate("DEAL2X" + cardPos, new Animation((Action<double>)(v1 => { DealCards2.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards2.Animate("DEAL2Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards2.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -83,6 +88,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards3.TranslationY = v1; }), DealCards3.TranslationY, Player3.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards3.Animate("DEALOPACITY3" + cardPos, new Animation((Action<double>)(vo => { DealCards3.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards3.Animate("DEAL3X" + cardPos, new Animation((Action<double>)(v1 => { DealCards3.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards3.Animate("DEAL3Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards3.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -96,6 +103,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards4.TranslationY = v1; }), DealCards4.TranslationY, Player4.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards4.Animate("DEALOPACITY4" + cardPos, new Animation((Action<double>)(vo => { DealCards4.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards4.Animate("DEAL4X" + cardPos, new Animation((Action<double>)(v1 => { DealCards4.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards4.Animate("DEAL4Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards4.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -109,6 +118,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards5.TranslationY = v1; }), DealCards5.TranslationY, Player5.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards5.Animate("DEALOPACITY5" + cardPos, new Animation((Action<double>)(vo => { DealCards5.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards5.Animate("DEAL5X" + cardPos, new Animation((Action<double>)(v1 => { DealCards5.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards5.Animate("DEAL5Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards5.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -122,6 +133,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards6.TranslationY = v1; }), DealCards6.TranslationY, Player6.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards6.Animate("DEALOPACITY6" + cardPos, new Animation((Action<double>)(vo => { DealCards6.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards6.Animate("DEAL6X" + cardPos, new Animation((Action<double>)(v1 => { DealCards6.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards6.Animate("DEAL6Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards6.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -135,6 +148,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards7.TranslationY = v1; }), DealCards7.TranslationY, Player7.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards7.Animate("DEALOPACITY7" + cardPos, new Animation((Action<double>)(vo => { DealCards7.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards7.Animate("DEAL7X" + cardPos, new Animation((Action<double>)(v1 => { DealCards7.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards7.Animate("DEAL7Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards7.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -148,6 +163,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards8.TranslationY = v1; }), DealCards8.TranslationY, Player8.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards8.Animate("DEALOPACITY8" + cardPos, new Animation((Action<double>)(vo => { DealCards8.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards8.Animate("DEAL8X" + cardPos, new Animation((Action<double>)(v1 => { DealCards8.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards8.Animate("DEAL8Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards8.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -161,6 +178,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards9.TranslationY = v1; }), DealCards9.TranslationY, Player9.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards9.Animate("DEALOPACITY9" + cardPos, new Animation((Action<double>)(vo => { DealCards9.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards9.Animate("DEAL9X" + cardPos, new Animation((Action<double>)(v1 => { DealCards9.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards9.Animate("DEAL9Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards9.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -174,6 +193,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards10.TranslationY = v1; }), DealCards10.TranslationY, Player10.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards10.Animate("DEALOPACITY10" + cardPos, new Animation((Action<double>)(vo => { DealCards10.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards10.Animate("DEAL10X" + cardPos, new Animation((Action<double>)(v1 => { DealCards10.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards10.Animate("DEAL10Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards10.TranslationY = 0; }), 0, 1), 1, 1, null, null);
@@ -190,6 +211,8 @@ namespace TelviVia.Views.GameTableVisualizer
                         panelAnimation.Add(0.01, 1, new Animation((Action<double>)(v1 => { DealCards1.TranslationY = v1; }), DealCards1.TranslationY, Player1.TranslationY, Easing.SinOut));
                         panelAnimation.WithConcurrent(async (obj) =>
                         {
+                            if (dealCardShown) return;
+                            dealCardShown = true;
                             DealCards1.Animate("DEALOPACITY11" + cardPos, new Animation((Action<double>)(vo => { DealCards1.Opacity = 0; }), 0, 1), 1, 1, null, null);
                             DealCards1.Animate("DEAL11X" + cardPos, new Animation((Action<double>)(v1 => { DealCards1.TranslationX = 0; }), 0, 1), 1, 1, null, null);
                             DealCards1.Animate("DEAL11Y" + cardPos, new Animation((Action<double>)(v1 => { DealCards1.TranslationY = 0; }), 0, 1), 1, 1, null, null);
