@@ -173,7 +173,7 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 Task.Delay(1000).ContinueWith(t =>
                 {
-                    SetDeafultSidePotChipLocation(SidePotNo);
+                    Device.BeginInvokeOnMainThread(() => SetDeafultSidePotChipLocation(SidePotNo));
                 });
             }
             catch (Exception ex)
