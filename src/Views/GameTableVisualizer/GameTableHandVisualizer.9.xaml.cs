@@ -86,9 +86,10 @@ namespace TelviVia.Views.GameTableVisualizer
                 PlayerChip10.Animate("PlayerChip10Y", v => PlayerChip10.TranslationY = v, PlayerChip10.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip10.PlayerChipValue = 0);
 
                 // The 600 ms wait outlasts the 500 ms sweep, so the pot totals change only after
-                // the chips arrive. The continuation is awaited, so the totals are set before the
-                // visibility flag below is cleared.
-                await Task.Delay(600).ContinueWith(_ =>
+                // the chips arrive. The update runs on the main thread and is awaited, so the totals
+                // are set before the visibility flag below is cleared.
+                await Task.Delay(600);
+                await Device.InvokeOnMainThreadAsync(() =>
                 {
                     if (sidePotArray.Keys.Count > 0)
                     {
