@@ -26,7 +26,7 @@ namespace TelviVia.Views.GameTables
             {
                 // Each call adds a subscription keyed to this instance, and the handler reloads
                 // from App.PlayerCardsList whenever "ChangeTopHeader" is sent by the App.
-                MessagingCenter.Subscribe(Xamarin.Forms.Application.Current as App, "ChangeTopHeader", (App sender) =>
+                MessagingCenter.Subscribe(this, "ChangeTopHeader", (App sender) =>
                 {
                     try
                     {
@@ -66,7 +66,7 @@ namespace TelviVia.Views.GameTables
                                                     returnType: typeof(ObservableCollection<PlayerCards>),
                                                     declaringType: typeof(CSTStackLayout),
                                                     defaultValue: default(ObservableCollection<PlayerCards>), 
-                                                    defaultBindingMode: BindingMode.OneWayToSource,
+                                                    defaultBindingMode: BindingMode.OneWay,
                                                     propertyChanged: GetEnumerator);
 
         #endregion
@@ -163,6 +163,8 @@ namespace TelviVia.Views.GameTables
         {
             try
             {
+                MessagingCenter.Unsubscribe<App>(this, "ChangeTopHeader");
+
                 this.ItemContent = null;
 
                 this.ItemsSource = null;
