@@ -135,10 +135,9 @@ namespace TelviVia.Views.GameTables
                 {
                     // The message is tab-separated and newline-terminated, and the command keyword
                     // is spelled exactly as the server receiver expects it. The coordinates use
-                    // the current culture's number format, so a comma decimal separator would
-                    // appear in the text.
+                    // the invariant number format, so the decimal separator is always a period.
                     objGameTablesViewModel.objAsyncSocketClient.SendCommand.Execute(
-                        $"GEOLOCAITON\t{position.Latitude}\t{position.Longitude}\n");
+                        global::System.FormattableString.Invariant($"GEOLOCAITON\t{position.Latitude}\t{position.Longitude}\n"));
                 }
             }
             catch (global::System.Exception ex)
