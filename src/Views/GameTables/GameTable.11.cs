@@ -42,16 +42,16 @@ namespace TelviVia.Views.GameTables
                 }
                 else
                 {
-                    // This continuation is not awaited. The retry runs on a thread-pool thread
-                    // rather than the UI thread, and the method returns at once.
+                    // This continuation is not awaited. The retry is posted to the UI thread, and
+                    // the method returns at once.
                     Task.Delay(2000).ContinueWith(_ =>
-                       this.ChangeHideTopTable());
+                       Device.BeginInvokeOnMainThread(() => this.ChangeHideTopTable()));
                 }
             }
             catch (Exception)
             {
                 await Task.Delay(2000).ContinueWith(_ =>
-                    this.ChangeHideTopTable());
+                    Device.BeginInvokeOnMainThread(() => this.ChangeHideTopTable()));
             }
         }
         /// <summary>
@@ -78,13 +78,13 @@ namespace TelviVia.Views.GameTables
                 else
                 {
                     Task.Delay(2000).ContinueWith(_ =>
-                       this.ChangeSetTopTable());
+                       Device.BeginInvokeOnMainThread(() => this.ChangeSetTopTable()));
                 }
             }
             catch (Exception)
             {
                 await Task.Delay(2000).ContinueWith(_ =>
-                   this.ChangeSetTopTable());
+                   Device.BeginInvokeOnMainThread(() => this.ChangeSetTopTable()));
             }
         }
 
@@ -293,9 +293,9 @@ namespace TelviVia.Views.GameTables
                         break;
                 }
                 // After any action, the panel falls back to sit-back if the player is seated and
-                // sitting out, and to the game actions otherwise. It is left alone only while the
-                // sit-back or invite-friend panel is showing.
-                if (ActionControl.ControlPNLType != GameActionPanel.SITBACKPANEL && ActionControl.ControlPNLType != GameActionPanel.INVITEFRIENDPANEL)
+                // sitting out, and to the game actions otherwise. It is left alone after SITBACK
+                // and while the sit-back or invite-friend panel is showing.
+                if (ActionType != "SITBACK" && ActionControl.ControlPNLType != GameActionPanel.SITBACKPANEL && ActionControl.ControlPNLType != GameActionPanel.INVITEFRIENDPANEL)
                 {
                     ActionControl.ControlPNLType = ActionControl.IsPlayerSitout && objGameTablesViewModel.MySeatNo > 0 ? GameActionPanel.SITBACKPANEL : GameActionPanel.GAMEACTION;
                 }
