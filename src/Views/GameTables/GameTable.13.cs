@@ -359,7 +359,7 @@ namespace TelviVia.Views.GameTables
                             // The fade and the move both run 250 ms and are not awaited, so they
                             // play at the same time.
                             EmojiMover6.FadeTo(0, 250);
-                            EmojiMover6.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) =>
+                            EmojiMover6.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) => Device.BeginInvokeOnMainThread(() =>
                             {
                                 try
                                 {
@@ -380,7 +380,7 @@ namespace TelviVia.Views.GameTables
                                 {
 
                                 }
-                            });
+                            }));
                         }
                         break;
                     case "6":
@@ -388,7 +388,7 @@ namespace TelviVia.Views.GameTables
                             EmojiMover7.TranslationY = 0;
                             EmojiMover7.TranslationX = 0;
                             EmojiMover7.FadeTo(0, 250);
-                            EmojiMover7.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) =>
+                            EmojiMover7.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) => Device.BeginInvokeOnMainThread(() =>
                             {
                                 try
                                 {
@@ -404,7 +404,7 @@ namespace TelviVia.Views.GameTables
                                 {
 
                                 }
-                            });
+                            }));
                         }
                         break;
                     case "7":
@@ -412,7 +412,7 @@ namespace TelviVia.Views.GameTables
                             EmojiMover8.TranslationY = 0;
                             EmojiMover8.TranslationX = 0;
                             EmojiMover8.FadeTo(0, 250);
-                            EmojiMover8.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) =>
+                            EmojiMover8.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) => Device.BeginInvokeOnMainThread(() =>
                             {
                                 try
                                 {
@@ -428,7 +428,7 @@ namespace TelviVia.Views.GameTables
                                 {
 
                                 }
-                            });
+                            }));
                         }
                         break;
                     case "8":
@@ -436,7 +436,7 @@ namespace TelviVia.Views.GameTables
                             EmojiMover9.TranslationY = 0;
                             EmojiMover9.TranslationX = 0;
                             EmojiMover9.FadeTo(0, 250);
-                            EmojiMover9.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) =>
+                            EmojiMover9.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) => Device.BeginInvokeOnMainThread(() =>
                             {
                                 try
                                 {
@@ -452,7 +452,7 @@ namespace TelviVia.Views.GameTables
                                 {
 
                                 }
-                            });
+                            }));
                         }
                         break;
                     case "9":
@@ -460,7 +460,7 @@ namespace TelviVia.Views.GameTables
                             EmojiMover10.TranslationY = 0;
                             EmojiMover10.TranslationX = 0;
                             EmojiMover10.FadeTo(0, 250);
-                            EmojiMover10.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) =>
+                            EmojiMover10.TranslateTo(SenderLocation.X, SenderLocation.Y, 250).ContinueWith((Task t) => Device.BeginInvokeOnMainThread(() =>
                             {
                                 try
                                 {
@@ -476,7 +476,7 @@ namespace TelviVia.Views.GameTables
                                 {
 
                                 }
-                            });
+                            }));
                         }
                         break;
                     default:
