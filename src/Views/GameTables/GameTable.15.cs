@@ -45,7 +45,6 @@ namespace TelviVia.Views.GameTables
 
                     double FromValue = 0.0;
                     double ToValue = 0.0;
-                    PlayerChipCoOrdinates PlayerChipLocation;
                     Animation MyAnimation = new Animation();
 
                     // This check always passes once PotCount > 0, since PotCount > 0 means Count
@@ -71,18 +70,16 @@ namespace TelviVia.Views.GameTables
                                     case 1:
                                         {
                                             // The chip location is captured by the lambda on the
-                                            // next line. It works because this variable is
-                                            // reassigned only on later loop passes. Each pass adds
-                                            // its own child animation, but all of them read the
-                                            // same variable when they run, so they move to
-                                            // whichever location was assigned last.
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            // next line. Each case block declares its own local,
+                                            // so each child animation moves to the location of
+                                            // its own pot.
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             // The callback ignores the progress value and starts a
                                             // new 250 ms TranslateTo on every tick of its slot.
                                             // The visible motion comes from those repeated calls,
                                             // not from interpolating v.
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot1.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot1.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             // The hide callback runs over a zero-width window at
                                             // the slot end, so the pot is hidden once its move
                                             // slot finishes.
@@ -91,72 +88,72 @@ namespace TelviVia.Views.GameTables
                                         }
                                     case 2:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot2.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot2.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot2), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 3:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot3.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot3.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot3), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 4:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot4.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot4.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot4), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 5:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot5.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot5.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot5), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 6:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot6.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot6.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot6), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 7:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot7.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot7.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot7), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 8:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot8.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot8.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot8), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
 
                                     case 9:
                                         {
-                                            PlayerChipLocation = GetChipLocation(EachPot.Value);
+                                            PlayerChipCoOrdinates PotChipLocation = GetChipLocation(EachPot.Value);
                                             MyAnimation.Add(AnimationFrom, AnimationTo,
-                                                            new Animation((v) => SidePot9.TranslateTo(PlayerChipLocation.X, PlayerChipLocation.Y, 250), 0d, 1d));
+                                                            new Animation((v) => SidePot9.TranslateTo(PotChipLocation.X, PotChipLocation.Y, 250), 0d, 1d));
                                             MyAnimation.WithConcurrent(new Action<double>(HideSidePot9), 0d, 1d, null, AnimationTo, AnimationTo);
                                             break;
                                         }
