@@ -51,10 +51,13 @@ namespace TelviVia.Views.GameTables
                         animation1.Add(0.01, 1, new Animation(v => DealCards1.TranslationY = v, DealCards1.TranslationY, Player1.TranslationY, Easing.SinOut)); // TranslationY
                         // This child covers progress 0.90 to 1, so the reset and the card reveal
                         // overlap the last tenth of the slide. The callback is invoked for each
-                        // step in that window, so it can fire more than once. The resets and
-                        // ShowPlayerCard must therefore give the same result when repeated.
+                        // step in that window, so a flag lets only the first step run the resets
+                        // and ShowPlayerCard.
+                        bool dealt1 = false;
                         animation1.WithConcurrent(async (obj) =>
                         {
+                            if (dealt1) return;
+                            dealt1 = true;
                             // The handle names include cardPos. Starting an animation on the same
                             // view under an existing name stops the earlier one, so the first and
                             // second card dealt to a seat must not share a name. Rate 1 and length
@@ -81,8 +84,11 @@ namespace TelviVia.Views.GameTables
                         animation2.Add(0.01, 1, new Animation(v => DealCards2.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation2.Add(0.01, 1, new Animation(v => DealCards2.TranslationX = v, DealCards2.TranslationX, Player2.TranslationX, Easing.SinOut)); // TranslationX
                         animation2.Add(0.01, 1, new Animation(v => DealCards2.TranslationY = v, DealCards2.TranslationY, Player2.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt2 = false;
                         animation2.WithConcurrent(async (obj) =>
                         {
+                            if (dealt2) return;
+                            dealt2 = true;
                             DealCards2.Animate("DEALOPACITY2" + cardPos.ToString(), new Animation(v => DealCards2.Opacity = 0, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2X" + cardPos.ToString(), new Animation(v => DealCards2.TranslationX = 0, 0, 1), 1, 1);
                             DealCards2.Animate("DEAL2Y" + cardPos.ToString(), new Animation(v => DealCards2.TranslationY = 0, 0, 1), 1, 1);
@@ -100,8 +106,11 @@ namespace TelviVia.Views.GameTables
                         animation3.Add(0.01, 1, new Animation(v => DealCards3.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation3.Add(0.01, 1, new Animation(v => DealCards3.TranslationX = v, DealCards3.TranslationX, Player3.TranslationX, Easing.SinOut)); // TranslationX
                         animation3.Add(0.01, 1, new Animation(v => DealCards3.TranslationY = v, DealCards3.TranslationY, Player3.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt3 = false;
                         animation3.WithConcurrent(async (obj) =>
                         {
+                            if (dealt3) return;
+                            dealt3 = true;
                             DealCards3.Animate("DEALOPACITY3" + cardPos.ToString(), new Animation(v => DealCards3.Opacity = 0, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3X" + cardPos.ToString(), new Animation(v => DealCards3.TranslationX = 0, 0, 1), 1, 1);
                             DealCards3.Animate("DEAL3Y" + cardPos.ToString(), new Animation(v => DealCards3.TranslationY = 0, 0, 1), 1, 1);
@@ -119,8 +128,11 @@ namespace TelviVia.Views.GameTables
                         animation4.Add(0.01, 1, new Animation(v => DealCards4.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation4.Add(0.01, 1, new Animation(v => DealCards4.TranslationX = v, DealCards4.TranslationX, Player4.TranslationX, Easing.SinOut)); // TranslationX
                         animation4.Add(0.01, 1, new Animation(v => DealCards4.TranslationY = v, DealCards4.TranslationY, Player4.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt4 = false;
                         animation4.WithConcurrent(async (obj) =>
                         {
+                            if (dealt4) return;
+                            dealt4 = true;
                             DealCards4.Animate("DEALOPACITY4" + cardPos.ToString(), new Animation(v => DealCards4.Opacity = 0, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4X" + cardPos.ToString(), new Animation(v => DealCards4.TranslationX = 0, 0, 1), 1, 1);
                             DealCards4.Animate("DEAL4Y" + cardPos.ToString(), new Animation(v => DealCards4.TranslationY = 0, 0, 1), 1, 1);
@@ -138,8 +150,11 @@ namespace TelviVia.Views.GameTables
                         animation5.Add(0.01, 1, new Animation(v => DealCards5.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation5.Add(0.01, 1, new Animation(v => DealCards5.TranslationX = v, DealCards5.TranslationX, Player5.TranslationX, Easing.SinOut)); // TranslationX
                         animation5.Add(0.01, 1, new Animation(v => DealCards5.TranslationY = v, DealCards5.TranslationY, Player5.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt5 = false;
                         animation5.WithConcurrent(async (obj) =>
                         {
+                            if (dealt5) return;
+                            dealt5 = true;
                             DealCards5.Animate("DEALOPACITY5" + cardPos.ToString(), new Animation(v => DealCards5.Opacity = 0, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5X" + cardPos.ToString(), new Animation(v => DealCards5.TranslationX = 0, 0, 1), 1, 1);
                             DealCards5.Animate("DEAL5Y" + cardPos.ToString(), new Animation(v => DealCards5.TranslationY = 0, 0, 1), 1, 1);
@@ -157,8 +172,11 @@ namespace TelviVia.Views.GameTables
                         animation6.Add(0.01, 1, new Animation(v => DealCards6.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation6.Add(0.01, 1, new Animation(v => DealCards6.TranslationX = v, DealCards6.TranslationX, Player6.TranslationX, Easing.SinOut)); // TranslationX
                         animation6.Add(0.01, 1, new Animation(v => DealCards6.TranslationY = v, DealCards6.TranslationY, Player6.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt6 = false;
                         animation6.WithConcurrent(async (obj) =>
                         {
+                            if (dealt6) return;
+                            dealt6 = true;
                             DealCards6.Animate("DEALOPACITY6" + cardPos.ToString(), new Animation(v => DealCards6.Opacity = 0, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6X" + cardPos.ToString(), new Animation(v => DealCards6.TranslationX = 0, 0, 1), 1, 1);
                             DealCards6.Animate("DEAL6Y" + cardPos.ToString(), new Animation(v => DealCards6.TranslationY = 0, 0, 1), 1, 1);
@@ -176,8 +194,11 @@ namespace TelviVia.Views.GameTables
                         animation7.Add(0.01, 1, new Animation(v => DealCards7.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation7.Add(0.01, 1, new Animation(v => DealCards7.TranslationX = v, DealCards7.TranslationX, Player7.TranslationX, Easing.SinOut)); // TranslationX
                         animation7.Add(0.01, 1, new Animation(v => DealCards7.TranslationY = v, DealCards7.TranslationY, Player7.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt7 = false;
                         animation7.WithConcurrent(async (obj) =>
                         {
+                            if (dealt7) return;
+                            dealt7 = true;
                             DealCards7.Animate("DEALOPACITY7" + cardPos.ToString(), new Animation(v => DealCards7.Opacity = 0, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7X" + cardPos.ToString(), new Animation(v => DealCards7.TranslationX = 0, 0, 1), 1, 1);
                             DealCards7.Animate("DEAL7Y" + cardPos.ToString(), new Animation(v => DealCards7.TranslationY = 0, 0, 1), 1, 1);
@@ -195,8 +216,11 @@ namespace TelviVia.Views.GameTables
                         animation8.Add(0.01, 1, new Animation(v => DealCards8.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation8.Add(0.01, 1, new Animation(v => DealCards8.TranslationX = v, DealCards8.TranslationX, Player8.TranslationX, Easing.SinOut)); // TranslationX
                         animation8.Add(0.01, 1, new Animation(v => DealCards8.TranslationY = v, DealCards8.TranslationY, Player8.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt8 = false;
                         animation8.WithConcurrent(async (obj) =>
                         {
+                            if (dealt8) return;
+                            dealt8 = true;
                             DealCards8.Animate("DEALOPACITY8" + cardPos.ToString(), new Animation(v => DealCards8.Opacity = 0, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8X" + cardPos.ToString(), new Animation(v => DealCards8.TranslationX = 0, 0, 1), 1, 1);
                             DealCards8.Animate("DEAL8Y" + cardPos.ToString(), new Animation(v => DealCards8.TranslationY = 0, 0, 1), 1, 1);
@@ -214,8 +238,11 @@ namespace TelviVia.Views.GameTables
                         animation9.Add(0.01, 1, new Animation(v => DealCards9.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation9.Add(0.01, 1, new Animation(v => DealCards9.TranslationX = v, DealCards9.TranslationX, Player9.TranslationX, Easing.SinOut)); // TranslationX
                         animation9.Add(0.01, 1, new Animation(v => DealCards9.TranslationY = v, DealCards9.TranslationY, Player9.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt9 = false;
                         animation9.WithConcurrent(async (obj) =>
                         {
+                            if (dealt9) return;
+                            dealt9 = true;
                             DealCards9.Animate("DEALOPACITY9" + cardPos.ToString(), new Animation(v => DealCards9.Opacity = 0, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9X" + cardPos.ToString(), new Animation(v => DealCards9.TranslationX = 0, 0, 1), 1, 1);
                             DealCards9.Animate("DEAL9Y" + cardPos.ToString(), new Animation(v => DealCards9.TranslationY = 0, 0, 1), 1, 1);
@@ -233,8 +260,11 @@ namespace TelviVia.Views.GameTables
                         animation10.Add(0.01, 1, new Animation(v => DealCards10.Rotation = v, 0, -180, Easing.Linear)); // Rotation
                         animation10.Add(0.01, 1, new Animation(v => DealCards10.TranslationX = v, DealCards10.TranslationX, Player10.TranslationX, Easing.SinOut)); // TranslationX
                         animation10.Add(0.01, 1, new Animation(v => DealCards10.TranslationY = v, DealCards10.TranslationY, Player10.TranslationY, Easing.SinOut)); // TranslationY
+                        bool dealt10 = false;
                         animation10.WithConcurrent(async (obj) =>
                         {
+                            if (dealt10) return;
+                            dealt10 = true;
                             DealCards10.Animate("DEALOPACITY10" + cardPos.ToString(), new Animation(v => DealCards10.Opacity = 0, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10X" + cardPos.ToString(), new Animation(v => DealCards10.TranslationX = 0, 0, 1), 1, 1);
                             DealCards10.Animate("DEAL10Y" + cardPos.ToString(), new Animation(v => DealCards10.TranslationY = 0, 0, 1), 1, 1);
