@@ -171,13 +171,6 @@ namespace TelviVia.Views.GameTables
                     await chip1Move;
                     PlayerChip1.IsVisible = false;
                     SidePot1.ChipMoveToPotAnimation(PlayerChip1.PlayerChipValue, ChipType.none);
-                    PlayerChip2.IsVisible = true;
-                    PlayerChip2.PlayerChipValue = PlayerChip1.PlayerChipValue;
-                    SidePot1.PlayerChipValue -= PlayerChip1.PlayerChipValue;
-
-                    var chip2Move = PlayerChip2.AnimateChipToPot();
-                    await chip2Move;
-                    PlayerChip2.IsVisible = false;
 
 
                 }
