@@ -47,110 +47,110 @@ namespace TelviVia.Views.GameTables
                         // 1200 ms is the 1000 ms flight plus 200 ms in which the emoji stays at
                         // the target. The mover then loses its image and is parked one page width
                         // off the left edge, and the next throw from this seat starts from there.
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc1 = null;
                             EmojiMover1.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "2":
                         objGameTablesViewModel.EmojiMoverSrc2 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover2.Animate("EMOJIMOVERANIM2", x => EmojiMover2.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover2.Animate("EMOJIMOVERTRANLATERX2", x => EmojiMover2.TranslationX = x, EmojiMover2.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover2.Animate("EMOJIMOVERTRANLATERY2", x => EmojiMover2.TranslationY = x, EmojiMover2.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc2 = null;
                             EmojiMover2.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "3":
                         objGameTablesViewModel.EmojiMoverSrc3 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover3.Animate("EMOJIMOVERANIM3", x => EmojiMover3.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover3.Animate("EMOJIMOVERTRANLATERX3", x => EmojiMover3.TranslationX = x, EmojiMover3.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover3.Animate("EMOJIMOVERTRANLATERY3", x => EmojiMover3.TranslationY = x, EmojiMover3.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc3 = null;
                             EmojiMover3.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "4":
                         objGameTablesViewModel.EmojiMoverSrc4 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover4.Animate("EMOJIMOVERANIM4", x => EmojiMover4.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover4.Animate("EMOJIMOVERTRANLATERX4", x => EmojiMover4.TranslationX = x, EmojiMover4.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover4.Animate("EMOJIMOVERTRANLATERY4", x => EmojiMover4.TranslationY = x, EmojiMover4.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc4 = null;
                             EmojiMover4.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "5":
                         objGameTablesViewModel.EmojiMoverSrc5 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover5.Animate("EMOJIMOVERANIM5", x => EmojiMover5.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover5.Animate("EMOJIMOVERTRANLATERX5", x => EmojiMover5.TranslationX = x, EmojiMover5.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover5.Animate("EMOJIMOVERTRANLATERY5", x => EmojiMover5.TranslationY = x, EmojiMover5.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc5 = null;
                             EmojiMover5.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "6":
                         objGameTablesViewModel.EmojiMoverSrc6 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover6.Animate("EMOJIMOVERANIM6", x => EmojiMover6.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover6.Animate("EMOJIMOVERTRANLATERX6", x => EmojiMover6.TranslationX = x, EmojiMover6.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover6.Animate("EMOJIMOVERTRANLATERY6", x => EmojiMover6.TranslationY = x, EmojiMover6.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc6 = null;
                             EmojiMover6.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "7":
                         objGameTablesViewModel.EmojiMoverSrc7 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover7.Animate("EMOJIMOVERANIM7", x => EmojiMover7.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover7.Animate("EMOJIMOVERTRANLATERX7", x => EmojiMover7.TranslationX = x, EmojiMover7.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover7.Animate("EMOJIMOVERTRANLATERY7", x => EmojiMover7.TranslationY = x, EmojiMover7.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc7 = null;
                             EmojiMover7.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "8":
                         objGameTablesViewModel.EmojiMoverSrc8 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover8.Animate("EMOJIMOVERANIM8", x => EmojiMover8.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover8.Animate("EMOJIMOVERTRANLATERX8", x => EmojiMover8.TranslationX = x, EmojiMover8.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover8.Animate("EMOJIMOVERTRANLATERY8", x => EmojiMover8.TranslationY = x, EmojiMover8.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc8 = null;
                             EmojiMover8.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "9":
                         objGameTablesViewModel.EmojiMoverSrc9 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover9.Animate("EMOJIMOVERANIM9", x => EmojiMover9.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover9.Animate("EMOJIMOVERTRANLATERX9", x => EmojiMover9.TranslationX = x, EmojiMover9.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover9.Animate("EMOJIMOVERTRANLATERY9", x => EmojiMover9.TranslationY = x, EmojiMover9.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc9 = null;
                             EmojiMover9.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                     case "10":
                         objGameTablesViewModel.EmojiMoverSrc10 = AnimationCLS.objEmojiSpriteBtn[(cmdArray[3])];
                         EmojiMover10.Animate("EMOJIMOVERANIM10", x => EmojiMover10.Opacity = x, 0, 1, 1, 1, null, null);
                         EmojiMover10.Animate("EMOJIMOVERTRANLATERX10", x => EmojiMover10.TranslationX = x, EmojiMover10.TranslationX, ToLocation.X, 16, 1000, Easing.SpringIn, null, null);
                         EmojiMover10.Animate("EMOJIMOVERTRANLATERY10", x => EmojiMover10.TranslationY = x, EmojiMover10.TranslationY, ToLocation.Y, 16, 1000, Easing.SpringIn, null, null);
-                        Task.Delay(1200).ContinueWith((V) =>
+                        Task.Delay(1200).ContinueWith((V) => Device.BeginInvokeOnMainThread(() =>
                         {
                             objGameTablesViewModel.EmojiMoverSrc10 = null;
                             EmojiMover10.TranslationX = -this.Width;
-                        });
+                        }));
                         break;
                 }
             }
