@@ -513,7 +513,7 @@ namespace TelviVia.Views.GameTables.SubViews
                                 betbar.MaximumValue = Convert.ToSingle(objActionValues.Split(',').Last());
                                 betbar.UpperValue = Convert.ToSingle(objActionValues.Split(',').Last());
                             }
-                            string[] stringActionValues = objActionValues.Split(',');
+                            string[] stringActionValues = objActionValues != null ? objActionValues.Split(',') : new string[0];
 
 
                             // Only the raise and bet cases move the minimum. With an action string
