@@ -156,11 +156,13 @@ namespace TelviVia.Views.GameTables.SubViews
                 {
                     // A rebuy shows only the seconds component. A remaining 1:15 displays as "15
                     // sec", while an add-on shows "01:15 sec".
-                    TimerCount = tint.ToString("ss") + " sec";
+                    string count = tint.ToString("ss") + " sec";
+                    Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
                 else
                 {
-                    TimerCount = tint.ToString("mm\\:ss") + " sec";
+                    string count = tint.ToString("mm\\:ss") + " sec";
+                    Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
                 // Closing is decided on minutes and seconds only; the hour component is not
                 // checked.
