@@ -65,10 +65,14 @@ namespace TelviVia.Views.GameTables.SubViews
                         {
                             for(int i = 0; i < strarray.Length; i++)
                             {
-                                // Each '|' entry must split on ']' or '-' into at least serial,
-                                // name and payout. With fewer fields this throws, the catch logs
-                                // it, and the list stays filled only up to the bad entry.
-                                var str = strarray[i].Split(new char[] { ']', '-' });
+                                // Each '|' entry holds serial, name and payout. The serial ends at
+                                // the first ']' or '-' and the payout starts after the last one, so
+                                // the name may contain either. With fewer fields this throws, the
+                                // catch logs it, and the list stays filled only up to the bad entry.
+                                var entry = strarray[i];
+                                int first = entry.IndexOfAny(new char[] { ']', '-' });
+                                int last = entry.LastIndexOfAny(new char[] { ']', '-' });
+                                var str = new string[] { entry.Substring(0, first), entry.Substring(first + 1, last - first - 1), entry.Substring(last + 1) };
                                 // The current user's row is drawn yellow and every other row
                                 // white. This is an exact match on the user's email.
                                 var strcocotr = str[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
@@ -106,6 +110,7 @@ namespace TelviVia.Views.GameTables.SubViews
                     tint = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
                     // Ticks once per second, and each tick removes one second from tint.
                     DealPopupOpenTimer.Interval = 1000;
+                    DealPopupOpenTimer.Elapsed -= UpdateTime;
                     DealPopupOpenTimer.Elapsed += UpdateTime;
                     DealPopupOpenTimer.Start();
                 }
@@ -118,6 +123,8 @@ namespace TelviVia.Views.GameTables.SubViews
 
         private void UpdateTime(object sender, EventArgs e)
         {
+            Device.BeginInvokeOnMainThread(() =>
+            {
             try
             {
                 tint = tint.Subtract(TimeSpan.FromSeconds(1));
@@ -135,6 +142,7 @@ namespace TelviVia.Views.GameTables.SubViews
             {
                 ModCommon.TraceLog("Error LoadTourneyDealInfo-UpdateTime " + ex.Message.ToString());
             }
+            });
             
         }
 
