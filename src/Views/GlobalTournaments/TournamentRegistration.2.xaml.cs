@@ -475,8 +475,8 @@ namespace TelviVia.Views.GlobalTournaments
 
                     if (objResult.AllowTCPayment)
                     {
-                        this.TourneyChipsBtn1.Opacity = 1;
-                        this.TourneyChipsBtn2.Opacity = 0;
+                        this.TourneyChipsBtn1.Opacity = 0;
+                        this.TourneyChipsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickPayTCPayment", new object[] { this.TourneyChipsBtn1, this.TourneyChipsBtn2, "PAYMENT" });
                         this.LblTournyChips.Opacity = 1;
                         if (regDisabled == 0)
@@ -484,15 +484,15 @@ namespace TelviVia.Views.GlobalTournaments
                     }
                     else
                     {
-                        this.TourneyChipsBtn1.Opacity = 1;
-                        this.TourneyChipsBtn2.Opacity = 0;
+                        this.TourneyChipsBtn1.Opacity = 0;
+                        this.TourneyChipsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickPayTCPayment", new object[] { this.TourneyChipsBtn1, this.TourneyChipsBtn2, "PAYMENT" });
                         this.LblTournyChips.Opacity = 0.2;
                     }
                     if (objResult.AllowVIPPayment)
                     {
-                        this.VIPPointsBtn1.Opacity = 1;
-                        this.VIPPointsBtn2.Opacity = 0;
+                        this.VIPPointsBtn1.Opacity = 0;
+                        this.VIPPointsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickPayVIPPOINTS", new object[] { this.VIPPointsBtn1, this.VIPPointsBtn2, "POINTS" });
                         this.LblVIPPoints.Opacity = 1;
                         if (regDisabled == 0)
@@ -500,15 +500,15 @@ namespace TelviVia.Views.GlobalTournaments
                     }
                     else
                     {
-                        this.VIPPointsBtn1.Opacity = 1;
-                        this.VIPPointsBtn2.Opacity = 0;
+                        this.VIPPointsBtn1.Opacity = 0;
+                        this.VIPPointsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickPayVIPPOINTS", new object[] { this.VIPPointsBtn1, this.VIPPointsBtn2, "POINTS" });
                         this.LblVIPPoints.Opacity = 0.2;
                     }
                     if (objResult.AllowTicketUpdate)
                     {
-                        this.UseTicketsBtn1.Opacity = 1;
-                        this.UseTicketsBtn2.Opacity = 0;
+                        this.UseTicketsBtn1.Opacity = 0;
+                        this.UseTicketsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickUseTicket", new object[] { this.UseTicketsBtn1, this.UseTicketsBtn2, "TICKET" });
                         this.LblUseTickets.Opacity = 1;
                         this.TicketPicker.IsEnabled = true;
@@ -517,8 +517,8 @@ namespace TelviVia.Views.GlobalTournaments
                     }
                     else
                     {
-                        this.UseTicketsBtn1.Opacity = 1;
-                        this.UseTicketsBtn2.Opacity = 0;
+                        this.UseTicketsBtn1.Opacity = 0;
+                        this.UseTicketsBtn2.Opacity = 1;
                         MessagingCenter.Send(this, "ClickUseTicket", new object[] { this.UseTicketsBtn1, this.UseTicketsBtn2, "TICKET" });
                         this.LblUseTickets.Opacity = 0.2;
                         this.TicketPicker.IsEnabled = false;
@@ -637,21 +637,25 @@ namespace TelviVia.Views.GlobalTournaments
         private async void OnOK(SubmitImage sender, EventArgs args)
         {
             UtilityClasses.Animation.Create(sender, AnimationCLS.TouchAnimationScale, AnimationCLS.UIElement_Height);          
-            // SelectedIndex -1 means nothing was picked. In that case the "Choose Ticket" text
-            // acts as a sentinel for the check below.
-            this.TicketName = TicketPicker.SelectedIndex == -1 ? "Choose Ticket" : TicketPicker.Items[TicketPicker.SelectedIndex];
-            if (this.TicketName.Equals("Choose Ticket"))
+            // SelectedIndex -1 means nothing was picked, and 0 is the placeholder row. In those
+            // cases the "Choose Ticket" text acts as a sentinel for the check below.
+            this.TicketName = TicketPicker.SelectedIndex <= 0 ? "Choose Ticket" : TicketPicker.Items[TicketPicker.SelectedIndex];
+            if (!this.TicketName.Equals("Choose Ticket"))
             {
                 if (this.Payment.Equals("TICKET"))
                 {
                     // This keeps only the text before '（', which drops the count suffix. For
                     // example, "Gold（3)" becomes "Gold".
-                    this.TicketName = TicketPicker.SelectedIndex == -1 ? "" : TicketPicker.Items[TicketPicker.SelectedIndex].Split('（')[0];
+                    this.TicketName = TicketPicker.SelectedIndex <= 0 ? "" : TicketPicker.Items[TicketPicker.SelectedIndex].Split('（')[0];
                 }
                 else
                 {
                     this.TicketName = "";
                 }
+            }
+            else
+            {
+                this.TicketName = "";
             }
             TournamentRegistrationAPI objAPI = new TournamentRegistrationAPI();
             // The tournament is read again from settings at the moment of submission, not taken
@@ -695,17 +699,21 @@ namespace TelviVia.Views.GlobalTournaments
         /// </summary>
         async void LblOK_Completed(SubmitImage sender, EventArgs args)
         {
-            this.TicketName = this.TicketPicker.SelectedIndex == -1 ? "Choose Ticket" : this.TicketPicker.Items[this.TicketPicker.SelectedIndex];
-            if (this.TicketName.Equals("Choose Ticket"))
+            this.TicketName = this.TicketPicker.SelectedIndex <= 0 ? "Choose Ticket" : this.TicketPicker.Items[this.TicketPicker.SelectedIndex];
+            if (!this.TicketName.Equals("Choose Ticket"))
             {
                 if (this.Payment.Equals("TICKET"))
                 {
-                    this.TicketName = this.TicketPicker.SelectedIndex == -1 ? "" : this.TicketPicker.Items[this.TicketPicker.SelectedIndex].Split('（')[0];
+                    this.TicketName = this.TicketPicker.SelectedIndex <= 0 ? "" : this.TicketPicker.Items[this.TicketPicker.SelectedIndex].Split('（')[0];
                 }
                 else
                 {
                     this.TicketName = "";
                 }
+            }
+            else
+            {
+                this.TicketName = "";
             }
             MessagingCenter.Send<TournamentRegistration, string>(this, "TourneyRegistration", "TourneyRegistration");
         }
