@@ -293,6 +293,7 @@ namespace TelviVia.Views.Menu
                 DownGT.Opacity = 0;
                 UpGT.Opacity = 1;
                 GlobalMenu.IsVisible = false;
+                tornament.IsVisible = false;
             }
             else if(DownLG.Opacity==1)
             {
