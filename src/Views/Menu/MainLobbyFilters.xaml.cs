@@ -130,7 +130,7 @@ namespace TelviVia.Views.Menu
 
                 // This flag is reset with no image pair beside it, so no visual changes for it
                 // here.
-                LobbyFilters.b_OmahaHiloTbl = false;
+                LobbyFilters.b_OmahaHiloTbl = true;
 
                 LobbyFilters.b_Omaha5CardTbl = true;
                 RB_Omaha5Card.Opacity = 0;
