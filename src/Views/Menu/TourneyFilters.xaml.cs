@@ -236,8 +236,9 @@ namespace TelviVia.Views.Menu
             RB_HideTblImage.Opacity = 1;
             RB_HideTblImage1.Opacity = 0;
             LobbyFilters.b_HideFullTbl = false;
-            RB_HideTblImage.Opacity = 1;
-            RB_HideTblImage1.Opacity = 0;
+            TournamentFilters.b_HideFullTourn = false;
+            RB_BadTablImage.Opacity = 1;
+            RB_BadTablImage1.Opacity = 0;
 
             LobbyFilters.b_HideEmptyTbl = false;
             RB_HideEmpttblImage.Opacity = 1;
