@@ -23,9 +23,9 @@ namespace TelviVia.iOS.Views.GlobalTournaments
             }
             catch (Exception ex)
             {
-                // This calls the parameterless Dispose from inside Dispose(bool), so a base
-                // failure re-enters disposal.
-                Dispose();
+                // A base failure is written to the debug output and disposal is not
+                // entered again.
+                System.Diagnostics.Debug.WriteLine(ex);
             }
         }
     }
