@@ -194,7 +194,7 @@ namespace TelviVia.Views.GameTables
                 Task.Delay(1000).ContinueWith(t =>
                 {
                     
-                    SetDeafultSidePotChipLocation(1);
+                    Device.BeginInvokeOnMainThread(() => SetDeafultSidePotChipLocation(1));
                 });
             
             }
@@ -208,7 +208,7 @@ namespace TelviVia.Views.GameTables
                 // The same one-second delayed reset runs after a side pot animation completes.
                 Task.Delay(1000).ContinueWith(t =>
                 {
-                    SetDeafultSidePotChipLocation(SidePotNo);
+                    Device.BeginInvokeOnMainThread(() => SetDeafultSidePotChipLocation(SidePotNo));
                 });
             }
             catch (Exception ex)
