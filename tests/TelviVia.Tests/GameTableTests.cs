@@ -88,6 +88,28 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
+        /// Seated with the table's minimum, the table menu's Add Chips tops up: the credit form's
+        /// OK takes the amount from the balance for the next hand.
+        /// </summary>
+        [Fact]
+        public void AddChipsWhenSeatedWithTheMinimum()
+        {
+            AppHarness.LogIn("real@telvivia.test", "secret1");
+            Func<decimal> balance = () => { lock (HostApp.Server.State.Sync) return HostApp.Server.State.FindAccount("real@telvivia.test").RealChips; };
+            decimal before = balance();
+            Open("Geneva", "107");
+            AppHarness.Run("tap Player4");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("slide BlindsRangeSlider 40", "tap ImgSeatOnTable");
+            AppHarness.WaitFor(() => Shows("\"RealRon\"") && balance() == before - 40);
+            AppHarness.Run("tap imgSlider", "tap Add Chips");
+            AppHarness.WaitFor(() => AppHarness.Top() is CreditForm);
+            AppHarness.Run("tap ImgConfirm");
+            AppHarness.WaitFor(() => balance() == before - 80);
+            Leave();
+        }
+
+        /// <summary>
         /// Closes the table on top: a turn is answered first (check, else call), then the exit
         /// popup confirms.
         /// </summary>

@@ -67,13 +67,12 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("lblGameLobbyNoDataFound"));
             AppHarness.Run("tap BtnFilterGames", "tap Reset");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Dublin\""));
-            // The panel's Reset leaves Hi-Lo out; the later tests' lobbies start as a new app's.
-            TelviVia.Models.LobbyFilters.b_OmahaHiloTbl = true;
-            TelviVia.Models.LobbyFilters.ApplyFilters();
 
             // The list view (a rotation switches to it) and its Blinds and Buy-in header sorts.
             AppHarness.Run("tap BtnAllGames");
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("\"Amsterdam\""));
+            // Reset turned every variant on again, Hi-Lo (Florence) too.
+            Assert.Contains("\"Florence\"", AppHarness.Screen());
             AppHarness.Run("rotate GameTableList2", "tap Blinds", "tap Blinds");
             string screen = AppHarness.Screen();
             int list = screen.IndexOf("ListView [GameTableList]");

@@ -81,8 +81,10 @@ namespace TelviVia.Tests
             Assert.Contains("[ImgNoDataFound]", none);
             Assert.DoesNotContain("Bounty Hunter PLO", none);
 
+            AppHarness.Run("tap BtnFilter", "tap Others", "tap Hide Full", "tap BtnFilter");
             string cleared = WaitScreen("Daily Hold'em Freezeout", "tap BtnFilter", "tap Clear");
             Assert.DoesNotContain("[ImgNoDataFound]", cleared);
+            Assert.False(TelviVia.Models.TournamentFilters.b_HideFullTourn);
         }
 
         [Fact]
