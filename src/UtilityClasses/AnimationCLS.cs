@@ -120,7 +120,7 @@ namespace TelviVia.UtilityClasses
             { "AvatarPurple", "AvatarPurple" }, { "AvatarSeaGreen", "AvatarSeaGreen" }, { "AvatarBlue", "AvatarBlue" }, { "AvatarRed", "AvatarRed" },
             { "AvatarYellow", "AvatarYellow" }, { "AvatarGreen", "AvatarGreen" }, { "AvatarBlack", "AvatarBlack" },
         };
-        #region Game table (issue 4)
+        #region Game table
         /// <summary>
         /// The emoji a player can throw at another (key: the name sent on the EMOJI line; value:
         /// its sprite), and the ones he can show on his own seat.

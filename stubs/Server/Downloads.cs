@@ -1,4 +1,4 @@
-// Stand-in server: the files the app downloads (issue 9): GET /app/{name}.apk, the new version's
+// Stand-in server: the files the app downloads: GET /app/{name}.apk, the new version's
 // package that UpdateAppVersion fetches through IDownloader, and GET /avatars/{name}.png, the
 // default avatars a player keeps as the picture and the pictures players uploaded. The package is
 // made from its name: a header line naming it, then filler up to a fixed size, sent with its length

@@ -1,4 +1,4 @@
-// Stand-in server: the web API functions of the profile and settings pages (issue 9): the settings
+// Stand-in server: the web API functions of the profile and settings pages: the settings
 // list, the player's feedback (send and list) and change password. Every answer is computed from the
 // server's state and the request.
 using System;

@@ -93,7 +93,7 @@ namespace StandInServer
             }
         }
 
-        /// <summary>The lines of issue 6 and the tournament's answers. False for other lines.</summary>
+        /// <summary>The received lines listed at the top of this file and the tournament's answers. False for other lines.</summary>
         bool ExtraLine(Connection conn, string[] f)
         {
             string tableId = TableOf(conn);

@@ -1,4 +1,4 @@
-// Stand-in server: the web API functions of the game table's profile popups (issue 6). Every
+// Stand-in server: the web API functions of the game table's profile popups. Every
 // answer is computed from the server's state and the request.
 //   GetProfileDataOnTable {UserId} → the player's figures over the hands the dealer recorded in
 //     which the player sat: VPIP (per cent of the hands with a pre-flop call, bet, raise or all-in),

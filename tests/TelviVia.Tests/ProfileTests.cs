@@ -12,7 +12,7 @@ using Xunit;
 namespace TelviVia.Tests
 {
     /// <summary>
-    /// Side menu, settings, profile, feedback and the app's exit paths (issue 9).
+    /// Side menu, settings, profile, feedback and the app's exit paths.
     /// </summary>
     public class ProfileTests
     {

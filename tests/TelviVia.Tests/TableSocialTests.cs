@@ -15,7 +15,7 @@ using Xunit;
 namespace TelviVia.Tests
 {
     /// <summary>
-    /// Issue 6 at a seated real-money table (Barcelona, seat Player6 with 50): chat, emojis,
+    /// The table around the game at a seated real-money table (Barcelona, seat Player6 with 50): chat, emojis,
     /// profiles and notes, the slider menu's settings and top-up, the seat panel.
     /// </summary>
     public class TableSocialTests
@@ -79,7 +79,7 @@ namespace TelviVia.Tests
         /// <summary>
         /// A line sent from the chat box comes back from the server (CHAT) and shows; the dealer
         /// tab holds it and the hand's events (MESSAGE); the seed's banned account is refused with its toast.
-        /// Issue 9: the player and dealer colours and the font size of the chat settings show.
+        /// The player and dealer colours and the font size of the chat settings show.
         /// </summary>
         [Fact]
         public void ChatSendsShowsAndRefusesABan()
@@ -381,7 +381,7 @@ namespace TelviVia.Tests
         }
 
         /// <summary>
-        /// Issue 9: the theme chosen in the settings shows on the next table. Issue 19: a deck
+        /// The theme chosen in the settings shows on the next table; a deck
         /// chosen at the table (its settings' theme) draws the board shown again from that deck.
         /// </summary>
         [Fact]

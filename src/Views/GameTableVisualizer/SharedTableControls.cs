@@ -1,5 +1,5 @@
-// The table's chip stack and board card controls, as the live table (issues 4-6) writes them in
-// Views/GameTables/SubViews/GameTableControls.cs; the replayer uses the same two. One copy after the merge.
+// The table's chip stack and board card controls, as the live table writes them in
+// Views/GameTables/SubViews/GameTableControls.cs; the replayer uses the same two.
 using System;
 using System.Threading.Tasks;
 using TelviVia.UtilityClasses;

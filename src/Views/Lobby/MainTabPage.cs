@@ -21,7 +21,7 @@ namespace TelviVia.Views.Lobby
 
         public MainTabPage()
         {
-            #region Lobby tabs (issue 3)
+            #region Lobby tabs
             Children.Add(new HomeLobby { Title = "Home" });
             Children.Add(new NewGameLobby { Title = "Cash Games" });
             Children.Add(new NewTourneyLobby());
@@ -47,7 +47,7 @@ namespace TelviVia.Views.Lobby
                 MessagingCenter.Send<App>((App)Application.Current, "ActiveTableList");
             };
             #endregion
-            #region Game area (issue 4)
+            #region Game area
             // The open tables of this login: a fresh multi-table host and list.
             ModCommon.ImplemultiTable = new ObjInvokeGameTable();
             ModCommon.ActiveGameList.Clear();
