@@ -321,7 +321,7 @@ namespace TelviVia.Views.Cashier
             return false;
         }
 
-        #region Layout (moved from UploadKYCDocument.2.xaml.cs)
+        #region Layout (moved from UploadKYCDocument.DirectUpload.cs)
         private Grid MainGrid;
         private Label lblKycPopup;
         private Image ImgClosePopup;

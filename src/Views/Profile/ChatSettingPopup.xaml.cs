@@ -19,7 +19,7 @@ namespace TelviVia.Views.Profile
 
         ProfilePageViewModel vm = new ProfilePageViewModel();
 
-        // The controls InitializeComponent (ChatSettingPopup.2) builds.
+        // The controls InitializeComponent (ChatSettingPopup.Layout.cs) builds.
         private Label lblchatheader, lblDealerchat, lblPlayerchat, lblWinText, lblfontsize, lblDisableEmo;
         private Image ImgClosePopup, Uncheck, Check, ImgFooterBG;
         private RoundedBoxView.Forms.Plugin.Abstractions.RoundedBoxView DealerChatPicker, PlayerChatPicker, WinningTextPicker, FontSizePicker;

@@ -16,7 +16,7 @@ namespace TelviVia.Views.Profile
         #region Local Fields
         public bool IsPageOpen = false;        
 
-        // The controls InitializeComponent (ThemeSettingPopupPage.2) builds.
+        // The controls InitializeComponent (ThemeSettingPopupPage.Layout.cs) builds.
         private Label lblThemeSettHdr, lbltable, lblFacecard, lblBackcard;
         private Image ImgClosePopup, ImgFooterBG;
         private DLToolkit.Forms.Controls.FlowListView TableItemList, FaceCardItemList, BackCardItemList;
