@@ -8,7 +8,7 @@ using global::TelviVia.NativeControls;
 
 namespace TelviVia.Views.Career {
     public partial class Career : global::Xamarin.Forms.ContentPage {
-        private sealed partial class vf {
+        private sealed partial class ReportRowTemplate {
             /// <summary>
             /// Builds one report row in code: a cell whose grid holds date, session id, hand count
             /// and balance, one label per column. Each call returns a new cell, so no views are

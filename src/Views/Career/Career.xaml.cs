@@ -34,7 +34,7 @@ namespace TelviVia.Views.Career
             BindingContext = vm;
             StartDate = DateTime.Today;
             EndDate = DateTime.Today;
-            LobbyGameHandList.ItemTemplate = new DataTemplate(() => new vf { parentValues = new object[] { this } }.LoadDataTemplate());
+            LobbyGameHandList.ItemTemplate = new DataTemplate(() => new ReportRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
             CareerMenu.ClubItemClicked += OnClubItemClicked;
             SetTab("Data");
             SetReoprtTab("DAY");
@@ -94,7 +94,7 @@ namespace TelviVia.Views.Career
         }
         #endregion
 
-        private sealed partial class vf
+        private sealed partial class ReportRowTemplate
         {
             internal object[] parentValues;
         }

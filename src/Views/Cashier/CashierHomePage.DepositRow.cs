@@ -5,7 +5,7 @@ namespace TelviVia.Views.Cashier
 {
     public partial class CashierHomePage : ContentPage
     {
-        private sealed partial class ua
+        private sealed partial class DepositRowTemplate
         {
             internal object[] parentValues;
             internal CashierHomePage root;

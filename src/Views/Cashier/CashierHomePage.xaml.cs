@@ -83,7 +83,7 @@ namespace TelviVia.Views.Cashier
             lblEnterAmount.TextChanged += WithdrawAmount_TextChanged;
             RefillTap.Command = new Command(OnDashboardClick);
             HistoryList.ItemTemplate = CachierPaymentStatementTemplate;
-            DepositListCollectionView.ItemTemplate = new DataTemplate(() => new ua().LoadDataTemplate());
+            DepositListCollectionView.ItemTemplate = new DataTemplate(() => new DepositRowTemplate().LoadDataTemplate());
             // SetTabs is async void, so the constructor returns before the first tab has finished
             // loading.
             SetTabs(FromCall);

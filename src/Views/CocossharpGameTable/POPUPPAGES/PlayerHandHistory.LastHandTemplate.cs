@@ -47,7 +47,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				Grid.SetColumnSpan(repeater, 11);
 				repeater.SetBinding(RepeaterView.ItemsSourceProperty, "GHH");
 				repeater.SetValue(RepeaterView.NoOfColumnsProperty, "1");
-				var rowTemplate = new qu { root = root };
+				var rowTemplate = new PlayerLineTemplate { root = root };
 				var template = new DataTemplate(rowTemplate.LoadDataTemplate);
 				// The nested row template gets this level's template, repeater, grid and cell in
 				// slots 0 to 3, followed by every value inherited from the parent, so each nesting
@@ -167,7 +167,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 		/// One player's line of a stage (an item of GHH): position, name, action, amount and stack;
 		/// a winner's line in the winner colour.
 		/// </summary>
-		private sealed class qu
+		private sealed class PlayerLineTemplate
 		{
 			internal PlayerHandHistory root;
 			internal object[] parentValues;
