@@ -548,7 +548,7 @@ namespace TelviVia.Views.Career
             }
             catch (Exception ex)
             {
-                string e = ex.Message.ToString();
+                string errorMessage = ex.Message.ToString();
             }
         }
 
@@ -580,7 +580,7 @@ namespace TelviVia.Views.Career
             {
                 return;
             }
-            Views.HandHistory.HandHistoryMenu PageNavigation = new Views.HandHistory.HandHistoryMenu(true, (ClubGameList)ObjReportData);
+            Views.HandHistory.HandHistoryMenu handHistoryPage = new Views.HandHistory.HandHistoryMenu(true, (ClubGameList)ObjReportData);
 
             // When saved app data exists, it decides which page is the anchor. Otherwise the
             // anchor comes from the hand history page's own calling page.
@@ -592,11 +592,11 @@ namespace TelviVia.Views.Career
                 // The hand history page is inserted below the saved anchor page, and then the top
                 // page is popped. This shows the new page without pushing onto the stack.
                 // InsertPageBefore throws if the anchor page is not in the navigation stack.
-                Navigation.InsertPageBefore(PageNavigation, ObjLeaveAppData.CallingPageFromAppData.ActivePage);
+                Navigation.InsertPageBefore(handHistoryPage, ObjLeaveAppData.CallingPageFromAppData.ActivePage);
             }
             else
             {
-                Navigation.InsertPageBefore(PageNavigation, PageNavigation.CallingPageFromHandHistoryMenu.ActivePage);
+                Navigation.InsertPageBefore(handHistoryPage, handHistoryPage.CallingPageFromHandHistoryMenu.ActivePage);
             }
 
             await Navigation.PopAsync();

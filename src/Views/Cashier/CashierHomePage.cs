@@ -164,9 +164,9 @@ namespace TelviVia.Views.Cashier
             try
             {
                 await vm.ShowBankList();
-                BankListPopup _lobby_rules_popup = new BankListPopup(vm.AllBankList, "CallFromSelectDepositBank");
-                _lobby_rules_popup.SelectDepositBankMenuCommand += LoadBankMenuSlide;
-                await PopupNavigation.Instance.PushAsync(_lobby_rules_popup);
+                BankListPopup bankListPopup = new BankListPopup(vm.AllBankList, "CallFromSelectDepositBank");
+                bankListPopup.SelectDepositBankMenuCommand += LoadBankMenuSlide;
+                await PopupNavigation.Instance.PushAsync(bankListPopup);
             }
             catch (Exception ex)
             {
@@ -187,11 +187,11 @@ namespace TelviVia.Views.Cashier
                 // The returned details are kept in _BankDetailList, while the popup is built from
                 // vm.SavedBankList.
                 _BankDetailList = await vm.GetBankDetails();
-                BankListForWithdrawPopup _lobby_rules_popup = new BankListForWithdrawPopup(vm.SavedBankList);
-                _lobby_rules_popup.WithdrawBankMenuCommand += LoadWithdrawBankMenuSlide;
-                _lobby_rules_popup.DisableAcctNumFieldWithDraw += DisableAcctNumFieldWithDraw;
+                BankListForWithdrawPopup withdrawBankPopup = new BankListForWithdrawPopup(vm.SavedBankList);
+                withdrawBankPopup.WithdrawBankMenuCommand += LoadWithdrawBankMenuSlide;
+                withdrawBankPopup.DisableAcctNumFieldWithDraw += DisableAcctNumFieldWithDraw;
 
-                await PopupNavigation.Instance.PushAsync(_lobby_rules_popup);
+                await PopupNavigation.Instance.PushAsync(withdrawBankPopup);
 
                 BtnWithdraw.IsEnabled = true;
                 LblWBank.IsEnabled = true;
@@ -227,11 +227,11 @@ namespace TelviVia.Views.Cashier
                             {
                                 if (Device.RuntimePlatform == "Android")
                                 {
-                                    var imgSending = System.IO.File.ReadAllBytes(imageFile).Length;
+                                    var imageSize = System.IO.File.ReadAllBytes(imageFile).Length;
                                     // The byte count is passed to GetFileSize; a false result
                                     // leaves the previous document image, name and bytes
                                     // unchanged.
-                                    if (GetFileSize(imgSending))
+                                    if (GetFileSize(imageSize))
                                     {
                                         vm.BankDocImg = ImageSource.FromFile(imageFile);
                                         var path = imageFile.Split('/');
@@ -320,7 +320,7 @@ namespace TelviVia.Views.Cashier
         {
             // Defaults to true, so a parse error in the ratio conversion is logged and the file is
             // accepted.
-            bool compare = true;
+            bool isSizeAccepted = true;
             try
             {
                 if (legnth >= MaxLength)
@@ -333,7 +333,7 @@ namespace TelviVia.Views.Cashier
                     var range = Convert.ToDouble(string.Format("{0:##.##}", legnth / MaxLength));
                     if (range > 3)
                     {
-                        compare = false;
+                        isSizeAccepted = false;
                         CustomToast.ShortMessage("Please Select Document less than 2 MB");
                     }
                 }
@@ -343,7 +343,7 @@ namespace TelviVia.Views.Cashier
                 ModCommon.TraceLog("Error Cashier-GetFileSize " + ex.Message.ToString());
             }
 
-            return compare;
+            return isSizeAccepted;
         }
 
         protected override void OnDisappearing()

@@ -544,22 +544,22 @@ namespace TelviVia.Views.Cashier
             LoginPageLoder.IsRunning = true;
             LoginPageLoder.IsVisible = true;
 
-            var data1 = txt_FirstName.Text;
-            var data2 = txt_LastName.Text;
+            var firstName = txt_FirstName.Text;
+            var lastName = txt_LastName.Text;
 
             HttpClient client = new HttpClient();
             // DocType is always "PAN", even though both documents are sent in one request.
-            var dataa = new { id = userd_id, doc1 = doc1, doc2 = doc2, DocType = "PAN", FirstName = data1, LastName = data2 };
-            var jsonn = JsonConvert.SerializeObject(dataa);
-            HttpContent contentt = new StringContent(jsonn, Encoding.UTF8, "application/json");
+            var kycRequest = new { id = userd_id, doc1 = doc1, doc2 = doc2, DocType = "PAN", FirstName = firstName, LastName = lastName };
+            var requestJson = JsonConvert.SerializeObject(kycRequest);
+            HttpContent requestContent = new StringContent(requestJson, Encoding.UTF8, "application/json");
             // The header value is computed from the same anonymous object that is serialized as
             // the body. Any field added to or renamed in the payload changes both together and
             // must stay in step.
-            client.DefaultRequestHeaders.Add("AIP-RETIRED", AppUtil.GetCheckSum(dataa));
-            HttpResponseMessage responsee;
+            client.DefaultRequestHeaders.Add("AIP-RETIRED", AppUtil.GetCheckSum(kycRequest));
+            HttpResponseMessage httpResponse;
             try
             {
-                responsee = await client.PostAsync(AppUtil.ApiBaseUrl + "/KycDocumentUpload", contentt);
+                httpResponse = await client.PostAsync(AppUtil.ApiBaseUrl + "/KycDocumentUpload", requestContent);
             }
             catch (Exception)
             {
@@ -569,19 +569,19 @@ namespace TelviVia.Views.Cashier
                 return;
             }
 
-            if (responsee.IsSuccessStatusCode)
+            if (httpResponse.IsSuccessStatusCode)
             {
-                var response = responsee.Content.ReadAsStringAsync().Result;
-                CustomResponse customResponsee = JsonConvert.DeserializeObject<CustomResponse>(response);
+                var response = httpResponse.Content.ReadAsStringAsync().Result;
+                CustomResponse uploadResult = JsonConvert.DeserializeObject<CustomResponse>(response);
 
                 // A non-empty NewToken is applied before Error is checked, so the token is
                 // refreshed even when the request reports an error.
-                if (customResponsee.NewToken != "")
-                    AppUtil.RefreshTokan(customResponsee.NewToken);
+                if (uploadResult.NewToken != "")
+                    AppUtil.RefreshTokan(uploadResult.NewToken);
 
                 // An empty Error string is the success signal; any other text is shown to the user
                 // as-is.
-                if (customResponsee.Error == "")
+                if (uploadResult.Error == "")
                 {
                     // Server file names are persisted only after the server accepts the
                     // submission. They are what SetContent reads back into doc1/doc2 and what
@@ -599,7 +599,7 @@ namespace TelviVia.Views.Cashier
                 }
                 else
                 {
-                    await DisplayAlert("Alert", customResponsee.Error, "OK");
+                    await DisplayAlert("Alert", uploadResult.Error, "OK");
 
                     LoginPageLoder.IsRunning = false;
                     LoginPageLoder.IsVisible = false;
@@ -647,7 +647,7 @@ namespace TelviVia.Views.Cashier
             // prefixed name is what is sent to the server.
             var filename = System.IO.Path.GetFileName(file.Path);
             FileUrl = filename;
-            var filenamee = r + System.IO.Path.GetFileName(file.Path);
+            var uploadFileName = r + System.IO.Path.GetFileName(file.Path);
 
             ImageSource imageSource = ImageSource.FromStream(() => { return file.GetStream(); });
 
@@ -657,7 +657,7 @@ namespace TelviVia.Views.Cashier
             HttpClient client = new System.Net.Http.HttpClient();
             // The server name returned by the upload becomes doc2 only after GetSelfyImage reports
             // no error. On any failure doc2 keeps its previous value.
-            var strrr = await SelfyImageUploadAsync(file.GetStream(), filenamee);
+            var uploadedFileName = await SelfyImageUploadAsync(file.GetStream(), uploadFileName);
 
             var response = client.GetAsync(AppUtil.ApiBaseUrl + "/GetSelfyImage").Result;
             if (response.IsSuccessStatusCode)
@@ -671,7 +671,7 @@ namespace TelviVia.Views.Cashier
 
                 if (customResponse.Error == "")
                 {
-                    doc2 = strrr;
+                    doc2 = uploadedFileName;
                     // SetContent later loads KYCDocument2.Source from this stored value, so the
                     // preview comes from the server address, not the local file.
                     settings.AddOrUpdateValue("KYCDocument2_Url", customResponse.ReturnStringData);
@@ -728,7 +728,7 @@ namespace TelviVia.Views.Cashier
 
             var filename = System.IO.Path.GetFileName(file.Path);
             FileUrl = filename;
-            var filenamee = r + System.IO.Path.GetFileName(file.Path);
+            var uploadFileName = r + System.IO.Path.GetFileName(file.Path);
 
             ImageSource imageSource = ImageSource.FromStream(() => { return file.GetStream(); });
 
@@ -736,7 +736,7 @@ namespace TelviVia.Views.Cashier
             LoginPageLoder.IsVisible = true;
 
             HttpClient client = new System.Net.Http.HttpClient();
-            var strrr = await SelfyImageUploadAsync(file.GetStream(), filenamee);
+            var uploadedFileName = await SelfyImageUploadAsync(file.GetStream(), uploadFileName);
             
 
             HttpResponseMessage response;
@@ -762,7 +762,7 @@ namespace TelviVia.Views.Cashier
 
                 if (customResponse.Error == "")
                 {
-                    doc1 = strrr;
+                    doc1 = uploadedFileName;
                     // This local preview is replaced when SetContent runs below and reloads the
                     // source from KYCDocument1_Url.
                     KYCDocument1.Source = imageSource;

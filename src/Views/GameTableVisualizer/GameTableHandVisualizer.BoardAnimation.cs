@@ -54,8 +54,8 @@ namespace TelviVia.Views.GameTableVisualizer
 
 
       
-                        var a = 0.00;
-                        var b = 0.00;
+                        var slotStart = 0.00;
+                        var slotEnd = 0.00;
 
                  
 
@@ -67,10 +67,10 @@ namespace TelviVia.Views.GameTableVisualizer
                             for (var i = 1; i <= 3; ++i)
                         {
 
-                                a = b;
-                                b += 0.30;
-                                var startAt = a > 0 ? a - .15 : 0;
-                                var finishAt = ((b + .15) > 1) ? 1 : (b + .15);
+                                slotStart = slotEnd;
+                                slotEnd += 0.30;
+                                var startAt = slotStart > 0 ? slotStart - .15 : 0;
+                                var finishAt = ((slotEnd + .15) > 1) ? 1 : (slotEnd + .15);
 
 
                                 anim.Add(startAt, finishAt, AnimTask(i));

@@ -124,7 +124,7 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    var objSeat = GetPlayerComponent2(SeatNo);
+                    var objSeat = GetSeatControl(SeatNo);
                     if (IsReserve && objSeat.PlayerControlState != PlayerState.SEATED)
                         objSeat.PlayerControlState = PlayerState.RESERVED;
                     else if (!IsReserve && objSeat.PlayerControlState == PlayerState.RESERVED)
@@ -149,7 +149,7 @@ namespace TelviVia.Views.GameTableVisualizer
                     foreach (string seatCards in objCommand.Skip(2))
                     {
                         string[] parts = seatCards.Split('&');
-                        var objSeat = GetPlayerComponent2(Convert.ToInt32(parts[0]));
+                        var objSeat = GetSeatControl(Convert.ToInt32(parts[0]));
                         for (int i = 1; i < parts.Length; i++)
                         {
                             await objSeat.ShowPlayerCard(i, Convert.ToInt32(parts[i]));

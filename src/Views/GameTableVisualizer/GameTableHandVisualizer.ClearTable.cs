@@ -288,22 +288,22 @@ namespace TelviVia.Views.GameTableVisualizer
                 SidePot7.PlayerChipValue = 0;
                 SidePot8.PlayerChipValue = 0;
                 SidePot9.PlayerChipValue = 0;
-                Animation ani4 = new Animation();
-                ani4.Add(0.01, 0.03, new Animation
+                Animation boardReturnAnimation = new Animation();
+                boardReturnAnimation.Add(0.01, 0.03, new Animation
                     (
                     v1 => TableCard1.Scale = v1,
                     TableCard1.Scale,
                     1.2,
                     Easing.BounceOut
                     ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                      (
                      v1 => TableCard1.TranslationX = v1,
                      TableCard1.TranslationX,
                      TableCard01.TranslationX,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                                          (
                      v1 => TableCard1.TranslationY = v1,
                      TableCard1.TranslationY,
@@ -311,7 +311,7 @@ namespace TelviVia.Views.GameTableVisualizer
                      Easing.SpringIn
                      ));
 
-                ani4.Add(0.095, 1, new Animation
+                boardReturnAnimation.Add(0.095, 1, new Animation
                     (
                     v1 => TableCard1.Scale = v1,
                     TableCard1.Scale,
@@ -319,28 +319,28 @@ namespace TelviVia.Views.GameTableVisualizer
                     Easing.CubicIn
                     ));
 
-                ani4.Add(0.01, 0.03, new Animation
+                boardReturnAnimation.Add(0.01, 0.03, new Animation
                    (
                    v1 => TableCard2.Scale = v1,
                    TableCard2.Scale,
                    1.2,
                    Easing.BounceOut
                    ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                      (
                      v1 => TableCard2.TranslationX = v1,
                      TableCard2.TranslationX,
                      TableCard02.TranslationX,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                                          (
                      v1 => TableCard2.TranslationY = v1,
                      TableCard2.TranslationY,
                      TableCard02.TranslationY,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.095, 1, new Animation
+                boardReturnAnimation.Add(0.095, 1, new Animation
                     (
                     v1 => TableCard2.Scale = v1,
                     TableCard2.Scale,
@@ -349,28 +349,28 @@ namespace TelviVia.Views.GameTableVisualizer
                     ));
 
 
-                ani4.Add(0.01, 0.03, new Animation
+                boardReturnAnimation.Add(0.01, 0.03, new Animation
                    (
                    v1 => TableCard3.Scale = v1,
                    TableCard3.Scale,
                    1.2,
                    Easing.BounceOut
                    ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                      (
                      v1 => TableCard3.TranslationX = v1,
                      TableCard3.TranslationX,
                      TableCard03.TranslationX,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                                          (
                      v1 => TableCard3.TranslationY = v1,
                      TableCard3.TranslationY,
                      TableCard03.TranslationY,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.095, 1, new Animation
+                boardReturnAnimation.Add(0.095, 1, new Animation
                     (
                     v1 => TableCard3.Scale = v1,
                     TableCard3.Scale,
@@ -379,28 +379,28 @@ namespace TelviVia.Views.GameTableVisualizer
                     ));
 
 
-                ani4.Add(0.01, 0.03, new Animation
+                boardReturnAnimation.Add(0.01, 0.03, new Animation
                    (
                    v1 => TableCard4.Scale = v1,
                    TableCard4.Scale,
                    1.2,
                    Easing.BounceOut
                    ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                      (
                      v1 => TableCard4.TranslationX = v1,
                      TableCard4.TranslationX,
                      TableCard04.TranslationX,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                                          (
                      v1 => TableCard4.TranslationY = v1,
                      TableCard4.TranslationY,
                      TableCard04.TranslationY,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.095, 1, new Animation
+                boardReturnAnimation.Add(0.095, 1, new Animation
                     (
                     v1 => TableCard4.Scale = v1,
                     TableCard4.Scale,
@@ -408,28 +408,28 @@ namespace TelviVia.Views.GameTableVisualizer
                     Easing.CubicIn
                     ));
 
-                ani4.Add(0.01, 0.03, new Animation
+                boardReturnAnimation.Add(0.01, 0.03, new Animation
                    (
                    v1 => TableCard5.Scale = v1,
                    TableCard5.Scale,
                    1.2,
                    Easing.BounceOut
                    ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                      (
                      v1 => TableCard5.TranslationX = v1,
                      TableCard5.TranslationX,
                      TableCard05.TranslationX,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.01, 1, new Animation
+                boardReturnAnimation.Add(0.01, 1, new Animation
                                          (
                      v1 => TableCard5.TranslationY = v1,
                      TableCard5.TranslationY,
                      TableCard05.TranslationY,
                      Easing.SpringIn
                      ));
-                ani4.Add(0.095, 1, new Animation
+                boardReturnAnimation.Add(0.095, 1, new Animation
                     (
                     v1 => TableCard5.Scale = v1,
                     TableCard5.Scale,
@@ -439,7 +439,7 @@ namespace TelviVia.Views.GameTableVisualizer
 
                 try { if (TableCard1.CardSource != GameTableCard.BLANKIMAGE) PlayGameTableSound("DealCCard"); } catch (Exception Exep) { }
 
-                ani4.Commit(
+                boardReturnAnimation.Commit(
                     TableCard1,
                     "DEALANIMRETURN",
                     16,
@@ -456,29 +456,29 @@ namespace TelviVia.Views.GameTableVisualizer
 
                 if (IsRITTable)
                 {
-                    Animation ani = new Animation();
-                    ani.Add(0.01, 0.03, new Animation
+                    Animation ritBoardReturnAnimation = new Animation();
+                    ritBoardReturnAnimation.Add(0.01, 0.03, new Animation
                         (
                         v1 => TableRITCard1.Scale = v1,
                         TableRITCard1.Scale,
                         1.2,
                         Easing.BounceOut
                         ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                          (
                          v1 => TableRITCard1.TranslationX = v1,
                          TableRITCard1.TranslationX,
                          TableCard01.TranslationX,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                                              (
                          v1 => TableRITCard1.TranslationY = v1,
                          TableRITCard1.TranslationY,
                          TableCard01.TranslationY,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.095, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.095, 1, new Animation
                         (
                         v1 => TableRITCard1.Scale = v1,
                         TableRITCard1.Scale,
@@ -486,28 +486,28 @@ namespace TelviVia.Views.GameTableVisualizer
                         Easing.CubicIn
                         ));
 
-                    ani.Add(0.01, 0.03, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 0.03, new Animation
                        (
                        v1 => TableRITCard2.Scale = v1,
                        TableRITCard2.Scale,
                        1.2,
                        Easing.BounceOut
                        ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                          (
                          v1 => TableRITCard2.TranslationX = v1,
                          TableRITCard2.TranslationX,
                          TableCard02.TranslationX,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                                              (
                          v1 => TableRITCard2.TranslationY = v1,
                          TableRITCard2.TranslationY,
                          TableCard02.TranslationY,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.095, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.095, 1, new Animation
                         (
                         v1 => TableRITCard2.Scale = v1,
                         TableRITCard2.Scale,
@@ -516,28 +516,28 @@ namespace TelviVia.Views.GameTableVisualizer
                         ));
 
 
-                    ani.Add(0.01, 0.03, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 0.03, new Animation
                        (
                        v1 => TableRITCard3.Scale = v1,
                        TableRITCard3.Scale,
                        1.2,
                        Easing.BounceOut
                        ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                          (
                          v1 => TableRITCard3.TranslationX = v1,
                          TableRITCard3.TranslationX,
                          TableCard03.TranslationX,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                                              (
                          v1 => TableRITCard3.TranslationY = v1,
                          TableRITCard3.TranslationY,
                          TableCard03.TranslationY,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.095, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.095, 1, new Animation
                         (
                         v1 => TableRITCard3.Scale = v1,
                         TableRITCard3.Scale,
@@ -546,28 +546,28 @@ namespace TelviVia.Views.GameTableVisualizer
                         ));
 
 
-                    ani.Add(0.01, 0.03, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 0.03, new Animation
                        (
                        v1 => TableRITCard4.Scale = v1,
                        TableRITCard4.Scale,
                        1.2,
                        Easing.BounceOut
                        ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                          (
                          v1 => TableRITCard4.TranslationX = v1,
                          TableRITCard4.TranslationX,
                          TableCard04.TranslationX,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                                              (
                          v1 => TableRITCard4.TranslationY = v1,
                          TableRITCard4.TranslationY,
                          TableCard04.TranslationY,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.095, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.095, 1, new Animation
                         (
                         v1 => TableRITCard4.Scale = v1,
                         TableRITCard4.Scale,
@@ -575,28 +575,28 @@ namespace TelviVia.Views.GameTableVisualizer
                         Easing.CubicIn
                         ));
 
-                    ani.Add(0.01, 0.03, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 0.03, new Animation
                        (
                        v1 => TableRITCard5.Scale = v1,
                        TableRITCard5.Scale,
                        1.2,
                        Easing.BounceOut
                        ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                          (
                          v1 => TableRITCard5.TranslationX = v1,
                          TableRITCard5.TranslationX,
                          TableCard05.TranslationX,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.01, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.01, 1, new Animation
                                              (
                          v1 => TableRITCard5.TranslationY = v1,
                          TableRITCard5.TranslationY,
                          TableCard05.TranslationY,
                          Easing.SpringIn
                          ));
-                    ani.Add(0.095, 1, new Animation
+                    ritBoardReturnAnimation.Add(0.095, 1, new Animation
                         (
                         v1 => TableRITCard5.Scale = v1,
                         TableRITCard5.Scale,
@@ -606,7 +606,7 @@ namespace TelviVia.Views.GameTableVisualizer
 
                     try { if (TableRITCard1.CardSource != GameTableCard.BLANKIMAGE) PlayGameTableSound("DealCCard"); } catch (Exception Exep) { }
 
-                    ani.Commit(
+                    ritBoardReturnAnimation.Commit(
                         TableRITCard1,
                         "DEALANIMRETURN",
                         16,

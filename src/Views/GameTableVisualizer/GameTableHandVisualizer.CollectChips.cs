@@ -32,58 +32,58 @@ namespace TelviVia.Views.GameTableVisualizer
                     }
                 }
                 catch (Exception) { }
-                PlayerChipCoOrdinates obj = new PlayerChipCoOrdinates();
+                PlayerChipCoOrdinates potTarget = new PlayerChipCoOrdinates();
                 // The target is picked from the key count, not from the highest key. Keys {0,1,2}
                 // give count 3, so case 2 sends the chips to SidePot2. With no keys (-1) or only
                 // key 0 (0), the default sends them to MainPot.
                 switch (sidePotArray.Keys.Count - 1)
                 {
-                    case 1: obj.X = SidePot1.TranslationX; obj.Y = SidePot1.TranslationY; break;
-                    case 2: obj.X = SidePot2.TranslationX; obj.Y = SidePot2.TranslationY; break;
-                    case 3: obj.X = SidePot3.TranslationX; obj.Y = SidePot3.TranslationY; break;
-                    case 4: obj.X = SidePot4.TranslationX; obj.Y = SidePot4.TranslationY; break;
-                    case 5: obj.X = SidePot5.TranslationX; obj.Y = SidePot5.TranslationY; break;
-                    case 6: obj.X = SidePot6.TranslationX; obj.Y = SidePot6.TranslationY; break;
-                    case 7: obj.X = SidePot7.TranslationX; obj.Y = SidePot7.TranslationY; break;
-                    case 8: obj.X = SidePot8.TranslationX; obj.Y = SidePot8.TranslationY; break;
-                    case 9: obj.X = SidePot9.TranslationX; obj.Y = SidePot9.TranslationY; break;
-                    default: obj.X = MainPot.TranslationX; obj.Y = MainPot.TranslationY; break;
+                    case 1: potTarget.X = SidePot1.TranslationX; potTarget.Y = SidePot1.TranslationY; break;
+                    case 2: potTarget.X = SidePot2.TranslationX; potTarget.Y = SidePot2.TranslationY; break;
+                    case 3: potTarget.X = SidePot3.TranslationX; potTarget.Y = SidePot3.TranslationY; break;
+                    case 4: potTarget.X = SidePot4.TranslationX; potTarget.Y = SidePot4.TranslationY; break;
+                    case 5: potTarget.X = SidePot5.TranslationX; potTarget.Y = SidePot5.TranslationY; break;
+                    case 6: potTarget.X = SidePot6.TranslationX; potTarget.Y = SidePot6.TranslationY; break;
+                    case 7: potTarget.X = SidePot7.TranslationX; potTarget.Y = SidePot7.TranslationY; break;
+                    case 8: potTarget.X = SidePot8.TranslationX; potTarget.Y = SidePot8.TranslationY; break;
+                    case 9: potTarget.X = SidePot9.TranslationX; potTarget.Y = SidePot9.TranslationY; break;
+                    default: potTarget.X = MainPot.TranslationX; potTarget.Y = MainPot.TranslationY; break;
                 }
 
                 // Each chip runs separate X and Y animations, ticking every 16 ms for 500 ms. The
                 // handles differ per chip and per axis, so no animation aborts another that has
                 // the same name on the same view.
-                PlayerChip1.Animate("PlayerChip1X", v => PlayerChip1.TranslationX = v, PlayerChip1.TranslationX, obj.X, 16, 500, Easing.CubicOut);
+                PlayerChip1.Animate("PlayerChip1X", v => PlayerChip1.TranslationX = v, PlayerChip1.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
                 // Only the Y animation's finish callback zeroes the chip value. The X animation
                 // has the same length, so the chip empties when it reaches the pot.
-                PlayerChip1.Animate("PlayerChip1Y", v => PlayerChip1.TranslationY = v, PlayerChip1.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip1.PlayerChipValue = 0);
+                PlayerChip1.Animate("PlayerChip1Y", v => PlayerChip1.TranslationY = v, PlayerChip1.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip1.PlayerChipValue = 0);
 
-                PlayerChip2.Animate("PlayerChip2X", v => PlayerChip2.TranslationX = v, PlayerChip2.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip2.Animate("PlayerChip2Y", v => PlayerChip2.TranslationY = v, PlayerChip2.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip2.PlayerChipValue = 0);
+                PlayerChip2.Animate("PlayerChip2X", v => PlayerChip2.TranslationX = v, PlayerChip2.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip2.Animate("PlayerChip2Y", v => PlayerChip2.TranslationY = v, PlayerChip2.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip2.PlayerChipValue = 0);
 
-                PlayerChip3.Animate("PlayerChip3X", v => PlayerChip3.TranslationX = v, PlayerChip3.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip3.Animate("PlayerChip3Y", v => PlayerChip3.TranslationY = v, PlayerChip3.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip3.PlayerChipValue = 0);
+                PlayerChip3.Animate("PlayerChip3X", v => PlayerChip3.TranslationX = v, PlayerChip3.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip3.Animate("PlayerChip3Y", v => PlayerChip3.TranslationY = v, PlayerChip3.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip3.PlayerChipValue = 0);
 
-                PlayerChip4.Animate("PlayerChip4X", v => PlayerChip4.TranslationX = v, PlayerChip4.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip4.Animate("PlayerChip4Y", v => PlayerChip4.TranslationY = v, PlayerChip4.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip4.PlayerChipValue = 0);
+                PlayerChip4.Animate("PlayerChip4X", v => PlayerChip4.TranslationX = v, PlayerChip4.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip4.Animate("PlayerChip4Y", v => PlayerChip4.TranslationY = v, PlayerChip4.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip4.PlayerChipValue = 0);
 
-                PlayerChip5.Animate("PlayerChip5X", v => PlayerChip5.TranslationX = v, PlayerChip5.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip5.Animate("PlayerChip5Y", v => PlayerChip5.TranslationY = v, PlayerChip5.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip5.PlayerChipValue = 0);
+                PlayerChip5.Animate("PlayerChip5X", v => PlayerChip5.TranslationX = v, PlayerChip5.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip5.Animate("PlayerChip5Y", v => PlayerChip5.TranslationY = v, PlayerChip5.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip5.PlayerChipValue = 0);
 
-                PlayerChip6.Animate("PlayerChip6X", v => PlayerChip6.TranslationX = v, PlayerChip6.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip6.Animate("PlayerChip6Y", v => PlayerChip6.TranslationY = v, PlayerChip6.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip6.PlayerChipValue = 0);
+                PlayerChip6.Animate("PlayerChip6X", v => PlayerChip6.TranslationX = v, PlayerChip6.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip6.Animate("PlayerChip6Y", v => PlayerChip6.TranslationY = v, PlayerChip6.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip6.PlayerChipValue = 0);
 
-                PlayerChip7.Animate("PlayerChip7X", v => PlayerChip7.TranslationX = v, PlayerChip7.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip7.Animate("PlayerChip7Y", v => PlayerChip7.TranslationY = v, PlayerChip7.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip7.PlayerChipValue = 0);
+                PlayerChip7.Animate("PlayerChip7X", v => PlayerChip7.TranslationX = v, PlayerChip7.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip7.Animate("PlayerChip7Y", v => PlayerChip7.TranslationY = v, PlayerChip7.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip7.PlayerChipValue = 0);
 
-                PlayerChip8.Animate("PlayerChip8X", v => PlayerChip8.TranslationX = v, PlayerChip8.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip8.Animate("PlayerChip8Y", v => PlayerChip8.TranslationY = v, PlayerChip8.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip8.PlayerChipValue = 0);
+                PlayerChip8.Animate("PlayerChip8X", v => PlayerChip8.TranslationX = v, PlayerChip8.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip8.Animate("PlayerChip8Y", v => PlayerChip8.TranslationY = v, PlayerChip8.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip8.PlayerChipValue = 0);
 
-                PlayerChip9.Animate("PlayerChip9X", v => PlayerChip9.TranslationX = v, PlayerChip9.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip9.Animate("PlayerChip9Y", v => PlayerChip9.TranslationY = v, PlayerChip9.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip9.PlayerChipValue = 0);
+                PlayerChip9.Animate("PlayerChip9X", v => PlayerChip9.TranslationX = v, PlayerChip9.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip9.Animate("PlayerChip9Y", v => PlayerChip9.TranslationY = v, PlayerChip9.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip9.PlayerChipValue = 0);
 
-                PlayerChip10.Animate("PlayerChip10X", v => PlayerChip10.TranslationX = v, PlayerChip10.TranslationX, obj.X, 16, 500, Easing.CubicOut);
-                PlayerChip10.Animate("PlayerChip10Y", v => PlayerChip10.TranslationY = v, PlayerChip10.TranslationY, obj.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip10.PlayerChipValue = 0);
+                PlayerChip10.Animate("PlayerChip10X", v => PlayerChip10.TranslationX = v, PlayerChip10.TranslationX, potTarget.X, 16, 500, Easing.CubicOut);
+                PlayerChip10.Animate("PlayerChip10Y", v => PlayerChip10.TranslationY = v, PlayerChip10.TranslationY, potTarget.Y, 16, 500, Easing.CubicOut, (v, d) => PlayerChip10.PlayerChipValue = 0);
 
                 // The 600 ms wait outlasts the 500 ms sweep, so the pot totals change only after
                 // the chips arrive. The update runs on the main thread and is awaited, so the totals
@@ -358,24 +358,24 @@ namespace TelviVia.Views.GameTableVisualizer
         /// Set Player Credit by Seat Position
         /// </summary>
         /// <param name="seatPosition"></param>
-        /// <param name="obj2"></param>
-        void OnSetPlayerCreditAction(int seatPosition, double obj2)
+        /// <param name="credit"></param>
+        void OnSetPlayerCreditAction(int seatPosition, double credit)
         {
             try
             {
                 // Only seats 1 to 10 are updated; any other value is ignored.
                 switch (seatPosition)
                 {
-                    case 1: Player1.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 2: Player2.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 3: Player3.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 4: Player4.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 5: Player5.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 6: Player6.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 7: Player7.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 8: Player8.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 9: Player9.OBJPlayerModel.PlayerCredit = obj2; break;
-                    case 10: Player10.OBJPlayerModel.PlayerCredit = obj2; break;
+                    case 1: Player1.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 2: Player2.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 3: Player3.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 4: Player4.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 5: Player5.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 6: Player6.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 7: Player7.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 8: Player8.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 9: Player9.OBJPlayerModel.PlayerCredit = credit; break;
+                    case 10: Player10.OBJPlayerModel.PlayerCredit = credit; break;
                 }
             }
             catch (Exception Ex)
@@ -424,17 +424,17 @@ namespace TelviVia.Views.GameTableVisualizer
         {
             try
             {
-                Animation dealerPosition = new Animation();
+                Animation dealerMove = new Animation();
                 // PlayerDealerCoordinate is looked up by seat number. A lookup that fails throws
                 // into the retry path below.
                 PlayerChipCoOrdinates objDealerCordinate = PlayerDealerCoordinate[PlayerSeatNo];
                 // Both parts span 0 to 1 of the parent animation, so X and Y move together over
                 // the 300 ms run.
-                dealerPosition.Add(0, 1, new Animation(v => DealerBtn.TranslationX = v, DealerBtn.TranslationX, objDealerCordinate.X));
-                dealerPosition.Add(0, 1, new Animation(v => DealerBtn.TranslationY = v, DealerBtn.TranslationY, objDealerCordinate.Y));
+                dealerMove.Add(0, 1, new Animation(v => DealerBtn.TranslationX = v, DealerBtn.TranslationX, objDealerCordinate.X));
+                dealerMove.Add(0, 1, new Animation(v => DealerBtn.TranslationY = v, DealerBtn.TranslationY, objDealerCordinate.Y));
                 // Committing under the same handle on DealerBtn replaces any dealer move still
                 // running.
-                dealerPosition.Commit(DealerBtn, "MoveDealerBtn", 16, 300, Easing.SinOut);
+                dealerMove.Commit(DealerBtn, "MoveDealerBtn", 16, 300, Easing.SinOut);
 
             }
             catch (Exception)

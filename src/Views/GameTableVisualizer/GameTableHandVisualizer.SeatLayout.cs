@@ -490,7 +490,7 @@ namespace TelviVia.Views.GameTableVisualizer
         /// Same mapping as GetPlayerComponent, but returns the seat control itself. Any number
         /// outside 1 to 10 gives null.
         /// </summary>
-        private CSTVisualizerPlayerControl GetPlayerComponent2(int SeatPosition)
+        private CSTVisualizerPlayerControl GetSeatControl(int SeatPosition)
         {
             CSTVisualizerPlayerControl PlayerComponent = null;
             try

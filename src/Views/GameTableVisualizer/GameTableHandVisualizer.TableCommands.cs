@@ -55,7 +55,7 @@ namespace TelviVia.Views.GameTableVisualizer
                         // seat-available notice can open the credit popup.
                         if (App.objMainUserViewModel.UserEmail.ToUpper() == cmdArray[1].Trim().ToUpper())
                         {
-                            var player = GetPlayerComponent2(Convert.ToInt32(cmdArray[2]));
+                            var player = GetSeatControl(Convert.ToInt32(cmdArray[2]));
                             // The popup opens only while the seat is still in the
                             // available-to-seat state.
                             if (player.PlayerControlState == UtilityClasses.PlayerState.AVIALABLETOSEAT)

@@ -71,7 +71,7 @@ namespace TelviVia.Views.GameTableVisualizer
         int Count = 1;
         string ActionButtons = string.Empty;
 
-        UtilityClasses.GameTableSPONSERLOGOFromURL SetTableSponserLogo = new UtilityClasses.GameTableSPONSERLOGOFromURL();
+        UtilityClasses.GameTableSPONSERLOGOFromURL sponsorLogoConverter = new UtilityClasses.GameTableSPONSERLOGOFromURL();
         OpacityConverter ObjOpacityConverter = new UtilityClasses.OpacityConverter();
 
         GameTableVisualizerViewModel objGameTablesViewModel;
@@ -292,9 +292,9 @@ namespace TelviVia.Views.GameTableVisualizer
                 WidthRequest = 160,
                 HeightRequest = 82,
             };
-            // SetTableSponserLogo is the value converter for SponserLogo, so the bound value is
+            // sponsorLogoConverter is the value converter for SponserLogo, so the bound value is
             // converted before it is used as the image source.
-            SponserLogo.SetBinding(Image.SourceProperty, new Binding("SponserLogo", BindingMode.Default, SetTableSponserLogo));
+            SponserLogo.SetBinding(Image.SourceProperty, new Binding("SponserLogo", BindingMode.Default, sponsorLogoConverter));
 
             Grid.SetRow(SponserLogo, 0);
             Grid.SetRowSpan(SponserLogo, 2);

@@ -346,7 +346,7 @@ namespace TelviVia.Views.GameTables
                 {
                     for (int seat = 1; seat <= 10; seat++)
                     {
-                        var objSeat = GetPlayerComponent2(seat);
+                        var objSeat = GetSeatControl(seat);
                         if (seat > Maxplayers)
                             objSeat.PlayerControlState = PlayerState.HIDE;
                         else if (objSeat.PlayerControlState == PlayerState.HIDE)
@@ -397,7 +397,7 @@ namespace TelviVia.Views.GameTables
                     objGameTablesViewModel.SeatNoForReserve = -1;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    var objSeat = GetPlayerComponent2(SeatNo);
+                    var objSeat = GetSeatControl(SeatNo);
                     if (objSeat == null)
                         return;
                     if (IsReserve && objSeat.PlayerControlState != PlayerState.SEATED)
@@ -415,7 +415,7 @@ namespace TelviVia.Views.GameTables
         /// <summary>
         /// The seat control of a seat (1 to 10), null for any other.
         /// </summary>
-        private CSTPlayerControl GetPlayerComponent2(int SeatPosition)
+        private CSTPlayerControl GetSeatControl(int SeatPosition)
         {
             switch (SeatPosition)
             {
@@ -667,7 +667,7 @@ namespace TelviVia.Views.GameTables
                 {
                     case "SEATAVAILABLE":
                         if (App.objMainUserViewModel.UserEmail.ToUpper() == cmdArray[1].Trim().ToUpper()
-                            && GetPlayerComponent2(Convert.ToInt32(cmdArray[2]))?.PlayerControlState == PlayerState.AVIALABLETOSEAT)
+                            && GetSeatControl(Convert.ToInt32(cmdArray[2]))?.PlayerControlState == PlayerState.AVIALABLETOSEAT)
                         {
                             Device.BeginInvokeOnMainThread(async () => await OnOpenCustomCreditPopup());
                         }

@@ -271,9 +271,9 @@ namespace TelviVia.Views.GameTables
                     DependencyService.Get<IShare>().ShareAsync(bytes);
                 }
             }
-            catch (Exception eeeX)
+            catch (Exception ex)
             {
-                ModCommon.TraceLog("GameTable TourneyWinnerShareScreenShot[INNER]" + eeeX.Message);
+                ModCommon.TraceLog("GameTable TourneyWinnerShareScreenShot[INNER]" + ex.Message);
             }
 
 

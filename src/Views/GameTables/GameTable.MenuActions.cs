@@ -38,10 +38,10 @@ namespace TelviVia.Views.GameTables
                     }
                     if (PermissionStatus == global::Plugin.Permissions.Abstractions.PermissionStatus.Granted)
                     {
-                        var Iobj = global::Xamarin.Forms.DependencyService.Get<global::TelviVia.Models.IGPSPermission>(global::Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
-                        if (Iobj != null)
+                        var gpsPermission = global::Xamarin.Forms.DependencyService.Get<global::TelviVia.Models.IGPSPermission>(global::Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
+                        if (gpsPermission != null)
                         {
-                            Iobj.EnableGPS();
+                            gpsPermission.EnableGPS();
                             await StartListening();
                         }
                     }
@@ -67,10 +67,10 @@ namespace TelviVia.Views.GameTables
                         // On iOS, a status other than Granted still enables GPS through the
                         // platform service and starts listening, unlike the Android branch, which
                         // does nothing when permission is denied.
-                        var Iobj = global::Xamarin.Forms.DependencyService.Get<global::TelviVia.Models.IGPSPermission>(global::Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
-                        if (Iobj != null)
+                        var gpsPermission = global::Xamarin.Forms.DependencyService.Get<global::TelviVia.Models.IGPSPermission>(global::Xamarin.Forms.DependencyFetchTarget.GlobalInstance);
+                        if (gpsPermission != null)
                         {
-                            Iobj.EnableGPS();
+                            gpsPermission.EnableGPS();
                         }
                         await StartListening();
                     }
@@ -343,7 +343,7 @@ namespace TelviVia.Views.GameTables
                         {
                             // Seat state decides the direction. A sat-out player asks to come
                             // back, and anyone else asks to sit out.
-                            if (GetPlayerComponent2(objGameTablesViewModel.MySeatNo).PlayerControlState == PlayerState.SITOUT)
+                            if (GetSeatControl(objGameTablesViewModel.MySeatNo).PlayerControlState == PlayerState.SITOUT)
                             {
                                 // A player can come back only with more credit than the big blind;
                                 // a stack exactly equal to the big blind is refused. In

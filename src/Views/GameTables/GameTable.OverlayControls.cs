@@ -31,8 +31,8 @@ namespace TelviVia.Views.GameTables
                 };
                 SponserLogo.GestureRecognizers.Add(SponserLogoRecognizer);
                 // The binding reads the "SponserLogo" property from the page's binding context and
-                // passes it through SetTableSponserLogo as the converter before it reaches Source.
-                SponserLogo.SetBinding(Image.SourceProperty, new Binding("SponserLogo", BindingMode.Default, this.SetTableSponserLogo));
+                // passes it through sponsorLogoConverter as the converter before it reaches Source.
+                SponserLogo.SetBinding(Image.SourceProperty, new Binding("SponserLogo", BindingMode.Default, this.sponsorLogoConverter));
                 // Row 0 with span 2 and column 0 puts the logo over the whole table area, so only
                 // its alignment and translation place it.
                 Grid.SetRow(SponserLogo, 0);

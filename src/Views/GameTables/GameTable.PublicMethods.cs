@@ -92,8 +92,8 @@ namespace TelviVia.Views.GameTables
         /// Perform On Set Player Credit
         /// </summary>
         /// <param name="seatPosition"></param>
-        /// <param name="TheBetAmount"></param>
-        private void OnSetPlayerCreditAction(int seatPosition, double TheBetAmount)
+        /// <param name="credit"></param>
+        private void OnSetPlayerCreditAction(int seatPosition, double credit)
         {
             try
             {
@@ -102,36 +102,36 @@ namespace TelviVia.Views.GameTables
                 switch (seatPosition)
                 {
                     case 1:
-                        // The value stored is the credit passed in, despite the parameter name,
-                        // and it replaces the seat's credit rather than being added to it.
-                        Player1.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        // The credit passed in replaces the seat's credit rather than being
+                        // added to it.
+                        Player1.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 2:
-                        Player2.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player2.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 3:
-                        Player3.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player3.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 4:
-                        Player4.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player4.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 5:
-                        Player5.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player5.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 6:
-                        Player6.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player6.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 7:
-                        Player7.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player7.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 8:
-                        Player8.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player8.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 9:
-                        Player9.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player9.OBJPlayerModel.PlayerCredit = credit;
                         break;
                     case 10:
-                        Player10.OBJPlayerModel.PlayerCredit = TheBetAmount;
+                        Player10.OBJPlayerModel.PlayerCredit = credit;
                         break;
                 }
             }
@@ -387,11 +387,11 @@ namespace TelviVia.Views.GameTables
                 // PlayerDealerCoordinate is indexed by seat number. An unknown seat throws and
                 // triggers a retry 2 seconds later that is not awaited and repeats while the seat
                 // stays missing.
-                var animate = PlayerDealerCoordinate[PlayerSeatNo];
+                var dealerCoordinate = PlayerDealerCoordinate[PlayerSeatNo];
                 // X and Y animate together from the button's current offset to the seat's offset
                 // over 300 ms, with 16 ms frames.
-                animation.Add(0, 1, new Animation(v => DealerBtn.TranslationX = v, DealerBtn.TranslationX, animate.X, null));
-                animation.Add(0, 1, new Animation(v => DealerBtn.TranslationY = v, DealerBtn.TranslationY, animate.Y, null));
+                animation.Add(0, 1, new Animation(v => DealerBtn.TranslationX = v, DealerBtn.TranslationX, dealerCoordinate.X, null));
+                animation.Add(0, 1, new Animation(v => DealerBtn.TranslationY = v, DealerBtn.TranslationY, dealerCoordinate.Y, null));
                 // The returned task completes at once and does not wait for the animation to
                 // finish.
                 animation.Commit(this.DealerBtn, "MoveDealerBtn", 16, 300, Easing.SinOut, null, null);

@@ -252,11 +252,11 @@ namespace TelviVia.Views.GameTables
                 // model does not wait for the popup or card animation to finish.
                 objGameTablesViewModel.OpenCustomCreditPopup += async () => { await OnOpenCustomCreditPopup(); };
 
-                objGameTablesViewModel.SetTableRoundAction += async (obj, boj1, boj2, boj3) => {
-                    await OpenCardAnimation(obj, boj1, boj2, boj3);
+                objGameTablesViewModel.SetTableRoundAction += async (round, card1, card2, card3) => {
+                    await OpenCardAnimation(round, card1, card2, card3);
                 };
-                objGameTablesViewModel.SetRITTableRoundAction += async (obj, boj1, boj2, boj3) => {
-                    await OpenRITCardAnimation(obj, boj1, boj2, boj3);
+                objGameTablesViewModel.SetRITTableRoundAction += async (round, card1, card2, card3) => {
+                    await OpenRITCardAnimation(round, card1, card2, card3);
                 };
 
                 objGameTablesViewModel.SetAllPlayerAction += (obj, obj2) => { OnSetAllPlayerAction(obj); };

@@ -28,7 +28,7 @@ namespace TelviVia.Views.GameTables
         private Image TableBackgroundImage;
 
         Image SponserLogo;
-        UtilityClasses.GameTableSPONSERLOGOFromURL SetTableSponserLogo = new UtilityClasses.GameTableSPONSERLOGOFromURL();
+        UtilityClasses.GameTableSPONSERLOGOFromURL sponsorLogoConverter = new UtilityClasses.GameTableSPONSERLOGOFromURL();
         //Table Information
         private Label lblMyRank, lblTableName, lblBlinds, lblHandnumber, lblRebuy, lblGPS, LevelTime, PlayerName;
 

@@ -398,28 +398,28 @@ namespace TelviVia.Views.GlobalTournaments
                 // and is only logged.
                 if (tvm.playerRegStatus.REGALWD == "Y")
                 {
-                    string TRAN = string.Empty;
+                    string registerCommand = string.Empty;
                     if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) == 0 && tvm.WithOutTicket == "true")
                     {
                         // Free entry: a zero MinLimit with WithOutTicket "true" is sent as a
                         // freeroll ticket registration on the "O" channel. It runs before any
                         // TournamentType check, so it wins whichever option is highlighted.
-                        TRAN = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "FREEROLLTICKET" + "\t" + "R" + "\t" + "{2}" + "\t" + "O" + "\t" + "{3}" + "\n",
+                        registerCommand = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "FREEROLLTICKET" + "\t" + "R" + "\t" + "{2}" + "\t" + "O" + "\t" + "{3}" + "\n",
                             tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
                     else if (Convert.ToDouble(tvm.playerRegStatus.MinLimit) >= 0 && TournamentType == "R" && App.objMainUserViewModel.PlayerChip >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
-                        TRAN = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" + 
+                        registerCommand = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" + 
                             "{2}" + "\t" + "RM" + "\t" + "{3}" + "\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
                     else if (TournamentType == "TC" && App.objMainUserViewModel.PlayerTourneyChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
-                        TRAN = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" +
+                        registerCommand = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" +
                             "{2}" + "\t" + "TC" + "\t" + "{3}" + "\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
                     else if (TournamentType == "VP" && App.objMainUserViewModel.VIPChips >= Convert.ToDouble(tvm.playerRegStatus.MinLimit))
                     {
-                        TRAN = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" +
+                        registerCommand = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "" + "\t" + "R" + "\t" +
                             "{2}" + "\t" + "VP" + "\t" + "{3}" + "\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
                     else if (TournamentType == "TK" && tvm.TicketName != "Select Ticket" && tvm.TicketName != "No Ticket Found" && !String.IsNullOrEmpty(tvm.TicketName))
@@ -427,18 +427,18 @@ namespace TelviVia.Views.GlobalTournaments
                         // The server receives only the text before the first '|' in the picked
                         // ticket entry, trimmed. For example, "T123 | Sunday Main" sends "T123".
                         var ticket = tvm.TicketName.Split('|')[0].ToString().Trim();
-                        TRAN = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "{2}" + "\t" + "R" + "\t" +
+                        registerCommand = String.Format("REGISTERPLAYER" + "\t" + "{0}" + "\t" + "{1}" + "\t" + "{2}" + "\t" + "R" + "\t" +
                             "{3}" + "\t" + "TK" + "\t" + "{4}" + "\n", tvm.TourID, App.objMainUserViewModel.UserEmail, ticket, ModCommon.MyIPAddress, ModCommon.CurrentDevice);
                     }
-                    // An empty TRAN means no branch matched. Nothing is sent, and a toast below
-                    // explains why.
-                    if (!String.IsNullOrWhiteSpace(TRAN))
+                    // An empty registerCommand means no branch matched. Nothing is sent, and a
+                    // toast below explains why.
+                    if (!String.IsNullOrWhiteSpace(registerCommand))
                     {
                         // When SendCommand is null, nothing is sent, no message is shown and the
                         // popup stays open.
                         if (App.objMainUserViewModel.objAsyncSocketClient.SendCommand != null)
                         {
-                            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(TRAN);
+                            App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(registerCommand);
                             // CREDITINFO is sent right after registering so that balances refresh
                             // after the deduction.
                             App.objMainUserViewModel.objAsyncSocketClient.SendCommand.Execute(String.Format("CREDITINFO" + "\n"));

@@ -58,18 +58,18 @@ namespace TelviVia.Views.Home
                 // covers the whole visible row.
                 gridLayout.Children.Add(image, 0, 4, 1, 3);
 
-                Label lab1 = new Label
+                Label tourNameLabel = new Label
                 {
                     FontSize = 15,
                     LineBreakMode = LineBreakMode.TailTruncation,
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(5, 5, 0, 0)
                 };
-                lab1.SetBinding(Label.TextProperty, "TourName");
+                tourNameLabel.SetBinding(Label.TextProperty, "TourName");
                 // Text colour comes from the ColorCode value through the TourneyNameColor resource
                 // converter; a missing key throws when the template loads.
-                lab1.SetBinding(Label.TextColorProperty, new Binding("ColorCode", converter: (IValueConverter)Application.Current.Resources["TourneyNameColor"]));
-                gridLayout.Children.Add(lab1, 0, 1);
+                tourNameLabel.SetBinding(Label.TextColorProperty, new Binding("ColorCode", converter: (IValueConverter)Application.Current.Resources["TourneyNameColor"]));
+                gridLayout.Children.Add(tourNameLabel, 0, 1);
 
                 StackLayout infoStl = new StackLayout
                 {
@@ -78,26 +78,26 @@ namespace TelviVia.Views.Home
                 };
                 // The game-type badge is the only icon whose source comes from data; the flag
                 // icons after it use fixed sources and are only toggled visible.
-                Image img = new Image
+                Image gameTypeIcon = new Image
                 {
                     WidthRequest = 35,
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0, -5, 0, 5)
                 };
-                img.SetBinding(Image.SourceProperty, "ShowGameType");
-                infoStl.Children.Add(img);
+                gameTypeIcon.SetBinding(Image.SourceProperty, "ShowGameType");
+                infoStl.Children.Add(gameTypeIcon);
 
                 // Each flag icon is hidden when its bool is false, and the horizontal stack closes
                 // the gap, so only the true flags show, left to right.
-                Image flight = new Image
+                Image lateRegIcon = new Image
                 {
                     Source = AnimationCLS.Image_LateReg,
                     WidthRequest = 15,
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0, -5, 0, 5)
                 };
-                flight.SetBinding(VisualElement.IsVisibleProperty, "IsLateReg");
-                infoStl.Children.Add(flight);
+                lateRegIcon.SetBinding(VisualElement.IsVisibleProperty, "IsLateReg");
+                infoStl.Children.Add(lateRegIcon);
 
                 Image passImg = new Image
                 {
@@ -161,7 +161,7 @@ namespace TelviVia.Views.Home
 
                 // The margin of 5 top and -5 bottom pushes the label towards the lower edge of row
                 // 1; the negative bottom lets it overflow that edge instead of being squeezed.
-                Label lab2 = new Label
+                Label startTimeLabel = new Label
                 {
                     FontSize = 11,
                     TextColor = Color.White,
@@ -170,15 +170,15 @@ namespace TelviVia.Views.Home
                     VerticalOptions = LayoutOptions.Center,
                     LineBreakMode = LineBreakMode.NoWrap
                 };
-                lab2.SetBinding(Label.TextProperty, new Binding("StartAndTime", converter: (IValueConverter)Application.Current.Resources["UTCTimeConverter"]));
+                startTimeLabel.SetBinding(Label.TextProperty, new Binding("StartAndTime", converter: (IValueConverter)Application.Current.Resources["UTCTimeConverter"]));
 
                 // Spans columns 2 and 3 so a long start time has room. NoWrap keeps it on one
                 // line.
-                gridLayout.Children.Add(lab2, 2, 4, 1, 2);
+                gridLayout.Children.Add(startTimeLabel, 2, 4, 1, 2);
 
-                // The cup icon shares cell (1,1) with lab3. The label's 16-unit left margin sits
-                // just past this 15-wide icon so the two don't overlap.
-                Image img2 = new Image
+                // The cup icon shares cell (1,1) with winningAmountLabel. The label's 16-unit left
+                // margin sits just past this 15-wide icon so the two don't overlap.
+                Image cupIcon = new Image
                 {
                     Source = AnimationCLS.Image_Cup,
                     WidthRequest = 15,
@@ -186,9 +186,9 @@ namespace TelviVia.Views.Home
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0, 5, 0, -5)
                 };
-                gridLayout.Children.Add(img2, 1, 1);
+                gridLayout.Children.Add(cupIcon, 1, 1);
 
-                Label lab3 = new Label
+                Label winningAmountLabel = new Label
                 {
                     FontSize = 11,
                     TextColor = Color.White,
@@ -198,11 +198,11 @@ namespace TelviVia.Views.Home
                 };
                 // The left margin of 16 and right margin of -16 shift the label right without
                 // shrinking its usable width.
-                lab3.SetBinding(Label.TextProperty, "WinningAmt");
+                winningAmountLabel.SetBinding(Label.TextProperty, "WinningAmt");
 
-                gridLayout.Children.Add(lab3, 1, 1);
+                gridLayout.Children.Add(winningAmountLabel, 1, 1);
 
-                Label lab5 = new Label
+                Label buyInLabel = new Label
                 {
                     FontSize = 11,
                     TextColor = Color.White,
@@ -210,12 +210,12 @@ namespace TelviVia.Views.Home
                     VerticalTextAlignment = TextAlignment.Center,
                     Margin = new Thickness(16, -5, -16, 5)
                 };
-                lab5.SetBinding(Label.TextProperty, "BuyInPts");
+                buyInLabel.SetBinding(Label.TextProperty, "BuyInPts");
 
-                gridLayout.Children.Add(lab5, 1, 2);
+                gridLayout.Children.Add(buyInLabel, 1, 2);
 
-                // The user icon and lab4 share cell (2,2), using the same 15-wide icon and 16
-                // offset as the cup and prize.
+                // The user icon and playersLabel share cell (2,2), using the same 15-wide icon and
+                // 16 offset as the cup and prize.
                 Image userImg = new Image
                 {
                     Source = AnimationCLS.Image_User,
@@ -227,7 +227,7 @@ namespace TelviVia.Views.Home
 
                 gridLayout.Children.Add(userImg, 2, 2);
 
-                Label lab4 = new Label
+                Label playersLabel = new Label
                 {
                     FontSize = 11,
                     TextColor = Color.White,
@@ -235,11 +235,11 @@ namespace TelviVia.Views.Home
                     VerticalTextAlignment = TextAlignment.Center,
                     Margin = new Thickness(16, -5, -16, 5)
                 };
-                lab4.SetBinding(Label.TextProperty, "Players");
+                playersLabel.SetBinding(Label.TextProperty, "Players");
 
-                gridLayout.Children.Add(lab4, 2, 2);
+                gridLayout.Children.Add(playersLabel, 2, 2);
 
-                Image template = new Image
+                Image statusIcon = new Image
                 {
                     HeightRequest = 22,
                     WidthRequest = 22,
@@ -249,10 +249,10 @@ namespace TelviVia.Views.Home
                 };
                 // Status goes through the InverseBoolConverter resource into the Source property,
                 // so the icon shown depends entirely on what that converter returns.
-                template.SetBinding(Image.SourceProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["InverseBoolConverter"]));
+                statusIcon.SetBinding(Image.SourceProperty, new Binding("Status", converter: (IValueConverter)Application.Current.Resources["InverseBoolConverter"]));
                 // Spans rows 1 and 2 of the last column. With End alignment and the -10 top and 10
                 // bottom margins, the icon sits 10 units above the bottom of the row.
-                gridLayout.Children.Add(template, 3, 4, 1, 3);
+                gridLayout.Children.Add(statusIcon, 3, 4, 1, 3);
 
                 cell.View = gridLayout;
                 return cell;

@@ -285,9 +285,9 @@ namespace TelviVia.Views.Lobby
             {
                 if (!TourneyFilterOption.IsVisible)
                 {
-                    bool list = TourneyList1.IsVisible;
-                    TourneyList1.IsVisible = !list;
-                    TourneyList2.IsVisible = list;
+                    bool listWasVisible = TourneyList1.IsVisible;
+                    TourneyList1.IsVisible = !listWasVisible;
+                    TourneyList2.IsVisible = listWasVisible;
                     SetDataToList();
                 }
             }

@@ -72,14 +72,15 @@ namespace TelviVia.Views.Menu {
                 }
                 ((dynamic)ObjTemp).ImageOpacity2 = 1;
 
-                List<string> op = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-                List<string> col = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
+                List<string> selectedColorIds = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                List<string> selectedColors = vm._ChooseDealerColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
-                // Only op is checked for emptiness. Both lists use the same filter, so col holds
-                // exactly as many entries and col[0] is in range.
-                if (op.Count > 0)
+                // Only selectedColorIds is checked for emptiness. Both lists use the same filter,
+                // so selectedColors holds exactly as many entries and selectedColors[0] is in
+                // range.
+                if (selectedColorIds.Count > 0)
                 {
-                    vm.SelectedDealerColor = col[0];
+                    vm.SelectedDealerColor = selectedColors[0];
                     DealerColorCommand?.Invoke(vm.SelectedDealerColor);
                 }
             }

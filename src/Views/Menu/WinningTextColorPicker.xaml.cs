@@ -65,13 +65,13 @@ namespace TelviVia.Views.Menu
 
                 // Count is zero only if no item has ImageOpacity2 of 1, and then no event is
                 // raised.
-                var SelectedLang = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
-                var SelectedLang2 = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
+                var selectedColorIds = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var selectedColors = vm._ChooseWinningTextColor.Where(x => x.ImageOpacity2 == 1).Select(x => x.BackColor).ToList();
 
-                if (SelectedLang.Count > 0)
+                if (selectedColorIds.Count > 0)
                 {
-                    var varName = SelectedLang[0];
-                    vm.SelectedThemeColor = SelectedLang2[0];
+                    var selectedColorId = selectedColorIds[0];
+                    vm.SelectedThemeColor = selectedColors[0];
 
                     WinningColorCommand?.Invoke(vm.SelectedThemeColor);
                 }

@@ -123,16 +123,16 @@ namespace TelviVia.Views.Profile
             innerGrid.Children.Add(ImgClosePopup);
 
 
-            ScrollView grid2 = new ScrollView()
+            ScrollView settingsScroll = new ScrollView()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Margin = new Thickness(10, 0, 10, 0),
                 BackgroundColor = Color.Transparent
             };
-            grid2.SetValue(Grid.RowProperty, 1);
-            grid2.SetValue(Grid.RowSpanProperty, 4);
-            grid2.SetValue(Grid.ColumnProperty, 0);
-            grid2.SetValue(Grid.ColumnSpanProperty, 4);
+            settingsScroll.SetValue(Grid.RowProperty, 1);
+            settingsScroll.SetValue(Grid.RowSpanProperty, 4);
+            settingsScroll.SetValue(Grid.ColumnProperty, 0);
+            settingsScroll.SetValue(Grid.ColumnSpanProperty, 4);
 
 
             Grid grid = new Grid
@@ -371,9 +371,9 @@ namespace TelviVia.Views.Profile
             };
             Uncheck.SetValue(Grid.RowProperty, 5);
             Uncheck.SetValue(Grid.ColumnProperty, 0);
-            var gest = new TapGestureRecognizer();
-            gest.Tapped += OnDisableEmo;
-            Uncheck.GestureRecognizers.Add(gest);
+            var uncheckTap = new TapGestureRecognizer();
+            uncheckTap.Tapped += OnDisableEmo;
+            Uncheck.GestureRecognizers.Add(uncheckTap);
             grid.Children.Add(Uncheck);
 
             Check = new Image
@@ -388,9 +388,9 @@ namespace TelviVia.Views.Profile
             };
             Check.SetValue(Grid.RowProperty, 5);
             Check.SetValue(Grid.ColumnProperty, 0);
-            var gest2 = new TapGestureRecognizer();
-            gest2.Tapped += OnDisableEmo;
-            Check.GestureRecognizers.Add(gest2);
+            var checkTap = new TapGestureRecognizer();
+            checkTap.Tapped += OnDisableEmo;
+            Check.GestureRecognizers.Add(checkTap);
             grid.Children.Add(Check);
 
             lblDisableEmo = new Label
@@ -460,9 +460,9 @@ namespace TelviVia.Views.Profile
 
 
 
-            grid2.Content = grid;
+            settingsScroll.Content = grid;
 
-            innerGrid.Children.Add(grid2);
+            innerGrid.Children.Add(settingsScroll);
 
             ImgFooterBG = new Image
             {

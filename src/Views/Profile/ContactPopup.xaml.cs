@@ -86,8 +86,8 @@ namespace TelviVia.Views.Profile
         {
             try
             {
-                Uri fb = new Uri("https://twitter.com/examplecardroom");
-                openURL(fb
+                Uri twitterUri = new Uri("https://twitter.com/examplecardroom");
+                openURL(twitterUri
                     .ToString());
             }
             catch (Exception x)

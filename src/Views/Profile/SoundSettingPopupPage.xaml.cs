@@ -235,7 +235,7 @@ namespace TelviVia.Views.Profile
             {
                 // Save rule: a sound counts as enabled when its ImageOpacity2 is 1, which is the
                 // RadioBtn2 image in the row template.
-                var dd = allSoundType.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
+                var enabledSoundIds = allSoundType.Where(x => x.ImageOpacity2 == 1).Select(x => x.SoundID).ToList();
                 // With Mute All selected, every per-sound flag and IsMuteAll are saved as true,
                 // whatever the row selections are.
                 if (RB_MuteImage.Opacity == 1)
@@ -252,10 +252,10 @@ namespace TelviVia.Views.Profile
                     vm.IsChipMove = true;
                     vm.IsCardShuffle = true;
                 }
-                else if (dd.Count >= 0 && RB_MuteImage.Opacity != 1)
+                else if (enabledSoundIds.Count >= 0 && RB_MuteImage.Opacity != 1)
                 {
-                    // Every flag is cleared first, so only the sounds listed in dd end up true. If
-                    // no row is selected, every flag is saved as false.
+                    // Every flag is cleared first, so only the sounds listed in enabledSoundIds end
+                    // up true. If no row is selected, every flag is saved as false.
                     vm.IsMuteAll = false;
                     vm.IsTurnEnd = false;
                     vm.IsCardShuffle = false;
@@ -268,7 +268,7 @@ namespace TelviVia.Views.Profile
                     vm.IsPlayerRaise = false;
                     vm.IsCardDeal = false;
                     vm.IsChipMove = false;
-                    foreach (String SoundId in dd)
+                    foreach (String SoundId in enabledSoundIds)
                     {
                         // A SoundID that matches none of these cases leaves every flag unchanged,
                         // so a new sound type also needs a case here and a flag in

@@ -18,7 +18,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
         public AskCreditData ObjCreditBox;
         System.Timers.Timer _timer = new System.Timers.Timer();
         private BigNumberToKMBConverter ObjBigNumberToKMBConverter = new BigNumberToKMBConverter();
-        private TimeSpan tint;
+        private TimeSpan countdown;
         private int timeToWait = 30;
         public bool IsPageOpen;
         public bool IsSeated;
@@ -84,9 +84,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
                 // Room left under the table cap. With Max_Limit 1000 and TableCredit 300 this is
                 // 700; the slider maximum is later set to the smaller of this and Credit.
-                double mamount = ObjCreditBox.Max_Limit - ObjCreditBox.TableCredit;
+                double roomUnderMaxLimit = ObjCreditBox.Max_Limit - ObjCreditBox.TableCredit;
                 //Calculate if the credit amount is less than min limit
-                bool channel = false;
+                bool creditCoversMinimum = false;
                 // This branch is taken when the balance is below the table minimum but still
                 // positive, and adding it to the chips already on the table reaches the minimum.
                 // Example: Min_Limit 200, TableCredit 150, Credit 80 gives 230 >= 200, so the
@@ -96,7 +96,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                     && (ObjCreditBox.TableCredit + ObjCreditBox.Credit >= ObjCreditBox.Min_Limit)
                     )
                 {
-                    channel = true;
+                    creditCoversMinimum = true;
                     BlindsRangeSlider.MinimumValue = (float)ObjCreditBox.Credit;
                     BlindsRangeSlider.MaximumValue = (float)ObjCreditBox.Credit;
                     BlindsRangeSlider.LowerValue = (float)ObjCreditBox.Credit;
@@ -104,7 +104,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                 }
                 // In every other case the slider range collapses to Min_Limit. The maximum is
                 // widened in the next block, so Min_Limit stays the lower end of the range.
-                if (!channel)
+                if (!creditCoversMinimum)
                 {
                     BlindsRangeSlider.MinimumValue = (float)ObjCreditBox.Min_Limit;
                     BlindsRangeSlider.MaximumValue = (float)ObjCreditBox.Min_Limit;
@@ -119,14 +119,14 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                 // The upper bound is the balance when the balance is smaller than the room left;
                 // otherwise it is the room left. In the first case the thumb starts at the full
                 // balance, in the second at Min_Limit.
-                if (mamount > ObjCreditBox.Credit)
+                if (roomUnderMaxLimit > ObjCreditBox.Credit)
                 {
                     BlindsRangeSlider.MaximumValue = (float)ObjCreditBox.Credit;
                     BlindsRangeSlider.UpperValue = (float)ObjCreditBox.Credit;
                 }
                 else
                 {
-                    BlindsRangeSlider.MaximumValue = (float)mamount;
+                    BlindsRangeSlider.MaximumValue = (float)roomUnderMaxLimit;
                     BlindsRangeSlider.UpperValue = (float)ObjCreditBox.Min_Limit;
                 }
                 // A player already at the cap can add nothing, so all four slider values are
@@ -155,7 +155,7 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                     // This builds a TimeSpan of timeToWait seconds. A value of 60 or more falls
                     // outside the seconds field, so Parse throws and the catch below logs it; the
                     // slider settings made above stay in place.
-                    tint = TimeSpan.Parse(String.Format("00.00:00:{0}", timeToWait));
+                    countdown = TimeSpan.Parse(String.Format("00.00:00:{0}", timeToWait));
                     _timer.Interval = 1000;
                     // The handler is attached again on every appearance. If the same timer object
                     // is reused, each tick runs once per attachment.
@@ -199,15 +199,15 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
             {
                 // System.Timers.Timer raises Elapsed on a pool thread, so only the counter is
                 // changed here. The label and navigation work is posted to the UI thread.
-                this.tint = this.tint.Subtract(TimeSpan.FromSeconds(1));
+                this.countdown = this.countdown.Subtract(TimeSpan.FromSeconds(1));
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     try
                     {
-                        lblTimeSpan.Text = tint.ToString(@"%s") + "s";
+                        lblTimeSpan.Text = countdown.ToString(@"%s") + "s";
                         // This checks only the seconds field. With timeToWait 30, the pop-up
-                        // closes on the thirtieth tick, when tint reaches zero.
-                        if (tint.Seconds == 0)
+                        // closes on the thirtieth tick, when countdown reaches zero.
+                        if (countdown.Seconds == 0)
                         {
                             IsPageOpen = false;
                             // A queued tick can run after a close path has already set _timer to

@@ -177,9 +177,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                         // The hand's start time is taken from the first action whose ActionValues
                         // is an empty string. The hand number and date only change when the hand
                         // has at least one action.
-                        List<string> lstHds = HandData.ObjGamestatus.Where(x => x.ActionValues == "").Select(x => x.TransDate).ToList();
+                        List<string> handStartDates = HandData.ObjGamestatus.Where(x => x.ActionValues == "").Select(x => x.TransDate).ToList();
                         vm.HHCurentHandNo = CurrentHandNo.ToString();
-                        vm.HHCurentHandStartDate = lstHds[0].ToString();
+                        vm.HHCurentHandStartDate = handStartDates[0].ToString();
                     }
 
                 }

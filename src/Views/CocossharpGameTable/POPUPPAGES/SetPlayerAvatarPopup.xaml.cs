@@ -59,9 +59,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 						}
 
 					}
-					catch (Exception im)
+					catch (Exception ex)
 					{
-						ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnCameraIcon[INNER] " + im.Message + im.StackTrace);
+						ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnCameraIcon[INNER] " + ex.Message + ex.StackTrace);
 					}
 				}
 				else if (Device.RuntimePlatform == "Android")
@@ -70,9 +70,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				}
 				return;
 			}
-			catch (Exception sc)
+			catch (Exception ex)
 			{
-				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnCameraIcon " + sc.Message + sc.StackTrace);
+				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnCameraIcon " + ex.Message + ex.StackTrace);
 			}
 		}
 		async void OnGallaryIcon(object sender, EventArgs args){
@@ -105,9 +105,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				}
 				return;
 			}
-			catch (Exception hj)
+			catch (Exception ex)
 			{
-				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnGallaryIcon " + hj.Message + hj.StackTrace);
+				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OnGallaryIcon " + ex.Message + ex.StackTrace);
 			}
 		}
 			
@@ -130,9 +130,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				// first.
 				await ClosePopup();
 			}
-			catch (Exception hj)
+			catch (Exception ex)
 			{
-				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OpenCameraAndroid " + hj.Message + hj.StackTrace);
+				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OpenCameraAndroid " + ex.Message + ex.StackTrace);
 			}
 		}
 		async void OpenGalleryAndroid()
@@ -150,9 +150,9 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				await imgCropper.ShowGallary(this, null);
 				await ClosePopup();
 			}
-			catch (Exception hj)
+			catch (Exception ex)
 			{
-				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OpenGalleryAndroid " + hj.Message + hj.StackTrace);
+				ModCommon.TraceLog("Error SetPlayerAvatarPopup-OpenGalleryAndroid " + ex.Message + ex.StackTrace);
 			}
 		}
 

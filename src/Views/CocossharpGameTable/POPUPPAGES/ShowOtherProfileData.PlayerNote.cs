@@ -29,8 +29,8 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
                 {
                     // IsExists tells later code whether a note for this player is already stored.
                     IsExists = true;
-                    var getValueFromObj = SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId];
-                    vm.NoteColorCode = getValueFromObj.PlayerColorCode;
+                    var playerNote = SettingsImplementationChanges.ObjPlayerNote[vm.lblUserId];
+                    vm.NoteColorCode = playerNote.PlayerColorCode;
                     // An empty colour code is not passed to Color.FromHex; it maps to Transparent
                     // instead.
                     if (vm.NoteColorCode != "")
@@ -44,10 +44,10 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 
                     // One assignment sets both the checkbox and the view model, so the two start
                     // out equal.
-                    vm.IsPlayerMute = chkMutePlayer.IsChecked = getValueFromObj.IsMutePlayer;
-                    if (getValueFromObj.PlayerTagText != "")
+                    vm.IsPlayerMute = chkMutePlayer.IsChecked = playerNote.IsMutePlayer;
+                    if (playerNote.PlayerTagText != "")
                     {
-                        vm.TagText = getValueFromObj.PlayerTagText;
+                        vm.TagText = playerNote.PlayerTagText;
                     }
                     else
                     {

@@ -84,8 +84,8 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
 				{
 					TourId = TourneyId
 				};
-				var objthiscashtable = await WebServiceCall.GetDataFromAPI("GetTourneyInfoData", ObjTourneyLobbyFilter);
-				ObjTourneyInfo = JsonConvert.DeserializeObject<GetTourneyData>(objthiscashtable);
+				var tourneyInfoJson = await WebServiceCall.GetDataFromAPI("GetTourneyInfoData", ObjTourneyLobbyFilter);
+				ObjTourneyInfo = JsonConvert.DeserializeObject<GetTourneyData>(tourneyInfoJson);
 			}
 			catch (Exception e)
 			{

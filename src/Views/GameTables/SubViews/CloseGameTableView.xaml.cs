@@ -51,10 +51,10 @@ namespace TelviVia.Views.GameTables.SubViews
                 }, 0, 1), length: 1, rate: 1, easing: Easing.Linear);
                
             }
-            catch (Exception e11)
+            catch (Exception ex)
             {
 
-                ModCommon.TraceLog("Error CloseGameTableView-ClosePopup " + e11.Message);
+                ModCommon.TraceLog("Error CloseGameTableView-ClosePopup " + ex.Message);
             }
 
         }

@@ -79,11 +79,11 @@ namespace TelviVia.Views.GameTables.SubViews
                             }
                             // Round-trips the span through an "hh:mm:ss" string. The hour field
                             // holds only 0–23, so any whole days in TotalTime are dropped. For
-                            // example, 90 seconds becomes "00:01:30" and then a tint of 1 min 30
-                            // s.
+                            // example, 90 seconds becomes "00:01:30" and then a countdown of 1
+                            // min 30 s.
                             string timetostring = span.ToString("hh\\:mm\\:ss");
 
-                            tint = TimeSpan.ParseExact(timetostring, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
+                            countdown = TimeSpan.ParseExact(timetostring, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
                             _timer.Interval = 1000;
                             // Remove the handler before adding it so that repeated loads on the
                             // same timer keep one subscription. Two subscriptions would take two
@@ -142,31 +142,31 @@ namespace TelviVia.Views.GameTables.SubViews
         }
 
         System.Timers.Timer _timer = new System.Timers.Timer();
-        TimeSpan tint;
+        TimeSpan countdown;
         /// <summary>
-        /// Runs on the System.Timers.Timer callback thread, once per second, and counts tint down
-        /// by one second each tick.
+        /// Runs on the System.Timers.Timer callback thread, once per second, and counts countdown
+        /// down by one second each tick.
         /// </summary>
         private void UpdateTime(object sender, EventArgs e)
         {
             try
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                countdown = countdown.Subtract(TimeSpan.FromSeconds(1));
                 if (ObjTourneyRebuyData.HeaderText == "Rebuy")
                 {
                     // A rebuy shows only the seconds component. A remaining 1:15 displays as "15
                     // sec", while an add-on shows "01:15 sec".
-                    string count = tint.ToString("ss") + " sec";
+                    string count = countdown.ToString("ss") + " sec";
                     Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
                 else
                 {
-                    string count = tint.ToString("mm\\:ss") + " sec";
+                    string count = countdown.ToString("mm\\:ss") + " sec";
                     Device.BeginInvokeOnMainThread(() => TimerCount = count);
                 }
                 // Closing is decided on minutes and seconds only; the hour component is not
                 // checked.
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                if (countdown.Minutes == 0 && countdown.Seconds == 0)
                 {
                     ClosePopup();
                 }

@@ -38,7 +38,7 @@ namespace TelviVia.Views.GameTables.SubViews
         public event TelviVia.Views.CocossharpGameTable.POPUPPAGES.PopupCommandDelegate PopupCommand;
         private System.Timers.Timer DealPopupOpenTimer = new System.Timers.Timer();
         private ObservableCollection<DealDataClass> TourneyDealPlayerlist = new ObservableCollection<DealDataClass>();
-        private System.TimeSpan tint;
+        private System.TimeSpan countdown;
 
         public TourneyDealDetailsView()
         {
@@ -75,12 +75,12 @@ namespace TelviVia.Views.GameTables.SubViews
                                 var str = new string[] { entry.Substring(0, first), entry.Substring(first + 1, last - first - 1), entry.Substring(last + 1) };
                                 // The current user's row is drawn yellow and every other row
                                 // white. This is an exact match on the user's email.
-                                var strcocotr = str[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
+                                var rowColor = str[1].Trim() == App.objMainUserViewModel.UserEmail ? "#FFFF00" : "#FFFFFF";
                                 TourneyDealPlayerlist.Add(new DealDataClass {
                                     PlayerSrNo = str[0].Trim(),
                                     PlayerName = str[1].Trim(),
                                     PlayerPayout = str[2].Trim(),
-                                    PlayerColor = strcocotr
+                                    PlayerColor = rowColor
                                 });
                             }                            
                         }
@@ -104,11 +104,11 @@ namespace TelviVia.Views.GameTables.SubViews
                     // Goes through an "hh:mm:ss" string and parses it back. Only the hours,
                     // minutes and seconds survive, so any whole days are dropped. For example,
                     // PopupTime 30 and ElapsedTime 10 give 20, which becomes "00:00:20" and then a
-                    // 20 second tint.
+                    // 20 second countdown.
                     TimeSpan t = TimeSpan.FromSeconds(Convert.ToInt32(timeleft));
                     string str = t.ToString(@"hh\:mm\:ss");
-                    tint = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
-                    // Ticks once per second, and each tick removes one second from tint.
+                    countdown = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
+                    // Ticks once per second, and each tick removes one second from countdown.
                     DealPopupOpenTimer.Interval = 1000;
                     DealPopupOpenTimer.Elapsed -= UpdateTime;
                     DealPopupOpenTimer.Elapsed += UpdateTime;
@@ -127,13 +127,13 @@ namespace TelviVia.Views.GameTables.SubViews
             {
             try
             {
-                tint = tint.Subtract(TimeSpan.FromSeconds(1));
+                countdown = countdown.Subtract(TimeSpan.FromSeconds(1));
                 // The first value shows as "20 sec", and later ticks switch to the "00:19 sec"
                 // form.
-                TimerCount = tint.ToString(@"mm\:ss") + " sec";
+                TimerCount = countdown.ToString(@"mm\:ss") + " sec";
                 // Hours are not checked. With 20 seconds left, the popup closes itself on the 20th
                 // tick without sending any command.
-                if (tint.Minutes == 0 && tint.Seconds == 0)
+                if (countdown.Minutes == 0 && countdown.Seconds == 0)
                 {
                     ClosePopup();
                 }
