@@ -46,8 +46,7 @@ namespace TelviVia.NativeControls
             try
             {
                 await CrossMedia.Current.Initialize();
-                MediaFile file = await CrossMedia.Current.TakePhotoAsync();
-                Crop(file);
+                Crop(await CrossMedia.Current.TakePhotoAsync());
             }
             catch (Exception ex)
             {
@@ -63,8 +62,7 @@ namespace TelviVia.NativeControls
             try
             {
                 await CrossMedia.Current.Initialize();
-                MediaFile file = await CrossMedia.Current.PickPhotoAsync();
-                Crop(file);
+                Crop(await CrossMedia.Current.PickPhotoAsync());
             }
             catch (Exception ex)
             {

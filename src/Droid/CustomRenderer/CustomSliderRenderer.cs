@@ -50,7 +50,7 @@ namespace TelviVia.Droid.CustomRenderer
             {
                 if (Control == null)
                     return;
-                VerticalSeekBar slider = (VerticalSeekBar)Control;
+                VerticalSeekBar slider = Control;
                 var thumb = slider.Thumb;
                 var shift = (slider.Height / 2) - (thumb.IntrinsicHeight / 2);
                 thumb.SetBounds(thumb.Bounds.Left, shift, thumb.Bounds.Left + thumb.IntrinsicWidth, shift + thumb.IntrinsicHeight);

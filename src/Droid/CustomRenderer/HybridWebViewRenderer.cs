@@ -30,7 +30,7 @@ namespace TelviVia.Droid.CustomRenderer
 			try
 			{
 				if (e.NewElement != null)
-					hybridWebView = (HybridWebView)e.NewElement;
+					hybridWebView = e.NewElement;
 
 				if (Control == null)
 				{

@@ -466,7 +466,7 @@ namespace TelviVia.ViewModels.GameTables
                                 // Only the exact text "Blind Refund." after trimming clears the
                                 // table, and it does so without animation. Any other restart
                                 // reason is ignored.
-                                if (((string)objparam[2]).ToString().Trim() == "Blind Refund.")
+                                if (objparam[2].ToString().Trim() == "Blind Refund.")
                                 {
                                     IsClearTableWithAnimation = false;
                                     SetClearTableAction.Invoke();
@@ -684,8 +684,8 @@ namespace TelviVia.ViewModels.GameTables
                                         // A missing field or a failed cast falls back to the
                                         // default sponsor size. An empty logo also uses the
                                         // default size.
-                                        SponserLogo = ((string)objparam[2]).ToString();
-                                        if (((string)objparam[2]).ToString() == "")
+                                        SponserLogo = objparam[2].ToString();
+                                        if (objparam[2].ToString() == "")
                                         {
                                             SetDefaultSponserSize.Invoke(false);
                                         }
@@ -693,7 +693,7 @@ namespace TelviVia.ViewModels.GameTables
                                         {
                                             SetDefaultSponserSize.Invoke(true);
                                         }
-                                        SponserLink = ((string)objparam[3]).ToString();
+                                        SponserLink = objparam[3].ToString();
                                     }
                                     catch (Exception)
                                     {

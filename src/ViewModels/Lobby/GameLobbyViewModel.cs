@@ -224,9 +224,9 @@ namespace TelviVia
                                     MoneyType = table.MoneyType,
                                     RPercent = System.Convert.ToString(table.RPercent),
                                     MRake = System.Convert.ToString(table.MRake),
-                                    IsAnonymous = System.Convert.ToBoolean(table.IsAnonymous),
+                                    IsAnonymous = table.IsAnonymous,
                                     ColorCode = table.ColorCode,
-                                    IsForceFullyRIT = System.Convert.ToBoolean(table.IsForceFullyRIT),
+                                    IsForceFullyRIT = table.IsForceFullyRIT,
                                     TotalPlayers = table.TotalPlayers,
                                     IsWatcher = table.IsWatcher,
                                     IsGPSEnable = table.IsGPSEnable

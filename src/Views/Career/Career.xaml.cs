@@ -203,22 +203,22 @@ namespace TelviVia.Views.Career
                     ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = (int)v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
                     // The label shows the animated value rounded to a whole number with '%'
                     // appended. For example, 42.6 is shown as "43%".
-                    zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_VIPI), Easing.CubicInOut), 16, 1000);
+                    zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, vm.Career_VIPI, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = (int)v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
-                    zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_PFR), Easing.CubicInOut), 16, 1000);
+                    zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, vm.Career_PFR, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = (int)v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
-                    zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WTSD), Easing.CubicInOut), 16, 1000);
+                    zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, vm.Career_WTSD, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = (int)v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
-                    text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WSSD), Easing.CubicInOut), 16, 1000);
+                    text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, vm.Career_WSSD, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = (int)v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
-                    text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_BET3), Easing.CubicInOut), 16, 1000);
+                    text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, vm.Career_BET3, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = (int)v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
-                    text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_CBET), Easing.CubicInOut), 16, 1000);
+                    text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, vm.Career_CBET, Easing.CubicInOut), 16, 1000);
 
                     // Only the first chart returned is used. It goes to the view that matches
                     // ReportType, so the codes "D", "M" and "L" set above must match these checks.
@@ -332,8 +332,7 @@ namespace TelviVia.Views.Career
         {
             try
             {
-                string MenuType = strMenuName;
-                switch (MenuType)
+                switch (strMenuName)
                 {
                     // Every cash-game case uses main type "G" and an empty TournamentType. It
                     // hides the tournament ID column and uses the Games/Winner/Hands headings.
@@ -510,22 +509,22 @@ namespace TelviVia.Views.Career
                     LobbyGameHandList.ItemsSource = ObjCarrerTabData.CareerClubGameList;
 
                     ProgressBar.Animate("ProgressBarAnimation", new Animation(v1 => ProgressBar.ProgressValue = (int)v1, 0, vm.Career_ProgressVPIP, Easing.CubicInOut), 16, 1000);
-                    zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_VIPI), Easing.CubicInOut), 16, 1000);
+                    zero_count.Animate("VIPIAnimation", new Animation(v1 => zero_count.Text = v1.ToString("0") + "%", 0, vm.Career_VIPI, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar1.Animate("ProgressBa1rAnimation", new Animation(v1 => ProgressBar1.ProgressValue = (int)v1, 0, vm.Career_ProgressPFR, Easing.CubicInOut), 16, 1000);
-                    zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_PFR), Easing.CubicInOut), 16, 1000);
+                    zero_count_one.Animate("PFRAnimation", new Animation(v1 => zero_count_one.Text = v1.ToString("0") + "%", 0, vm.Career_PFR, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar2.Animate("ProgressBar2Animation", new Animation(v1 => ProgressBar2.ProgressValue = (int)v1, 0, vm.Career_ProgressWTSD, Easing.CubicInOut), 16, 1000);
-                    zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WTSD), Easing.CubicInOut), 16, 1000);
+                    zero.Animate("WTSDAnimation", new Animation(v1 => zero.Text = v1.ToString("0") + "%", 0, vm.Career_WTSD, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar3.Animate("ProgressBar3Animation", new Animation(v1 => ProgressBar3.ProgressValue = (int)v1, 0, vm.Career_ProgressWSSD, Easing.CubicInOut), 16, 1000);
-                    text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_WSSD), Easing.CubicInOut), 16, 1000);
+                    text3.Animate("WSSDAnimation", new Animation(v1 => text3.Text = v1.ToString("0") + "%", 0, vm.Career_WSSD, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar4.Animate("ProgressBar4Animation", new Animation(v1 => ProgressBar4.ProgressValue = (int)v1, 0, vm.Career_ProgressBET3, Easing.CubicInOut), 16, 1000);
-                    text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_BET3), Easing.CubicInOut), 16, 1000);
+                    text4.Animate("Bet3Animation", new Animation(v1 => text4.Text = v1.ToString("0") + "%", 0, vm.Career_BET3, Easing.CubicInOut), 16, 1000);
 
                     ProgressBar5.Animate("ProgressBar5Animation", new Animation(v1 => ProgressBar5.ProgressValue = (int)v1, 0, vm.Career_ProgressCBET, Easing.CubicInOut), 16, 1000);
-                    text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, Convert.ToDouble(vm.Career_CBET), Easing.CubicInOut), 16, 1000);
+                    text6.Animate("CBETAnimation", new Animation(v1 => text6.Text = v1.ToString("0") + "%", 0, vm.Career_CBET, Easing.CubicInOut), 16, 1000);
 
                     // StartDay and EndDay keep the values set by the last SetReoprtTab call.
                     Chart[] ObjChartData = ChartData.GetGraphData(ObjCarrerTabData.CareerGraphDataList, vm.ReportType, StartDay, EndDay);

@@ -65,8 +65,7 @@ namespace TelviVia.Views.Cashier
                 ObjPendingTransList = null;
                 // The tapped image sits inside a recycled cell, so its BindingContext is the row's
                 // PendingTransList item; this is read per tap, never cached per cell.
-                Image SendObj = (Image)sender;
-                ObjPendingTransList = (PendingTransList)SendObj.BindingContext;
+                ObjPendingTransList = (PendingTransList)((Image)sender).BindingContext;
 
                 if(ObjPendingTransList != null)
                 {

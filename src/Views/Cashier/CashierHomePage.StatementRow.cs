@@ -118,11 +118,10 @@ namespace TelviVia.Views.Cashier
 
 			// The row height is fixed at 60 by the grid's single row, whatever the list's row
 			// height.
-			var viewCell = new ViewCell()
+			return new ViewCell()
 			{
 				View = cahierTransactionGrid
 			};
-			return viewCell;
 		});
 	}
 }

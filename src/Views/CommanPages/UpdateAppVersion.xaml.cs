@@ -85,8 +85,7 @@ namespace TelviVia.Views.CommanPages {
                     });
                     App.objMainUserViewModel.CloseSocketConnection();
                 } else if (Device.RuntimePlatform == Device.iOS) {
-                    Uri downloadUri = new Uri(ModCommon.IOSDownloadLink);
-                    openURL(downloadUri.ToString());
+                    openURL(new Uri(ModCommon.IOSDownloadLink).ToString());
                     ShowActivityIndicator(false);
                 }
             } catch (Exception ex) {

@@ -77,9 +77,9 @@ namespace TelviVia.Views.GameTableVisualizer
         {
             try
             {
-                double sec_num = (double)seconds;
+                double sec_num = seconds;
                 double minutes = Math.Floor(sec_num % 3600d / 60d);
-                double seconds1 = (double)(sec_num % 3600d % 60d);
+                double seconds1 = sec_num % 3600d % 60d;
                 double Hours = (Math.Floor(sec_num / 3600d));
 
                 string returnvalueHours = Hours == 0 ? "" : doubleDigitFormat(Hours) + ":";

@@ -328,7 +328,7 @@ namespace TelviVia.Views.GameTableVisualizer
                             {
                                 if (Convert.ToBoolean(e.objCommandDetails[5]))
                                 {
-                                    SetDealerChip(Convert.ToInt32(e.playerSeatNo));
+                                    SetDealerChip(e.playerSeatNo);
                                 }
                             }
                             catch (Exception ex2)

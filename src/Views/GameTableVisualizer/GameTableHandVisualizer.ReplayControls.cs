@@ -488,11 +488,10 @@ namespace TelviVia.Views.GameTableVisualizer
                     if (index >= 0 && ModCommon.ObjHandVisualizerList.Count > index)
                     {
                         isExit = true;
-                        HandVisualizerDataList TableData = ModCommon.ObjHandVisualizerList[index];
                         // VisualizerDetails is async void and is not awaited, so the toast check
                         // below runs before the new hand has finished loading. Its exceptions
                         // never reach this catch.
-                        VisualizerDetails(TableData);
+                        VisualizerDetails(ModCommon.ObjHandVisualizerList[index]);
                     }
                 }
                 if (!isExit)
@@ -521,8 +520,7 @@ namespace TelviVia.Views.GameTableVisualizer
                     if (index >= 0 && ModCommon.ObjHandVisualizerList.Count > index)
                     {
                         isExit = true;
-                        HandVisualizerDataList TableData = ModCommon.ObjHandVisualizerList[index];
-                        VisualizerDetails(TableData);
+                        VisualizerDetails(ModCommon.ObjHandVisualizerList[index]);
                     }
                 }
                 if (!isExit)

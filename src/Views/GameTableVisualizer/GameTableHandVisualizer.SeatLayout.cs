@@ -59,7 +59,7 @@ namespace TelviVia.Views.GameTableVisualizer
                         ControlPosition = PlayerPositionArray[count];
                         switch (PlayerPositionArray[start])
                         {
-                            case 1:
+                            case (int)MyPosition.P1:
                             // Copied into a local because the lambdas run later, while the
                             // animation plays, and ControlPosition is reassigned on every pass.
                             // Capturing ControlPosition directly would send every seat to the slot
@@ -96,7 +96,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player1);
                                 }
                                 break;
-                            case 2:
+                            case (int)MyPosition.P2:
                             int Pos2 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player2.TranslateTo(PlayerSeatCoordinate[Pos2].X, PlayerSeatCoordinate[Pos2].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip2.TranslateTo(PlayerChipCoordinate[Pos2].X, PlayerChipCoordinate[Pos2].Y, 250)));
@@ -119,7 +119,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player2);
                                 }
                                 break;
-                            case 3:
+                            case (int)MyPosition.P3:
                             int Pos3 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player3.TranslateTo(PlayerSeatCoordinate[Pos3].X, PlayerSeatCoordinate[Pos3].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip3.TranslateTo(PlayerChipCoordinate[Pos3].X, PlayerChipCoordinate[Pos3].Y, 250)));
@@ -142,7 +142,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player3);
                                 }
                                 break;
-                            case 4:
+                            case (int)MyPosition.P4:
                             int Pos4 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player4.TranslateTo(PlayerSeatCoordinate[Pos4].X, PlayerSeatCoordinate[Pos4].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip4.TranslateTo(PlayerChipCoordinate[Pos4].X, PlayerChipCoordinate[Pos4].Y, 250)));
@@ -165,7 +165,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player4);
                                 }
                                 break;
-                            case 5:
+                            case (int)MyPosition.P5:
                             int Pos5 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player5.TranslateTo(PlayerSeatCoordinate[Pos5].X, PlayerSeatCoordinate[Pos5].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip5.TranslateTo(PlayerChipCoordinate[Pos5].X, PlayerChipCoordinate[Pos5].Y, 250)));
@@ -188,7 +188,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player5);
                                 }
                                 break;
-                            case 6:
+                            case (int)MyPosition.P6:
                             int Pos6 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player6.TranslateTo(PlayerSeatCoordinate[Pos6].X, PlayerSeatCoordinate[Pos6].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip6.TranslateTo(PlayerChipCoordinate[Pos6].X, PlayerChipCoordinate[Pos6].Y, 250)));
@@ -211,7 +211,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player6);
                                 }
                                 break;
-                            case 7:
+                            case (int)MyPosition.P7:
                             int Pos7 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player7.TranslateTo(PlayerSeatCoordinate[Pos7].X, PlayerSeatCoordinate[Pos7].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip7.TranslateTo(PlayerChipCoordinate[Pos7].X, PlayerChipCoordinate[Pos7].Y, 250)));
@@ -234,7 +234,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player7);
                                 }
                                 break;
-                            case 8:
+                            case (int)MyPosition.P8:
                             int Pos8 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player8.TranslateTo(PlayerSeatCoordinate[Pos8].X, PlayerSeatCoordinate[Pos8].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip8.TranslateTo(PlayerChipCoordinate[Pos8].X, PlayerChipCoordinate[Pos8].Y, 250)));
@@ -257,7 +257,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player8);
                                 }
                                 break;
-                            case 9:
+                            case (int)MyPosition.P9:
                             int Pos9 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player9.TranslateTo(PlayerSeatCoordinate[Pos9].X, PlayerSeatCoordinate[Pos9].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip9.TranslateTo(PlayerChipCoordinate[Pos9].X, PlayerChipCoordinate[Pos9].Y, 250)));
@@ -280,7 +280,7 @@ namespace TelviVia.Views.GameTableVisualizer
                                     playercontrolset.RaiseChild(Player9);
                                 }
                                 break;
-                            case 10:
+                            case (int)MyPosition.P10:
                             int Pos10 = ControlPosition;
                                 animationseat.Add(0, 1, new Animation((v) => Player10.TranslateTo(PlayerSeatCoordinate[Pos10].X, PlayerSeatCoordinate[Pos10].Y, 250)));
                                 animationseat.Add(0, 1, new Animation((v) => PlayerChip10.TranslateTo(PlayerChipCoordinate[Pos10].X, PlayerChipCoordinate[Pos10].Y, 250)));
@@ -342,34 +342,34 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 switch (v1)
                 {
-                    case 1:
+                    case (int)MyPosition.P1:
                         playercontrolset.RaiseChild(Player1);
                         break;
-                    case 2:
+                    case (int)MyPosition.P2:
                         playercontrolset.RaiseChild(Player2);
                         break;
-                    case 3:
+                    case (int)MyPosition.P3:
                         playercontrolset.RaiseChild(Player3);  
                         break;
-                    case 4:
+                    case (int)MyPosition.P4:
                         playercontrolset.RaiseChild(Player4);                       
                         break;
-                    case 5:
+                    case (int)MyPosition.P5:
                         playercontrolset.RaiseChild(Player5);
                         break;
-                    case 6:
+                    case (int)MyPosition.P6:
                         playercontrolset.RaiseChild(Player6);
                         break;
-                    case 7:
+                    case (int)MyPosition.P7:
                         playercontrolset.RaiseChild(Player7);
                         break;
-                    case 8:
+                    case (int)MyPosition.P8:
                         playercontrolset.RaiseChild(Player8);
                         break;
-                    case 9:
+                    case (int)MyPosition.P9:
                         playercontrolset.RaiseChild(Player9);
                         break;
-                    case 10:
+                    case (int)MyPosition.P10:
                         playercontrolset.RaiseChild(Player10);
                         break;
                 }         
@@ -444,34 +444,34 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 switch (SeatPosition)
                 {
-                    case 1:
+                    case (int)MyPosition.P1:
                         PlayerComponent = Player1.OBJPlayerModel;
                         break;
-                    case 2:
+                    case (int)MyPosition.P2:
                         PlayerComponent = Player2.OBJPlayerModel;
                         break;
-                    case 3:
+                    case (int)MyPosition.P3:
                         PlayerComponent = Player3.OBJPlayerModel;
                         break;
-                    case 4:
+                    case (int)MyPosition.P4:
                         PlayerComponent = Player4.OBJPlayerModel;
                         break;
-                    case 5:
+                    case (int)MyPosition.P5:
                         PlayerComponent = Player5.OBJPlayerModel;
                         break;
-                    case 6:
+                    case (int)MyPosition.P6:
                         PlayerComponent = Player6.OBJPlayerModel;
                         break;
-                    case 7:
+                    case (int)MyPosition.P7:
                         PlayerComponent = Player7.OBJPlayerModel;
                         break;
-                    case 8:
+                    case (int)MyPosition.P8:
                         PlayerComponent = Player8.OBJPlayerModel;
                         break;
-                    case 9:
+                    case (int)MyPosition.P9:
                         PlayerComponent = Player9.OBJPlayerModel;
                         break;
-                    case 10:
+                    case (int)MyPosition.P10:
                         PlayerComponent = Player10.OBJPlayerModel;
                         break;
                 }
@@ -497,34 +497,34 @@ namespace TelviVia.Views.GameTableVisualizer
             {
                 switch (SeatPosition)
                 {
-                    case 1:
+                    case (int)MyPosition.P1:
                         PlayerComponent = Player1;
                         break;
-                    case 2:
+                    case (int)MyPosition.P2:
                         PlayerComponent = Player2;
                         break;
-                    case 3:
+                    case (int)MyPosition.P3:
                         PlayerComponent = Player3;
                         break;
-                    case 4:
+                    case (int)MyPosition.P4:
                         PlayerComponent = Player4;
                         break;
-                    case 5:
+                    case (int)MyPosition.P5:
                         PlayerComponent = Player5;
                         break;
-                    case 6:
+                    case (int)MyPosition.P6:
                         PlayerComponent = Player6;
                         break;
-                    case 7:
+                    case (int)MyPosition.P7:
                         PlayerComponent = Player7;
                         break;
-                    case 8:
+                    case (int)MyPosition.P8:
                         PlayerComponent = Player8;
                         break;
-                    case 9:
+                    case (int)MyPosition.P9:
                         PlayerComponent = Player9;
                         break;
-                    case 10:
+                    case (int)MyPosition.P10:
                         PlayerComponent = Player10;
                         break;
                 }

@@ -167,8 +167,7 @@ namespace TelviVia.Views.GameTables
                     // 300.
                     SidePot1.PlayerChipValue -= PlayerChip1.PlayerChipValue;
 
-                    var chip1Move = PlayerChip1.AnimateChipToPot();
-                    await chip1Move;
+                    await PlayerChip1.AnimateChipToPot();
                     PlayerChip1.IsVisible = false;
                     SidePot1.ChipMoveToPotAnimation(PlayerChip1.PlayerChipValue, ChipType.none);
 
@@ -182,8 +181,7 @@ namespace TelviVia.Views.GameTables
                     PlayerChip2.PlayerChipValue = PlayerChip2.PlayerChipValue;
                     SidePot1.PlayerChipValue -= PlayerChip2.PlayerChipValue;
 
-                    var chip2Move = PlayerChip2.AnimateChipToPot();
-                    await chip2Move;
+                    await PlayerChip2.AnimateChipToPot();
                     PlayerChip2.IsVisible = false;
 
                 }
@@ -255,16 +253,16 @@ namespace TelviVia.Views.GameTables
             {
                 switch (SeatNumer)
                 {
-                    case 1: chipDetails.X = PlayerChip1.DefaultX; chipDetails.Y = PlayerChip1.DefaultY; break;
-                    case 2: chipDetails.X = PlayerChip2.DefaultX; chipDetails.Y = PlayerChip2.DefaultY; break;
-                    case 3: chipDetails.X = PlayerChip3.DefaultX; chipDetails.Y = PlayerChip3.DefaultY; break;
-                    case 4: chipDetails.X = PlayerChip4.DefaultX; chipDetails.Y = PlayerChip4.DefaultY; break;
-                    case 5: chipDetails.X = PlayerChip5.DefaultX; chipDetails.Y = PlayerChip5.DefaultY; break;
-                    case 6: chipDetails.X = PlayerChip6.DefaultX; chipDetails.Y = PlayerChip6.DefaultY; break;
-                    case 7: chipDetails.X = PlayerChip7.DefaultX; chipDetails.Y = PlayerChip7.DefaultY; break;
-                    case 8: chipDetails.X = PlayerChip8.DefaultX; chipDetails.Y = PlayerChip8.DefaultY; break;
-                    case 9: chipDetails.X = PlayerChip9.DefaultX; chipDetails.Y = PlayerChip9.DefaultY; break;
-                    case 10: chipDetails.X = PlayerChip10.DefaultX; chipDetails.Y = PlayerChip10.DefaultY; break;
+                    case (int)MyPosition.P1: chipDetails.X = PlayerChip1.DefaultX; chipDetails.Y = PlayerChip1.DefaultY; break;
+                    case (int)MyPosition.P2: chipDetails.X = PlayerChip2.DefaultX; chipDetails.Y = PlayerChip2.DefaultY; break;
+                    case (int)MyPosition.P3: chipDetails.X = PlayerChip3.DefaultX; chipDetails.Y = PlayerChip3.DefaultY; break;
+                    case (int)MyPosition.P4: chipDetails.X = PlayerChip4.DefaultX; chipDetails.Y = PlayerChip4.DefaultY; break;
+                    case (int)MyPosition.P5: chipDetails.X = PlayerChip5.DefaultX; chipDetails.Y = PlayerChip5.DefaultY; break;
+                    case (int)MyPosition.P6: chipDetails.X = PlayerChip6.DefaultX; chipDetails.Y = PlayerChip6.DefaultY; break;
+                    case (int)MyPosition.P7: chipDetails.X = PlayerChip7.DefaultX; chipDetails.Y = PlayerChip7.DefaultY; break;
+                    case (int)MyPosition.P8: chipDetails.X = PlayerChip8.DefaultX; chipDetails.Y = PlayerChip8.DefaultY; break;
+                    case (int)MyPosition.P9: chipDetails.X = PlayerChip9.DefaultX; chipDetails.Y = PlayerChip9.DefaultY; break;
+                    case (int)MyPosition.P10: chipDetails.X = PlayerChip10.DefaultX; chipDetails.Y = PlayerChip10.DefaultY; break;
                     default: break;
                 }
             }
@@ -288,16 +286,16 @@ namespace TelviVia.Views.GameTables
             {
                 switch (SeatNumer)
                 {
-                    case 1: chipDetails.X = Player1.TranslationX; chipDetails.Y = Player1.TranslationY; break;
-                    case 2: chipDetails.X = Player2.TranslationX; chipDetails.Y = Player2.TranslationY; break;
-                    case 3: chipDetails.X = Player3.TranslationX; chipDetails.Y = Player3.TranslationY; break;
-                    case 4: chipDetails.X = Player4.TranslationX; chipDetails.Y = Player4.TranslationY; break;
-                    case 5: chipDetails.X = Player5.TranslationX; chipDetails.Y = Player5.TranslationY; break;
-                    case 6: chipDetails.X = Player6.TranslationX; chipDetails.Y = Player6.TranslationY; break;
-                    case 7: chipDetails.X = Player7.TranslationX; chipDetails.Y = Player7.TranslationY; break;
-                    case 8: chipDetails.X = Player8.TranslationX; chipDetails.Y = Player8.TranslationY; break;
-                    case 9: chipDetails.X = Player9.TranslationX; chipDetails.Y = Player9.TranslationY; break;
-                    case 10: chipDetails.X = Player10.TranslationX; chipDetails.Y = Player10.TranslationY; break;
+                    case (int)MyPosition.P1: chipDetails.X = Player1.TranslationX; chipDetails.Y = Player1.TranslationY; break;
+                    case (int)MyPosition.P2: chipDetails.X = Player2.TranslationX; chipDetails.Y = Player2.TranslationY; break;
+                    case (int)MyPosition.P3: chipDetails.X = Player3.TranslationX; chipDetails.Y = Player3.TranslationY; break;
+                    case (int)MyPosition.P4: chipDetails.X = Player4.TranslationX; chipDetails.Y = Player4.TranslationY; break;
+                    case (int)MyPosition.P5: chipDetails.X = Player5.TranslationX; chipDetails.Y = Player5.TranslationY; break;
+                    case (int)MyPosition.P6: chipDetails.X = Player6.TranslationX; chipDetails.Y = Player6.TranslationY; break;
+                    case (int)MyPosition.P7: chipDetails.X = Player7.TranslationX; chipDetails.Y = Player7.TranslationY; break;
+                    case (int)MyPosition.P8: chipDetails.X = Player8.TranslationX; chipDetails.Y = Player8.TranslationY; break;
+                    case (int)MyPosition.P9: chipDetails.X = Player9.TranslationX; chipDetails.Y = Player9.TranslationY; break;
+                    case (int)MyPosition.P10: chipDetails.X = Player10.TranslationX; chipDetails.Y = Player10.TranslationY; break;
                     default: break;
                 }
             }

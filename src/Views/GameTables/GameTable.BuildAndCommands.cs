@@ -419,16 +419,16 @@ namespace TelviVia.Views.GameTables
         {
             switch (SeatPosition)
             {
-                case 1: return Player1;
-                case 2: return Player2;
-                case 3: return Player3;
-                case 4: return Player4;
-                case 5: return Player5;
-                case 6: return Player6;
-                case 7: return Player7;
-                case 8: return Player8;
-                case 9: return Player9;
-                case 10: return Player10;
+                case (int)MyPosition.P1: return Player1;
+                case (int)MyPosition.P2: return Player2;
+                case (int)MyPosition.P3: return Player3;
+                case (int)MyPosition.P4: return Player4;
+                case (int)MyPosition.P5: return Player5;
+                case (int)MyPosition.P6: return Player6;
+                case (int)MyPosition.P7: return Player7;
+                case (int)MyPosition.P8: return Player8;
+                case (int)MyPosition.P9: return Player9;
+                case (int)MyPosition.P10: return Player10;
                 default: return null;
             }
         }

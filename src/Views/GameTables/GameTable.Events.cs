@@ -327,8 +327,7 @@ namespace TelviVia.Views.GameTables
                     // a starting table credit of 0. The value 30 is passed on to OpenCreditPopup.
                     OpenCreditPopup(ObjCreditData, true, 30);
 
-                    var data = new string[] { objGameTablesViewModel.SeatNoForReserve.ToString() };
-                    OnMarkReserveAction(data);
+                    OnMarkReserveAction(new string[] { objGameTablesViewModel.SeatNoForReserve.ToString() });
                 }
             }
             catch (Exception ex)

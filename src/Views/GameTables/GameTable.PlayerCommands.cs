@@ -205,7 +205,7 @@ namespace TelviVia.Views.GameTables
                                 // seat the server flags.
                                 if (Convert.ToBoolean(e.objCommandDetails[5]))
                                 {
-                                    SetDealerChip(Convert.ToInt32(e.playerSeatNo));
+                                    SetDealerChip(e.playerSeatNo);
                                 }
                             }
                             catch (Exception ex)

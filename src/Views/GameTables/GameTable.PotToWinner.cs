@@ -28,8 +28,7 @@ namespace TelviVia.Views.GameTables
 				// A SplitPotCount of 0 is handled the same as 1, so a missing split count still
 				// sends the whole pot to seatNumber. Any other count goes through splitPotList
 				// instead, and seatNumber is then unused.
-				bool flag = this.SplitPotCount == 1 || this.SplitPotCount == 0;
-				if (flag)
+				if (this.SplitPotCount == 1 || this.SplitPotCount == 0)
 				{
 					// The pot value and the chip label are both set to the full main pot before
 					// the move, so the chip shows the whole amount while it travels.

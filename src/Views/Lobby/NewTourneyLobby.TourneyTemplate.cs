@@ -93,7 +93,7 @@ namespace TelviVia.Views.Lobby
             };
             // Binding "." to an explicit source makes the fixed icon image go through the binding
             // system. It ignores the item's BindingContext, so every card shows the same clock.
-            clockIcon.SetBinding(Image.SourceProperty, new Binding(".", source: (ImageSource)AnimationCLS.Image_Clock));
+            clockIcon.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_Clock));
             // The clock and start time share the same IsSTT visibility binding, so they always
             // appear and disappear together.
             clockIcon.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsSTT", converter: LookupTemplateConverter("StartTimeVisibility")));
@@ -124,7 +124,7 @@ namespace TelviVia.Views.Lobby
                 HeightRequest = 15,
                 Margin = new Thickness(5, 0, -5, 0)
             };
-            playersIcon.SetBinding(Image.SourceProperty, new Binding(".", source: (ImageSource)AnimationCLS.Image_User1));
+            playersIcon.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_User1));
             Grid.SetRow(playersIcon, 4);
             Grid.SetColumn(playersIcon, 1);
             grid.Children.Add(playersIcon);
@@ -160,7 +160,7 @@ namespace TelviVia.Views.Lobby
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center
             };
-            sngIcon.SetBinding(Image.SourceProperty, new Binding(".", source: (ImageSource)AnimationCLS.Image_SNG));
+            sngIcon.SetBinding(Image.SourceProperty, new Binding(".", source: AnimationCLS.Image_SNG));
             // This binds IsSTT with no converter, while the clock and start time pass it through
             // StartTimeVisibility. The SNG badge therefore follows the raw flag and need not match
             // them.

@@ -180,18 +180,18 @@ namespace TelviVia.Views.Lobby
             tabGrid.Children.Add(BtnFilter);
             MainGrid.Children.Add(tabGrid);
             TourneyList1.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-            TourneyList1.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
-            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            TourneyList1.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
+            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            TourneyList1.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             TourneyList1.IsVisible = false;
             TourneyList1.SetBinding(Xamarin.Forms.ListView.ItemsSourceProperty, "Items");
-            TourneyList1.IsPullToRefreshEnabled = (bool)true;
+            TourneyList1.IsPullToRefreshEnabled = true;
             TourneyList1.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, "IsRefreshing");
             TourneyList1.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, "RefreshCommand");
             TourneyList1.ItemTapped +=this.Handle_ItemTapped;
             TourneyList1.SeparatorVisibility = global::Xamarin.Forms.SeparatorVisibility.Default;
             TourneyList1.SeparatorColor = global::Xamarin.Forms.Color.Transparent;
-            TourneyList1.HasUnevenRows = (bool)true;
+            TourneyList1.HasUnevenRows = true;
             TourneyList1.Margin = new global::Xamarin.Forms.Thickness(0d, -5d, 0d, (double)0);
             DataTemplate template = new Xamarin.Forms.DataTemplate();
             var tempHelper = new ListTemplateLoader();
@@ -202,15 +202,15 @@ namespace TelviVia.Views.Lobby
             MainGrid.Children.Add(TourneyList1);
             TourneyList2.BackgroundColor = global::Xamarin.Forms.Color.Transparent;
 
-            TourneyList2.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
-            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            TourneyList2.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
+            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            TourneyList2.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             TourneyList2.IsVisible = true;
             TourneyList2.SeparatorVisibility = global::Xamarin.Forms.SeparatorVisibility.None;
-            TourneyList2.HasUnevenRows = (bool)true;
-            TourneyList2.FlowColumnCount = (int)2;
+            TourneyList2.HasUnevenRows = true;
+            TourneyList2.FlowColumnCount = 2;
             TourneyList2.FlowItemTapped+=this.Handle_ItemTapped;
-            TourneyList2.IsPullToRefreshEnabled = (bool)true;
+            TourneyList2.IsPullToRefreshEnabled = true;
             TourneyList2.SetBinding(Xamarin.Forms.ListView.IsRefreshingProperty, "IsRefreshing");
             TourneyList2.SetBinding(Xamarin.Forms.ListView.RefreshCommandProperty, "RefreshCommand");
             DataTemplate template1 = new Xamarin.Forms.DataTemplate();
@@ -221,10 +221,10 @@ namespace TelviVia.Views.Lobby
             TourneyList2.SetValue(global::DLToolkit.Forms.Controls.FlowListView.FlowColumnTemplateProperty, template1);
             MainGrid.Children.Add(TourneyList2);
 
-            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
-            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
-            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            ActPageLoder.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             ActPageLoder.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Center;
             ActPageLoder.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
             ActPageLoder.Color = global::Xamarin.Forms.Color.White;
@@ -233,16 +233,16 @@ namespace TelviVia.Views.Lobby
             MainGrid.Children.Add(ActPageLoder);
             FrameTourn.IsVisible = false;
 
-            FrameTourn.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
-            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
-            FrameTourn.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(4));
+            FrameTourn.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            FrameTourn.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
+            FrameTourn.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 4);
             FrameTourn.BackgroundColor = new Xamarin.Forms.Color(0.027450980618596077, 0.0313725508749485, 0.03921568766236305, 0.6000000238418579);
             MainGrid.Children.Add(FrameTourn);
 
-            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
-            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            ImgNoDataFound.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             ImgNoDataFound.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("NoDataFound");
             ImgNoDataFound.IsVisible = false;
             ImgNoDataFound.WidthRequest = (double)336;
@@ -251,10 +251,10 @@ namespace TelviVia.Views.Lobby
             ImgNoDataFound.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Center;
             MainGrid.Children.Add(ImgNoDataFound);
 
-            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
             TourneyFilterOption.HeightRequest = (double)700;
-            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)1);
-            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, 1);
+            TourneyFilterOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 2);
             TourneyFilterOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.End;
             TourneyFilterOption.VerticalOptions = global::Xamarin.Forms.LayoutOptions.StartAndExpand;
             TourneyFilterOption.IsVisible = false;
@@ -262,10 +262,10 @@ namespace TelviVia.Views.Lobby
             TourneyFilterOption.Margin = new global::Xamarin.Forms.Thickness(0d, -10d, 0d, 10d);
             MainGrid.Children.Add(TourneyFilterOption);
 
-            MenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
-            MenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
-            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            MenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            MenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
+            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            MenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 2);
             MenuOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
             MenuOption.VerticalOptions = global::Xamarin.Forms.LayoutOptions.Start;
             MenuOption.Margin = new global::Xamarin.Forms.Thickness(0d, 0d, 0d, 50d);
@@ -273,10 +273,10 @@ namespace TelviVia.Views.Lobby
             MenuOption.OnMenuClicked+= this.MenuOption_OnMenuClicked;
             MainGrid.Children.Add(MenuOption);
 
-            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(0));
-            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, (int)(3));
-            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)2);
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowProperty, 0);
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.RowSpanProperty, 3);
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            IPhoneMenuOption.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 2);
             IPhoneMenuOption.HeightRequest = (double)100;
             IPhoneMenuOption.WidthRequest = (double)550;
             IPhoneMenuOption.HorizontalOptions = global::Xamarin.Forms.LayoutOptions.Start;
@@ -285,9 +285,9 @@ namespace TelviVia.Views.Lobby
             IPhoneMenuOption.OnMenuClicked+= this.MenuOption_OnMenuClicked;
             MainGrid.Children.Add(IPhoneMenuOption);
 
-            lblGeastureLable.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
-            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            lblGeastureLable.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             lblGeastureLable.Text = "Drag down to change view";
             lblGeastureLable.TextColor = global::Xamarin.Forms.Color.White;
             lblGeastureLable.FontSize = (double)new global::Xamarin.Forms.FontSizeConverter().ConvertFromInvariantString("15");
@@ -297,9 +297,9 @@ namespace TelviVia.Views.Lobby
             lblGeastureLable.SetBinding(Xamarin.Forms.VisualElement.IsVisibleProperty, "IsVisibleGestureAnimation");
             MainGrid.Children.Add(lblGeastureLable);
 
-            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.RowProperty, (int)(2));
-            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnProperty, (int)0);
-            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, (int)3);
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.RowProperty, 2);
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnProperty, 0);
+            IconSwipeDownGesture.SetValue(Xamarin.Forms.Grid.ColumnSpanProperty, 3);
             IconSwipeDownGesture.Source = (Xamarin.Forms.ImageSource)new global::Xamarin.Forms.ImageSourceConverter().ConvertFromInvariantString("Navigator_DragDown.png");
             IconSwipeDownGesture.WidthRequest = (double)120;
             IconSwipeDownGesture.HeightRequest = (double)120;

@@ -44,10 +44,9 @@ namespace TelviVia.Views.Profile {
 		}
 		private async void LoadColorSlide1(dynamic objCommandParameter) {
 			try {
-				ProfilePageViewModel d = vm;
 				// The parameter is dynamic, so its conversion to the property's type is checked at
 				// run time; a wrong type throws here and is caught and logged below.
-				d.SelectedDealerColor = objCommandParameter;
+				vm.SelectedDealerColor = objCommandParameter;
 
 				// The picker is hidden only after the assignment succeeds; if the assignment
 				// throws, the picker stays open.
@@ -60,8 +59,7 @@ namespace TelviVia.Views.Profile {
 		}
 		private async void LoadColorSlide2(dynamic objCommandParameter) {
 			try {
-				ProfilePageViewModel d = vm;
-				d.SelectedPlayerColor = objCommandParameter;
+				vm.SelectedPlayerColor = objCommandParameter;
 
 				ColorPickerSlide2.IsVisible = false;
 
@@ -71,8 +69,7 @@ namespace TelviVia.Views.Profile {
 		}
 		private async void LoadColorSlide3(dynamic objCommandParameter) {
 			try {
-				ProfilePageViewModel d = vm;
-				d.SelectedWinningTextColor = objCommandParameter;
+				vm.SelectedWinningTextColor = objCommandParameter;
 
 				ColorPickerSlide3.IsVisible = false;
 			} catch(global::System.Exception c) {
@@ -84,10 +81,9 @@ namespace TelviVia.Views.Profile {
 		/// </summary>
 		private async void LoadColorSlide4(dynamic objCommandParameter) {
 			try {
-				ProfilePageViewModel d = vm;
 				// A null vm makes this assignment throw, and the catch below logs it with the
 				// rest.
-				d.SelectedFontColor = objCommandParameter;
+				vm.SelectedFontColor = objCommandParameter;
 			} catch(global::System.Exception c) {
 				ModCommon.TraceLog("Error ChatSettingPopup-LoadColorSlide4 " + c.Message.ToString());
 			}

@@ -40,8 +40,7 @@ namespace TelviVia.Views.Profile
                 // open.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    Models.ICloseApplication closer = DependencyService.Get<Models.ICloseApplication>();
-                    closer?.closeApplication();
+                    DependencyService.Get<Models.ICloseApplication>()?.closeApplication();
                 });
                 DisableButton(false);
             }

@@ -374,8 +374,7 @@ namespace TelviVia.Views.Profile {
         /// Calls the markup extension directly, passing a null service provider.
         /// </summary>
         private static string Translate(string key) {
-            var extension = new TranslateExtension { Text = key };
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
     }
 }

@@ -1289,8 +1289,7 @@ namespace TelviVia.Views.GameTables.SubViews
             try
             {
                 AnimationCLS.ifBetBarThumbScrolled = false;
-                float value = Convert.ToSingle(betbar.MaximumValue);
-                betbar.LowerValue = value;
+                betbar.LowerValue = betbar.MaximumValue;
 
                 OnBetbarValueChange(action, betbar.LowerValue);
             }
@@ -1312,8 +1311,7 @@ namespace TelviVia.Views.GameTables.SubViews
             {
                 CSTRangeSliderCommon range = (CSTRangeSliderCommon)sender;
                 AnimationCLS.ifBetBarThumbScrolled = true;
-                float value = Convert.ToSingle(range.LowerValue);
-                OnBetbarValueChange(action, value);
+                OnBetbarValueChange(action, range.LowerValue);
             }
             catch (Exception ex)
             {

@@ -81,9 +81,7 @@ namespace TelviVia.Views.GameTables.SubViews
                             // holds only 0–23, so any whole days in TotalTime are dropped. For
                             // example, 90 seconds becomes "00:01:30" and then a countdown of 1
                             // min 30 s.
-                            string timetostring = span.ToString("hh\\:mm\\:ss");
-
-                            countdown = TimeSpan.ParseExact(timetostring, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
+                            countdown = TimeSpan.ParseExact(span.ToString("hh\\:mm\\:ss"), @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
                             _timer.Interval = 1000;
                             // Remove the handler before adding it so that repeated loads on the
                             // same timer keep one subscription. Two subscriptions would take two

@@ -106,8 +106,7 @@ namespace TelviVia.Views.GameTables.SubViews
                     // PopupTime 30 and ElapsedTime 10 give 20, which becomes "00:00:20" and then a
                     // 20 second countdown.
                     TimeSpan t = TimeSpan.FromSeconds(Convert.ToInt32(timeleft));
-                    string str = t.ToString(@"hh\:mm\:ss");
-                    countdown = TimeSpan.ParseExact(str, @"hh\:mm\:ss", CultureInfo.InvariantCulture);
+                    countdown = TimeSpan.ParseExact(t.ToString(@"hh\:mm\:ss"), @"hh\:mm\:ss", CultureInfo.InvariantCulture);
                     // Ticks once per second, and each tick removes one second from countdown.
                     DealPopupOpenTimer.Interval = 1000;
                     DealPopupOpenTimer.Elapsed -= UpdateTime;
