@@ -104,6 +104,12 @@ namespace TelviVia.Tests
             AppHarness.WaitFor(() => AppHarness.Screen().Contains("[FrmWeekTab]") && Rows(career) == 2);
             // Nine points: the seven days with one more on each side.
             Assert.Equal(9, AppHarness.OnUi(() => career.FindByName<Microcharts.Forms.ChartView>("WeekView").Chart.Entries.Count()));
+            // A filter change keeps the tab's seven days.
+            Filter("Omaha");
+            AppHarness.WaitFor(() => Rows(career) == 0);
+            Filter("PLO6");
+            AppHarness.WaitFor(() => Rows(career) > 0);
+            Assert.Equal(2, Rows(career));
 
             AppHarness.Run("tap lblMonth");
             int month = DateTime.UtcNow.AddDays(-3).Month == DateTime.UtcNow.Month ? 2 : 1;

@@ -497,12 +497,13 @@ namespace TelviVia.Views.Career
                 // The menu is closed before the reload, so it does not stay open over the
                 // refreshed list.
                 CareerMenu.IsVisible = false;
-                // This resets the report range to StartDate..EndDate whatever tab is active, and
-                // leaves the graph dates and ReportType unchanged. After a filter change in the
-                // month or seven-day tab, the list and stats use this range while the chart still
-                // goes to the current tab's view.
-                vm.RptStartDate = StartDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
-                vm.RptEndDate = EndDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                // The day tab's report range is StartDate..EndDate; the month and seven-day tabs
+                // keep the range their tab set, so the list, the stats and the chart agree.
+                if (vm.ReportType == "D")
+                {
+                    vm.RptStartDate = StartDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                    vm.RptEndDate = EndDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                }
                 ObjCarrerTabData = await vm.GetCareerTabData();
                 if (ObjCarrerTabData != null)
                 {
