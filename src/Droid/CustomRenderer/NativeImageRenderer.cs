@@ -51,12 +51,11 @@ namespace TelviVia.Droid.CustomRenderer
 		{
 			try
 			{
-				// Spinning stops once free chips are taken or the popup is closed, and the
-				// renderer is then disposed.
+				// Spinning stops once free chips are taken or the popup is closed; the renderer
+				// stays attached, and Forms disposes it when its page goes.
 				if (App.objMainUserViewModel.IsFreeChipsTaken || App.objMainUserViewModel.IsFreeChipPopupClosed)
 				{
 					var callbackData = RotateAnimation.GetCallback();
-					this.Dispose(true);
 					return false;
 				}
 				else
