@@ -14,12 +14,11 @@ namespace TelviVia.Views.CocossharpGameTable.POPUPPAGES
     {
         public PlayerHandHistory()
         {
-            // The whole build, including InitializeComponent, is queued to the main thread, so the
-            // constructor returns before PlayerHandListView or ListHandDetails exist; calling
-            // SetHandReport straight after construction can touch them before they are created.
+            // InitializeComponent runs here, so SetHandReport can be called straight after
+            // construction; only the row template is queued to the main thread.
+            InitializeComponent();
             Device.BeginInvokeOnMainThread(() =>
             {
-                InitializeComponent();
                 // Each row is a six-column star grid with weights 15, 35, 15, 15, 10, 10 out of
                 // 100, so on a 300-unit-wide list the name column gets about 105 units and each of
                 // the last two about 30, less the 4-unit padding.
