@@ -356,8 +356,10 @@ namespace TelviVia.Tests
             LogIn();
             Admin("version", "2.0");
             AppHarness.WaitFor(() => AppHarness.Top() is UpdateAppVersion);
+            var update = (UpdateAppVersion)AppHarness.Top();
             Assert.True(ClosesApp("tap ImgUpdate", "wait 1500"));
-            Assert.Contains("100 %", AppHarness.Screen());
+            // Read on the popup itself: the lobby socket the logout closes may put NoInternetPopup on top.
+            Assert.Equal("100 %", AppHarness.OnUi(() => update.FindByName<Label>("lblPercentage").Text));
             ClearPopups();
         }
     }
