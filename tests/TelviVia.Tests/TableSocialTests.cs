@@ -392,7 +392,8 @@ namespace TelviVia.Tests
             try
             {
                 Sit(); Assert.Contains("src=GameTable3.png", AppHarness.Screen());
-                PlayUntil(() => Shows("TableCard3]\n    Image [imgCard] src=facecards1_"));
+                // The flop and this seat's turn: the hand then waits while the deck is changed.
+                PlayUntil(() => Shows("TableCard3]\n    Image [imgCard] src=facecards1_") && Shows("Button [btnCheck]"));
                 AppHarness.Run("tap imgSlider", "tap btnSettings", "tap TblBox", "pick FaceCardItemList 1", "tap lblSaveButton", "tap ImgClosePopup", "wait 300");
                 Assert.Matches("TableCard3\\]\\s+Image \\[imgCard\\] src=facecards2_[2-9TJQKA][cdhs]\\s", AppHarness.Screen());
             }
